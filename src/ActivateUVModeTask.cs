@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class ActivateUVModeTask : EventTaskBase
+{
+    public override void TaskEnter()
+    {
+        // On a fresh start, not a load, the threat manager is set active with 10f.
+        if (!isLoaded)
+        {
+            SceneReferenceController.SR.threatManager.SetStateActive(10f);
+        }
+
+        // If UV mode is already on, the task completes here, but the toggle handler is still added
+        // afterwards.
+        if (SceneReferenceController.SR.threatManager.UVMode)
+        {
+            TaskComplete();
+        }
+        SceneReferenceController.SR.threatManager.OnUVModeToggle += UVModeToggled;
+        base.TaskEnter();
+    }
+
+    public void UVModeToggled(object o, bool value)
+    {
+        if (value)
+        {
+            TaskComplete();
+        }
+    }
+
+    public override void TaskComplete()
+    {
+        base.TaskComplete();
+
+        SceneReferenceController.SR.threatManager.OnUVModeToggle -= UVModeToggled;
+    }
+}

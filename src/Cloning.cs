@@ -1,0 +1,9 @@
+/// <summary>
+/// Keys for fields on the cloning panel.
+/// </summary>
+internal enum Cloning
+{
+    CloneName,
+    Health,
+    Lifespan
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Keys for the UI elements of a crew death notice.
+/// </summary>
+internal enum CrewDeath
+{
+    Location,
+    BuildingIconBG,
+    BuildingIcon
+}

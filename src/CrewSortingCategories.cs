@@ -1,0 +1,9 @@
+/// <summary>
+/// Fields a crew list can be sorted by.
+/// </summary>
+public enum CrewSortingCategories
+{
+    FirstName,
+    LastName,
+    Specialist
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Keys for emergency notice fields.
+/// </summary>
+internal enum Emergency
+{
+    FuelTimeRemaining
+}

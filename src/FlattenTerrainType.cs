@@ -1,0 +1,7 @@
+/// <summary>
+/// How terrain is flattened under a placed object; DeleteRoad undoes a road.
+/// </summary>
+public enum FlattenTerrainType
+{
+    Normal, Road, BridgeEnd, Farm, DeleteRoad, PointOfInterest
+}

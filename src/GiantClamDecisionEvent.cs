@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Point of interest event with no behaviour of its own.
+/// </summary>
+public class GiantClamDecisionEvent : POIEvent
+{
+
+}

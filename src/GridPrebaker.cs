@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GridPrebaker : MonoBehaviour
+{
+    public TerrainData terrainData;
+    public TerrainGridHandler terrainGridHandler;
+    public List<MeshFilter> cliffMeshes;
+
+    /// <summary>
+    /// Bakes the full grid ahead of time through the grid handler.
+    /// </summary>
+    public void PrebakeGrid()
+    {
+        terrainGridHandler.SetFullGridSystem();
+    }
+
+    public void ResetGridTexture()
+    {
+        terrainGridHandler.ResetTexture();
+    }
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Keys for habitat notice fields.
+/// </summary>
+internal enum HabitatNotifications
+{
+    FishName,
+    PopulationCount,
+    PopulationRarity,
+    PopulationPanelBG,
+    PopulationIcon,
+    RarityIcon
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Decision event with no behaviour beyond its base.
+/// </summary>
+public class HousedAllCrewEvent : EmergentEvent
+{
+   
+}

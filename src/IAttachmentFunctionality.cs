@@ -1,0 +1,8 @@
+/// <summary>
+/// Called when an attachment module is turned on or off.
+/// </summary>
+public interface IAttachmentFunctionality
+{
+    void AttachmentActivate();
+    void AttachmentDeactivate();
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Save and load for the running platform.
+/// </summary>
+public interface ISaveService
+{
+    RuntimePlatform GetTargetPlatform();
+    void SaveGame();
+    void LoadGame();
+}

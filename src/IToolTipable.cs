@@ -1,0 +1,7 @@
+/// <summary>
+/// Refreshes the tooltip text.
+/// </summary>
+public interface IToolTipable
+{
+    void UpdateInfo();
+}

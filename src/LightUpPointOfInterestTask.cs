@@ -1,0 +1,76 @@
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Completes when the configured point is lit by a built light other than a beacon.
+/// </summary>
+public class LightUpPointOfInterestTask : EventTaskBase
+{
+    public PointOfInterestTypes pointOfInterestType;
+    private PointOfInterest poi;
+    private bool doOnce;
+
+    public override void TaskEnter()
+    {
+        //check if assigned poi is already discovered
+        poi = SceneReferenceController.SR.pointOfInterestController.pointsOfInterest.FirstOrDefault(x => x.pointOfInterestType == pointOfInterestType);
+
+        // doOnce is set true just before the test, so the already-lit branch never runs on entry.
+        doOnce = true;
+        if (poi.Lit && !doOnce)
+        {
+            if(IsLitByBuiltLight())
+            {
+                TaskComplete();
+                return;
+            }
+        }
+
+        // Only the lit event can complete this; a point already lit on entry waits for the next
+        // one.
+        poi.onLit.AddListener((value) =>
+        {
+            POIDiscoverCheck(value);
+        });
+    }
+
+    //POI lit, check if built light, and if accepted POI, then complete Discover
+    public void POIDiscoverCheck(bool lit)
+    {
+        if (lit)
+        {
+            if (doOnce && IsLitByBuiltLight())
+            {
+                TaskComplete();
+                return;
+            }
+        }
+    }
+
+    public override void TaskComplete()
+    {
+        base.TaskComplete();
+        doOnce = false;
+        // A new lambda is a different delegate, so this removal does not detach the listener added
+        // on entry.
+        poi.onLit.RemoveListener((value) =>
+        {
+            POIDiscoverCheck(value);
+        });
+    }
+
+    private bool IsLitByBuiltLight()
+    {
+        for (int i = 0; i < SceneReferenceController.SR.areaLightManager.areaLightBuildingModules.Count; i++)
+        {
+            if (Vector3.Distance(SceneReferenceController.SR.areaLightManager.areaLightBuildingModules[i].transform.position, poi.transform.position)
+                < SceneReferenceController.SR.areaLightManager.areaLightBuildingModules[i].lightModule.lightSettingsSC.lightSettings.placeableRange
+                && SceneReferenceController.SR.areaLightManager.areaLightBuildingModules[i].buildingType != BuildingTypesEnum.Beacon) //not Beacon
+            {
+                return true;
+            }
+        }
+
+        return false;
+    }
+}

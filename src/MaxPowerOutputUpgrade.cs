@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Replaces the max power output multiplier of the chosen type; it does not stack.
+/// </summary>
+public class MaxPowerOutputUpgrade : TechTreeUnlock
+{
+    public BuildingTypesEnum buildingTypesEnum;
+    public float setMultiplier = 1f;
+    public override void OnUnlock()
+    {
+        SceneReferenceController.SR.upgradeController.GetBuildingModuleUpgrade(buildingTypesEnum).PowerGeneratorUpgrades.maxPowerOutputMult = setMultiplier;
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Holds message buckets grouped by crew relations level, from critical to excellent.
+/// </summary>
+public class MessageBucketManager : ScriptableObject
+{
+    public List<MessageBucket> allMessageBuckets;
+
+    public MessageBucket anytimeCrewRelationsMessages;
+
+    public MessageBucket criticalCrewRelationsMessages;
+
+    public MessageBucket poorCrewRelationsMessages;
+
+    public MessageBucket normalCrewRelationsMessages;
+
+    public MessageBucket positiveCrewRelationsMessages;
+
+    public MessageBucket excellentCrewRelationsMessages;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Whether a mining relay takes any resource or one chosen resource.
+/// </summary>
+public enum MiningRelaySelectionType
+{
+    AnyResource, Resource
+}

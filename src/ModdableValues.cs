@@ -1,0 +1,30 @@
+using System;
+
+/// <summary>
+/// Whether a required amount replaces or adds to the base amount.
+/// </summary>
+public enum RequiredAmountType
+{
+    SetAmount, AdditionalAmount
+}
+
+/// <summary>
+/// Production on or off for a building.
+/// </summary>
+[Serializable]
+public enum BuildingProductionState { Active, Inactive }
+
+/// <summary>
+/// Whether a resource counts as a material or as fuel.
+/// </summary>
+public enum ResourceCategory { Resource, Fuel }
+
+/// <summary>
+/// Crew need a resource feeds; None for most resources.
+/// </summary>
+public enum ResourceEffect { None, FoodConsumption, OxygenConsumption }
+
+/// <summary>
+/// Kinds of recreation building.
+/// </summary>
+public enum RecreationBuildingTypes { Garden, PhysicalMaintenance, InebriationPavillion, MessHall}

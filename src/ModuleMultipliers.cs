@@ -1,0 +1,9 @@
+/// <summary>
+/// Stats an attachment module can multiply.
+/// </summary>
+public enum ModuleMultipliers
+{
+    Power,
+    Food,
+    CaptureRate
+}

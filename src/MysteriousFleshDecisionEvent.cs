@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The class adds nothing to POIEvent.
+/// </summary>
+public class MysteriousFleshDecisionEvent : POIEvent
+{
+}

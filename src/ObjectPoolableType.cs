@@ -1,0 +1,4 @@
+/// <summary>
+/// Pool groups for spawned wildlife by depth band.
+/// </summary>
+public enum ObjectPoolableType { OceanFloorType, LowSwiming, MidSwimming, HighSwimming }

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.InputSystem.Interactions;
+
+/// <summary>
+/// Empty component; attaching it adds no behaviour.
+/// </summary>
+public class PathInput : MonoBehaviour
+{
+    
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Trend of a population.
+/// </summary>
+public enum PopulationState
+{
+    Declining,
+    Stable,
+    Stabilising
+}

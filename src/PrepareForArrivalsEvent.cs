@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no behaviour to its objective base.
+/// </summary>
+public class PrepareForArrivalsEvent : ObjectiveEventBase
+{
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// Save categories; used to route saved data back to the right loader.
+/// </summary>
+public enum SavableType
+{
+    Terrain,
+    Building,
+    Resource,
+    Tunnel,
+    Crew,
+    Submarine,
+    Preinstantiated,
+    CrewManager,
+    EventManager
+}

@@ -1,0 +1,20 @@
+using Assets.SimpleLocalization;
+using UnityEngine;
+
+public class SelfCloningEventKillCrewOutcome : EventOutcome
+{
+    [HideInInspector]
+    public Crew targetClone;
+
+    public override void TriggerOutcome(string eventName)
+    {
+        if (targetClone == null)
+        {
+            return;
+        }
+
+        outcomeDescription = LocalizationManager.Localize("_KilledCrewReward");
+        // The crew member is killed as a decision death, using the manager's true flag.
+        SceneReferenceController.SR.crewManager.crewDeathManager.KillCrew(targetClone, CrewDeathType.Decision, true);
+    }
+}

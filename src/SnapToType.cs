@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// What kind of target a placement snaps to.
+/// </summary>
+public enum SnapToType
+{
+    Resource,
+    Habitat,
+    Trench
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using Assets.SimpleLocalization;
+
+/// <summary>
+/// The class adds nothing to EmergentEvent.
+/// </summary>
+public class SuperConductorEvent : EmergentEvent
+{
+
+}

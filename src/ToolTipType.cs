@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Tooltip layouts.
+/// </summary>
+public enum ToolTipType
+{
+    Simple, TechTreeUnlock
+}

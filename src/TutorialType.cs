@@ -1,0 +1,7 @@
+/// <summary>
+/// What triggers a tutorial step.
+/// </summary>
+public enum TutorialType
+{
+    BuildingSelect, ObjectClick, Event
+}

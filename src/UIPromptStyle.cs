@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIPromptStyle : MonoBehaviour
+{
+    public Color[] defaultColours;
+    public Color[] negativeColours;
+
+    /// <summary>
+    /// Index 0 colours every image and index 1 the first text; both colour arrays need at least two
+    /// entries and textItems at least one.
+    /// </summary>
+    public void SetToDefaultStyle(InventoryItem item)
+    {
+        for (int i = 0; i < item.imagesItems.Count; i++)
+        {
+            item.imagesItems[i].color = defaultColours[0];
+        }
+
+        item.textItems[0].color = defaultColours[1];
+    }
+
+    public void SetToNegativeStyle(InventoryItem item)
+    {
+        for (int i = 0; i < item.imagesItems.Count; i++)
+        {
+            item.imagesItems[i].color = negativeColours[0];
+        }
+
+        item.textItems[0].color = negativeColours[1];
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// No members and no asset menu entry.
+/// </summary>
+public class UVModeUnlockUpgrade : TechTreeUpgradeItem
+{
+}

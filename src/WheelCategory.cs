@@ -1,0 +1,7 @@
+/// <summary>
+/// Building Console Categories
+/// </summary>
+public class WheelCategory : Wheel
+{
+
+}
