@@ -86,21 +86,21 @@ public class AccidentAtWorkEvent : EmergentEvent
 
     public List<BuildingModule> ReturnPowerGens()
     {
-        List<BuildingModule> validModules = SceneReferenceController.SR.buildingManager.buildingModules.Where(x => x.buildingType != BuildingTypesEnum.CentralHub && x.powerGeneratorModule != null && x.currentBuildingIntegrityState == BuildingModule.BuildingIntegrityStates.Working && x.buildingEfficiencyScore < 100 && x.FullyFunctional).ToList();
+        List<BuildingModule> validModules = SceneReferenceController.SR.buildingManager.buildingModules.Where(x => x.buildingType != BuildingTypesEnum.CentralHub && x.powerGeneratorModule != null && x.currentBuildingIntegrityState == BuildingModule.BuildingIntegrityState.Normal && x.buildingEfficiencyScore < 100 && x.FullyFunctional).ToList();
 
         return validModules;
     }
 
     public List<BuildingModule> ReturnOxygenGens()
     {
-        List<BuildingModule> validModules = SceneReferenceController.SR.buildingManager.buildingModules.Where(x => x.buildingType != BuildingTypesEnum.CentralHub && x.powerGeneratorModule != null && x.currentBuildingIntegrityState == BuildingModule.BuildingIntegrityStates.Working && x.buildingEfficiencyScore < 100 && x.FullyFunctional).ToList();
+        List<BuildingModule> validModules = SceneReferenceController.SR.buildingManager.buildingModules.Where(x => x.buildingType != BuildingTypesEnum.CentralHub && x.oxygenGeneratorModule != null && x.currentBuildingIntegrityState == BuildingModule.BuildingIntegrityState.Normal && x.buildingEfficiencyScore < 100 && x.FullyFunctional).ToList();
 
         return validModules;
     }
 
     public List<BuildingModule> ReturnResearchLabs()
     {
-        List<BuildingModule> validModules = SceneReferenceController.SR.buildingManager.buildingModules.Where(x => x.buildingType != BuildingTypesEnum.CentralHub && x.powerGeneratorModule != null && x.currentBuildingIntegrityState == BuildingModule.BuildingIntegrityStates.Working && x.buildingEfficiencyScore < 100 && x.FullyFunctional).ToList();
+        List<BuildingModule> validModules = SceneReferenceController.SR.buildingManager.buildingModules.Where(x => x.buildingType != BuildingTypesEnum.CentralHub && x.researchModule != null && x.currentBuildingIntegrityState == BuildingModule.BuildingIntegrityState.Normal && x.buildingEfficiencyScore < 100 && x.FullyFunctional).ToList();
 
         return validModules;
     }

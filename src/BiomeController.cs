@@ -90,7 +90,7 @@ public class BiomeController : MonoBehaviour, IInitialise
     /// list order, even over a closer earlier candidate. Otherwise a nearby biome is picked by XZ
     /// distance, ignoring height. Returns -1 when nothing qualifies.
     /// </summary>
-    public int GetNearestBiomeIndex(Vector3 targetPosition, float minDistanceThreshold, Func<Biome, bool> filter = null)
+    public int GetNearestBiomeIndex(Vector3 targetPosition, float minDistanceThreshold = 200f, Func<Biome, bool> filter = null)
     {
         float closestDistance = 99999;
         int closestBiomeIndex = -1;

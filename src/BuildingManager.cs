@@ -6,6 +6,7 @@ using System.Linq;
 using UnityEngine;
 using Assets.SimpleLocalization;
 using Pathfinding;
+using SYLALIA.Buildings;
 public class BuildingManager : MonoBehaviour, IInitialise
 {
     /// BUILDINGS
@@ -77,7 +78,7 @@ public class BuildingManager : MonoBehaviour, IInitialise
 
                 // Buildings that need no construction, or are not yet built, are skipped; only a
                 // building past the unassigned and under-construction stages can degrade.
-                if (!buildingModules[i].buildingRequiresConstruction || buildingModules[i].BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionUnassigned || buildingModules[i].BuildingStage == BuildingModule.BuildingConstructionStage.UnderConstruction)
+                if (!buildingModules[i].buildingRequiresConstruction || buildingModules[i].BuildingStage == BuildingModule.BuildingConstructionStage.Placed || buildingModules[i].BuildingStage == BuildingModule.BuildingConstructionStage.UnderConstruction)
                 {
                     continue;
                 }
@@ -135,7 +136,7 @@ public class BuildingManager : MonoBehaviour, IInitialise
         {
             // Only buildings with no construction unit yet are considered, so a building is never
             // given a second sub while one is assigned.
-            if (buildingModules[i].BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionUnassigned && buildingModules[i].constructionUnits.Count == 0)
+            if (buildingModules[i].BuildingStage == BuildingModule.BuildingConstructionStage.Placed && buildingModules[i].constructionUnits.Count == 0)
             {
                 List<ResourceCapacity> resourceCapacityList = SceneReferenceController.SR.buildingManager.GetBuildingCostList(buildingModules[i].buildingType);
                 // The resource check comes before a sub is searched for; if stock is short the
@@ -256,7 +257,7 @@ public class BuildingManager : MonoBehaviour, IInitialise
     /// buildings are torn down by separate paths; oxygen grid removal happens only on success, but
     /// power and oxygen are always recomputed.
     /// </summary>
-    public bool DestroyBuilding(BuildingModule buildingToDestroy, bool playAudio)
+    public bool DestroyBuilding(BuildingModule buildingToDestroy, bool playAudio = false)
     {
         bool bSuccessfulDestroy = false;        
         if (!CanDestroyBuilding(buildingToDestroy))
@@ -393,7 +394,7 @@ public class BuildingManager : MonoBehaviour, IInitialise
 
         crewManager.crewAssignmentManager.DequeueBuilding(null, buildingToDestroy);
         crewManager.crewAssignmentManager.RemoveAllCrewFromBuilding(buildingToDestroy, true);
-        if (buildingToDestroy.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionUnassigned || buildingToDestroy.BuildingStage == BuildingModule.BuildingConstructionStage.UnderConstruction)
+        if (buildingToDestroy.BuildingStage == BuildingModule.BuildingConstructionStage.Placed || buildingToDestroy.BuildingStage == BuildingModule.BuildingConstructionStage.UnderConstruction)
         {
             buildingToDestroy.DeassignAllUnitsFromConstruction();
         }

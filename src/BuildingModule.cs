@@ -9,6 +9,7 @@ using System.Linq;
 using UnityEngine.AI;
 using Random = UnityEngine.Random;
 using UnityEngine.InputSystem.HID;
+using SYLALIA.Buildings;
 
 public class BuildingModule : NonLivingObject, ISaveable, IModdable, IBuildingFunctions
 {

@@ -36,7 +36,7 @@ public enum BuildingTypesEnum
     MessHall, InebriationPavillion, PhysicalMaintenanceCentre, SonarBeacon, 
     BiomassGenerator, FuelStockpile, BuildingMaterialStockpile, TrenchExtractor,
     MarineStabiliser, IronResearchModule, CoalResearchModule, BasicAirPurifier,
-    AdvancedFaunaTrap
+    AdvancedFaunaTrap, ConcreteExtractor
 }
 
 

@@ -158,7 +158,7 @@ public class ClickController : MonoBehaviour, IInitialise
                     clickedControllableUnit.controllableUnitManager.ClickToMoveSubmarine(clickedControllableUnit,
                         raycastHitAll.collider.gameObject.transform.position);
 
-                    if (clickedControllableUnit.submarineType == SubmarineType.MiningSubmersible)
+                    if (clickedControllableUnit.submarineType == SubmarineType.MiningDrone)
                     {
                         Resource raycastResource = raycastHitAll.collider.gameObject.GetComponentInParent<Resource>();
 
@@ -292,7 +292,7 @@ public class ClickController : MonoBehaviour, IInitialise
     private void Action_LeftDoubleClick()
     {
         // Double clicks are ignored during object placement or when the player camera is off.
-        if (playerCamera.activeSelf && objectPlacement.ObjectToPlaceState == ObjectPlacement.BuildingObjectVisible.Off)
+        if (playerCamera.activeSelf && objectPlacement.ObjectToPlaceState == ObjectToPlaceState.NoPlacement)
         {
             //Left double clicking on building
             if (!pointerOnUI &&
@@ -339,7 +339,7 @@ public class ClickController : MonoBehaviour, IInitialise
         }
 
         // No selection happens while an object is being placed.
-        if (objectPlacement.ObjectToPlaceState != ObjectPlacement.BuildingObjectVisible.Off)
+        if (objectPlacement.ObjectToPlaceState != ObjectToPlaceState.NoPlacement)
         {
             return;
         }
@@ -692,7 +692,7 @@ public class ClickController : MonoBehaviour, IInitialise
 
         // The resource lens is turned off only when it was on for a selected mining submersible.
         if (lensController.resourceLensActive && clickedControllableUnit != null &&
-            clickedControllableUnit.submarineType == SubmarineType.MiningSubmersible)
+            clickedControllableUnit.submarineType == SubmarineType.MiningDrone)
         {
             SceneReferenceController.SR.menuController.menuControllerLenses.ToggleResourceLens();
         }
@@ -761,7 +761,7 @@ public class ClickController : MonoBehaviour, IInitialise
 
         // While a building is being placed, any hover highlight is cleared and the cached instance
         // ID reset to -1, so hovering restarts cleanly once placement ends.
-        if (objectPlacement.ObjectToPlaceState != ObjectPlacement.BuildingObjectVisible.Off)
+        if (objectPlacement.ObjectToPlaceState != ObjectToPlaceState.NoPlacement)
         {
             if (previouslyHoveredObject != null && previouslyHoveredObject.highlightOnHover)
             {

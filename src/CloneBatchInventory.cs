@@ -86,7 +86,7 @@ public class CloneBatchInventory : MonoBehaviour, IInventorySharedFunctionality 
             inventoryItem.imagesItems[3].color = textColours[2];
             inventoryItem.imagesItems[4].color = textColours[2];
             //gameObjects[3] is activated whenever Clone State is Not Started.
-        } else if (cloneInfo.cloneState == CloneStates.NotStarted) {
+        } else if (cloneInfo.cloneState == CloneStates.Queued) {
             inventoryItem.gameObjects[3].SetActive(true);
         }
     }

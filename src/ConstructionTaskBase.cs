@@ -31,7 +31,7 @@ public class ConstructionTaskBase : EventTaskBase
         // range from 190 to the biome's x extent.
         if (taskBuildingType == BuildingTypesEnum.SonarTower)//this is for spawning an extra in the extractor case
         {
-            largeResource = SceneReferenceController.SR.terrainGenerator.TryToPlaceResourceInBounds(ResourceType.largeOre, true, SceneReferenceController.SR.biomeController.generatedBiomes[0].bounds, null, new SYLALIAUtilities.Range(190, (int)SceneReferenceController.SR.biomeController.generatedBiomes[0].bounds.extents.x));
+            largeResource = SceneReferenceController.SR.terrainGenerator.TryToPlaceResourceInBounds(ResourceType.Iron, true, SceneReferenceController.SR.biomeController.generatedBiomes[0].bounds, null, new SYLALIAUtilities.Range(190, (int)SceneReferenceController.SR.biomeController.generatedBiomes[0].bounds.extents.x));
             largeResource.gameObject.name = "ExtractorObjective";
         }
         if (requiredAmountType == RequiredAmountType.AdditionalAmount)

@@ -236,7 +236,7 @@ public class ControllableUnit : MoveableObject, ISaveable
 
 
     }
-    public void IdleAnimation(float scale)
+    public void IdleAnimation(float scale = 1f)
     {
         // Perlin noise sampled at a slowly drifting coordinate gives a small bob; scale sets the
         // maximum height added to the visible mesh only, leaving the transform's position

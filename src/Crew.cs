@@ -1005,7 +1005,7 @@ public class Crew : ISaveable
     /// Assigns crew a new workplace or unassigns workplace lcoation and role 
     /// </summary>
     /// <param name="buildingModule">Null == Unassigned</param>
-    public void SetWorkplaceBuildingModule(BuildingModule buildingModule, bool searchForNextRole)
+    public void SetWorkplaceBuildingModule(BuildingModule buildingModule, bool searchForNextRole = true)
     {
         workplaceBuildingModule = buildingModule;
         // With false, only the field changes: no events fire and recreation is left alone.

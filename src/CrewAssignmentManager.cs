@@ -614,7 +614,7 @@ public class CrewAssignmentManager : MonoBehaviour
             currentCrew.crewHoldingRole.RemoveCrewFromRole(false, true);
         }
 
-        if (endDestinationRole.roleType == RoleType.Workstation && currentCrew.crewWorkplaceRole != null)
+        if (endDestinationRole.roleType == RoleType.Workplace && currentCrew.crewWorkplaceRole != null)
         {
             currentCrew.crewWorkplaceRole.RemoveCrewFromRole(manualAssignment, false);
         }

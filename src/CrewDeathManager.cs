@@ -54,7 +54,7 @@ public class CrewDeathManager : MonoBehaviour, ISaveable
         StartCoroutine(CheckCrewAllowedDeaths());
     }
 
-    public void KillCrew(Crew c, CrewDeathType crewDeathType, bool isInstantDeath)
+    public void KillCrew(Crew c, CrewDeathType crewDeathType, bool isInstantDeath = false)
     {
         if (DeveloperMode.DM.godMode)
         {

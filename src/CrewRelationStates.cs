@@ -4,10 +4,3 @@
 /// </summary>
 public enum CrewRelationStates { Critical = 1, Poor, Normal, Positive, Excellent }
 
-/// <summary>
-/// Direction of an event that changes crew relations.
-/// </summary>
-public enum CrewRelationsTriggerType
-{
-    Positive, Negative
-}

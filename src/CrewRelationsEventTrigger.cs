@@ -59,8 +59,8 @@ public class CrewRelationsEventTrigger : ScriptableObject
     {
         // Days are turned into seconds using the current day length, so this must run after the
         // day cycle controller exists.
-        dataInfo.thresholdTime = dataInfo.numberOfDaysUntilEffect * SceneReferenceController.SR.dayCycleController.lengthOfDayInSeconds;
-        dataInfo.coolDownThresholdTime = dataInfo.coolDownTimeInDays * SceneReferenceController.SR.dayCycleController.lengthOfDayInSeconds;
+        dataInfo.thresholdTime = dataInfo.numberOfDaysUntilEffect * (float)SceneReferenceController.SR.dayCycleController.lengthOfDayInSeconds;
+        dataInfo.coolDownThresholdTime = dataInfo.coolDownTimeInDays * (float)SceneReferenceController.SR.dayCycleController.lengthOfDayInSeconds;
         dataInfo.currentTime = 0;
         dataInfo.isTimerActive = false;
         dataInfo.buffAwarded = false;

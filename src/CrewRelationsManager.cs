@@ -233,8 +233,8 @@ public class CrewRelationsManager : MonoBehaviour, ISaveable, IInitialise
             }
 
             // Crew count as unemployed only with no workplace, submarine or hospital assignment,
-            // and only while the game time state is not Started.
-            if (SceneReferenceController.SR.crewManager.allCrew[i].crewWorkplaceRole == null && SceneReferenceController.SR.crewManager.allCrew[i].crewSubmarineRole == null && SceneReferenceController.SR.crewManager.allCrew[i].hospitalBuildingModule == null && Game.current.gameTimeState != GameTimeState.Started)
+            // and only while the game time state is not Intro.
+            if (SceneReferenceController.SR.crewManager.allCrew[i].crewWorkplaceRole == null && SceneReferenceController.SR.crewManager.allCrew[i].crewSubmarineRole == null && SceneReferenceController.SR.crewManager.allCrew[i].hospitalBuildingModule == null && Game.current.gameTimeState != GameTimeState.Intro)
             {
                 AddAffector(individualCrewUnemployedAffector);
             }

@@ -6,5 +6,6 @@ public enum CrewSpecialistType
     Generalist,
     Scientist,
     Engineer,
-    Explorer
+    Explorer,
+    None
 }

@@ -126,7 +126,7 @@ public class EventManager : MonoBehaviour, ISaveable
                 // Active events count in game hours, not seconds: 24 / lengthOfDayInSeconds
                 // converts real time to in-game hours. With a 600 s day each real second adds
                 // 0.04, so a 24-hour limit runs out after 600 real seconds.
-                currentActiveEvents[i].eventTime += ((24f / SceneReferenceController.SR.dayCycleController.lengthOfDayInSeconds) * Time.deltaTime);
+                currentActiveEvents[i].eventTime += ((24f / (float)SceneReferenceController.SR.dayCycleController.lengthOfDayInSeconds) * Time.deltaTime);
                 SceneReferenceController.SR.menuController.menuControllerObjective.UpdateTimeRemainingText(currentActiveEvents[i]);
 
                 if (currentActiveEvents[i].eventTime >= currentActiveEvents[i].eventTimeRemainingToCompleteTasks)

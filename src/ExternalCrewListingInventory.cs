@@ -116,7 +116,7 @@ public class ExternalCrewListingInventory : MonoBehaviour, IInventorySharedFunct
                 inventoryItem.buttons[0].onClick.AddListener(delegate { SceneReferenceController.SR.crewManager.crewAssignmentManager.AssignCrewToBuilding(currentCrew, SceneReferenceController.SR.menuController.menuControllerClickableObject.buildingRoleToFill, true); });
                 inventoryItem.buttons[0].onClick.AddListener(delegate
                 {
-                    menuControllerClickableObject.OpenAllCrewPanel();
+                    menuControllerClickableObject.OpenAllCrewPanel(menuControllerClickableObject.buildingRoleToFill);
                 });
             }
             else

@@ -156,7 +156,7 @@ public class HUDStatUIItem : MonoBehaviour
     /// <summary>
     /// Overload for stats without a storage bar; colour comes from lowThresold alone.
     /// </summary>
-    public void SetText(int newValue, bool isDeficit)
+    public void SetText(int newValue, bool isDeficit = false)
     {
         if (isPercentage)
         {

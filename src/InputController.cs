@@ -932,7 +932,7 @@ public class InputController : MonoBehaviour, InputManager.IPlayerControlsAction
                 return;
             }
             
-            if (SceneReferenceController.SR.objectPlacement.ObjectToPlaceState == ObjectToPlaceState.None)
+            if (SceneReferenceController.SR.objectPlacement.ObjectToPlaceState == ObjectToPlaceState.NoPlacement)
             {
                 SceneReferenceController.SR.objectPlacement.SpawnGameObject(
                     SceneReferenceController.SR.prefabManager.GetBuildingGameObject(
@@ -951,7 +951,7 @@ public class InputController : MonoBehaviour, InputManager.IPlayerControlsAction
                 return;
             }
             
-            if (SceneReferenceController.SR.objectPlacement.ObjectToPlaceState == ObjectToPlaceState.None)
+            if (SceneReferenceController.SR.objectPlacement.ObjectToPlaceState == ObjectToPlaceState.NoPlacement)
             {
                 SceneReferenceController.SR.objectPlacement.SpawnGameObject(
                     SceneReferenceController.SR.prefabManager.GetBuildingGameObject(

@@ -58,7 +58,7 @@ public class InternalCrewListingInventory : MonoBehaviour, IInventorySharedFunct
             inventoryItem.buttons[1].gameObject.SetActive(false);
 
             //Human crew member
-            if (buildingRole.crewMemberInRole.crewSpecialistType != GenomeData.SpecialistType.None)
+            if (buildingRole.crewMemberInRole.crewSpecialistType != CrewSpecialistType.None)
             {
                 // The specialist name is looked up with the key "_" plus the enum name, so a key
                 // such as "_" plus the type name must exist in the localisation table.
@@ -114,7 +114,7 @@ public class InternalCrewListingInventory : MonoBehaviour, IInventorySharedFunct
             // The prompt is chosen in order: first a required specialist, then a building module
             // that is not habitation, and otherwise the vacant room text for habitation or a role
             // with no module.
-            if (buildingRole.specialistTypeRequired != GenomeData.SpecialistType.None)
+            if (buildingRole.specialistTypeRequired != CrewSpecialistType.None)
             {
                 inventoryItem.textItems[3].text = string.Format("{0} {1} {2}", lockedText, LocalizationManager.Localize("_Add"), LocalizationManager.Localize(string.Format("{0}{1}", "_", buildingRole.specialistTypeRequired.ToString())));
             }

@@ -630,7 +630,7 @@ public class LensController : MonoBehaviour {
 			if (rend != null && litResourcesList[ii].resourceLensGameObject != null) {
 				if ((int)litResourcesList[ii].resourceType == selectedResourceIndex) {
 					rend.material = depositBeingGatheredMaterial;
-				} else if (litResourcesList[ii].resourceCategory == ResourceCategory.BasicResource) {
+				} else if (litResourcesList[ii].resourceCategory == ResourceCategory.Resource) {
 					rend.material = resourceDepositMaterial;
 				} else if (litResourcesList[ii].resourceCategory == ResourceCategory.Fuel) {
 					rend.material = fuelDepositMaterial;
@@ -665,7 +665,7 @@ public class LensController : MonoBehaviour {
 
 				if (largeResources[ii].resourceCategory == ResourceCategory.Fuel) {
 					rend.material = SceneReferenceController.SR.lensController.fuelDepositMaterial;
-				} else if (largeResources[ii].resourceCategory == ResourceCategory.BasicResource) {
+				} else if (largeResources[ii].resourceCategory == ResourceCategory.Resource) {
 					rend.material = SceneReferenceController.SR.lensController.resourceDepositMaterial;
 				}
 			} else {

@@ -564,8 +564,3 @@ public class LightModule : MonoBehaviour, ISaveable, IModdable, IBuildingFunctio
 
     #endregion
 }
-
-public enum LightType
-{
-    Default, Emergency, UV
-}

@@ -1066,7 +1066,7 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
                 {
                     // This is the same last-character slice as above, written with an explicit
                     // Length - 1 start.
-                    buildingPowerGrid.text = PowerGridInfo.powerGridName[PowerGridInfo.powerGridName.Length - 1..];
+                    buildingPowerGrid.text = PowerGridInfo.powerGridName[(PowerGridInfo.powerGridName.Length - 1)..];
                     buildingPowerAmount.text = "0" + "/" + "0";//we aren't in need of power remember to calculate output instead
                 }
             }
@@ -1557,7 +1557,7 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
             droneDescriptionText.text = LocalizationManager.Localize("_ControllableUnitSubmarineDescriptionText");
             droneSearchFeatures.SetActive(false);
             subSearchCategoriesPanel.SetActive(false);
-        }else if (controllableUnit.submarineType == SubmarineType.Mining)
+        }else if (controllableUnit.submarineType == SubmarineType.MiningDrone)
         {
             subDropDownHeader.text = LocalizationManager.Localize("_ControllableUnitSearchByResourceHeaderText");
             droneDescriptionText.text = LocalizationManager.Localize("_ControllableUnitMiningDroneDescriptionText");
@@ -1688,7 +1688,7 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
         if (currentResource.resourceCategory == ResourceCategory.Fuel)
         {
             resourceCategoryText.text = LocalizationManager.Localize("_ResourceCategoryFuelText");
-        }else if (currentResource.resourceCategory == ResourceCategory.Ores)
+        }else if (currentResource.resourceCategory == ResourceCategory.Resource)
         {
             resourceCategoryText.text = LocalizationManager.Localize("_ResourceCategoryOreText");
         }
@@ -2001,7 +2001,7 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
             {
                 if (CheckBuildingAvailability(crewToBeAdded, buildingRole.buildingModule))
                 {
-                    SceneReferenceController.SR.crewManager.crewAssignmentManager.AssignCrewToBuilding(crewToBeAdded, buildingRole);
+                    SceneReferenceController.SR.crewManager.crewAssignmentManager.AssignCrewToBuilding(crewToBeAdded, buildingRole, true);
                 }
             }
             else
@@ -2084,7 +2084,7 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
         
         var crewToMove = currentBuildingModule.buildingRoles[delegateCrewIndex].crewMemberInRole;
         crewToMove.doNotEnterBuildingModule = currentBuildingModule;
-        SceneReferenceController.SR.crewManager.crewAssignmentManager.RemoveCrewFromBuilding(crewToMove, currentBuildingModule);
+        SceneReferenceController.SR.crewManager.crewAssignmentManager.RemoveCrewFromBuilding(crewToMove, currentBuildingModule, true, true);
         UpdateBuildingCrewInternalScrollView();
         UpdateAllExternalCrewScrollView(currentBuildingModule);
     }
@@ -2952,7 +2952,7 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
                 selectedBaitRarityText.text = LocalizationManager.Localize(FaunaRarityStrings[(int)targetAnimalDef.animalRarity -1 ]);
                 selectedBaitRaritySprite.color = UIStyle.Instance.GetColour(UIColours.DAFFEA);
                 selectedBaitRarityBG.color = UIStyle.Instance.GetColour(UIColours.Grey);
-                genomeHunter.buildingModule.AddStatusTag(TagType.Warning, BaitStatusTagId, 14, SubTagTypes.WaitingForResourcesToBeDelivered, genomeHunter.buildingModule.gameObject, this.transform.position);
+                genomeHunter.buildingModule.AddStatusTag(TagType.Building, BaitStatusTagId, 14, SubTagTypes.WaitingForResourcesToBeDelivered, genomeHunter.buildingModule.gameObject, this.transform.position);
                 if (inventoryBait.Count < 1)
                 {
                     baitRequiredText.text = LocalizationManager.Localize("_RequiresXBait",LocalizationManager.Localize(FaunaRarityStrings[(int)targetAnimalDef.animalRarity -1 ])).ToUpper();
@@ -2978,7 +2978,7 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
             }
             else
             {
-                genomeHunter.buildingModule.AddStatusTag(TagType.Warning, BaitStatusTagId, 14, SubTagTypes.WaitingForResourcesToBeDelivered, genomeHunter.buildingModule.gameObject, this.transform.position);
+                genomeHunter.buildingModule.AddStatusTag(TagType.Building, BaitStatusTagId, 14, SubTagTypes.WaitingForResourcesToBeDelivered, genomeHunter.buildingModule.gameObject, this.transform.position);
                 baitButtonDefaultObjectText.text = LocalizationManager.Localize("_SelectXBaitKey",LocalizationManager.Localize(FaunaRarityStrings[(int)targetAnimalDef.animalRarity -1 ])).ToUpper();
                 if (inventoryBait.Count < 1)
                 {

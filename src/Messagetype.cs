@@ -7,5 +7,6 @@ public enum Messagetype
     Objective,
     DecisionMaking,
     ImportantInformation,
-    Request
+    Request,
+    Positive
 }

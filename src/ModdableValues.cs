@@ -1,14 +1,6 @@
 using System;
 
 /// <summary>
-/// Whether a required amount replaces or adds to the base amount.
-/// </summary>
-public enum RequiredAmountType
-{
-    SetAmount, AdditionalAmount
-}
-
-/// <summary>
 /// Production on or off for a building.
 /// </summary>
 [Serializable]
@@ -17,7 +9,7 @@ public enum BuildingProductionState { Active, Inactive }
 /// <summary>
 /// Whether a resource counts as a material or as fuel.
 /// </summary>
-public enum ResourceCategory { Resource, Fuel }
+public enum ResourceCategory { Resource, Fuel, Scrap }
 
 /// <summary>
 /// Crew need a resource feeds; None for most resources.

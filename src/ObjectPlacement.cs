@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Rendering.HighDefinition;
 using UnityEngine.UIElements;
+using SYLALIA.Buildings;
 
 public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
 {
@@ -2277,7 +2278,7 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
 
         if (DeveloperMode.DM.instantBuildMode)
         {
-            buildingModuleToPlace.CompleteConstruction();
+            buildingModuleToPlace.CompleteConstruction(null, true);
         }
     }
 
@@ -2660,12 +2661,12 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
         Vector3 habitatPosition;
         if (!SceneReferenceController.SR.terrainGenerator.GetPositionInBiome(
             bounds: placementBounds,
-            attempts: placementAttempts,
-            habitatFootprint: habitatFootprint,
+            maxAttempts: placementAttempts,
+            footprint: habitatFootprint,
             radialRange: radialRange,
             exclusionBounds: exclusionBounds,
-            verticalTimeCube: new Vector3(12f, 100f, 12f),
-            positionEvaluator: (Vector3 potentialPosition, float distanceFromHub) =>
+            halfExtents: new Vector3(12f, 100f, 12f),
+            filter: (Vector3 potentialPosition, float distanceFromHub) =>
                    {
                        // Candidates within 160 units of the hub, outside the biome, or outside the
                        // camera bounds are rejected.
@@ -2675,7 +2676,7 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
                            return false;
                        return true;
                    },
-            resultPosition: out habitatPosition))
+            potentialPosition: out habitatPosition))
         {
             Destroy(instantiatedHabitat);
             return null;
@@ -2719,13 +2720,13 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
             int diff = (int)centralHub.lightModule.lightSettingsSC.lightSettings.placeableRange + Mathf.Max((int)habitatFootprint.footprintPlaneMeshCollider.bounds.max.x, (int)habitatFootprint.footprintPlaneMeshCollider.bounds.max.z);
             if (!SceneReferenceController.SR.terrainGenerator.GetPositionInBiome(
                 bounds: biome.bounds,
-                attempts: placementAttempts,
-                habitatFootprint: habitatFootprint,
+                maxAttempts: placementAttempts,
+                footprint: habitatFootprint,
                 radialRange: new SYLALIAUtilities.Range(diff, (int)incandescentLight.lightModule.lightSettingsSC.lightSettings.placeableRange * 2),
                 exclusionBounds: null,
-                verticalTimeCube: new Vector3(12f, 100f, 12f),
-                positionEvaluator: IsHabitatPositionValid,
-                resultPosition: out habitatPosition))
+                halfExtents: new Vector3(12f, 100f, 12f),
+                filter: IsHabitatPositionValid,
+                potentialPosition: out habitatPosition))
             {
                 Destroy(instantiatedHabitat);
                 return null;
@@ -2735,12 +2736,12 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
         {
             if (!SceneReferenceController.SR.terrainGenerator.GetPositionInBiome(
                 bounds: biome.bounds,
-                attempts: placementAttempts,
-                habitatFootprint: habitatFootprint,
+                maxAttempts: placementAttempts,
+                footprint: habitatFootprint,
                 exclusionBounds: exclusionBounds,
-                verticalTimeCube: new Vector3(12f, 100f, 12f),
-                positionEvaluator: IsHabitatPositionValid,
-                resultPosition: out habitatPosition))
+                halfExtents: new Vector3(12f, 100f, 12f),
+                filter: IsHabitatPositionValid,
+                potentialPosition: out habitatPosition))
             {
                 Destroy(instantiatedHabitat);
                 return null;
@@ -2872,14 +2873,14 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
         Vector3 placementPos;
         sceneReferenceController.terrainGenerator.GetPositionInBiome(
             bounds: biome.bounds,
-            attempts: 20,
-            habitatFootprint: null,
+            maxAttempts: 20,
+            footprint: null,
             radialRange: null,
             exclusionBounds: new Bounds(biome.Position, new Vector3(150f, 0f, 150f)),
-            verticalTimeCube: new Vector3(24f, 24f, 24f),
-            positionEvaluator: (Vector3 potentialPosition, float distanceFromHub) =>
+            halfExtents: new Vector3(24f, 24f, 24f),
+            filter: (Vector3 potentialPosition, float distanceFromHub) =>
                        biome.CheckWithinBiomeThreshold(potentialPosition.x, potentialPosition.z, 512f) && distanceFromHub > 150f && TerrainUtilities.InsideCameraBounds(potentialPosition),
-            resultPosition: out placementPos);
+            potentialPosition: out placementPos);
 
         BuildingModule spawnBuiding = SpawnBuildingAndPlaceAtLocation(buildingIndex, placementPos);
         currentPointOfInterest = spawnBuiding.gameObject.GetComponent<PointOfInterest>();
@@ -2922,12 +2923,12 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
         Vector3 placementPos;
         sceneReferenceController.terrainGenerator.GetPositionInBiome(
             bounds: biome.bounds,
-            attempts: 100,
-            habitatFootprint: footprint,
+            maxAttempts: 100,
+            footprint: footprint,
             radialRange: null,
             exclusionBounds: null,
-            verticalTimeCube: new Vector3(24f, 24f, 24f),
-            positionEvaluator: (Vector3 potentialPosition, float distanceFromHub) =>
+            halfExtents: new Vector3(24f, 24f, 24f),
+            filter: (Vector3 potentialPosition, float distanceFromHub) =>
             {
                 // The trench spans about 155 units along its right axis and 45 along forward. All
                 // four ends must be inside the camera bounds and no more than 7 units above the
@@ -2947,7 +2948,7 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
 
                return biome.CheckWithinBiomeThreshold(potentialPosition.x, potentialPosition.z, 512f) && distanceFromHub > 150f && TerrainUtilities.InsideCameraBounds(potentialPosition);
             },
-                resultPosition: out placementPos);
+                potentialPosition: out placementPos);
 
         // Clears blocking objects other than resources from the trench area and resets their grid
         // cells before the trench is placed.
@@ -2988,14 +2989,14 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
         Vector3 placementPos;
         sceneReferenceController.terrainGenerator.GetPositionInBiome(
             bounds: biome.bounds,
-            attempts: 20,
-            habitatFootprint: null,
+            maxAttempts: 20,
+            footprint: null,
             radialRange: null,
             exclusionBounds: new Bounds(biome.Position, new Vector3(150f, 0f, 150f)),
-            verticalTimeCube: new Vector3(24f, 24f, 24f),
-            positionEvaluator: (Vector3 potentialPosition, float distanceFromHub) =>
+            halfExtents: new Vector3(24f, 24f, 24f),
+            filter: (Vector3 potentialPosition, float distanceFromHub) =>
                        biome.CheckWithinBiomeThreshold(potentialPosition.x, potentialPosition.z, 512f) && distanceFromHub > 150f && TerrainUtilities.InsideCameraBounds(potentialPosition),
-            resultPosition: out placementPos);
+            potentialPosition: out placementPos);
 
         SpawnPointOfInterestAndPlaceAtLocation(7, placementPos);
     }

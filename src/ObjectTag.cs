@@ -279,7 +279,7 @@ public class ObjectTag : UITag, IPointerClickHandler
     {
         // Clicks are ignored while an object is being placed so a placement click does not also
         // open an event.
-        if (SceneReferenceController.SR.objectPlacement.ObjectToPlaceState != ObjectPlacementState.nothingToPlace)
+        if (SceneReferenceController.SR.objectPlacement.ObjectToPlaceState != ObjectToPlaceState.NoPlacement)
         {
             return;
         }

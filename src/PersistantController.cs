@@ -137,7 +137,7 @@ public class PersistantController : MonoBehaviour
 
     public void OpenNewGameSettings()
     {
-        menuControllerGameStart.OpenSecondaryMenu(MainMenuPanelSelectionEnums.Beginning);
+        menuControllerGameStart.OpenSecondaryMenu((int)MainMenuPanelSelectionEnums.Beginning);
         persistentEventSystem.SetSelectedUIElement(menuControllerGameStart.selectTutorialStartingButton); // Set tutorial button as default selected
     }
 
@@ -173,7 +173,7 @@ public class PersistantController : MonoBehaviour
 
     public void OnClickOpenCustomiseScenarioPanel()
     {
-        menuControllerGameStart.OpenSecondaryMenu(MainMenuPanelSelectionEnums.Beginning);
+        menuControllerGameStart.OpenSecondaryMenu((int)MainMenuPanelSelectionEnums.Beginning);
     }
 
     public void OnClickCloseCustomiseScenarioPanel()

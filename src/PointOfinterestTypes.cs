@@ -20,5 +20,6 @@ public enum PointOfInterestTypes
     CaveSystem,
     OilRig,
     DecimatedWhale,
-    ToxicCarcass
+    ToxicCarcass,
+    None
 }

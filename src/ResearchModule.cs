@@ -231,7 +231,7 @@ public class ResearchModule : MonoBehaviour, ISaveable, IBuildingFunctions
         SceneReferenceController sceneRef = SceneReferenceController.SR;
         BiomeController biomeController = sceneRef.biomeController;
 
-        GeneratedBiome detectedBiome = biomeController.generatedBiomes[biomeController.GetNearestBiomeIndex(transform.position)];
+        Biome detectedBiome = biomeController.generatedBiomes[biomeController.GetNearestBiomeIndex(transform.position)];
 
         if (!attachmentBase.applicableBiomeTypes.Contains(detectedBiome.biomeType))
         {

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using UnityEngine;
+using SYLALIA.Buildings;
 
 public class ResourceManager : MonoBehaviour, IInitialise, ISaveable
 {

@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// Why a production module is or is not producing.
-/// </summary>
-public enum ProductionModuleState { Paused, Producing, StockpileLimitReached, WaitingForInputResorces, Inactive }
 
 /// <summary>
 /// Inspector record for a resource prefab with normal and clicked sprites.

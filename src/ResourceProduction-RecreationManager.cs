@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using UnityEngine;
 using UnityEngine.Events;
 using static RecreationalModule;
-public enum RecreationBuildingTypes { DataOrientatedModuleKnowledgeDevelopment, PhysicalMaintenance, CrewMoraleBooster }
 /// <summary>
 /// Tracks buildings inside its area of effect, highlights them while placing or selected, and gives
 /// crew a health boost for the PhysicalMaintenance type.

@@ -115,7 +115,7 @@ public class ResourceTag : UITag
         {
             tagHighlightImage.color = SceneReferenceController.SR.resourceController.categoryColoursDark[2];
             tagBackgroundImage.color = SceneReferenceController.SR.resourceController.categoryColours[2];
-        } else if (resource.resourceCategory == ResourceCategory.RawMaterial)
+        } else if (resource.resourceCategory == ResourceCategory.Resource)
         {
             tagHighlightImage.color = SceneReferenceController.SR.resourceController.categoryColoursDark[1];
             tagBackgroundImage.color = SceneReferenceController.SR.resourceController.categoryColours[1];
@@ -153,7 +153,7 @@ public class ResourceTag : UITag
             tagHighlightImage.color = SceneReferenceController.SR.resourceController.categoryColours[2];
             tagBackgroundImage.color = SceneReferenceController.SR.resourceController.categoryColoursDark[2];
         }
-        else if (expeditionObject.destinationResource.resourceCategory == ResourceCategory.RawMaterial)
+        else if (expeditionObject.destinationResource.resourceCategory == ResourceCategory.Resource)
         {
             tagIconImage.color = SceneReferenceController.SR.resourceController.categoryColours[1];
             tagHighlightImage.color = SceneReferenceController.SR.resourceController.categoryColours[1];

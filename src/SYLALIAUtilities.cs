@@ -149,7 +149,7 @@ public static class SYLALIAUtilities
         return false;
     }
 
-    public static bool EqualsWithErrorMargin(float first, float second, float margin)
+    public static bool EqualsWithErrorMargin(float first, float second, float margin = 0.1f)
     {
         return Mathf.Abs(first - second) <= margin;
     }
@@ -217,7 +217,7 @@ public static class SYLALIAUtilities
     /// Position and rotation are set in world space, scale in local space. The arrays need at least
     /// 3, 4 and 3 entries.
     /// </summary>
-    public static void DeserializeTransform(Transform t, SerializedTransform T)
+    public static void DeserializeTransform(this Transform t, SerializedTransform T)
     {
         t.position = new Vector3(T.position[0], T.position[1], T.position[2]);
         t.rotation = new Quaternion(T.rotation[0], T.rotation[1], T.rotation[2], T.rotation[3]);
@@ -343,7 +343,7 @@ public static class SYLALIAUtilities
     /// <summary>
     /// Appends to output without clearing it first, so output must already exist.
     /// </summary>
-    public static void Where<T>(List<T> list, ref List<T> output, System.Func<T, bool> filter)
+    public static void Where<T>(this List<T> list, ref List<T> output, System.Func<T, bool> filter)
     {
         for (int i = 0; i < list.Count; i++)
         {
@@ -352,7 +352,7 @@ public static class SYLALIAUtilities
         }
     }
 
-    public static void Where<T>(System.Collections.ObjectModel.Collection<T> list, ref List<T> output, System.Func<T, bool> filter)
+    public static void Where<T>(this System.Collections.ObjectModel.Collection<T> list, ref List<T> output, System.Func<T, bool> filter)
     {
         for (int i = 0; i < list.Count; i++)
         {

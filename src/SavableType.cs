@@ -11,5 +11,6 @@ public enum SavableType
     Submarine,
     Preinstantiated,
     CrewManager,
-    EventManager
+    EventManager,
+    EnvironmentController
 }

@@ -191,7 +191,7 @@ public class TechTreeController : MonoBehaviour, ISaveable, IInitialise
     {
         // Each type is copied into its own subclass so later casts to TechTreeUnlockItem or
         // TechTreeUpgradeItem succeed. Items with any other type value are not added at all.
-        if (techTreeItem.techTreeItemType == TechTreeItemType.BuildingUnlock)
+        if (techTreeItem.techTreeItemType == TechTreeItemType.Unlock)
         {
             // Working on copies means state changes during play do not touch the shared
             // ScriptableObject templates.
@@ -228,7 +228,7 @@ public class TechTreeController : MonoBehaviour, ISaveable, IInitialise
         allTechTreeItemStates.Add(item.itemState);
 
         // If item is a building unlock make one add it to unlock lists
-        if (item.techTreeItemType == TechTreeItemType.BuildingUnlock)
+        if (item.techTreeItemType == TechTreeItemType.Unlock)
         {
             TechTreeUnlockItem unlockItem = (TechTreeUnlockItem)item;
 
@@ -360,7 +360,7 @@ public class TechTreeController : MonoBehaviour, ISaveable, IInitialise
 
         for (int i = 0; i < allTechTreeItems.Count; i++)
         {
-            if (allTechTreeItems[i].techTreeItemType == TechTreeItemType.BuildingUnlock)
+            if (allTechTreeItems[i].techTreeItemType == TechTreeItemType.Unlock)
             {
                 // Get a reference to the selection items so that the tech tree can toggle the isLocked
                 TechTreeUnlockItem item = (TechTreeUnlockItem)allTechTreeItems[i];
@@ -443,7 +443,7 @@ public class TechTreeController : MonoBehaviour, ISaveable, IInitialise
 
     private void UpdateBuildingSelectionLockState(TechTreeItem item)
     {
-        if (item.techTreeItemType == TechTreeItemType.BuildingUnlock)
+        if (item.techTreeItemType == TechTreeItemType.Unlock)
         {
             TechTreeUnlockItem unlockItem = (TechTreeUnlockItem)item;
 
@@ -554,7 +554,7 @@ public class TechTreeController : MonoBehaviour, ISaveable, IInitialise
         // even if they did not set it first.
         currentItem.itemState = ItemState.Unlocked;
 
-        if (currentItem.techTreeItemType == TechTreeItemType.BuildingUnlock)
+        if (currentItem.techTreeItemType == TechTreeItemType.Unlock)
         {
             TechTreeUnlockItem currentUnlockItem = (TechTreeUnlockItem)currentItem;
 
@@ -568,7 +568,7 @@ public class TechTreeController : MonoBehaviour, ISaveable, IInitialise
         {
             TechTreeUpgradeItem currentUpgradeItem = (TechTreeUpgradeItem)currentItem;
 
-            if (currentUpgradeItem.techTreeUpgradeType == TechTreeUpgradeType.ToolStation)
+            if (currentUpgradeItem.techTreeUpgradeType == TechTreeUpgradeType.BuildingEffectivness)
             {
                 upgradeController.SetAllCurrentPlacedBuildingUpgrades(currentUpgradeItem.buildingToUpgrade, currentUpgradeItem.upgradeMultiplier, currentUpgradeItem.itemID);
             }
@@ -598,7 +598,7 @@ public class TechTreeController : MonoBehaviour, ISaveable, IInitialise
 
     public bool isBuildingUnlocked(BuildingTypesEnum buildingType)
     {
-        TechTreeItem currentItem = allTechTreeUnlockItems.FirstOrDefault(x => x.techTreeItemType == TechTreeItemType.BuildingUnlock && x.buildingType == buildingType);
+        TechTreeItem currentItem = allTechTreeUnlockItems.FirstOrDefault(x => x.techTreeItemType == TechTreeItemType.Unlock && x.buildingType == buildingType);
 
         // A building with no tech item that unlocks it counts as always unlocked.
         if (currentItem == null)
@@ -790,7 +790,7 @@ public class TechTreeController : MonoBehaviour, ISaveable, IInitialise
                     // dropped.
                     continue;
                 }
-                if (techTreeSCManager.techTreeItems[i].techTreeItemType == TechTreeItemType.BuildingUnlock)
+                if (techTreeSCManager.techTreeItems[i].techTreeItemType == TechTreeItemType.Unlock)
                 {
                     TechTreeUnlockItem copyOfItem = (TechTreeUnlockItem)SYLALIAUtilities.CreateCopyScriptableObject(techTreeSCManager.techTreeItems[i]);
 

@@ -39,7 +39,7 @@ public class TechTreeSlot : MonoBehaviour
         set
         {
             selectedDirection = value;
-            if (selectedDirection == TechTreeSlotDirection.None)
+            if (selectedDirection == TechTreeSlotDirection.none)
             {
                 return;
             }

@@ -237,7 +237,7 @@ public class Tier
     /// Retries random positions until one passes every check or placementAttemptLimit is reached.
     /// On failure the biome keeps its last tried position and is still recorded in biomesInTier.
     /// </summary>
-    public void TryToPlaceBiome(Biome biome, BiomeDetails biomeDetails, Vector3 center, List<Biome> placedBiomes, int recursionCount)
+    public void TryToPlaceBiome(Biome biome, BiomeDetails biomeDetails, Vector3 center, List<Biome> placedBiomes, int recursionCount = 0)
     {
         if (!biomesInTier.Contains(biome))
             biomesInTier.Add(biome);

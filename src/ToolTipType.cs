@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public enum ToolTipType
 {
-    Simple, TechTreeUnlock
+    Simple, TechTreeUnlock, resource
 }

@@ -28,7 +28,7 @@ public class UIObjective : MonoBehaviour
         // stored as the current message.
         SceneReferenceController.SR.menuController.menuControllerMessagingSystem.currentMessage = SceneReferenceController.SR.messageManager.recievedMessages.FirstOrDefault(x => x.eventUID == eventUID);
         SceneReferenceController.SR.menuController.menuControllerMessagingSystem.pinnedObjectiveEventBase = GetRelatedEventForPinnedObjective();
-        SceneReferenceController.SR.menuController.menuControllerFullscreenMenus.OpenMessageLogFromPinnedObjective((int)FullscreenMenus.FullscreenMenuType.MessagingSystem);
+        SceneReferenceController.SR.menuController.menuControllerFullscreenMenus.OpenMessageLogFromPinnedObjective((int)FullScreenMenuType.MessagingSystem);
     }
 
     private ObjectiveEventBase GetRelatedEventForPinnedObjective()

@@ -197,7 +197,7 @@ public class UpgradeController : MonoBehaviour, ISaveable, IInitialise
 
     /// <summary>
     /// Returns value unchanged when the upgrade is locked or its category is neither Capacity nor
-    /// Multiplier.
+    /// Percentage.
     /// </summary>
     public float CheckUpgradeUnlockedAndApply(float value, int ID)
     {
@@ -220,7 +220,7 @@ public class UpgradeController : MonoBehaviour, ISaveable, IInitialise
                 return value;
             }
 
-            if (upgradeItem.techTreeUpgradeCategory == TechTreeUpgradeCategory.Multiplier)
+            if (upgradeItem.techTreeUpgradeCategory == TechTreeUpgradeCategory.Percentage)
             {
                 value *= multiplier;
                 return value;

@@ -650,7 +650,7 @@ public class AreaLightManager : MonoBehaviour, IInitialise
             {
                 areaLightBuildingModules[i].lightModule.LightFlickerOff();
 
-                areaLightBuildingModules[i].lightModule.SetBiomeLightColor((isOn) ? LightType.UV : ((SceneReferenceController.SR.resourceController.IsEmergencyMode) ? LightType.Emergency : LightType.Normal));
+                areaLightBuildingModules[i].lightModule.SetBiomeLightColor((isOn) ? LightType.UV : ((SceneReferenceController.SR.resourceController.IsEmergencyMode) ? LightType.Emergency : LightType.Default));
             }
         }
     }

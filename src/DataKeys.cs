@@ -1,0 +1,4 @@
+// Namespace imported by SubSearchInventory; nothing in it is used yet.
+namespace DataKeys
+{
+}

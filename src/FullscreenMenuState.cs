@@ -1,0 +1,7 @@
+/// <summary>
+/// Full screen menus by the index MenuControllerFullscreenMenus.OpenFullScreenPanels takes.
+/// </summary>
+public enum FullscreenMenuState
+{
+    ExpeditionMenu = (int)FullScreenMenuType.Exploration
+}

@@ -1,0 +1,4 @@
+// Namespace imported by the power grid and power line modules; nothing in it is used yet.
+namespace MyNamespaceForHighDemandRefrences
+{
+}

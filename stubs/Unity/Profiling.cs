@@ -1,0 +1,50 @@
+// Stand-in for Unity.Profiling: ProfilerMarker with Begin/End/Auto (no profiler; markers only nest-check).
+using System;
+
+namespace Unity.Profiling
+{
+    public struct ProfilerMarker
+    {
+        private readonly string name;
+
+        public ProfilerMarker(string name)
+        {
+            this.name = name;
+        }
+
+        public string Name { get { return name; } }
+
+        public void Begin()
+        {
+        }
+
+        public void Begin(UnityEngine.Object contextUnityObject)
+        {
+        }
+
+        public void End()
+        {
+        }
+
+        public AutoScope Auto()
+        {
+            return new AutoScope(this);
+        }
+
+        public struct AutoScope : IDisposable
+        {
+            private readonly ProfilerMarker marker;
+
+            internal AutoScope(ProfilerMarker marker)
+            {
+                this.marker = marker;
+                marker.Begin();
+            }
+
+            public void Dispose()
+            {
+                marker.End();
+            }
+        }
+    }
+}

@@ -1,0 +1,278 @@
+// Stand-in for UnityEngine.AI: NavMeshAgent, NavMeshPath, NavMesh queries, NavMeshSurface, NavMeshObstacle (no baked mesh: paths are straight lines, agents hold state).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.AI
+{
+    public enum NavMeshPathStatus
+    {
+        PathComplete = 0,
+        PathPartial = 1,
+        PathInvalid = 2
+    }
+
+    public enum ObstacleAvoidanceType
+    {
+        NoObstacleAvoidance = 0,
+        LowQualityObstacleAvoidance = 1,
+        MedQualityObstacleAvoidance = 2,
+        GoodQualityObstacleAvoidance = 3,
+        HighQualityObstacleAvoidance = 4
+    }
+
+    public enum NavMeshObstacleShape
+    {
+        Capsule = 0,
+        Box = 1
+    }
+
+    public struct NavMeshHit
+    {
+        public Vector3 position;
+        public Vector3 normal;
+        public float distance;
+        public int mask;
+        public bool hit;
+    }
+
+    public class NavMeshPath
+    {
+        internal Vector3[] pathCorners = new Vector3[0];
+
+        public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
+
+        public Vector3[] corners { get { return (Vector3[])pathCorners.Clone(); } }
+
+        public int GetCornersNonAlloc(Vector3[] results)
+        {
+            int n = Math.Min(results.Length, pathCorners.Length);
+            Array.Copy(pathCorners, results, n);
+            return n;
+        }
+
+        public void ClearCorners()
+        {
+            pathCorners = new Vector3[0];
+            status = NavMeshPathStatus.PathInvalid;
+        }
+
+        internal void SetStraight(Vector3 from, Vector3 to)
+        {
+            pathCorners = new[] { from, to };
+            status = NavMeshPathStatus.PathComplete;
+        }
+    }
+
+    /// <summary>With no baked navigation mesh, every position counts as on the mesh.</summary>
+    public static class NavMesh
+    {
+        public const int AllAreas = -1;
+
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+        {
+            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = areaMask, hit = true };
+            return true;
+        }
+
+        public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
+        {
+            path.SetStraight(sourcePosition, targetPosition);
+            return true;
+        }
+    }
+
+    public class NavMeshData : Object
+    {
+        public Vector3 position;
+        public Quaternion rotation = Quaternion.identity;
+        public Bounds sourceBounds;
+    }
+
+    /// <summary>Holds its target and a straight path to it; it does not move on its own.</summary>
+    public class NavMeshAgent : Behaviour
+    {
+        private Vector3 target;
+        private NavMeshPath currentPath = new NavMeshPath();
+
+        public float speed = 3.5f;
+        public float angularSpeed = 120f;
+        public float acceleration = 8f;
+        public float stoppingDistance;
+        public bool autoBraking = true;
+        public bool autoRepath = true;
+        public float radius = 0.5f;
+        public float height = 2f;
+        public float baseOffset;
+        public int areaMask = NavMesh.AllAreas;
+        public int agentTypeID;
+        public int avoidancePriority = 50;
+        public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
+        public bool isStopped;
+        public bool updatePosition = true;
+        public bool updateRotation = true;
+        public Vector3 velocity;
+
+        public bool hasPath { get { return currentPath.pathCorners.Length > 0; } }
+        public bool pathPending { get { return false; } }
+        public bool isOnNavMesh { get { return enabled && gameObject.activeInHierarchy; } }
+        public NavMeshPathStatus pathStatus { get { return currentPath.status; } }
+
+        public Vector3 nextPosition
+        {
+            get { return transform.position; }
+            set { transform.position = value; }
+        }
+
+        /// <summary>The set target, or the agent's own position when it has no path.</summary>
+        public Vector3 destination
+        {
+            get { return hasPath ? target : transform.position; }
+            set { SetDestination(value); }
+        }
+
+        public float remainingDistance
+        {
+            get { return hasPath ? Vector3.Distance(transform.position, target) : 0f; }
+        }
+
+        public Vector3 steeringTarget { get { return hasPath ? target : transform.position; } }
+
+        public NavMeshPath path
+        {
+            get
+            {
+                NavMeshPath copy = new NavMeshPath();
+                copy.pathCorners = (Vector3[])currentPath.pathCorners.Clone();
+                copy.status = currentPath.status;
+                return copy;
+            }
+            set { SetPath(value); }
+        }
+
+        public bool SetDestination(Vector3 target)
+        {
+            if (!isOnNavMesh)
+            {
+                Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh.");
+                return false;
+            }
+            this.target = target;
+            currentPath.SetStraight(transform.position, target);
+            return true;
+        }
+
+        public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
+        {
+            path.SetStraight(transform.position, targetPosition);
+            return true;
+        }
+
+        public bool SetPath(NavMeshPath path)
+        {
+            if (path == null || path.pathCorners.Length == 0)
+            {
+                ResetPath();
+                return false;
+            }
+            currentPath.pathCorners = (Vector3[])path.pathCorners.Clone();
+            currentPath.status = path.status;
+            target = path.pathCorners[path.pathCorners.Length - 1];
+            return true;
+        }
+
+        public void ResetPath()
+        {
+            currentPath.ClearCorners();
+        }
+
+        /// <summary>Moves the agent (and its transform) and drops its path.</summary>
+        public bool Warp(Vector3 newPosition)
+        {
+            transform.position = newPosition;
+            ResetPath();
+            return true;
+        }
+
+        public void Move(Vector3 offset)
+        {
+            transform.position += offset;
+        }
+    }
+
+    public class NavMeshObstacle : Behaviour
+    {
+        public NavMeshObstacleShape shape = NavMeshObstacleShape.Capsule;
+        public Vector3 center;
+        public Vector3 size = new Vector3(1f, 1f, 1f);
+        public float radius = 0.5f;
+        public float height = 2f;
+        public bool carving;
+        public Vector3 velocity;
+    }
+
+    public enum CollectObjects
+    {
+        All = 0,
+        Volume = 1,
+        Children = 2
+    }
+
+    /// <summary>Baking is only recorded: a build gives the surface fresh NavMeshData.</summary>
+    public class NavMeshSurface : MonoBehaviour
+    {
+        public int agentTypeID;
+        public CollectObjects collectObjects = CollectObjects.All;
+        public Vector3 size = new Vector3(10f, 10f, 10f);
+        public Vector3 center = new Vector3(0f, 2f, 0f);
+        public LayerMask layerMask = -1;
+        public int defaultArea;
+        public NavMeshData navMeshData;
+        public int buildCount;
+
+        public static List<NavMeshSurface> activeSurfaces
+        {
+            get
+            {
+                List<NavMeshSurface> list = new List<NavMeshSurface>();
+                foreach (NavMeshSurface s in Object.FindObjectsOfType<NavMeshSurface>())
+                {
+                    if (s.isActiveAndEnabled)
+                    {
+                        list.Add(s);
+                    }
+                }
+                return list;
+            }
+        }
+
+        public void BuildNavMesh()
+        {
+            NavMeshData data = new NavMeshData();
+            data.name = gameObject.name;
+            data.position = transform.position;
+            data.rotation = transform.rotation;
+            navMeshData = data;
+            buildCount++;
+        }
+
+        /// <summary>Completes at once: there is no mesh to rebuild.</summary>
+        public AsyncOperation UpdateNavMesh(NavMeshData data)
+        {
+            if (data == null)
+            {
+                throw new ArgumentNullException(nameof(data));
+            }
+            buildCount++;
+            return AsyncOperation.CreateCompleted();
+        }
+
+        public void RemoveData()
+        {
+            navMeshData = null;
+        }
+
+        public void AddData()
+        {
+        }
+    }
+}

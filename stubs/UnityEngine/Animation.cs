@@ -1,0 +1,226 @@
+// Stand-in for UnityEngine animation: Animator (parameter and state values only), RuntimeAnimatorController, AnimationClip, AnimatorStateInfo.
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+    public enum AnimatorControllerParameterType
+    {
+        Float = 1,
+        Int = 3,
+        Bool = 4,
+        Trigger = 9
+    }
+
+    public class AnimatorControllerParameter
+    {
+        public string name = "";
+        public AnimatorControllerParameterType type = AnimatorControllerParameterType.Float;
+        public float defaultFloat;
+        public int defaultInt;
+        public bool defaultBool;
+
+        public int nameHash { get { return Animator.StringToHash(name); } }
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length;
+        public float frameRate = 60f;
+        public bool isLooping;
+    }
+
+    /// <summary>
+    /// The controller asset. Unity reads states and parameters from the asset; here the scene or
+    /// host fills stateNames (layer 0 first) and parameters.
+    /// </summary>
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips = new AnimationClip[0];
+        public List<AnimatorControllerParameter> parameters = new List<AnimatorControllerParameter>();
+        public List<List<string>> layerStateNames = new List<List<string>>();
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal int nameHash;
+        internal float normalized;
+        internal float stateLength;
+        internal float stateSpeed;
+        internal bool looping;
+
+        public int shortNameHash { get { return nameHash; } }
+        public int fullPathHash { get { return nameHash; } }
+        public float normalizedTime { get { return normalized; } }
+        public float length { get { return stateLength; } }
+        public float speed { get { return stateSpeed; } }
+        public bool loop { get { return looping; } }
+
+        public bool IsName(string name)
+        {
+            return Animator.StringToHash(name) == nameHash;
+        }
+    }
+
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+        private readonly Dictionary<int, int> ints = new Dictionary<int, int>();
+        private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+        private readonly Dictionary<int, int> currentState = new Dictionary<int, int>();
+        private readonly Dictionary<int, float> stateNormalizedTime = new Dictionary<int, float>();
+
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public float speed = 1f;
+        public bool applyRootMotion;
+        public bool keepAnimatorStateOnDisable;
+
+        private static uint[] crcTable;
+
+        /// <summary>CRC-32 of the UTF-8 name, as Unity hashes state and parameter names.</summary>
+        public static int StringToHash(string name)
+        {
+            if (crcTable == null)
+            {
+                uint[] table = new uint[256];
+                for (uint n = 0; n < 256; n++)
+                {
+                    uint c = n;
+                    for (int k = 0; k < 8; k++)
+                    {
+                        c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
+                    }
+                    table[n] = c;
+                }
+                crcTable = table;
+            }
+            uint crc = 0xFFFFFFFFu;
+            foreach (byte b in Encoding.UTF8.GetBytes(name ?? ""))
+            {
+                crc = crcTable[(crc ^ b) & 0xFF] ^ (crc >> 8);
+            }
+            return unchecked((int)(crc ^ 0xFFFFFFFFu));
+        }
+
+        public AnimatorControllerParameter[] parameters
+        {
+            get { return runtimeAnimatorController != null ? runtimeAnimatorController.parameters.ToArray() : new AnimatorControllerParameter[0]; }
+        }
+
+        public int parameterCount { get { return parameters.Length; } }
+
+        public int layerCount
+        {
+            get { return runtimeAnimatorController != null ? Math.Max(1, runtimeAnimatorController.layerStateNames.Count) : 0; }
+        }
+
+        private AnimatorControllerParameter FindParameter(int id)
+        {
+            if (runtimeAnimatorController == null)
+            {
+                return null;
+            }
+            foreach (AnimatorControllerParameter p in runtimeAnimatorController.parameters)
+            {
+                if (p.nameHash == id)
+                {
+                    return p;
+                }
+            }
+            return null;
+        }
+
+        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
+        public void SetFloat(int id, float value) { floats[id] = value; }
+        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
+        public float GetFloat(int id)
+        {
+            if (floats.TryGetValue(id, out float v)) return v;
+            AnimatorControllerParameter p = FindParameter(id);
+            return p != null ? p.defaultFloat : 0f;
+        }
+
+        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
+        public void SetInteger(int id, int value) { ints[id] = value; }
+        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
+        public int GetInteger(int id)
+        {
+            if (ints.TryGetValue(id, out int v)) return v;
+            AnimatorControllerParameter p = FindParameter(id);
+            return p != null ? p.defaultInt : 0;
+        }
+
+        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+        public void SetBool(int id, bool value) { bools[id] = value; }
+        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
+        public bool GetBool(int id)
+        {
+            if (bools.TryGetValue(id, out bool v)) return v;
+            AnimatorControllerParameter p = FindParameter(id);
+            return p != null && p.defaultBool;
+        }
+
+        /// <summary>A trigger stays set until reset (no state machine consumes it here).</summary>
+        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+        public void SetTrigger(int id) { bools[id] = true; }
+        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
+        public void ResetTrigger(int id) { bools[id] = false; }
+
+        public bool HasState(int layerIndex, int stateID)
+        {
+            if (runtimeAnimatorController == null || layerIndex < 0 || layerIndex >= runtimeAnimatorController.layerStateNames.Count)
+            {
+                return false;
+            }
+            foreach (string state in runtimeAnimatorController.layerStateNames[layerIndex])
+            {
+                if (StringToHash(state) == stateID)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            Play(StringToHash(stateName), layer, normalizedTime);
+        }
+
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            int l = layer < 0 ? 0 : layer;
+            currentState[l] = stateNameHash;
+            stateNormalizedTime[l] = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+        }
+
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
+        {
+            Play(stateName, layer, normalizedTimeOffset);
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            AnimatorStateInfo info = new AnimatorStateInfo();
+            currentState.TryGetValue(layerIndex, out info.nameHash);
+            stateNormalizedTime.TryGetValue(layerIndex, out info.normalized);
+            info.stateSpeed = speed;
+            return info;
+        }
+
+        public bool IsInTransition(int layerIndex)
+        {
+            return false;
+        }
+
+        public void Rebind()
+        {
+            floats.Clear();
+            ints.Clear();
+            bools.Clear();
+            currentState.Clear();
+            stateNormalizedTime.Clear();
+        }
+    }
+}

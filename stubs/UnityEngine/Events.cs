@@ -1,0 +1,81 @@
+// Stand-in for UnityEngine.Events: UnityEvent, UnityEvent<T0>, UnityAction, UnityAction<T0> (runtime listeners, real invocation).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    /// <summary>Listener list shared by the UnityEvent forms. (Instantiate copies engine stand-ins whole, so a
+    /// clone keeps the listeners, remapped into the clone, as inspector-set listeners are in Unity.)</summary>
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        private List<Delegate> runtimeListeners;
+
+        private List<Delegate> Listeners
+        {
+            get { return runtimeListeners ?? (runtimeListeners = new List<Delegate>()); }
+        }
+
+        protected void AddDelegate(Delegate call)
+        {
+            if (call != null)
+            {
+                Listeners.Add(call);
+            }
+        }
+
+        protected void RemoveDelegate(Delegate call)
+        {
+            if (call == null || runtimeListeners == null)
+            {
+                return;
+            }
+            // Unity removes every registration of the same target and method.
+            runtimeListeners.RemoveAll(d => d.Method == call.Method && Equals(d.Target, call.Target));
+        }
+
+        public void RemoveAllListeners()
+        {
+            runtimeListeners?.Clear();
+        }
+
+        /// <summary>A snapshot, so listeners added or removed during Invoke take effect next time.</summary>
+        protected Delegate[] GetCalls()
+        {
+            return runtimeListeners == null ? Array.Empty<Delegate>() : runtimeListeners.ToArray();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction call) { RemoveDelegate(call); }
+
+        public void Invoke()
+        {
+            foreach (Delegate d in GetCalls())
+            {
+                ((UnityAction)d)();
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction<T0> call) { RemoveDelegate(call); }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (Delegate d in GetCalls())
+            {
+                ((UnityAction<T0>)d)(arg0);
+            }
+        }
+    }
+}
