@@ -22,7 +22,7 @@ public class AddDocksToBase : EventTaskBase
         {
             for (int i = 0; i < SceneReferenceController.SR.crewManager.allCrew.Count; i++)
             {
-                List<MovableCoordinate> tempMove = SceneReferenceController.SR.crewManager.crewNavigationManager.CheckPathViaDocks(SceneReferenceController.SR.crewManager.allCrew[i], targetBuildingModule, true);
+                CheckPathViaDockDetails tempMove = SceneReferenceController.SR.crewManager.crewNavigationManager.CheckPathViaDocks(SceneReferenceController.SR.crewManager.allCrew[i], targetBuildingModule, true);
                 if (tempMove != null)
                 {
                     TaskComplete();
@@ -72,7 +72,7 @@ public class AddDocksToBase : EventTaskBase
         {
             for (int i = 0; i < SceneReferenceController.SR.crewManager.allCrew.Count; i++)
             {
-                List<MovableCoordinate> tempMove = SceneReferenceController.SR.crewManager.crewNavigationManager.CheckPathViaDocks(SceneReferenceController.SR.crewManager.allCrew[i], targetBuildingModule, true);
+                CheckPathViaDockDetails tempMove = SceneReferenceController.SR.crewManager.crewNavigationManager.CheckPathViaDocks(SceneReferenceController.SR.crewManager.allCrew[i], targetBuildingModule, true);
                 if (tempMove != null)
                 {
                     TaskComplete();

@@ -124,13 +124,13 @@ public class BiomeController : MonoBehaviour, IInitialise
                 {
                     if (filter(generatedBiomes[i]))
                     {
-                        closestDistance = Mathf.Min(xDist, zDist);
+                        closestDistance = dist;
                         closestBiomeIndex = i;
                     }
                 }
                 else
                 {
-                    closestDistance = Mathf.Min(xDist, zDist);
+                    closestDistance = dist;
                     closestBiomeIndex = i;
                 }
             }

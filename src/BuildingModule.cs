@@ -1980,9 +1980,7 @@ public class BuildingModule : NonLivingObject, ISaveable, IModdable, IBuildingFu
         {
             if (connectedTunnels[i] == null)
             {
-                // This branch runs only when the entry is null, so
-                // connectedTunnels[i].buildingModule throws here before the log is written.
-                Debug.LogError("Tried to save null building into connected tunnels lists, this is likely a deleted tunnel that has not been removed from this list. " + objectName + ". " + connectedTunnels[i].buildingModule.objectName);
+                Debug.LogError("Tried to save null building into connected tunnels lists, this is likely a deleted tunnel that has not been removed from this list. " + objectName);
             }
             else
             {

@@ -63,9 +63,8 @@ public class BuildingSelectionBehaviour : MonoBehaviour, IPointerEnterHandler, I
                 }
                 else
                 {
-                    // Not enough resources hides this whole button and also shows the lock
-                    // overlay.
-                    ActivateLocked();
+                    // Not enough resources shows the lock overlay.
+                    ActivateLockedOverlay();
                 }
             }
             else

@@ -592,7 +592,7 @@ public class CloningManager : MonoBehaviour, ISaveable, IInitialise
         return new SaveEntityData
         {
             additionalCloningVatsPerLab = additionalCloningVatsPerLab,
-            defaultTimeToClone = DefaultTimeToClone,
+            defaultTimeToClone = this.defaultTimeToClone,
             numOfClonesToCreate = numOfClonesToCreate,
             slotAdditionModifier = slotAdditionModifier,
             batchNum = batchNum,

@@ -39,9 +39,9 @@ public class ControllableUnitRepairingState : IControllable
     {
         if (controllableUnit.targetBuildingModule != null)
         {
-            // The unit stays here once the building has left the Repairing state, and goes idle
-            // while the building is still Repairing or when the target is gone.
-            if (controllableUnit.targetBuildingModule.currentBuildingIntegrityState != BuildingModule.BuildingIntegrityState.Repairing)
+            // The unit stays here while the building is Repairing, and goes idle once it has left
+            // that state or when the target is gone.
+            if (controllableUnit.targetBuildingModule.currentBuildingIntegrityState == BuildingModule.BuildingIntegrityState.Repairing)
             {
                 return controllableUnit.CurrentState;
             }

@@ -626,8 +626,6 @@ public class CrewManager : MonoBehaviour, ISaveable, IInitialise
                 // it below zero and lift health above its base value.
                 crew.LowQualityAirHealthAffector -= lowQualityAirHealthDecrease;
                 break;
-            case OxygenManager.AirQualityThresholds.Safe:
-                break;
             case OxygenManager.AirQualityThresholds.Unsafe:
                 crew.LowQualityAirHealthAffector += lowQualityAirHealthDecrease;
                 break;

@@ -28,7 +28,7 @@ public class EffectorAttachmentModule : MonoBehaviour
                 SceneReferenceController.SR.researchManager.AddRemovePowerMultiplier(-multiplierValue);
                 break;
             case ResearchAttachmentEffectorCategory.CaptureRate:
-                SceneReferenceController.SR.researchManager.AddRemovePowerMultiplier(-multiplierValue);
+                SceneReferenceController.SR.researchManager.AddRemoveCaptureRateMultiplier(-multiplierValue);
                 break;
         }
     }
@@ -44,7 +44,7 @@ public class EffectorAttachmentModule : MonoBehaviour
                 SceneReferenceController.SR.researchManager.AddRemovePowerMultiplier(multiplierValue);
                 break;
             case ResearchAttachmentEffectorCategory.CaptureRate:
-                SceneReferenceController.SR.researchManager.AddRemovePowerMultiplier(multiplierValue);
+                SceneReferenceController.SR.researchManager.AddRemoveCaptureRateMultiplier(multiplierValue);
                 break;
         }
     }

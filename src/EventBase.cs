@@ -266,9 +266,8 @@ public class EventBase : ScriptableObject, ISaveable
     public bool CheckSuccessful(Decision selectedDecision)
     {
         // Random.Range with int arguments excludes the upper bound, so the roll is 0 to 99
-        // inclusive. Because the test is <=, a chance of 0 still succeeds on a roll of 0, which is
-        // 1 in 100. Any chance of 99 or more always succeeds.
-        if (Random.Range(0, 100) <= selectedDecision.chanceOfSuccess) //return true if rand value <= chance of sucess
+        // inclusive and a chance of N succeeds N times in 100.
+        if (Random.Range(0, 100) < selectedDecision.chanceOfSuccess) //return true if rand value < chance of sucess
         {
             return true;
         }

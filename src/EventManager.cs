@@ -565,11 +565,12 @@ public class EventManager : MonoBehaviour, ISaveable
 
     public void EventComplete(EventBase currentEvent)
     {
-        // The order matters: the event leaves the active list and is unpinned before the strand
-        // checks. That way unlock logic sees it as completed.
+        // The order matters: the event is unpinned while still in the active list (where
+        // RemovePinnedEvent looks for it), then leaves that list before the strand checks. That
+        // way unlock logic sees it as completed.
+        RemovePinnedEvent(currentEvent.uniqueID);
         currentActiveEvents.Remove(currentEvent);
         completedEvents.Add(currentEvent);
-        RemovePinnedEvent(currentEvent.uniqueID);
 
         eventTriggerManager.CheckForNewEventStrandUnlocks(currentEvent);
 

@@ -75,10 +75,9 @@ public class ExplorationManager : MonoBehaviour, ISaveable, IInitialise
                         for(int i = 0;i < 2;i++)
                         {
                             // The int overload of Random.Range excludes the upper bound, so rand
-                            // is always 0, 1 or 2. Each of the two passes picks one of the three
-                            // unlock kinds with equal odds, and both passes may pick the same
-                            // kind.
-                            int rand = UnityEngine.Random.Range(0, 3);
+                            // is 0 to 3. Each of the two passes picks one of the four unlock kinds
+                            // with equal odds, and both passes may pick the same kind.
+                            int rand = UnityEngine.Random.Range(0, 4);
 
                             switch (rand)
                             {

@@ -32,7 +32,7 @@ public static class ExtensionMethods
         if (animator.gameObject.activeInHierarchy)
         {
             int id = Animator.StringToHash(name); 
-            if (animator.HasState(0, id))
+            if (animator.HasState(layer, id))
             {
                 animator.Play(name, layer, normalizedTime);
             }

@@ -405,7 +405,7 @@ public class GenomeHuntingModule : MonoBehaviour, ISaveable, IBuildingFunctions
                 else
                 {
                     // An empty population holds the counter at full so that it never completes.
-                    counters[i] = trappableHabitants[0].captureTime;
+                    counters[i] = filteredAnimals[i].captureTime;
                 }
                     
                 // Progress bars are only updated when the UI has assigned one bar per counter.

@@ -292,7 +292,7 @@ public class LensController : MonoBehaviour {
 	/// warning material. Generators override the air-quality colour.
 	/// </summary>
 	private void UpdateOxygenLensBuildingVisuals(List<BuildingModule> buildingsToUpdate, bool lensEnabled) {
-		for (int ii = 0; ii < buildingsToUpdate.Count; ii++) {
+		for (int ii = buildingsToUpdate.Count - 1; ii >= 0; ii--) {
 			try {
 				if (buildingsToUpdate[ii] != null) {
 					if (lensEnabled) {
@@ -339,8 +339,6 @@ public class LensController : MonoBehaviour {
 						buildingsToUpdate[ii].SetAdditionalTunnelsMaterial(tunnelGlassMat);
 					}
 				} else {
-					// Removing while the index moves forward skips the entry that shifts into slot
-					// ii. That entry is handled on the next refresh.
 					buildingsToUpdate.RemoveAt(ii);
 				}
 			} catch (Exception e) {
@@ -449,7 +447,7 @@ public class LensController : MonoBehaviour {
 	}
 
 	private void UpdatePowerLensBuildingVisuals(List<BuildingModule> buildingsToUpdate, bool lensEnabled) {
-		for (int ii = 0; ii < buildingsToUpdate.Count; ii++) {
+		for (int ii = buildingsToUpdate.Count - 1; ii >= 0; ii--) {
 			if (buildingsToUpdate[ii] != null) {
 				if (lensEnabled) {
 					// Power uses the full requirement, not half. For example, 9 of 10 shows the
@@ -809,7 +807,7 @@ public class LensController : MonoBehaviour {
 							if (!habitats[jj].hasSnappedBuilding) {
 								habitats[jj].AddStatusTag(TagType.Building,
 									habitats[jj].rarityTagIndex.ToString(), 14,
-									(SubTagTypes)habitats[jj].rarityTagIndex, habitats[jj].gameObject, transform.position);
+									(SubTagTypes)habitats[jj].rarityTagIndex, habitats[jj].gameObject, habitats[jj].transform.position);
 							} else {
 								habitats[jj].RemoveObjectStatusTag(habitats[jj].rarityTagIndex.ToString());
 							}
@@ -998,7 +996,7 @@ public class LensController : MonoBehaviour {
 	}
 
 	private void UpdateMiningRelayVisuals(List<BuildingModule> miningRelaysToUpdate, bool lensEnabled) {
-		for (int ii = 0; ii < miningRelaysToUpdate.Count; ii++) {
+		for (int ii = miningRelaysToUpdate.Count - 1; ii >= 0; ii--) {
 			if (miningRelaysToUpdate[ii] != null) {
 				if (lensEnabled) {
 					for (int jj = 0; jj < miningRelaysToUpdate[ii].childBuildingPrefab.exteriorMeshes.Length; jj++) {

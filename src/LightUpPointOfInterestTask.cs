@@ -28,10 +28,7 @@ public class LightUpPointOfInterestTask : EventTaskBase
 
         // Only the lit event can complete this; a point already lit on entry waits for the next
         // one.
-        poi.onLit.AddListener((value) =>
-        {
-            POIDiscoverCheck(value);
-        });
+        poi.onLit.AddListener(POIDiscoverCheck);
     }
 
     //POI lit, check if built light, and if accepted POI, then complete Discover
@@ -51,12 +48,7 @@ public class LightUpPointOfInterestTask : EventTaskBase
     {
         base.TaskComplete();
         doOnce = false;
-        // A new lambda is a different delegate, so this removal does not detach the listener added
-        // on entry.
-        poi.onLit.RemoveListener((value) =>
-        {
-            POIDiscoverCheck(value);
-        });
+        poi.onLit.RemoveListener(POIDiscoverCheck);
     }
 
     private bool IsLitByBuiltLight()

@@ -31,9 +31,8 @@ public class LitTaskBase : EventTaskBase
                 var newResource = (Resource)newItems[i];
                 if (newResource.resourceType == taskResourceType && newResource.isLargeResourceDeposit == islargeResource)
                 {
-                    // There is no break, so more than one match in a single change calls
-                    // TaskComplete each time.
                     TaskComplete();
+                    return;
                 }
             }
         }

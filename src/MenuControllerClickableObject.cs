@@ -1130,7 +1130,7 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
                 }
                 else
                 {
-                    buildingOxygenGrid.text = oxygenGridinfo.OxygenGridName[oxygenGridinfo.OxygenGridName.Length - 1..];
+                    buildingOxygenGrid.text = oxygenGridinfo.OxygenGridName[(oxygenGridinfo.OxygenGridName.Length - 1)..];
                     buildingOxygenAmount.text = currentBuilding.CurrentOxygen + "/" + currentBuilding.RequiredOxygen;
                 }
             }

@@ -604,9 +604,7 @@ public class MenuControllerMessagingSystem : MonoBehaviour, IInitialise
             {
                 Debug.LogWarning("No ID");
 
-                // Removing during a forward loop shifts the next tag into slot i, so that tag is
-                // not checked on this pass.
-                for (int i = 0; i < SceneReferenceController.SR.eventManager.eventObjectTags.Count; i++)
+                for (int i = SceneReferenceController.SR.eventManager.eventObjectTags.Count - 1; i >= 0; i--)
                 {
                     if (SceneReferenceController.SR.eventManager.eventObjectTags[i].associatedEventUID == null)
                     {

@@ -651,12 +651,11 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
             }
         }
 
-        // For a negative yRotation, count is negative as well, so the loop below runs no times.
         int count = (int)(yRotation / 90);
 
         if (yRotation < 0)
         {
-            clockwiseRotations = count;
+            clockwiseRotations = Mathf.Abs(count);
 
             for (int i = 0; i < clockwiseRotations; i++)
             {
@@ -2101,7 +2100,7 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
         }
         else if (buildingModuleToPlace.buildingType == BuildingTypesEnum.OxygenGenerator || buildingModuleToPlace.buildingType == BuildingTypesEnum.AdvancedOxygenGenerator)
         {
-            upgradeController.CheckUpgradeUnlockedAndApply(buildingModuleToPlace.oxygenGeneratorModule.MaxOxygenOutput, 031);
+            buildingModuleToPlace.oxygenGeneratorModule.MaxOxygenOutput = upgradeController.CheckUpgradeUnlockedAndApply(buildingModuleToPlace.oxygenGeneratorModule.MaxOxygenOutput, 031);
         }
         else if (buildingModuleToPlace.buildingType == BuildingTypesEnum.CloningLab)
         {
@@ -2183,7 +2182,7 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
         }
         else if (buildingModuleToPlace.buildingType == BuildingTypesEnum.MarineStabiliser)
         {
-            SceneReferenceController.SR.stabiliserManager.stabilisers.Add(buildingModule.stabiliserModule);
+            SceneReferenceController.SR.stabiliserManager.stabilisers.Add(buildingModuleToPlace.stabiliserModule);
         }
 
         if (buildingModuleToPlace.powerGeneratorModule)
@@ -2862,7 +2861,7 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
     public void SpawnDestroyedCentralHub()
     {
         int buildingIndex = sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.DestroyedCentralHub);
-        Biome biome = sceneReferenceController.biomeController.generatedBiomes.First(x => x.biomeType == BiomeTypes.DarkGlows);
+        Biome biome = sceneReferenceController.biomeController.generatedBiomes.FirstOrDefault(x => x.biomeType == BiomeTypes.DarkGlows);
 
         if (biome == null)
         {
@@ -2892,10 +2891,9 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
 
     public void SpawnTrench()
     {
-        Biome biome = sceneReferenceController.biomeController.generatedBiomes.First(x => x.biomeType == BiomeTypes.BasaltColumns);
+        Biome biome = sceneReferenceController.biomeController.generatedBiomes.FirstOrDefault(x => x.biomeType == BiomeTypes.BasaltColumns);
         float[] rotations = new float[] { 0, 90, 180, 270 };
-        // The maximum is excluded, so index 3 (270 degrees) is never picked.
-        int rotationIndex = UnityEngine.Random.Range(0, rotations.Length - 1);
+        int rotationIndex = UnityEngine.Random.Range(0, rotations.Length);
 
         if (biome == null)
         {
@@ -2954,7 +2952,7 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
         // cells before the trench is placed.
         Collider[] colliders = Physics.OverlapBox(placementPos, new Vector3(180f, 80f, 45f), poiObject.transform.rotation, blockingObjectsLayerMask);
 
-        if (colliders.Length > 1)
+        if (colliders.Length > 0)
         {
             for (int c = 0; c < colliders.Length; c++)
             {
@@ -2978,7 +2976,7 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
 
     public void SpawnCreatureHabitat()
     {
-        Biome biome = sceneReferenceController.biomeController.generatedBiomes.First(x => x.biomeType == BiomeTypes.Volcanic);
+        Biome biome = sceneReferenceController.biomeController.generatedBiomes.FirstOrDefault(x => x.biomeType == BiomeTypes.Volcanic);
 
         if (biome == null)
         {

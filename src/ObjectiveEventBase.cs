@@ -94,8 +94,8 @@ public class ObjectiveEventBase : EventBase
     }
 
     /// <summary>
-    /// Enters every task, then reports only on the first task: true if it is still incomplete,
-    /// false if it is complete or the list is empty.
+    /// Enters every task, then reports true if any task is still incomplete, false if all are
+    /// complete or the list is empty.
     /// </summary>
     public bool StartObjective()
     {
@@ -111,7 +111,6 @@ public class ObjectiveEventBase : EventBase
             {
                 return true;
             }
-            return false;
         }
 
         return false;

@@ -201,6 +201,7 @@ public class OxygenManager : MonoBehaviour, IInitialise
 
             eachOxygenGenerator.oxygenGeneratorModule.oxygenRemaining = Mathf.Max(0, oxygenSupply);
         }
+        TotalOxygenOutput = totalOxygenGeneratedThisInterval;
 
         // Results are built up in TempOxygen during the pass and copied to CurrentOxygen only
         // here, so every building changes at once after all generators have run.
@@ -334,10 +335,8 @@ public class OxygenManager : MonoBehaviour, IInitialise
                 if(buildingModules[i].oxygenSupplyFloat >= buildingModules[i].RequiredOxygen)
                 {
                     buildingModules[i].TempOxygen = buildingModules[i].RequiredOxygen;
-                    // The amount deducted is CurrentOxygen, which still holds the value from the
-                    // previous cycle, not the TempOxygen just set.
-                    pushAmount -= buildingModules[i].CurrentOxygen;
-                    pushedOxygen += buildingModules[i].CurrentOxygen;
+                    pushAmount -= buildingModules[i].RequiredOxygen;
+                    pushedOxygen += buildingModules[i].RequiredOxygen;
                 }
                 else
                 {

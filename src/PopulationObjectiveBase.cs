@@ -68,7 +68,7 @@ public class PopulationObjectiveBase : ObjectiveEventBase
         {
             if (!targetBuildingModule.FullyFunctional)
             {
-                targetBuildingModule.OnBuildingComplete += BuildingFunctional;
+                targetBuildingModule.OnBuildingFullyFunctional += BuildingFunctional;
             }
         }
     }

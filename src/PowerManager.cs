@@ -294,10 +294,7 @@ public class PowerManager : MonoBehaviour
         {
             if (buildingManager.isBuildingFunctional(allGenerators[i]))
             {
-                // The functional check uses the filtered building list, but the output is read
-                // from allPowerGenerators at the same index. The sum is only right while both
-                // lists hold the same generators in the same order.
-                totalPowerGenerated += this.allPowerGenerators[i].PowerOutput;
+                totalPowerGenerated += allGenerators[i].powerGeneratorModule.PowerOutput;
             }
         }
         for (int i = 0; i < allRequires.Count; i++)

@@ -347,9 +347,7 @@ public class PowerPriorityManager : MonoBehaviour, IInitialise
             return -1;
         }
 
-        // Both operands are truncated to int, so use below 1 per day becomes 0 and would divide by
-        // zero.
-        return (int)SceneReferenceController.SR.resourceController.allResources[3] / (int)SceneReferenceController.SR.powerManager.TotalCoalConsumedPerDay;
+        return (int)(SceneReferenceController.SR.resourceController.allResources[3] / SceneReferenceController.SR.powerManager.TotalCoalConsumedPerDay);
     }
 
     /// <summary>
@@ -368,8 +366,7 @@ public class PowerPriorityManager : MonoBehaviour, IInitialise
             return -1;
         }
 
-        // Truncation to int applies here as for coal, so use below 1 per day would divide by zero.
-        return (int)SceneReferenceController.SR.resourceController.allResources[17] / (int)SceneReferenceController.SR.powerManager.TotalOilConsumedPerDay;
+        return (int)(SceneReferenceController.SR.resourceController.allResources[17] / SceneReferenceController.SR.powerManager.TotalOilConsumedPerDay);
     }
 
     /// <summary>
@@ -388,8 +385,7 @@ public class PowerPriorityManager : MonoBehaviour, IInitialise
             return -1;
         }
 
-        // Truncation to int applies here as for coal, so use below 1 per day would divide by zero.
-        return (int)SceneReferenceController.SR.resourceController.allResources[9] / (int)SceneReferenceController.SR.powerManager.TotalUraniumConsumedPerDay;
+        return (int)(SceneReferenceController.SR.resourceController.allResources[9] / SceneReferenceController.SR.powerManager.TotalUraniumConsumedPerDay);
     }
 
 

@@ -12,11 +12,10 @@ public class SicknessOutbreakEvent : EmergentEvent
 
     public override void ActivateEvent()
     {
-        // ActivateOutcome does not stop this method, so infection still goes ahead after it is
-        // called.
         if (SceneReferenceController.SR.crewManager.allCrew.Count <= (sickCrewAmount * 2))
         {
             ActivateOutcome();
+            return;
         }
 
         System.Random rnd = new System.Random();
@@ -25,9 +24,9 @@ public class SicknessOutbreakEvent : EmergentEvent
         if(validCrew.Count < sickCrewAmount)
         {
             ActivateOutcome();
+            return;
         }
-        // Shuffling with random keys picks up to sickCrewAmount crew who are not incapacitated. If
-        // fewer are available, all of them are taken.
+        // Shuffling with random keys picks sickCrewAmount crew who are not incapacitated.
         validCrew = validCrew.OrderBy(x => rnd.Next()).Take(sickCrewAmount).ToList();
 
         for (int i = 0; i < validCrew.Count; i++)

@@ -230,9 +230,7 @@ public class TechTreeUIObject : MonoBehaviour
     {
         for (int i = 0; i < itemNameTexts.Count; i++)
         {
-            // Whether any name text is written depends only on the first text's active flag, so an
-            // inactive first entry leaves all of them unchanged, and an empty list does nothing.
-            if (itemNameTexts[0].gameObject.activeSelf) itemNameTexts[i].text = stringValue;
+            if (itemNameTexts[i].gameObject.activeSelf) itemNameTexts[i].text = stringValue;
         }
     }
     #endregion

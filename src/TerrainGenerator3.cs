@@ -911,9 +911,7 @@ public class TerrainGenerator3 : MonoBehaviour, IInitialise, ISaveable
                                             chosenRockTypes = decorativeRocksType3;
                                         }
                                         
-                                        // The int Random.Range excludes its upper bound, so this
-                                        // gives 0, 1 or 2: that is, 0, 90 or 180 degrees.
-                                        int rotationIndex = UnityEngine.Random.Range(0, fixedRockRotations.Length - 1);
+                                        int rotationIndex = UnityEngine.Random.Range(0, fixedRockRotations.Length);
 
                                         GameObject rock = Instantiate(
                                             chosenRockTypes[UnityEngine.Random.Range(0, chosenRockTypes.Length)],
@@ -1029,7 +1027,7 @@ public class TerrainGenerator3 : MonoBehaviour, IInitialise, ISaveable
 
     /// <summary>
     /// Samples random positions inside the bounds until the filter accepts one. The loop runs
-    /// maxAttempts + 1 times. When every attempt fails, it logs an error and still returns true,
+    /// maxAttempts + 1 times. When every attempt fails, it logs an error and returns false,
     /// with potentialPosition left at the last candidate.
     /// </summary>
     public bool GetPositionInBiome(Bounds bounds, int maxAttempts, Vector3 halfExtents,
@@ -1110,7 +1108,7 @@ public class TerrainGenerator3 : MonoBehaviour, IInitialise, ISaveable
         {
             Debug.LogError($"Couldn't find a position in {maxAttempts} attempts");
         }
-        return true;
+        return false;
     }
 
     /// <summary>
@@ -1184,8 +1182,7 @@ public class TerrainGenerator3 : MonoBehaviour, IInitialise, ISaveable
                                 chosenTypes = decorativeRocksType3;
                             }
 
-                            // Picks 0, 90 or 180 degrees, as in PlaceBiome.
-                            int rotationIndex = UnityEngine.Random.Range(0, fixedRockRotations.Length - 1);
+                            int rotationIndex = UnityEngine.Random.Range(0, fixedRockRotations.Length);
 
                             GameObject rock = Instantiate(
                                 chosenTypes[UnityEngine.Random.Range(0, chosenTypes.Length)],
@@ -1240,9 +1237,8 @@ public class TerrainGenerator3 : MonoBehaviour, IInitialise, ISaveable
     public Resource TryToPlaceResourceInBounds(ResourceType type, bool isLargeDeposit, Bounds boundsOfPlacement,
         Bounds? exclusionBounds = null, SYLALIAUtilities.Range? radialRange = null)
     {
-        // Picks 0, 90 or 180 degrees. The footprint is then turned the same number of 90 degree
-        // steps.
-        int rotationIndex = Random.Range(0, fixedRockRotations.Length - 1);
+        // The footprint is turned the same number of 90 degree steps as the chosen rotation.
+        int rotationIndex = Random.Range(0, fixedRockRotations.Length);
         GameObject resource = objectPlacement.SpawnResource(type, isLargeDeposit, fixedRockRotations[rotationIndex]);
 
         Footprint footprint = resource.GetComponent<Footprint>();
@@ -1311,7 +1307,7 @@ public class TerrainGenerator3 : MonoBehaviour, IInitialise, ISaveable
             for (int j = 0; j < amount; j++)
             {
                 int maxAttempts = 100;
-                int rotationIndex = UnityEngine.Random.Range(0, fixedRockRotations.Length - 1);
+                int rotationIndex = UnityEngine.Random.Range(0, fixedRockRotations.Length);
 
                 if(newBiome.pointOfInterestSpawnInfo[i].pointOfInterestType == PointOfInterestTypes.Trench)
                 {

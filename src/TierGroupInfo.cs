@@ -77,13 +77,13 @@ public class TierGroupInfo : MonoBehaviour
     }
 
     /// <summary>
-    /// Checks only the first text's active state, and writes all texts when it is active.
+    /// Writes every text that is active.
     /// </summary>
     private void SetText(string stringValue)
     {
         for (int i = 0; i < tierNameTexts.Count; i++)
         {
-            if (tierNameTexts[0].gameObject.activeSelf)
+            if (tierNameTexts[i].gameObject.activeSelf)
             {
                 tierNameTexts[i].text = stringValue;
             }

@@ -132,13 +132,12 @@ public class Wave
         //If Threat has more than 1 active state, calculate multipliers based on wave number
         if (stateMultipliers.Length != 0)
         {
-            // Wave 2 matches neither of the first two ranges, so it uses the third multiplier.
-            // Waves below 2 use index 0, wave 3 uses index 1, and waves 2 and 4 or more use index
+            // Waves below 2 use index 0, waves 2 and 3 use index 1, and waves 4 or more use index
             // 2. Each non-empty array needs at least 3 entries.
             if (waveNumber < 2)
                 waveTimer *= stateMultipliers[0];
 
-            else if (waveNumber > 2 && waveNumber < 4)
+            else if (waveNumber >= 2 && waveNumber < 4)
                 waveTimer *= stateMultipliers[1];
 
             else
@@ -153,7 +152,7 @@ public class Wave
         if (waveNumber < 2)
             maxNumberofAttacks = (int) (maxNumberofAttacks * attackNumberMultipliers[0]);
 
-        else if (waveNumber > 2 && waveNumber < 4)
+        else if (waveNumber >= 2 && waveNumber < 4)
             maxNumberofAttacks = (int) (maxNumberofAttacks * attackNumberMultipliers[1]);
 
         else

@@ -1,7 +1,10 @@
-// Stand-in for IE.RichFX (post-processing effects): src only names the namespace in a using directive, so it holds no public types.
+// Stand-in for IE.RichFX (post-processing effects): the Scanlines volume override that the main menu sets (state only).
+using UnityEngine.Rendering;
+
 namespace IE.RichFX
 {
-    internal static class NamespaceAnchor
+    public class Scanlines : VolumeComponent
     {
+        public ClampedFloatParameter intensity = new ClampedFloatParameter(0f, 0f, 10f);
     }
 }

@@ -2,7 +2,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using MoonSharp.Interpreter;
+using MoonSharp.Interpreter.Loaders;
+using MoonSharp.Interpreter.Platforms;
 using UnityEngine;
 
 namespace SLua
@@ -36,6 +39,24 @@ namespace SLua
         private bool disposed;
 
         public static LuaState main { get { return mainState; } }
+
+        static LuaState()
+        {
+            // MoonSharp takes any assembly with UnityEngine types for Unity and then fails to
+            // find Unity's Resources (printing to the console). Set it up as the plain .NET host
+            // it is: full standard library, scripts loaded from files.
+            TextWriter console = Console.Out;
+            Console.SetOut(TextWriter.Null);
+            try
+            {
+                Script.GlobalOptions.Platform = new StandardPlatformAccessor();
+                Script.DefaultOptions.ScriptLoader = new FileSystemScriptLoader();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+        }
 
         public LuaState()
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity.Profiling: ProfilerMarker with Begin/End/Auto (no profiler; markers only nest-check).
+// Stand-in for Unity.Profiling: ProfilerMarker with Begin/End/Auto (there is no profiler: nothing is recorded).
 using System;
 
 namespace Unity.Profiling

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.InputField: text shown in its text component, caret, focus (state only; the host types by setting text).
+// Stand-in for UnityEngine.UI.InputField: text shown in its text component, caret, focus, onEndEdit on losing focus (state only; the host types by setting text).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -8,6 +8,12 @@ namespace UnityEngine.UI
         [SerializeField] protected Text m_TextComponent;
         [SerializeField] protected Graphic m_Placeholder;
         [SerializeField] protected string m_Text = string.Empty;
+
+        /// <summary>Raised with the text when editing ends (the field loses focus); the host may also invoke it.</summary>
+        public class SubmitEvent : Events.UnityEvent<string> { }
+
+        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
+        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
 
         private int m_CaretPosition;
         private bool m_HasFocus;
@@ -63,7 +69,11 @@ namespace UnityEngine.UI
 
         public override void OnDeselect(BaseEventData eventData)
         {
-            m_HasFocus = false;
+            if (m_HasFocus)
+            {
+                m_HasFocus = false;
+                m_OnEndEdit.Invoke(m_Text);
+            }
             base.OnDeselect(eventData);
         }
 

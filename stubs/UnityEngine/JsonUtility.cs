@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.JsonUtility.ToJson: public and [SerializeField] fields as Unity serialises them, written by Newtonsoft.Json; object references as {"instanceID":n}.
+// Stand-in for UnityEngine.JsonUtility.ToJson/FromJson: public and [SerializeField] fields as Unity serialises them, written by Newtonsoft.Json; object references as {"instanceID":n}.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -21,6 +21,13 @@ namespace UnityEngine
             if (obj == null)
                 return string.Empty;
             return JsonConvert.SerializeObject(obj, Formatting.None, s_Settings);
+        }
+
+        public static T FromJson<T>(string json)
+        {
+            if (string.IsNullOrEmpty(json))
+                return default(T);
+            return JsonConvert.DeserializeObject<T>(json, s_Settings);
         }
 
         sealed class UnityFieldResolver : DefaultContractResolver

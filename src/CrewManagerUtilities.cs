@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Shared helper component of the crew managers.
+/// </summary>
+public class CrewManagerUtilities : MonoBehaviour
+{
+}
