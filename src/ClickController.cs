@@ -856,9 +856,9 @@ public class ClickController : MonoBehaviour, IInitialise
                     previousBuildingInstanceID = currentInstanceID;
                 }
 
-                // This branch highlights only while pointerOnUI is true, the reverse of the
-                // building branch below.
-                if (hoveredObject != null && hoveredObject.highlightOnHover && pointerOnUI)
+                // Highlighting is suppressed while the pointer is over UI, as in the building
+                // branch below.
+                if (hoveredObject != null && hoveredObject.highlightOnHover && !pointerOnUI)
                 {
                     hoveredObject.HoverEnter();
                     previouslyHoveredObject = hoveredObject;

@@ -77,9 +77,6 @@ public class CloneBatchInventory : MonoBehaviour, IInventorySharedFunctionality 
             {
                 inventoryItem.textItems[1].text = Assets.SimpleLocalization.LocalizationManager.Localize("_AgelessCrew");
             }
-            // This overwrites the lifespan text set just above, so in-progress rows show the raw
-            // calculated number followed by " DAYS".
-            inventoryItem.textItems[1].text = SceneReferenceController.SR.geneticModificationController.CalculateCrewLifeSpan().ToString() + " DAYS";
             inventoryItem.textItems[1].color = textColours[2];
             inventoryItem.gameObjects[2].SetActive(true);
             inventoryItem.imagesItems[2].color = textColours[0];

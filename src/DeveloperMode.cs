@@ -9,11 +9,10 @@ public class DeveloperMode : MonoBehaviour
 
     private void Awake()
     {
-        // Only the first instance becomes DM; a later Awake destroys the DM component rather than
-        // the newer one.
+        // Only the first instance becomes DM; a later one destroys itself.
         if(DM != null)
         {
-            Destroy(DM);
+            Destroy(this);
         }
         else
         {

@@ -13,7 +13,7 @@ public class MathUtilities : MonoBehaviour
     {
         if (MathUtil != null)
 
-            Destroy(MathUtil);
+            Destroy(this);
         else
             MathUtil = this;
 

@@ -16,7 +16,7 @@ public class VersionController : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        if (VC) Destroy(VC);
+        if (VC) Destroy(this);
         else VC = this;
 
         eventSystem.sendNavigationEvents = isConsoleVersion;
