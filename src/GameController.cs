@@ -75,7 +75,6 @@ public class GameController : MonoBehaviour
         menuController.menuControllerCrewRelations.Initialise(isLoaded);
         menuController.menuControllerBuilding.Initialise(isLoaded);
         menuController.menuControllerPause.Initialise(isLoaded);
-        menuController.menuControllerToolTip.toolTipManager.Initialise(isLoaded);
 
         sceneRef.inputController.Initialise(isLoaded);
         sceneRef.cineMachineManager.Initialise(isLoaded);
@@ -100,6 +99,8 @@ public class GameController : MonoBehaviour
 
         // Stock and storage exist before the starting buildings are placed.
         sceneRef.resourceController.Initialise(isLoaded);
+        // The tooltips read the stock that the resource controller has just set up.
+        menuController.menuControllerToolTip.toolTipManager.Initialise(isLoaded);
         sceneRef.upgradeController.Initialise(isLoaded);
         sceneRef.techTreeController.Initialise(isLoaded);
         sceneRef.buildingManager.Initialise(isLoaded);

@@ -7,7 +7,6 @@ using UnityEngine;
 /// One connected set of buildings and tunnels sharing oxygen from at least one generator. Tunnels
 /// are listed as buildings too; TunnelModules picks them out.
 /// </summary>
-[Serializable]
 public class OxygenGrid : ISaveable
 {
     public string OxygenGridName { get; set; }

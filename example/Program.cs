@@ -1,0 +1,44 @@
+using System;
+
+namespace Example
+{
+    /// <summary>
+    /// The program's start is what Unity calls: loads scene 0 and runs frames.
+    /// Input lines: `click &lt;button&gt;`, `key &lt;KeyCode&gt;`, anything else is typed into the focused
+    /// input field followed by Return. Options: --frames N, --step SECONDS, --lines-every FRAMES,
+    /// --no-dev (developer mode off), --realtime.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            HostOptions options = new HostOptions();
+            options.RealTime = !Console.IsInputRedirected;
+            for (int i = 0; i < args.Length; i++)
+            {
+                switch (args[i])
+                {
+                    case "--frames":
+                        options.Frames = int.Parse(args[++i]);
+                        break;
+                    case "--step":
+                        options.Step = float.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture);
+                        break;
+                    case "--lines-every":
+                        options.FramesPerLine = int.Parse(args[++i]);
+                        break;
+                    case "--no-dev":
+                        options.DeveloperMode = false;
+                        break;
+                    case "--realtime":
+                        options.RealTime = true;
+                        break;
+                    default:
+                        Console.Error.WriteLine("unknown option " + args[i]);
+                        return 2;
+                }
+            }
+            return new Host(options).Run(Console.In);
+        }
+    }
+}

@@ -1,0 +1,283 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Scripts.Developer.DeveloperConsole;
+using UnityEngine;
+using UnityEngine.Rendering;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Example
+{
+    /// <summary>
+    /// The scenes the code loads (0 main menu, 2 game, 4 mod editor), built from the game's own
+    /// components and registered with the SceneManager, and the PersistantController prefab that
+    /// scene 0 instantiates.
+    /// </summary>
+    public static class Scenes
+    {
+        public const int MainMenu = 0;
+        public const int Game = 2;
+        public const int ModEditor = 4;
+
+        /// <summary>The names of the buttons whose handlers the scenes wire (what `click` lists).</summary>
+        public static readonly HashSet<string> WiredButtons = new HashSet<string>();
+
+        static HostOptions s_Options = new HostOptions();
+
+        /// <summary>The PersistantController prefab (a template, not in any scene).</summary>
+        public static GameObject PersistantControllerPrefab { get; private set; }
+
+        /// <summary>Registers scenes 0, 2 and 4 and builds the prefabs and assets they point to.
+        /// Call after EngineHost.Reset().</summary>
+        public static void RegisterAll(HostOptions options)
+        {
+            s_Options = options ?? new HostOptions();
+            WiredButtons.Clear();
+            GameAssets.Reset();
+            PersistantControllerPrefab = BuildPersistantControllerPrefab();
+            SceneManager.RegisterScene(MainMenu, "MainMenu", BuildMainMenu);
+            SceneManager.RegisterScene(Game, "Game", BuildGame);
+            SceneManager.RegisterScene(ModEditor, "ModEditor", BuildModEditor);
+        }
+
+        // ------------------------------------------------------------------ helpers
+
+        /// <summary>A new object with the component, under parent (or a scene root).</summary>
+        public static T Add<T>(string name, Transform parent) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            if (parent != null)
+            {
+                go.transform.SetParent(parent, false);
+            }
+            return go.AddComponent<T>();
+        }
+
+        static Button WiredButton(string name, Transform parent, UnityEngine.Events.UnityAction handler)
+        {
+            Button button = Add<Button>(name, parent);
+            button.onClick.AddListener(handler);
+            WiredButtons.Add(name);
+            return button;
+        }
+
+        /// <summary>count blank views of a UI item type under parent (lists the code indexes).</summary>
+        public static List<T> Views<T>(int count, string name, Transform parent) where T : Component
+        {
+            List<T> views = new List<T>();
+            for (int i = 0; i < count; i++)
+            {
+                T view = Add<T>(name + i, parent);
+                Wiring.ApplySerializerDefaults(view);
+                Wiring.AddPlaceholders(view);
+                views.Add(view);
+            }
+            return views;
+        }
+
+        static void SetField(object target, string field, object value)
+        {
+            FieldInfo f = null;
+            for (Type t = target.GetType(); t != null && f == null; t = t.BaseType)
+            {
+                f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            }
+            f.SetValue(target, value);
+        }
+
+        static T GetField<T>(object target, string field)
+        {
+            FieldInfo f = null;
+            for (Type t = target.GetType(); t != null && f == null; t = t.BaseType)
+            {
+                f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            }
+            return (T)f.GetValue(target);
+        }
+
+        /// <summary>The scene's camera (tagged MainCamera) and its global post-processing volume.</summary>
+        static List<GameObject> CameraAndVolume()
+        {
+            Camera camera = Add<Camera>("Main Camera", null);
+            camera.gameObject.tag = "MainCamera";
+            // The settings reach the scene's cameras through its SceneCameras list.
+            UnityEngine.Rendering.HighDefinition.HDAdditionalCameraData hd = camera.gameObject.AddComponent<UnityEngine.Rendering.HighDefinition.HDAdditionalCameraData>();
+            SceneCameras sceneCameras = camera.gameObject.AddComponent<SceneCameras>();
+            sceneCameras.allCameras = new[] { hd };
+            sceneCameras.allCameraComps = new[] { camera };
+            Volume volume = Add<Volume>("Global Volume", null);
+            volume.sharedProfile = GameAssets.VolumeProfile;
+            return new List<GameObject> { camera.gameObject, volume.gameObject };
+        }
+
+        /// <summary>The persistent objects (kept by DontDestroyOnLoad) that a scene's references may name.</summary>
+        static List<GameObject> PersistentRoots()
+        {
+            List<GameObject> roots = new List<GameObject>();
+            PersistantController pc = Object.FindObjectOfType<PersistantController>();
+            if (pc != null)
+            {
+                Transform root = pc.transform;
+                while (root.parent != null)
+                {
+                    root = root.parent;
+                }
+                roots.Add(root.gameObject);
+            }
+            return roots;
+        }
+
+        // ------------------------------------------------------------------ PersistantController prefab
+
+        /// <summary>
+        /// The prefab scene 0 instantiates: the PersistantController (tag MainController) with
+        /// SceneController, SaveGameController, SettingsManager, ModLoader, DeveloperConsoleBehaviour,
+        /// MenuControllerGameStart and the rest it names, and the shared menu with its buttons.
+        /// </summary>
+        static GameObject BuildPersistantControllerPrefab()
+        {
+            GameObject root = EngineHost.CreatePrefab("PersistantController");
+            root.tag = "MainController";
+            PersistantController pc = root.AddComponent<PersistantController>();
+            pc.uIStyle = GameAssets.UIStyle;
+            DeveloperMode developerMode = root.AddComponent<DeveloperMode>();
+            developerMode.isDevMode = s_Options.DeveloperMode;
+
+            // The one event system (kept across scenes) and the version flags the UI reads.
+            pc.eventSystem = Add<UnityEngine.EventSystems.EventSystem>("EventSystem", root.transform);
+            Add<VersionController>("VersionController", root.transform);
+
+            // The settings panel (a second-level menu, inactive until opened) carries the SettingsManager;
+            // the save controller beside the persistent controller loads the saved settings into it.
+            SettingsManager settingsManager = Add<SettingsManager>("SettingsPanel", root.transform);
+            settingsManager.gameObject.SetActive(false);
+            root.AddComponent<SettingsSaveController>().settingsManager = settingsManager;
+            pc.settingsManager = settingsManager;
+            // The option buttons of the settings panel, as many as the code highlights by index.
+            SetField(settingsManager, "fullScreenModeButtons", Views<SharedButtonBehaviour>(2, "FullScreenMode", settingsManager.transform));
+            SetField(settingsManager, "textureQualityButtons", Views<SharedButtonBehaviour>(4, "TextureQuality", settingsManager.transform));
+            SetField(settingsManager, "volumetricFogQualityButtons", Views<SharedButtonBehaviour>(3, "FogQuality", settingsManager.transform));
+            SetField(settingsManager, "framesPerSecondButtons", Views<SharedButtonBehaviour>(5, "FramesPerSecond", settingsManager.transform));
+            SetField(settingsManager, "depthOfFieldQualityButtons", Views<SharedButtonBehaviour>(4, "DepthOfFieldQuality", settingsManager.transform));
+            SetField(settingsManager, "bloomQualityButtons", Views<SharedButtonBehaviour>(4, "BloomQuality", settingsManager.transform));
+            SetField(settingsManager, "vSyncSettingButtons", Views<SharedButtonBehaviour>(3, "VSync", settingsManager.transform));
+            SetField(settingsManager, "shadowLevelButtons", Views<SharedButtonBehaviour>(4, "ShadowLevel", settingsManager.transform));
+            SetField(settingsManager, "ambientOcclusionQualityButtons", Views<SharedButtonBehaviour>(4, "AmbientOcclusionQuality", settingsManager.transform));
+            SetField(settingsManager, "qualityLevelButtons", Views<SharedButtonBehaviour>(4, "QualityLevel", settingsManager.transform));
+            // The language is read and set when the persistent controller wakes.
+            root.AddComponent<Assets.SimpleLocalization.SetLocalizationLanguage>();
+
+            MenuControllerGameStart menu = Add<MenuControllerGameStart>("MenuControllerGameStart", root.transform);
+            pc.menuControllerGameStart = menu;
+
+            // The shared menu: top level with the buttons, second level with the load/save/settings panels.
+            GameObject sharedMenu = new GameObject("SharedMenu");
+            sharedMenu.transform.SetParent(root.transform, false);
+            sharedMenu.SetActive(false);
+            menu.sharedMenu = sharedMenu;
+            GameObject topLevel = new GameObject("TopLevelMenu");
+            topLevel.transform.SetParent(sharedMenu.transform, false);
+            SetField(menu, "topLevelMenuObject", topLevel);
+            GameObject secondLevel = new GameObject("SecondLevelMenu");
+            secondLevel.transform.SetParent(sharedMenu.transform, false);
+            secondLevel.SetActive(false);
+            menu.secondLevelMenuSharedObject = secondLevel;
+            menu.secondLevelMenuObjects = new List<GameObject>();
+            foreach (string panel in new[] { "LoadPanel", "SavePanel" })
+            {
+                GameObject p = new GameObject(panel);
+                p.transform.SetParent(secondLevel.transform, false);
+                p.SetActive(false);
+                menu.secondLevelMenuObjects.Add(p);
+            }
+            settingsManager.transform.SetParent(secondLevel.transform, false);
+            menu.secondLevelMenuObjects.Add(settingsManager.gameObject);
+
+            Transform buttons = topLevel.transform;
+            menu.returnToGameButton = WiredButton("ReturnToGame", buttons, pc.ReturnToGame).gameObject;
+            menu.newGameButton = WiredButton("NewGame", buttons, pc.NewGame).gameObject;
+            GameObject settings = WiredButton("Settings", buttons, () => menu.OpenSecondaryMenu(2)).gameObject;
+            menu.exitToMenuButton = WiredButton("ExitToMenu", buttons, pc.ReturnToMainMenu).gameObject;
+            menu.openModSceneButton = WiredButton("ModEditor", buttons, pc.OpenModEditorScene).gameObject;
+            menu.openSaveMenuButton = WiredButton("SaveMenu", buttons, () => menu.OpenSecondaryMenu(1)).gameObject;
+            menu.userReportButton = Add<Button>("UserReport", buttons).gameObject;
+            menu.continueButton = WiredButton("Continue", buttons, pc.Continue).gameObject;
+            WiredButton("Exit", buttons, pc.ExitGame);
+            menu.menuButtons = new[]
+            {
+                menu.returnToGameButton, menu.newGameButton, settings, menu.exitToMenuButton,
+                menu.openModSceneButton, menu.openSaveMenuButton, menu.userReportButton
+            };
+
+            // The developer console: its commands (one asset per command class; the action word is the
+            // class name in lower case, less "Command"), the history entry prefab, and its canvas, off
+            // until opened.
+            DeveloperConsoleBehaviour console = Add<DeveloperConsoleBehaviour>("DeveloperConsole", root.transform);
+            pc.developerConsoleBehaviour = console;
+            console.mainController = pc;
+            SetField(console, "commands", GameAssets.ConsoleCommands());
+            PreviousConsoleCommandBehviour entry = GameAssets.ViewPrefab<PreviousConsoleCommandBehviour>("PreviousCommand");
+            SetField(console, "previousCommandPrefab", entry.gameObject);
+            SetField(console, "previousCommandBehaviours", new List<PreviousConsoleCommandBehviour>());
+            GameObject canvas = new GameObject("DeveloperConsoleCanvas");
+            canvas.transform.SetParent(console.transform, false);
+            SetField(console, "developerConsoleCanvas", canvas);
+            InputField field = (InputField)Wiring.Placeholder(typeof(InputField), canvas.transform, "InputField");
+            SetField(console, "inputField", field);
+            canvas.SetActive(false);
+
+            Wiring.Wire(new List<GameObject> { root }, root.transform, null, Wiring.TypesNamedBy(typeof(PersistantController)), false);
+            return root;
+        }
+
+        // ------------------------------------------------------------------ scene 0
+
+        /// <summary>Main menu: MainMenuSceneController (instantiates the PersistantController prefab), camera, volume.</summary>
+        static void BuildMainMenu()
+        {
+            List<GameObject> roots = CameraAndVolume();
+            MainMenuSceneController controller = Add<MainMenuSceneController>("MainMenuSceneController", null);
+            controller.persistantControllerObj = PersistantControllerPrefab;
+            roots.Add(controller.gameObject);
+            GameObject managers = new GameObject("Scene");
+            roots.Add(managers);
+            Wiring.Wire(roots, managers.transform, PersistentRoots(), new HashSet<Type>(), false);
+        }
+
+        // ------------------------------------------------------------------ scene 2
+
+        /// <summary>
+        /// Game: SceneReferenceController, GameController, every manager and menu controller that SR
+        /// and MenuController name (made by the wiring step), camera, volume, and their inspector data.
+        /// </summary>
+        static void BuildGame()
+        {
+            List<GameObject> roots = CameraAndVolume();
+            // The camera rig: the camera controller sits on the camera with the scene's camera list.
+            roots[0].AddComponent<CameraController>();
+            GameObject managers = new GameObject("Scene");
+            roots.Add(managers);
+            SceneReferenceController sr = Add<SceneReferenceController>("SceneReferenceController", managers.transform);
+            Add<GameController>("GameController", managers.transform);
+            Add<LuaController>("LuaController", managers.transform);
+            GameSceneData.Before(managers.transform);
+            Wiring.Wire(roots, managers.transform, PersistentRoots(), Wiring.TypesNamedBy(typeof(SceneReferenceController), typeof(MenuController)), true);
+            GameSceneData.After(managers.transform);
+        }
+
+        // ------------------------------------------------------------------ scene 4
+
+        /// <summary>Mod editor: ModEditorSceneReferenceController and TextAssetGenerator.</summary>
+        static void BuildModEditor()
+        {
+            List<GameObject> roots = CameraAndVolume();
+            GameObject managers = new GameObject("Scene");
+            roots.Add(managers);
+            Add<ModEditorSceneReferenceController>("ModEditorSceneReferenceController", managers.transform);
+            Add<TextAssetGenerator>("TextAssetGenerator", managers.transform);
+            Wiring.Wire(roots, managers.transform, PersistentRoots(), Wiring.TypesNamedBy(typeof(ModEditorSceneReferenceController)), false);
+        }
+    }
+}
