@@ -185,7 +185,7 @@ public class MenuControllerTechTree : MonoBehaviour
         {
             if (techTreeController.TotalResearchData < item.sciencePointCostToUnlock)
             {
-                menuController.menuControllerAlerts.AlertPanel(LocalizationManager.Localize("_NotEnoughSciencePointsText"), OutcomePanels.Negative);
+                menuController.menuControllerAlerts.AlertPanel("_NotEnoughSciencePointsText", OutcomePanels.Negative);
                 return;
             }
 
