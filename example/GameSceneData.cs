@@ -55,6 +55,9 @@ namespace Example
             gridMaterial.name = "TerrainGrid";
             gridMaterial.SetFloat("_GridSpacing", 0.04f);
             GameAssets.SetField(grid, "gridMaterial", gridMaterial);
+            // The grid textures: one pixel per 8-unit cell of the 1024-unit world.
+            grid.texMain = new Texture2D(128, 128);
+            grid.texPower = new Texture2D(128, 128);
 
             // One biome: the starter biome every new game is centred on.
             BiomeController biomes = Scenes.Add<BiomeController>("BiomeController", scene);
@@ -81,6 +84,17 @@ namespace Example
             ObjectPlacement placement = Object.FindObjectOfType<ObjectPlacement>();
             Wiring.Sized(placement, "buildingGridMovementAudio", 1);
 
+            // The threat menu's two ultraviolet buttons (the second is the one unlocked by research).
+            Wiring.Sized(Object.FindObjectOfType<MenuControllerThreat>(), "ultraVioletButtons", 2);
+
+            // The crew list: the "all" highlight and one per specialist type, and one sort option (its
+            // text a localization key, as the list localizes it on every refresh).
+            MenuControllerCrewManagement crewMenu = Object.FindObjectOfType<MenuControllerCrewManagement>();
+            Wiring.Sized(crewMenu, "selectedButtonHighlights", Enum.GetValues(typeof(CrewSpecialistType)).Length + 1);
+            TMPro.TMP_Dropdown crewFilter = (TMPro.TMP_Dropdown)GameAssets.GetField(crewMenu, "crewFilter");
+            crewFilter.options = new List<TMPro.TMP_Dropdown.OptionData> { new TMPro.TMP_Dropdown.OptionData("Health") };
+            crewFilter.captionText = (TMPro.TMP_Text)Wiring.Placeholder(typeof(TMPro.TextMeshProUGUI), crewFilter.transform, "Caption");
+
             // The module upgrade table, as the inspector's "Reset Module Upgrades" fills it (one entry
             // per building type, every multiplier at its default).
             UpgradeController upgrades = Object.FindObjectOfType<UpgradeController>();
@@ -103,6 +117,15 @@ namespace Example
                 Pool("MissionReward", GameAssets.ViewPrefab<MissionRewardUiItem>("MissionReward").gameObject),
             };
 
+            // The status tag prefabs.
+            MenuControllerStatusTags statusTags = Object.FindObjectOfType<MenuControllerStatusTags>();
+            GameAssets.SetField(statusTags, "objectTagPrefab", GameAssets.ViewPrefab<ObjectTag>("ObjectTag").gameObject);
+            GameAssets.SetField(statusTags, "resourceTagPrefab", GameAssets.ViewPrefab<ResourceTag>("ResourceTag").gameObject);
+            GameAssets.SetField(statusTags, "buildingStatusTagPrefab", GameAssets.ViewPrefab<BuildingStatusTag>("BuildingStatusTag").gameObject);
+            // Their icons: a blank sprite per SubTagTypes member, per resource category.
+            statusTags.objectStatusTagSprites = GameAssets.Sprites(Math.Max(Enum.GetValues(typeof(SubTagTypes)).Length, 23));
+            statusTags.allResourceTypeSprites = GameAssets.Sprites(Enum.GetValues(typeof(ResourceCategory)).Length);
+
             // The time-speed highlights of the pause menu and the exploration menu (pause, 1x, 2x, 3x).
             MenuControllerPause pause = Object.FindObjectOfType<MenuControllerPause>();
             GameAssets.SetField(pause, "buttonSelectedList", Blanks(4, "TimeSpeed", pause.transform));
@@ -116,6 +139,12 @@ namespace Example
             int outcomes = Enum.GetValues(typeof(OutcomePanels)).Length;
             Wiring.Sized(item, "outcomePanels", outcomes);
             Wiring.Sized(item, "outcomePanelInventories", outcomes);
+            foreach (InventoryItem inventory in (InventoryItem[])GameAssets.GetField(item, "outcomePanelInventories"))
+            {
+                // The texts and images the outcome panels fill in by index.
+                Wiring.Sized(inventory, "textItemsTMP", 4);
+                Wiring.Sized(inventory, "imagesItems", 8);
+            }
             Wiring.Sized(item, "notificationPanelImages", 3);
             Wiring.Sized(item, "notificationPanelTexts", 2);
             return item;

@@ -87,16 +87,6 @@ namespace Example
             f.SetValue(target, value);
         }
 
-        static T GetField<T>(object target, string field)
-        {
-            FieldInfo f = null;
-            for (Type t = target.GetType(); t != null && f == null; t = t.BaseType)
-            {
-                f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            }
-            return (T)f.GetValue(target);
-        }
-
         /// <summary>The scene's camera (tagged MainCamera) and its global post-processing volume.</summary>
         static List<GameObject> CameraAndVolume()
         {
@@ -269,7 +259,7 @@ namespace Example
 
         // ------------------------------------------------------------------ scene 4
 
-        /// <summary>Mod editor: ModEditorSceneReferenceController and TextAssetGenerator.</summary>
+        /// <summary>Mod editor: ModEditorSceneReferenceController, TextAssetGenerator and the prefab list it edits.</summary>
         static void BuildModEditor()
         {
             List<GameObject> roots = CameraAndVolume();
@@ -277,6 +267,8 @@ namespace Example
             roots.Add(managers);
             Add<ModEditorSceneReferenceController>("ModEditorSceneReferenceController", managers.transform);
             Add<TextAssetGenerator>("TextAssetGenerator", managers.transform);
+            // The building prefabs the editor lists.
+            Add<PrefabManager>("PrefabManager", managers.transform).prefabManagerScriptableObject = GameAssets.Prefabs;
             Wiring.Wire(roots, managers.transform, PersistentRoots(), Wiring.TypesNamedBy(typeof(ModEditorSceneReferenceController)), false);
         }
     }

@@ -82,6 +82,20 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Active in its prefab: it and its parents are active, the asset root counted as a scene root.</summary>
+        internal bool ActiveInPrefab
+        {
+            get
+            {
+                for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
+                {
+                    if (!t.m_GameObject.m_ActiveSelf || t.m_GameObject.m_Destroyed)
+                        return false;
+                }
+                return true;
+            }
+        }
+
         /// <summary>True for prefab objects the host built as assets (not in a scene, no lifecycle).</summary>
         internal bool IsAsset
         {
@@ -245,7 +259,8 @@ namespace UnityEngine
 
         static bool CollectInChildren<T>(GameObject go, List<T> results, bool includeInactive, bool firstOnly)
         {
-            if (!includeInactive && !go.activeInHierarchy)
+            // A prefab's objects are searched as if it were in a scene (their own active states count).
+            if (!includeInactive && !(go.activeInHierarchy || go.IsAsset && go.ActiveInPrefab))
                 return false;
             foreach (Component c in go.m_Components)
             {
