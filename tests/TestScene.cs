@@ -42,4 +42,32 @@ public static class TestScene
         Wiring.ApplySerializerDefaults(component);
         return component;
     }
+
+    /// <summary>
+    /// The alert pop-ups (MenuControllerNotification.AlertPanel): a UI style and the hub's object pool
+    /// (SimpleObjectPooler, one of the given managers) with the alert prefab, one outcome panel and
+    /// inventory per OutcomePanels.
+    /// </summary>
+    public static void Alerts()
+    {
+        GameAssets.Reset();
+        UIStyle style = GameAssets.UIStyle;
+        NotificationUIItem item = GameAssets.ViewPrefab<NotificationUIItem>("Notification");
+        int outcomes = Enum.GetValues(typeof(OutcomePanels)).Length;
+        Wiring.Sized(item, "outcomePanels", outcomes);
+        Wiring.Sized(item, "outcomePanelInventories", outcomes);
+        foreach (InventoryItem inventory in (InventoryItem[])GameAssets.GetField(item, "outcomePanelInventories"))
+        {
+            Wiring.Sized(inventory, "textItemsTMP", 4);
+            Wiring.Sized(inventory, "imagesItems", 8);
+        }
+        Wiring.Sized(item, "notificationPanelImages", 3);
+        Wiring.Sized(item, "notificationPanelTexts", 2);
+        SimpleObjectPooler.Pool pool = new SimpleObjectPooler.Pool();
+        pool.tag = "Notification";
+        pool.objectToPool = item.gameObject;
+        pool.amountToPool = 1;
+        pool.shouldExpand = true;
+        UnityEngine.Object.FindObjectOfType<SimpleObjectPooler>().itemsToPool.Add(pool);
+    }
 }
