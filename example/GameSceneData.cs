@@ -87,6 +87,20 @@ namespace Example
             // The threat menu's two ultraviolet buttons (the second is the one unlocked by research).
             Wiring.Sized(Object.FindObjectOfType<MenuControllerThreat>(), "ultraVioletButtons", 2);
 
+            // The starting crew: one generalist, spawned in the central hub.
+            Object.FindObjectOfType<CrewManager>().numberOfStartingCrew = 1;
+            // The crew bodies the pool copies, one per body type a new crew member draws (0 to 2): an
+            // ObjectToPool with its clickable crew object.
+            List<ObjectToPool> crewBodies = new List<ObjectToPool>();
+            for (int i = 0; i < 3; i++)
+            {
+                ObjectToPool crewBody = GameAssets.Prefab<ObjectToPool>("CrewBody" + i);
+                crewBody.crewClickableObject = crewBody.gameObject.AddComponent<CrewClickableObject>();
+                Wiring.Wire(new List<GameObject> { crewBody.gameObject }, crewBody.transform, null, new HashSet<Type>(), false);
+                crewBodies.Add(crewBody);
+            }
+            Object.FindObjectOfType<CrewObjectPoolManager>().allCrewOjectPrefabs = crewBodies;
+
             // The crew list: the "all" highlight and one per specialist type, and one sort option (its
             // text a localization key, as the list localizes it on every refresh).
             MenuControllerCrewManagement crewMenu = Object.FindObjectOfType<MenuControllerCrewManagement>();
@@ -94,6 +108,28 @@ namespace Example
             TMPro.TMP_Dropdown crewFilter = (TMPro.TMP_Dropdown)GameAssets.GetField(crewMenu, "crewFilter");
             crewFilter.options = new List<TMPro.TMP_Dropdown.OptionData> { new TMPro.TMP_Dropdown.OptionData("Health") };
             crewFilter.captionText = (TMPro.TMP_Text)Wiring.Placeholder(typeof(TMPro.TextMeshProUGUI), crewFilter.transform, "Caption");
+
+            // The building menu's external crew list: one sort option (0, vitals highest first), with
+            // the localization key it is captioned by (as the crew list's own sort option).
+            MenuControllerClickableObject clickableMenu = Object.FindObjectOfType<MenuControllerClickableObject>();
+            string[] sortKeys = { "Health" };
+            List<UnityEngine.UI.Dropdown.OptionData> sortOptions = new List<UnityEngine.UI.Dropdown.OptionData>();
+            foreach (string key in sortKeys)
+            {
+                sortOptions.Add(new UnityEngine.UI.Dropdown.OptionData(key));
+            }
+            clickableMenu.crewFilter.options = sortOptions;
+            GameAssets.SetField(clickableMenu, "crewFilterLocalisation", sortKeys);
+            if (clickableMenu.crewFilter.captionText == null)
+            {
+                clickableMenu.crewFilter.captionText = (UnityEngine.UI.Text)Wiring.Placeholder(typeof(UnityEngine.UI.Text), clickableMenu.crewFilter.transform, "Caption");
+            }
+
+            // Its category tabs: all crew, one per specialist (generalist to explorer) and the ultimate
+            // tab, each with a hover and a selected highlight.
+            CrewAssignmentExternal assignmentTabs = Object.FindObjectOfType<CrewAssignmentExternal>();
+            Wiring.Sized(assignmentTabs, "buttonHighlights", 6);
+            Wiring.Sized(assignmentTabs, "selectedButtonHighlights", 6);
 
             // The module upgrade table, as the inspector's "Reset Module Upgrades" fills it (one entry
             // per building type, every multiplier at its default).
