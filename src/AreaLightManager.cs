@@ -120,9 +120,9 @@ public class AreaLightManager : MonoBehaviour, IInitialise
     // This adds the building to list of lit object of the nearest light module
     public void AddBuildingToLight(BuildingModule bm)
     {
-        // Picks the nearest light of any state. The building is marked lit only if that light is
-        // fully functional. With no lights registered, nothing happens. Lights farther than 99999
-        // units are never chosen.
+        // Picks the nearest light of any state whose placeable range reaches the building. The
+        // building is marked lit only if that light is fully functional. With no light in range,
+        // nothing happens.
         float tempDist;
         float minDist = 99999f;
         LightModule nearestLight = null;
@@ -131,7 +131,7 @@ public class AreaLightManager : MonoBehaviour, IInitialise
         {
             tempDist = Vector3.Distance(bm.gameObject.transform.position, areaLightBuildingModules[i].gameObject.transform.position);
 
-            if (tempDist < minDist)
+            if (tempDist < minDist && tempDist < areaLightBuildingModules[i].lightModule.lightSettingsSC.lightSettings.placeableRange)
             {
                 parentLightModule = areaLightBuildingModules[i];
                 nearestLight = areaLightBuildingModules[i].lightModule;

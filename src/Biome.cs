@@ -155,8 +155,8 @@ public class Biome : ScriptableObject
 
     /// <summary>
     /// hubDistance01 is the sample's distance from the biome centre, 0 at the centre and 1 at the
-    /// edge. The biome covers the ellipse inside its size, with the rim pulled in by up to half the
-    /// radius where the biome noise is low, so its outline is ragged rather than round.
+    /// edge. The biome covers the ellipse inside its size, out to its rim: the generator places the
+    /// starter biome's habitats and points of interest 160 units and more from its centre.
     /// </summary>
     public void CalculateBiomeDetail(float x, float z, int heightmapRes, float sizeX, float sizeZ, float hubDistance01)
     {
@@ -168,7 +168,7 @@ public class Biome : ScriptableObject
         float dz = ((z * WorldUnitsPerSample) - position.z) / halfZ;
         float ellipseDistance = Mathf.Sqrt((dx * dx) + (dz * dz));
 
-        biomeThresholdMet = ellipseDistance <= 0.5f + (0.5f * perlinBiome);
+        biomeThresholdMet = ellipseDistance <= 1f;
     }
 
     /// <summary>

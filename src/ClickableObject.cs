@@ -68,6 +68,12 @@ public class ClickableObject : MonoBehaviour
         set
         {
             lit = value;
+            // An object once lit is known to the player: a placed building in light joins the
+            // power system (PowerPriorityManager) and sonar scans skip it.
+            if (value)
+            {
+                isDiscovered = true;
+            }
             onLit?.Invoke(value);
             OnLit?.Invoke(this, value);
         }

@@ -89,6 +89,9 @@ public class GameController : MonoBehaviour
 
         if (isLoaded)
         {
+            // A new game sets the grid cell size as it generates the world; a loaded one needs it
+            // before the saved terrain and buildings are restored.
+            sceneRef.objectPlacement.SetUpGridSpacing();
             LoadSavedGame();
         }
 

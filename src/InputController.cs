@@ -693,7 +693,7 @@ public class InputController : MonoBehaviour, InputManager.IPlayerControlsAction
     {
         if (context.performed)
         {
-            SceneReferenceController.SR.menuController.menuControllerClickableObject.menuShortcut = true;
+            SceneReferenceController.SR.menuController.menuControllerLenses.ToggleO2Lens(!SceneReferenceController.SR.lensController.o2LensActive);
         }
     }
 
@@ -701,7 +701,7 @@ public class InputController : MonoBehaviour, InputManager.IPlayerControlsAction
     {
         if (context.performed)
         {
-            objectPlacement.SpawnGameObject(5); 
+            SceneReferenceController.SR.menuController.menuControllerLenses.TogglePowerLens(!SceneReferenceController.SR.lensController.powerLensActive);
         }
     }
 

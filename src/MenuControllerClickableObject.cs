@@ -3262,7 +3262,10 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
         {
             iMoveBuildingFunctionality.OnMoveBuildingStart();
         }
-        UpdateMiningRelayUI();
+        if (currentBuildingModule.miningRelayModule != null)
+        {
+            UpdateMiningRelayUI();
+        }
     }
 
     #endregion

@@ -8,7 +8,7 @@ using UnityEngine;
 /// and hands them to the mining submarines assigned to it, either one chosen deposit per
 /// submarine or "any", where the relay picks the deposit of the scarcest resource.
 /// </summary>
-public class MiningRelayModule : MonoBehaviour, IBuildingFunctions
+public class MiningRelayModule : MonoBehaviour, IBuildingFunctions, IMoveBuildingFunctionality
 {
     public BuildingModule buildingModule;
 
@@ -253,6 +253,27 @@ public class MiningRelayModule : MonoBehaviour, IBuildingFunctions
     {
         return new ValidityResponse(true, "");
     }
+
+    #endregion
+
+    #region Move Building Functions
+
+    public void OnMoveBuildingStart()
+    {
+        SceneReferenceController.SR.objectPlacement.SpawnPreviewBuilding(buildingModule.buildingType);
+    }
+
+    public void OnMoveUpdate() { }
+
+    /// <summary>
+    /// The deposits in range are found again from the new position.
+    /// </summary>
+    public void OnMoveBuildingComplete()
+    {
+        FindInRangeResources();
+    }
+
+    public void OnMoveBuildingCancel() { }
 
     #endregion
 }

@@ -977,12 +977,11 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
                         // through their path builders instead.
                         if (buildingModule.tunnelModule == null && buildingModule.powerLineModule == null)
                         {
-                            SpawnGameObject(indexOfSelectedObjectInPrefabManagerList);
-
                             if(!buildingModule.buildingRequiresConstruction)
                             {
                                 // Buildings that need no construction are charged right away,
-                                // using the per-resource cost entries.
+                                // using the per-resource cost entries, before the next preview
+                                // checks what is left.
                                 List<ResourceCapacity> rawBuildingCostList = SceneReferenceController.SR.buildingManager.GetBuildingCostList(buildingModule.buildingType);
 
                                 for (int i = 0; i < rawBuildingCostList.Count; i++)
@@ -990,6 +989,8 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
                                     SceneReferenceController.SR.resourceController.AddResourceByIndex(-rawBuildingCostList[i].amount, (int)rawBuildingCostList[i].resourceType);
                                 }
                             }
+
+                            SpawnGameObject(indexOfSelectedObjectInPrefabManagerList);
                         }
 
                         tutorialPromptEvent?.Invoke(this, buildingModule.tutorialId);

@@ -140,7 +140,10 @@ public class OilDrillModule : MonoBehaviour, IBuildingFunctions, IMoveBuildingFu
 
     #region Move Building Functions
 
-    public void OnMoveBuildingStart() { }
+    public void OnMoveBuildingStart()
+    {
+        SceneReferenceController.SR.objectPlacement.SpawnPreviewBuilding(buildingModule.buildingType);
+    }
 
     public void OnMoveUpdate() { }
 

@@ -93,7 +93,7 @@ public class PowerlineBuilder : MonoBehaviour, IPathBuilder
         }
         // Passing true deducts the steel, so this call both checks and charges; everything after
         // it assumes the cost has been paid.
-        if(!pathController.objectPlacement.DeductPlayerResourcesForBuilding((int)BuildingTypesEnum.PowerLine, true, GetPowerLineCost()))
+        if(!pathController.objectPlacement.DeductPlayerResourcesForBuilding((int)BuildingTypesEnum.PowerLine, true, Mathf.Max(1, (NodePositions.Length + 2) / divideNodeLengthForResourceCost)))
         {
             SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_NotEnoughSteelForPowerLineAlert", OutcomePanels.Negative);
             return;
@@ -440,7 +440,7 @@ public class PowerlineBuilder : MonoBehaviour, IPathBuilder
     {
         bool valid = false;
         string error = "";
-        bool hasEnoughResources = SceneReferenceController.SR.objectPlacement.CheckPlayerResourcesForBuilding((int)pathController.objectPlacement.currentBuildingType, GetPowerLineCost());
+        bool hasEnoughResources = SceneReferenceController.SR.objectPlacement.CheckPlayerResourcesForBuilding((int)pathController.objectPlacement.currentBuildingType, Mathf.Max(1, (NodePositions.Length + 2) / divideNodeLengthForResourceCost));
         if (pathController.clickController.hoveredBuildingModule)
         {
 

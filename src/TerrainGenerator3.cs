@@ -1060,9 +1060,8 @@ public class TerrainGenerator3 : MonoBehaviour, IInitialise, ISaveable
 
             potentialPosition.y = terrainUtilities.SampleTerrainHeight(potentialPosition);
 
-            // With a footprint, the first candidate that passes the grid check ends the search. It
-            // returns true only if the filter also accepts it; otherwise it returns false, with no
-            // further attempts.
+            // With a footprint, a candidate must pass the grid check and the filter; otherwise the
+            // search goes on to the next candidate.
             if (footprint != null)
             {
                 Bounds footprintBounds = new Bounds(potentialPosition, footprint.footprintPlaneMeshCollider.bounds.size);
@@ -1083,7 +1082,7 @@ public class TerrainGenerator3 : MonoBehaviour, IInitialise, ISaveable
                         return true;
                     }
 
-                    return false;
+                    continue;
                 }
             }
 
@@ -1346,6 +1345,10 @@ public class TerrainGenerator3 : MonoBehaviour, IInitialise, ISaveable
                     {
                         terrainUtilities.CutTerrainHole(placementPosition, fixedRockRotations[rotationIndex]);
                     }
+                }
+                else
+                {
+                    Destroy(poi);
                 }
             }
         }

@@ -130,6 +130,7 @@ public class TunnelBuilder : MonoBehaviour, IPathBuilder
         {
             if (p == null || p.error || p.path == null || p.path.Count == 0)
             {
+                pathbuilder.pathValid = false;
                 return;
             }
 
@@ -144,6 +145,7 @@ public class TunnelBuilder : MonoBehaviour, IPathBuilder
             // The ends meet the start and cursor positions rather than the node centres.
             NodePositions[0] = new Vector3(PathStartTransform.position.x, NodePositions[0].y, PathStartTransform.position.z);
             NodePositions[NodePositions.Length - 1] = new Vector3(PathEndTransform.position.x, NodePositions[NodePositions.Length - 1].y, PathEndTransform.position.z);
+            pathbuilder.pathValid = true;
 
             List<Vector3> cornerPositions = new List<Vector3>();
             for (int i = 0; i < NodePositions.Length; i++)
@@ -355,6 +357,7 @@ public class TunnelBuilder : MonoBehaviour, IPathBuilder
         }
 
         TunnelModule tunnelModule = pathController.currentTunnelModule;
+        SceneReferenceController.SR.buildingManager.tunnels.Add(tunnelModule);
 
         for (int i = 0; i < pathbuilder.currentSplinesGameObjects.Count; i++)
         {

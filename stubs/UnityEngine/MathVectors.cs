@@ -334,7 +334,7 @@ namespace UnityEngine
         {
             float unsignedAngle = Angle(from, to);
             Vector3 c = Cross(from, to);
-            float sign = Math.Sign(axis.x * c.x + axis.y * c.y + axis.z * c.z);
+            float sign = Mathf.Sign(axis.x * c.x + axis.y * c.y + axis.z * c.z);
             return unsignedAngle * sign;
         }
 
