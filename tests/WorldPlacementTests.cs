@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Example;
+using SYLALIA.Buildings;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// World generation, placement, construction, paths and lights (issue 16's jobs 2-5, 18), through
+/// the game's classes joined as the game scene joins them.
+/// </summary>
+[Collection("Engine")]
+public class WorldPlacementTests
+{
+    /// <summary>The game scene's terrain, biome and generator data (example's GameSceneData) with the given managers.</summary>
+    static SceneReferenceController World(params Type[] managers)
+    {
+        TestWorld.Reset();
+        GameAssets.Reset();
+        SceneReferenceController sr = null;
+        // Built as a scene load builds it: Awake runs once the inspector values are in place.
+        EngineHost.Build(() =>
+        {
+            GameObject scene = new GameObject("Scene");
+            sr = scene.AddComponent<SceneReferenceController>();
+            GameSceneData.Before(scene.transform);
+            foreach (Type type in managers)
+            {
+                GameObject holder = new GameObject(type.Name);
+                holder.transform.SetParent(scene.transform, false);
+                Wiring.AddComponent(holder, type);
+            }
+            Wiring.Wire(new List<GameObject> { scene }, scene.transform, null, new HashSet<Type>(), false);
+        });
+        // The grid-movement clicks the placement cycles through (GameSceneData.After).
+        Wiring.Sized(sr.objectPlacement, "buildingGridMovementAudio", 1);
+        sr.terrainGenerator.minSeed = 0;
+        sr.terrainGenerator.maxSeed = 10000;
+        return sr;
+    }
+
+    /// <summary>The biome's sunken ships: the point of interest prefab with its expedition destination, count of them a new game.</summary>
+    static void SunkenShips(SceneReferenceController sr, int count)
+    {
+        PointOfInterest ship = GameAssets.Prefab<PointOfInterest>("SunkenShip");
+        ship.pointOfInterestType = PointOfInterestTypes.SunkenShip;
+        ExpeditionObject destination = ship.gameObject.AddComponent<ExpeditionObject>();
+        destination.expeditionDestinationObjectType = ExpeditionDestinationObjectType.PointOfInterest;
+        destination.destinationPointOfInterest = ship;
+        GameObject[] prefabs = new GameObject[Enum.GetValues(typeof(PointOfInterestTypes)).Length];
+        prefabs[(int)PointOfInterestTypes.SunkenShip] = ship.gameObject;
+        sr.objectPlacement.spawnablePointsOfInterest = prefabs.ToList();
+        PointOfInterestSpawnInfo info = new PointOfInterestSpawnInfo();
+        info.pointOfInterestType = PointOfInterestTypes.SunkenShip;
+        info.minimumAmountToSpawn = count;
+        info.maximumAmountToSpawn = count + 1;
+        GameAssets.Biome.pointOfInterestSpawnInfo.Add(info);
+    }
+
+    static SceneReferenceController NewWorld(int state, int ships)
+    {
+        SceneReferenceController sr = World(typeof(ObjectPlacement), typeof(ExplorationManager), typeof(ResourceManager), typeof(PointOfInterestController));
+        SunkenShips(sr, ships);
+        UnityEngine.Random.InitState(state);
+        sr.terrainGenerator.Initialise(false);
+        EngineHost.Step(0.02f);
+        return sr;
+    }
+
+    static float DistanceFromHub(SceneReferenceController sr, Vector3 position)
+    {
+        Vector3 hub = SYLALIAUtilities.GetCenterOfWorld();
+        return Vector2.Distance(new Vector2(hub.x, hub.z), new Vector2(position.x, position.z));
+    }
+
+    [Fact]
+    public void NewWorldPlacesItsPointsOfInterestInTheStarterBiomesOuterRing()
+    {
+        SceneReferenceController sr = NewWorld(7, 2);
+
+        // Both ships found a spot more than 160 units from the hub and inside the biome's rim.
+        Biome starter = Assert.Single(sr.biomeController.generatedBiomes);
+        List<PointOfInterest> ships = UnityEngine.Object.FindObjectsOfType<PointOfInterest>().ToList();
+        Assert.Equal(2, ships.Count);
+        Assert.Equal(ships.OrderBy(x => x.name), sr.pointOfInterestController.pointsOfInterest.OrderBy(x => x.name));
+        foreach (PointOfInterest ship in ships)
+        {
+            float distance = DistanceFromHub(sr, ship.transform.position);
+            Assert.InRange(distance, 160f, starter.bounds.extents.x);
+            Assert.Contains(ship.GetComponent<ExpeditionObject>(), sr.explorationManager.expeditionObjects);
+        }
+    }
+
+    [Fact]
+    public void PointOfInterestWithNoRoomInItsBiomeIsRemoved()
+    {
+        // A starter biome 150 units across has no point 160 units from the hub.
+        SceneReferenceController sr = World(typeof(ObjectPlacement), typeof(ExplorationManager), typeof(ResourceManager), typeof(PointOfInterestController));
+        SunkenShips(sr, 2);
+        sr.terrainGenerator.firstTierInnerRadius = 60;
+        UnityEngine.Random.InitState(7);
+        sr.terrainGenerator.Initialise(false);
+        EngineHost.Step(0.02f);
+
+        Assert.Empty(sr.pointOfInterestController.pointsOfInterest);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<PointOfInterest>());
+    }
+
+    [Fact]
+    public void ResourcesWithAFootprintKeepTheirDistanceFromTheHub()
+    {
+        SceneReferenceController sr = World(typeof(ObjectPlacement), typeof(ExplorationManager), typeof(ResourceManager), typeof(PointOfInterestController));
+        GameAssets.AddResource(GameAssets.Prefabs, ResourceType.Iron, false);
+        UnityEngine.Random.InitState(7);
+        sr.terrainGenerator.Initialise(false);
+        Biome starter = sr.biomeController.generatedBiomes[0];
+
+        // Small deposits are kept 150 units from the hub; the biome's square holds many closer spots.
+        for (int i = 0; i < 6; i++)
+        {
+            Resource iron = sr.terrainGenerator.TryToPlaceResourceInBounds(ResourceType.Iron, false, starter.bounds);
+            Assert.True(DistanceFromHub(sr, iron.transform.position) >= 150f, "iron at " + iron.transform.position);
+            Assert.Contains(iron, sr.resourceManager.resourceList);
+        }
+    }
+}
