@@ -124,4 +124,64 @@ public class WorldPlacementTests
             Assert.Contains(iron, sr.resourceManager.resourceList);
         }
     }
+
+    /// <summary>Starts the program, lets prepare add to the prefab lists, clicks New Game and plays until the loop runs.</summary>
+    static Host NewGame(Action prepare)
+    {
+        string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "placement-test-" + Guid.NewGuid().ToString("N"));
+        System.IO.Directory.CreateDirectory(dataPath);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+        Host host = new Host(new HostOptions());
+        host.Start();
+        prepare();
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
+        host.Handle("click NewGame");
+        Assert.True(host.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameController>()?.isGameLoopReady == true, 300), "the new game runs");
+        host.RunUntil(() => false, 60);
+        return host;
+    }
+
+    [Fact]
+    public void MovedMiningRelayFollowsItsPreviewAndListsTheDepositsAtItsNewSpot()
+    {
+        try
+        {
+            Host host = NewGame(() =>
+            {
+                // A mining relay reaching 30 units, and small iron deposits.
+                BuildingModule relayPrefab = GameAssets.AddBuilding(GameAssets.Prefabs, BuildingTypesEnum.MiningRelay, BuildingCategoryEnum.Infrastructure);
+                GameAssets.AddModule<MiningRelayModule>(relayPrefab).miningRange = 30;
+                GameAssets.AddResource(GameAssets.Prefabs, ResourceType.Iron, false);
+            });
+            SceneReferenceController sr = SceneReferenceController.SR;
+            ObjectPlacement placement = sr.objectPlacement;
+            Vector3 hub = SYLALIAUtilities.GetCenterOfWorld();
+            int relayIndex = sr.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.MiningRelay);
+            BuildingModule relay = placement.SpawnBuildingAndPlaceAtLocation(relayIndex, hub + new Vector3(-64, 0, 0));
+            Resource iron = placement.PlaceResource(hub + new Vector3(-64, 0, 80), placement.SpawnResource(ResourceType.Iron, false, 0), true, false);
+            Assert.Empty(relay.miningRelayModule.inRangeResources);
+
+            // The relay's panel: Move picks up a preview of it.
+            sr.menuController.menuControllerClickableObject.currentBuildingModule = relay;
+            sr.menuController.menuControllerClickableObject.OnClickMoveBuilding();
+            Assert.Equal(ObjectToPlaceState.Preview, placement.ObjectToPlaceState);
+            Assert.Same(relay, placement.buildingToMove);
+            GameObject preview = placement.instantiatedObject;
+            Assert.NotSame(relay.gameObject, preview);
+            Assert.Equal(BuildingTypesEnum.MiningRelay, preview.GetComponent<BuildingModule>().buildingType);
+
+            // Set down next to the deposit: the relay stands there and lists it.
+            preview.transform.position = hub + new Vector3(-64, 0, 64);
+            placement.EndMoveBuilding();
+            host.StepFrame();
+            Assert.Equal(hub + new Vector3(-64, 0, 64), relay.transform.position);
+            Assert.Equal(ObjectToPlaceState.NoPlacement, placement.ObjectToPlaceState);
+            Assert.True(preview == null, "the preview is gone");
+            Assert.Equal(new[] { iron }, relay.miningRelayModule.inRangeResources);
+        }
+        finally
+        {
+            EngineHost.Reset();
+        }
+    }
 }
