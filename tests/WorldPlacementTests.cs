@@ -184,4 +184,66 @@ public class WorldPlacementTests
             EngineHost.Reset();
         }
     }
+
+    /// <summary>A building cost sheet as the importer reads it: a header, then one row per building type, a column per resource type.</summary>
+    static TextAsset CostSheet(BuildingTypesEnum type, ResourceType resource, int amount)
+    {
+        System.Text.StringBuilder csv = new System.Text.StringBuilder("Name," + string.Join(",", Enum.GetNames(typeof(ResourceType))));
+        foreach (BuildingTypesEnum row in Enum.GetValues(typeof(BuildingTypesEnum)))
+        {
+            csv.Append("\r\n").Append(row);
+            foreach (ResourceType column in Enum.GetValues(typeof(ResourceType)))
+            {
+                csv.Append(',').Append(row == type && column == resource ? amount : 0);
+            }
+        }
+        return new TextAsset(csv.ToString());
+    }
+
+    [Fact]
+    public void PowerLineCostsItsSheetPricePerFourNodesAndIsRefusedWithoutTheSteel()
+    {
+        SceneReferenceController sr = TestScene.Hub(typeof(UpgradeController), typeof(BuildingManager), typeof(ObjectPlacement), typeof(ResourceController),
+            typeof(PathController), typeof(ClickController), typeof(AreaLightManager), typeof(BiomeController), typeof(PowerlineBuilder),
+            typeof(PowerPriorityManager), typeof(PowerManager), typeof(PowerGridManager), typeof(OxygenManager), typeof(OxygenGridManager), typeof(DeveloperMode), typeof(GameController));
+        sr.gameController.enabled = false;
+        // The cost sheet: a power line costs 2 steel a stretch of four nodes.
+        BuildingResourceCostCSVImporter importer = sr.buildingManager.gameObject.AddComponent<BuildingResourceCostCSVImporter>();
+        importer.buildingManager = sr.buildingManager;
+        importer.buildingResourceCost = CostSheet(BuildingTypesEnum.PowerLine, ResourceType.Steel, 2);
+        importer.GenerateCSVResourceCost();
+        sr.resourceController.allResources = new System.Collections.ObjectModel.ObservableCollection<float>(new float[Enum.GetValues(typeof(ResourceType)).Length]);
+        sr.resourceController.allResources[(int)ResourceType.Steel] = 6;
+        sr.objectPlacement.currentBuildingType = BuildingTypesEnum.PowerLine;
+
+        // A working lamp at the line's end, and the lab the line is drawn to (it needs power).
+        BuildingModule lamp = TestScene.Component<BuildingModule>("Lamp");
+        LightModule light = lamp.gameObject.AddComponent<LightModule>();
+        light.lightSettingsSC = ScriptableObject.CreateInstance<LightSettingsSC>();
+        light.lightSettingsSC.lightSettings.placeableRange = 40;
+        lamp.lightModule = light;
+        TestWorld.Set(light, "buildingModule", lamp);
+        lamp.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
+        sr.areaLightManager.AddAreaLight(lamp);
+        BuildingModule lab = TestScene.Component<BuildingModule>("Lab");
+        lab.requiresPower = true;
+        lab.RequiredPower = 5;
+        sr.clickController.hoveredBuildingModule = lab;
+
+        // Ten nodes drawn: (10 + 2) / 4 = 3 stretches.
+        PowerlineBuilder builder = sr.objectPlacement.powerlineBuilder;
+        builder.pathbuilder = builder.GetComponent<PathbuilderModule>();
+        TestWorld.Set(builder, "pathController", sr.pathController);
+        builder.NodePositions = Enumerable.Range(0, 10).Select(i => new Vector3(i * 8, 0, 0)).ToArray();
+        MeshRenderer line = new GameObject("Line").AddComponent<MeshRenderer>();
+        line.sharedMaterials = new[] { new Material(new Shader()), new Material(new Shader()) };
+        builder.pathbuilder.currentSplineMeshRenderers = new List<MeshRenderer> { line };
+
+        Assert.Equal(new List<int> { 2 }, sr.buildingManager.GetBuildingCostList(BuildingTypesEnum.PowerLine).Select(x => x.amount).ToList());
+        Assert.Equal(6, builder.GetPowerLineCost());
+        Assert.True(builder.Validate(false, true, null));
+        sr.resourceController.allResources[(int)ResourceType.Steel] = 5;
+        Assert.False(builder.Validate(false, true, null));
+        Assert.Same(sr.buildingManager.powerLineInvalidMaterial, line.sharedMaterials[0]);
+    }
 }
