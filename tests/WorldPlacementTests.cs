@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Dreamteck.Splines;
 using Example;
+using Pathfinding;
 using SYLALIA.Buildings;
 using UnityEngine;
 using Xunit;
@@ -245,5 +247,96 @@ public class WorldPlacementTests
         sr.resourceController.allResources[(int)ResourceType.Steel] = 5;
         Assert.False(builder.Validate(false, true, null));
         Assert.Same(sr.buildingManager.powerLineInvalidMaterial, line.sharedMaterials[0]);
+    }
+
+    [Fact]
+    public void TunnelDrawnAlongItsPathIsPaidPerJunctionAndJoinsTheColony()
+    {
+        GameAssets.Reset();
+        SceneReferenceController sr = TestScene.Hub(typeof(UpgradeController), typeof(BuildingManager), typeof(ObjectPlacement), typeof(ResourceController),
+            typeof(PathController), typeof(ClickController), typeof(InputController), typeof(AreaLightManager), typeof(BiomeController), typeof(TunnelBuilder),
+            typeof(PowerPriorityManager), typeof(PowerManager), typeof(PowerGridManager), typeof(OxygenManager), typeof(OxygenGridManager),
+            typeof(DeveloperMode), typeof(GameController), typeof(PrefabManager), typeof(MenuController), typeof(MenuControllerClickableObject),
+            typeof(TerrainUtilities), typeof(TerrainGridHandler), typeof(TerrainCameraCulling), typeof(LensController),
+            typeof(MenuControllerHUD), typeof(MenuControllerResources), typeof(MenuControllerBuilding), typeof(MenuGenerator));
+        sr.gameController.enabled = false;
+        // A tunnel costs 1 steel a junction; 10 steel in stock.
+        BuildingResourceCostCSVImporter importer = sr.buildingManager.gameObject.AddComponent<BuildingResourceCostCSVImporter>();
+        importer.buildingManager = sr.buildingManager;
+        importer.buildingResourceCost = CostSheet(BuildingTypesEnum.ConnectingTunnel, ResourceType.Steel, 1);
+        importer.GenerateCSVResourceCost();
+        sr.resourceController.allResources = new System.Collections.ObjectModel.ObservableCollection<float>(new float[Enum.GetValues(typeof(ResourceType)).Length]);
+        sr.resourceController.allResources[(int)ResourceType.Steel] = 10;
+        sr.resourceController.allResourcesMaxStorage = new System.Collections.ObjectModel.ObservableCollection<float>(Enumerable.Repeat(100f, Enum.GetValues(typeof(ResourceType)).Length));
+
+        // The junction piece a tunnel puts at its ends and turns.
+        sr.prefabManager.prefabManagerScriptableObject = GameAssets.Prefabs;
+        BuildingModule junction = GameAssets.AddBuilding(GameAssets.Prefabs, BuildingTypesEnum.Junction, BuildingCategoryEnum.Infrastructure);
+        junction.gameObject.AddComponent<TunnelConnectionPrefab>().tunnelConnectionBuildingModule = junction;
+
+        // The sea floor, 128 units square, under a grid of 8-unit cells, and its A* grid: 16 x 16 nodes 8 units apart.
+        Terrain terrain = TestWorld.Add<Terrain>("Terrain");
+        terrain.terrainData = new TerrainData();
+        terrain.terrainData.size = new Vector3(128, 100, 128);
+        TerrainGridHandler grid = sr.objectPlacement.terrainGridHandler;
+        grid.gridTerrains.Add(terrain);
+        grid.texMain = new Texture2D(16, 16);
+        grid.texPower = new Texture2D(16, 16);
+        grid.ResetTexture();
+        AstarPath astar = TestWorld.Add<AstarPath>("A*");
+        GridGraph graph = astar.data.AddGraph<GridGraph>();
+        graph.center = new Vector3(64, 0, 64);
+        graph.SetDimensions(16, 16, 8);
+        astar.Scan();
+
+        // A working lamp where the tunnel ends.
+        BuildingModule lamp = TestScene.Component<BuildingModule>("Lamp");
+        lamp.transform.position = new Vector3(12, 0, 76);
+        LightModule light = lamp.gameObject.AddComponent<LightModule>();
+        light.lightSettingsSC = ScriptableObject.CreateInstance<LightSettingsSC>();
+        light.lightSettingsSC.lightSettings.placeableRange = 40;
+        lamp.lightModule = light;
+        TestWorld.Set(light, "buildingModule", lamp);
+        lamp.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
+        sr.areaLightManager.AddAreaLight(lamp);
+
+        // The tunnel builder's spline (its prefab) and the two ends it drags.
+        TunnelBuilder builder = sr.tunnelBuilder;
+        builder.pathbuilder = builder.GetComponent<PathbuilderModule>();
+        TestWorld.Set(builder, "pathController", sr.pathController);
+        TestWorld.Set(builder.pathbuilder, "seeker", builder.GetComponent<Seeker>());
+        TestWorld.Set(builder.pathbuilder, "nodeSearchLimit", 5000);
+        builder.pathbuilder.pathStartTransform = new GameObject("PathStart").transform;
+        builder.pathbuilder.pathEndTransform = new GameObject("PathEnd").transform;
+        GameObject spline = EngineHost.CreatePrefab("TunnelSpline");
+        spline.AddComponent<SplineComputer>();
+        spline.AddComponent<SplineMesh>().AddChannel("Tunnel");
+        spline.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(new Shader()) };
+        builder.tunnelSplinePrefab = spline;
+
+        // A tunnel placed at (12, 0, 12) starts drawing; the cursor drags its end to (12, 0, 76), straight along the grid.
+        BuildingModule tunnel = TestScene.Component<BuildingModule>("Tunnel");
+        tunnel.buildingType = BuildingTypesEnum.ConnectingTunnel;
+        tunnel.transform.position = new Vector3(12, 0, 12);
+        TunnelModule tunnelModule = tunnel.gameObject.AddComponent<TunnelModule>();
+        Wiring.ApplySerializerDefaults(tunnelModule);
+        tunnelModule.buildingModule = tunnel;
+        tunnel.tunnelModule = tunnelModule;
+        tunnelModule.pathController = sr.pathController;
+        tunnelModule.tunnelBuilder = builder;
+        tunnelModule.StartTunnelPlacement(null, -1);
+        builder.PathEndTransform.position = new Vector3(12, 0, 76);
+        builder.UpdatePath();
+        EngineHost.Step(0.02f);
+
+        Assert.True(builder.pathbuilder.pathValid);
+        Assert.Equal(2, builder.tunnelConnectionPrefabs.Count);
+        Assert.Equal(2, builder.GetTunnelCost());
+        builder.CompletePath(null);
+
+        Assert.Contains(tunnelModule, sr.buildingManager.tunnels);
+        Assert.Equal(8f, sr.resourceController.allResources[(int)ResourceType.Steel]);
+        Assert.Equal(2, tunnelModule.tunnelConnectionPrefabs.Count);
+        Assert.False(sr.pathController.isDrawingPath);
     }
 }
