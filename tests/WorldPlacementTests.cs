@@ -388,4 +388,68 @@ public class WorldPlacementTests
             EngineHost.Reset();
         }
     }
+
+    /// <summary>Points the camera straight down on the spot, the cursor at the screen's centre, and clicks there.</summary>
+    static void ClickOn(Host host, Vector3 spot)
+    {
+        Camera camera = SceneReferenceController.SR.mainCamera;
+        camera.transform.position = spot + new Vector3(0, 500, 0);
+        camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+        Input.SetMousePosition(new Vector3(camera.pixelWidth / 2f, camera.pixelHeight / 2f, 0));
+        host.RunUntil(() => false, 3);
+        Input.SetMouseButton(0, true);
+        host.StepFrame();
+        Input.SetMouseButton(0, false);
+        host.RunUntil(() => false, 3);
+    }
+
+    [Fact]
+    public void PlacedBuildingIsPaidBeforeTheNextPreviewSoTheOneTooManyIsRefused()
+    {
+        try
+        {
+            // A building paid for when placed (no construction).
+            Host host = NewGame(() => GameAssets.AddBuilding(GameAssets.Prefabs, BuildingTypesEnum.TowerFoundation, BuildingCategoryEnum.Infrastructure).buildingRequiresConstruction = false);
+            SceneReferenceController sr = SceneReferenceController.SR;
+            ObjectPlacement placement = sr.objectPlacement;
+            // A tower foundation costs 10 steel; 15 in stock.
+            BuildingResourceCostCSVImporter importer = UnityEngine.Object.FindObjectOfType<BuildingResourceCostCSVImporter>();
+            importer.buildingResourceCost = CostSheet(BuildingTypesEnum.TowerFoundation, ResourceType.Steel, 10);
+            importer.GenerateCSVResourceCost();
+            sr.resourceController.allResourcesMaxStorage[(int)ResourceType.Steel] = 100;
+            sr.resourceController.allResources[(int)ResourceType.Steel] = 15;
+            // What the scene gives placing (not in the start yet): the sea floor's collider on the
+            // terrain layer; the hub's light reaching 80 units.
+            Terrain terrain = sr.terrainUtilities.terrainList[0];
+            terrain.gameObject.layer = 8;
+            terrain.gameObject.AddComponent<TerrainCollider>().terrainData = terrain.terrainData;
+            placement.terrainLayerMask = 1 << 8;
+            sr.buildingManager.centralHubModule.lightModule.lightSettingsSC.lightSettings.placeableRange = 80;
+            Vector3 hub = SYLALIAUtilities.GetCenterOfWorld();
+            Func<int> foundations = () => UnityEngine.Object.FindObjectsOfType<BuildingModule>().Count(x => x.buildingType == BuildingTypesEnum.TowerFoundation && x.gameObject != placement.instantiatedObject);
+
+            // The build menu's tower foundation: its preview.
+            int index = sr.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.TowerFoundation);
+            placement.SpawnGameObject(index);
+            Assert.Equal(ObjectToPlaceState.ObjectToPlace, placement.ObjectToPlaceState);
+
+            // A click 96 units out, in the dark: refused, nothing paid.
+            ClickOn(host, hub + new Vector3(0, 0, 96));
+            Assert.Equal(0, foundations());
+            Assert.Equal(15f, sr.resourceController.allResources[(int)ResourceType.Steel]);
+            Assert.Equal(ObjectToPlaceState.ObjectToPlace, placement.ObjectToPlaceState);
+
+            // A click 24 units north of the hub, in its light: placed on the grid and paid; the 5
+            // steel left buy no second one, so no new preview.
+            ClickOn(host, hub + new Vector3(0, 0, 24));
+            BuildingModule placed = Assert.Single(UnityEngine.Object.FindObjectsOfType<BuildingModule>(), x => x.buildingType == BuildingTypesEnum.TowerFoundation);
+            Assert.Equal(new Vector2(516, 540), new Vector2(placed.transform.position.x, placed.transform.position.z));
+            Assert.Equal(5f, sr.resourceController.allResources[(int)ResourceType.Steel]);
+            Assert.Equal(ObjectToPlaceState.NoPlacement, placement.ObjectToPlaceState);
+        }
+        finally
+        {
+            EngineHost.Reset();
+        }
+    }
 }
