@@ -187,6 +187,29 @@ public class WorldPlacementTests
         }
     }
 
+    [Fact]
+    public void MovingAnOilDrillPicksUpItsPreviewWithoutTheRelayPanel()
+    {
+        try
+        {
+            NewGame(() => GameAssets.AddModule<OilDrillModule>(GameAssets.AddBuilding(GameAssets.Prefabs, BuildingTypesEnum.OilDrill, BuildingCategoryEnum.Power)).oilWellSnapGameObjects = new GameObject[0]);
+            SceneReferenceController sr = SceneReferenceController.SR;
+            int drillIndex = sr.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.OilDrill);
+            BuildingModule drill = sr.objectPlacement.SpawnBuildingAndPlaceAtLocation(drillIndex, SYLALIAUtilities.GetCenterOfWorld() + new Vector3(-64, 0, 0));
+
+            sr.menuController.menuControllerClickableObject.currentBuildingModule = drill;
+            sr.menuController.menuControllerClickableObject.OnClickMoveBuilding();
+
+            Assert.Equal(ObjectToPlaceState.Preview, sr.objectPlacement.ObjectToPlaceState);
+            Assert.Equal(BuildingTypesEnum.OilDrill, sr.objectPlacement.buildingModule.buildingType);
+            Assert.NotSame(drill, sr.objectPlacement.buildingModule);
+        }
+        finally
+        {
+            EngineHost.Reset();
+        }
+    }
+
     /// <summary>A building cost sheet as the importer reads it: a header, then one row per building type, a column per resource type.</summary>
     static TextAsset CostSheet(BuildingTypesEnum type, ResourceType resource, int amount)
     {
