@@ -210,6 +210,36 @@ public class WorldPlacementTests
         }
     }
 
+    [Fact]
+    public void QuickSavedGameContinuedFromTheMenuSetsUpItsGridBeforeLoading()
+    {
+        try
+        {
+            Host host = NewGame(() => { });
+            Assert.Equal(8f, SceneReferenceController.SR.objectPlacement.GridSpaceSize);
+            // F5 quick-saves once the intro has handed the keys to the player.
+            host.RunUntil(() => false, 60);
+            host.Handle("key F5");
+            string saves = System.IO.Path.Combine(Application.persistentDataPath, "Saves");
+            Assert.True(host.RunUntil(() => System.IO.Directory.Exists(saves) && System.IO.Directory.GetFiles(saves).Length == 1, 300), "the quick save was written");
+            host.RunUntil(() => false, 30);
+
+            // A fresh start (no grid left over from the last run), then Continue.
+            SYLALIAUtilities.SetGridSpaceSize(0);
+            host.Start();
+            Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("Continue"), 300), "the main menu came up again");
+            host.Handle("click Continue");
+            Assert.True(host.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameController>()?.loadedFromSaveFile == true, 300), "the saved game was loaded");
+
+            Assert.Equal(8f, SceneReferenceController.SR.objectPlacement.GridSpaceSize);
+            Assert.Equal(8f, SYLALIAUtilities.GridSpaceSize);
+        }
+        finally
+        {
+            EngineHost.Reset();
+        }
+    }
+
     /// <summary>A building cost sheet as the importer reads it: a header, then one row per building type, a column per resource type.</summary>
     static TextAsset CostSheet(BuildingTypesEnum type, ResourceType resource, int amount)
     {
