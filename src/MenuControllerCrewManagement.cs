@@ -46,11 +46,10 @@ public class MenuControllerCrewManagement : MonoBehaviour
         category = group;
         crewManagementInventory.inventoryBase.ClearInventory();
 
-        // Each option's text is overwritten with its localised result, so this runs again on every
-        // refresh using the text already stored in the option.
+        // Each option's text is overwritten with its localised result; text already localised stays as it is.
         for(int i =0; i < crewFilter.options.Count; i++)
         {
-            crewFilter.options[i].text = Assets.SimpleLocalization.LocalizationManager.Localize(crewFilter.options[i].text);
+            crewFilter.options[i].text = Assets.SimpleLocalization.LocalizationHelper.TryToLocalize(crewFilter.options[i].text);
         }
 
         //Set filter value

@@ -10,7 +10,7 @@ public class OutcomesChanges : MonoBehaviour
 {
     public void OutcomeStyleUpdates(InventoryItem outcome, EventOutcome decisionOutcomes)
     {
-        outcome.textItemsTMP[0].text = Assets.SimpleLocalization.LocalizationManager.Localize(decisionOutcomes.outcomeDescription);
+        outcome.textItemsTMP[0].text = Assets.SimpleLocalization.LocalizationHelper.TryToLocalize(decisionOutcomes.outcomeDescription);
 
         // Only positive amounts get an explicit plus: 5 shows "+5", 0 shows "0", -3 shows "-3".
         if (decisionOutcomes.outcomeAmount > 0)

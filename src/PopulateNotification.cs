@@ -218,7 +218,7 @@ public class PopulateNotification : MonoBehaviour
             item.imagesItems[0].sprite = UIStyle.Instance.GetSprite(UISprites.Cancel);
         }
 
-        item.textItemsTMP[1].text = Assets.SimpleLocalization.LocalizationManager.Localize(message);
+        item.textItemsTMP[1].text = Assets.SimpleLocalization.LocalizationHelper.TryToLocalize(message);
 
         if (item.textItemsTMP[1].text.Length >= rightTextLimit)
         {
@@ -235,7 +235,7 @@ public class PopulateNotification : MonoBehaviour
         item.textItemsTMP[0].text = Assets.SimpleLocalization.LocalizationManager.Localize("_NegativeAlertNotification");
         item.imagesItems[0].sprite = UIStyle.Instance.GetSprite(UISprites.Warning);
 
-        item.textItemsTMP[1].text = Assets.SimpleLocalization.LocalizationManager.Localize(message);
+        item.textItemsTMP[1].text = Assets.SimpleLocalization.LocalizationHelper.TryToLocalize(message);
 
         if (item.textItemsTMP[1].text.Length >= rightTextLimit)
         {
@@ -252,7 +252,7 @@ public class PopulateNotification : MonoBehaviour
         item.textItemsTMP[0].text = Assets.SimpleLocalization.LocalizationManager.Localize("_NegativeAlertNotification");
         item.imagesItems[0].sprite = UIStyle.Instance.GetSprite(UISprites.Checkmark);
 
-        item.textItemsTMP[1].text = Assets.SimpleLocalization.LocalizationManager.Localize(message);
+        item.textItemsTMP[1].text = Assets.SimpleLocalization.LocalizationHelper.TryToLocalize(message);
 
         if (item.textItemsTMP[1].text.Length >= rightTextLimit)
         {
