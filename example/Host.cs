@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -35,13 +38,16 @@ namespace Example
 
     /// <summary>
     /// Unity's player: registers the scenes, loads scene 0 and runs the frame loop with Time advancing
-    /// at a fixed step; input lines become clicks, key presses and typed text.
+    /// at a fixed step; input lines become what a player does: clicks, key presses and chords, the
+    /// mouse, handlers pressed, hover, typed text and set controls. A handler that throws is logged
+    /// with Debug.LogException and the frames go on, as Unity's event system does.
     /// </summary>
     public sealed class Host
     {
         readonly HostOptions options;
         readonly List<string> keysToRelease = new List<string>();
         readonly List<KeyCode> legacyKeysToRelease = new List<KeyCode>();
+        readonly List<int> mouseButtonsToRelease = new List<int>();
         string pendingClick;
         int pendingClickFrames;
         int frame;
@@ -87,6 +93,11 @@ namespace Example
                 Input.SetKey(key, false);
             }
             legacyKeysToRelease.Clear();
+            foreach (int button in mouseButtonsToRelease)
+            {
+                Input.SetMouseButton(button, false);
+            }
+            mouseButtonsToRelease.Clear();
             if (pendingClick != null)
             {
                 if (TryClick(pendingClick))
@@ -115,7 +126,11 @@ namespace Example
             return condition();
         }
 
-        /// <summary>Handles one input line: `click name`, `key KeyCode`, or text for the focused input field.</summary>
+        /// <summary>
+        /// Handles one input line: `click name|target`, `key KeyCode[+KeyCode…]`, `mouse x y`, `scroll dy`,
+        /// `press target.Method [argument]`, `hover [target]`, `set name value`, or text for the focused
+        /// input field. A target is `Type` or `Type[field=value]` (the active object of that type).
+        /// </summary>
         public void Handle(string line)
         {
             if (line == null)
@@ -123,9 +138,43 @@ namespace Example
                 return;
             }
             string trimmed = line.Trim();
+            string command = trimmed.Split(' ')[0];
+            string rest = trimmed.Substring(command.Length).Trim();
+            switch (command)
+            {
+                case "mouse":
+                    string[] xy = rest.Split(' ');
+                    Vector2 position = new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+                    Input.SetMousePosition(position);
+                    InputSystemHost.SetValue("<Mouse>/position", position);
+                    // The pointer is over the world now, off any UI it rested on.
+                    Safely(() => EventSystem.current?.HostPointerMove(null, position));
+                    return;
+                case "scroll":
+                    InputSystemHost.SetValue("<Mouse>/scroll", new Vector2(0f, float.Parse(rest, CultureInfo.InvariantCulture)));
+                    keysToRelease.Add("<Mouse>/scroll");
+                    return;
+                case "press":
+                    Press(rest);
+                    return;
+                case "hover":
+                    Component hovered = rest.Length > 0 ? Target(rest) : null;
+                    Safely(() => EventSystem.current.HostPointerMove(hovered != null ? hovered.gameObject : null, Input.mousePosition));
+                    return;
+                case "set":
+                    Set(rest.Split(' ')[0], rest.Substring(rest.Split(' ')[0].Length).Trim());
+                    return;
+            }
             if (trimmed.StartsWith("click ", StringComparison.Ordinal))
             {
                 string name = trimmed.Substring(6).Trim();
+                if (FindType(name.Split('[')[0]) != null)
+                {
+                    // A target (EventTrigger, IPointerClickHandler): the pointer clicks it.
+                    Component clicked = Target(name);
+                    Safely(() => EventSystem.current.HostClick(clicked.gameObject));
+                    return;
+                }
                 if (!TryClick(name))
                 {
                     // The button may not be up yet (the menu appears after the splash): wait for it.
@@ -137,7 +186,11 @@ namespace Example
             if (trimmed.StartsWith("key ", StringComparison.Ordinal))
             {
                 Console.WriteLine("[host] key " + trimmed.Substring(4).Trim());
-                PressKey(trimmed.Substring(4).Trim());
+                // A chord (LeftShift+W, 9+0) holds its keys together for the frame.
+                foreach (string key in trimmed.Substring(4).Trim().Split('+'))
+                {
+                    PressKey(key);
+                }
                 return;
             }
             TypeText(line);
@@ -158,7 +211,7 @@ namespace Example
                     && button.IsActive() && button.IsInteractable())
                 {
                     Console.WriteLine("[host] click " + button.gameObject.name);
-                    button.onClick.Invoke();
+                    Safely(button.onClick.Invoke);
                     return true;
                 }
             }
@@ -178,9 +231,14 @@ namespace Example
             return names;
         }
 
-        /// <summary>Presses a key for the next frame: the legacy Input key and the Input System keyboard control.</summary>
+        /// <summary>Presses a key or mouse button (Mouse0-2) for the next frame: the legacy Input key or
+        /// button and the Input System keyboard or mouse control.</summary>
         public void PressKey(string keyName)
         {
+            if (keyName.Length == 1 && char.IsDigit(keyName[0]))
+            {
+                keyName = "Alpha" + keyName;
+            }
             KeyCode key;
             if (Enum.TryParse(keyName, true, out key))
             {
@@ -188,6 +246,13 @@ namespace Example
                 legacyKeysToRelease.Add(key);
             }
             string path = "<Keyboard>/" + KeyboardControl(keyName);
+            int button = Array.IndexOf(new[] { "mouse0", "mouse1", "mouse2" }, keyName.ToLowerInvariant());
+            if (button >= 0)
+            {
+                Input.SetMouseButton(button, true);
+                mouseButtonsToRelease.Add(button);
+                path = "<Mouse>/" + new[] { "leftButton", "rightButton", "middleButton" }[button];
+            }
             InputSystemHost.Press(path);
             keysToRelease.Add(path);
         }
@@ -241,6 +306,161 @@ namespace Example
             Console.WriteLine("[host] type " + text);
             focused.text = text;
             PressKey("Return");
+        }
+
+        /// <summary>
+        /// Presses what a button's persistent call names: `target.Method [argument]`, a public method with
+        /// at most one int, float, string, bool, enum or Object argument (an Object by target).
+        /// </summary>
+        public static void Press(string call)
+        {
+            string head = call.Split(' ')[0];
+            string argument = call.Substring(head.Length).Trim();
+            int dot = head.IndexOf('.', Math.Max(0, head.IndexOf(']')));
+            Component target = dot > 0 ? Target(head.Substring(0, dot)) : null;
+            MethodInfo method = null;
+            if (target != null)
+            {
+                foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+                {
+                    if (m.Name == head.Substring(dot + 1) && m.GetParameters().Length == (argument.Length > 0 ? 1 : 0))
+                    {
+                        method = m;
+                    }
+                }
+            }
+            if (method == null)
+            {
+                Console.WriteLine("[host] no handler " + head);
+                return;
+            }
+            object[] arguments = new object[method.GetParameters().Length];
+            if (arguments.Length == 1)
+            {
+                Type type = method.GetParameters()[0].ParameterType;
+                if (type.IsEnum)
+                {
+                    arguments[0] = Enum.Parse(type, argument, true);
+                }
+                else if (typeof(Object).IsAssignableFrom(type))
+                {
+                    Component component = Target(argument);
+                    arguments[0] = type == typeof(GameObject) && component != null ? (object)component.gameObject : component;
+                }
+                else
+                {
+                    arguments[0] = Convert.ChangeType(argument, type, CultureInfo.InvariantCulture);
+                }
+            }
+            Console.WriteLine("[host] press " + call);
+            Safely(() => method.Invoke(target, arguments));
+        }
+
+        /// <summary>
+        /// Sets the active control on the GameObject of that name as a player would: a Toggle on or off, a
+        /// Slider's value, a Dropdown's option by index, or an InputField's text (empty too), typed into it
+        /// with focus and then left, so its onEndEdit runs. Their handlers run.
+        /// </summary>
+        public static void Set(string name, string value)
+        {
+            Selectable control = null;
+            foreach (Selectable selectable in Object.FindObjectsOfType<Selectable>())
+            {
+                if (string.Equals(selectable.gameObject.name, name, StringComparison.OrdinalIgnoreCase) && selectable.IsActive())
+                {
+                    control = selectable;
+                }
+            }
+            Console.WriteLine("[host] set " + name + " " + value + (control == null ? ": no active control of that name" : string.Empty));
+            Safely(() =>
+            {
+                if (control is Toggle)
+                {
+                    ((Toggle)control).isOn = bool.Parse(value);
+                }
+                else if (control is Slider)
+                {
+                    ((Slider)control).value = float.Parse(value, CultureInfo.InvariantCulture);
+                }
+                else if (control is Dropdown)
+                {
+                    ((Dropdown)control).value = int.Parse(value);
+                }
+                else if (control is TMPro.TMP_Dropdown)
+                {
+                    ((TMPro.TMP_Dropdown)control).value = int.Parse(value);
+                }
+                else if (control is InputField)
+                {
+                    ((InputField)control).ActivateInputField();
+                    ((InputField)control).text = value;
+                    EventSystem.current.SetSelectedGameObject(null);
+                }
+            });
+        }
+
+        /// <summary>The active object a target names: `Type` or `Type[field=value]` (a field or property,
+        /// compared by its text or, for an Object, its name); null if none.</summary>
+        public static Component Target(string target)
+        {
+            string[] parts = target.TrimEnd(']').Split('[', '=');
+            Type type = FindType(parts[0]);
+            if (type == null)
+            {
+                Console.WriteLine("[host] no component type " + parts[0]);
+                return null;
+            }
+            foreach (Object found in (Object[])typeof(Object).GetMethod("FindObjectsOfType", Type.EmptyTypes).MakeGenericMethod(type).Invoke(null, null))
+            {
+                Component component = (Component)found;
+                if (!component.gameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                if (parts.Length < 3)
+                {
+                    return component;
+                }
+                FieldInfo field = type.GetField(parts[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                PropertyInfo property = type.GetProperty(parts[1]);
+                object value = field != null ? field.GetValue(component) : property != null ? property.GetValue(component) : null;
+                string text = value is Object ? ((Object)value).name : Convert.ToString(value, CultureInfo.InvariantCulture);
+                if (string.Equals(text, parts[2], StringComparison.OrdinalIgnoreCase))
+                {
+                    return component;
+                }
+            }
+            Console.WriteLine("[host] no active " + target);
+            return null;
+        }
+
+        /// <summary>The game's or the engine's component type of that name.</summary>
+        static Type FindType(string name)
+        {
+            foreach (Assembly assembly in new[] { typeof(GameController).Assembly, typeof(Button).Assembly })
+            {
+                foreach (Type type in assembly.GetTypes())
+                {
+                    if (type.Name == name && typeof(Component).IsAssignableFrom(type))
+                    {
+                        return type;
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Runs a handler as Unity's event system does: an exception is logged and the frames go on.</summary>
+        static void Safely(Action handler)
+        {
+            try
+            {
+                handler();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e is TargetInvocationException ? e.InnerException : e);
+            }
         }
 
         /// <summary>

@@ -185,14 +185,20 @@ namespace Example
             settingsManager.transform.SetParent(secondLevel.transform, false);
             menu.secondLevelMenuObjects.Add(settingsManager.gameObject);
 
+            // Settings and SaveMenu call OpenSecondaryMenu(2 / 1) on the live MenuControllerGameStart, as
+            // their persistent calls do (Instantiate does not remap a closure over the prefab's `menu`).
             Transform buttons = topLevel.transform;
             menu.returnToGameButton = WiredButton("ReturnToGame", buttons, pc.ReturnToGame).gameObject;
             menu.newGameButton = WiredButton("NewGame", buttons, pc.NewGame).gameObject;
-            GameObject settings = WiredButton("Settings", buttons, () => menu.OpenSecondaryMenu(2)).gameObject;
+            GameObject settings = WiredButton("Settings", buttons, () => Object.FindObjectOfType<MenuControllerGameStart>().OpenSecondaryMenu(2)).gameObject;
+            // Its tabs (video, audio, key bindings) and their buttons, which opening it switches.
+            Wiring.Sized(settingsManager, "fullscreenSettingsMenus", 3);
+            Wiring.Sized(settingsManager, "fullscreenSettingsMenuButtons", 3);
             menu.exitToMenuButton = WiredButton("ExitToMenu", buttons, pc.ReturnToMainMenu).gameObject;
             menu.openModSceneButton = WiredButton("ModEditor", buttons, pc.OpenModEditorScene).gameObject;
-            menu.openSaveMenuButton = WiredButton("SaveMenu", buttons, () => menu.OpenSecondaryMenu(1)).gameObject;
-            menu.userReportButton = Add<Button>("UserReport", buttons).gameObject;
+            menu.openSaveMenuButton = WiredButton("SaveMenu", buttons, () => Object.FindObjectOfType<MenuControllerGameStart>().OpenSecondaryMenu(1)).gameObject;
+            pc.userReportingScript = Add<UserReportingScript>("UserReportingScript", root.transform);
+            menu.userReportButton = WiredButton("UserReport", buttons, pc.userReportingScript.CreateUserReport).gameObject;
             menu.continueButton = WiredButton("Continue", buttons, pc.Continue).gameObject;
             WiredButton("Exit", buttons, pc.ExitGame);
             menu.menuButtons = new[]

@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using Example;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>A player's input given to the start's Host reaches the game: the mouse, key chords,
+/// handlers pressed, hover, the menu's buttons and controls; a handler that throws is logged.</summary>
+[Collection("Engine")]
+public class HostInputTests : IDisposable
+{
+    readonly Host host = new Host(new HostOptions());
+    string exceptions = string.Empty;
+
+    public HostInputTests()
+    {
+        string dataPath = Path.Combine(Path.GetTempPath(), "host-input-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataPath);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+        Application.logMessageReceived += OnLog;
+        host.Start();
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("Settings"), 300), "the main menu came up");
+    }
+
+    void OnLog(string message, string stack, LogType type)
+    {
+        if (type == LogType.Exception)
+        {
+            exceptions += message + "\n";
+        }
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= OnLog;
+        EngineHost.Reset();
+    }
+
+    [Fact]
+    public void InputInTheGameReachesIt()
+    {
+        host.Handle("click NewGame");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
+        host.Handle("key Space");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR.gameIntro.introOver, 30), "Space skipped the intro");
+
+        host.Handle("mouse 100 200");
+        host.StepFrame();
+        Assert.Equal(new Vector2(100f, 200f), InputSystemHost.ReadControl("<Mouse>/position"));
+        Assert.Equal(Camera.main.ScreenPointToRay(new Vector3(100f, 200f, 0f)).direction, SceneReferenceController.SR.inputController.currentPrimaryRay.direction);
+
+        // The developer chord: 9 and 0 go down in the same frame.
+        host.Handle("key 9+0");
+        host.StepFrame();
+        Assert.Equal(10, SceneReferenceController.SR.timeController.currentTimeSpeed);
+        host.Handle("press TimeController.SetTime 2");
+        Assert.Equal(2, SceneReferenceController.SR.timeController.currentTimeSpeed);
+
+        // The pointer rests on the light's build-menu item, then moves to the hub's: the light's
+        // highlight goes off, the hub's comes on.
+        host.Handle("hover BuildingSelectionBehaviour[buildingType=IncandescentLight]");
+        host.Handle("hover BuildingSelectionBehaviour[buildingType=CentralHub]");
+        Assert.False(((BuildingSelectionBehaviour)Host.Target("BuildingSelectionBehaviour[buildingType=IncandescentLight]")).buildingHighlightImageBackground.activeSelf);
+        Assert.True(((BuildingSelectionBehaviour)Host.Target("BuildingSelectionBehaviour[buildingType=CentralHub]")).buildingHighlightImageBackground.activeSelf);
+
+        host.Handle("key Escape");
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("UserReport"), 30), "Escape opened the pause menu");
+        host.Handle("click UserReport");
+        Assert.Equal(Unity.Cloud.UserReporting.UserReportingState.ShowingForm, SceneReferenceController.SR.persistantController.userReportingScript.State);
+    }
+
+    [Fact]
+    public void SettingsFromTheMainMenuOpensTheLivePanelAndItsControlsWork()
+    {
+        host.Handle("click Settings");
+        SettingsManager settings = UnityEngine.Object.FindObjectOfType<PersistantController>().settingsManager;
+        Assert.True(settings.gameObject.activeInHierarchy, "the live settings panel is open");
+
+        host.Handle("set masterVolumeSlider 0.1");
+        float volume;
+        settings.audioMixerGroup.audioMixer.GetFloat("MasterVolume", out volume);
+        Assert.Equal(-20f, volume, 3);
+        Assert.Equal(string.Empty, exceptions);
+    }
+
+    [Fact]
+    public void AHandlerThatThrowsIsLoggedAndTheFramesGoOn()
+    {
+        Button broken = new GameObject("Broken").AddComponent<Button>();
+        broken.onClick.AddListener(() => { throw new InvalidOperationException("broken handler"); });
+        host.Handle("click Broken");
+        Assert.Contains("broken handler", exceptions);
+
+        int frame = host.Frame;
+        host.Handle("click Settings");
+        host.StepFrame();
+        Assert.Equal(frame + 1, host.Frame);
+        Assert.True(UnityEngine.Object.FindObjectOfType<PersistantController>().settingsManager.gameObject.activeInHierarchy);
+    }
+}
