@@ -142,7 +142,30 @@ namespace Example
             string rest = trimmed.Substring(command.Length).Trim();
             switch (command)
             {
+                case "click":
+                    if (FindType(rest.Split('[')[0]) != null)
+                    {
+                        // A target (EventTrigger, IPointerClickHandler): the pointer clicks it.
+                        Component clicked = Target(rest);
+                        Safely(() => EventSystem.current.HostClick(clicked?.gameObject));
+                    }
+                    else if (!TryClick(rest))
+                    {
+                        // The button may not be up yet (the menu appears after the splash): wait for it.
+                        pendingClick = rest;
+                        pendingClickFrames = options.ClickWaitFrames;
+                    }
+                    return;
+                case "key":
+                    Console.WriteLine("[host] key " + rest);
+                    // A chord (LeftShift+W, 9+0) holds its keys together for the frame.
+                    foreach (string key in rest.Split('+'))
+                    {
+                        PressKey(key);
+                    }
+                    return;
                 case "mouse":
+                    Console.WriteLine("[host] " + trimmed);
                     string[] xy = rest.Split(' ');
                     Vector2 position = new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
                     Input.SetMousePosition(position);
@@ -151,6 +174,7 @@ namespace Example
                     Safely(() => EventSystem.current?.HostPointerMove(null, position));
                     return;
                 case "scroll":
+                    Console.WriteLine("[host] " + trimmed);
                     InputSystemHost.SetValue("<Mouse>/scroll", new Vector2(0f, float.Parse(rest, CultureInfo.InvariantCulture)));
                     keysToRelease.Add("<Mouse>/scroll");
                     return;
@@ -158,40 +182,14 @@ namespace Example
                     Press(rest);
                     return;
                 case "hover":
+                    Console.WriteLine("[host] " + trimmed);
                     Component hovered = rest.Length > 0 ? Target(rest) : null;
                     Safely(() => EventSystem.current.HostPointerMove(hovered != null ? hovered.gameObject : null, Input.mousePosition));
                     return;
                 case "set":
-                    Set(rest.Split(' ')[0], rest.Substring(rest.Split(' ')[0].Length).Trim());
+                    string name = rest.Split(' ')[0];
+                    Set(name, rest.Substring(name.Length).Trim());
                     return;
-            }
-            if (trimmed.StartsWith("click ", StringComparison.Ordinal))
-            {
-                string name = trimmed.Substring(6).Trim();
-                if (FindType(name.Split('[')[0]) != null)
-                {
-                    // A target (EventTrigger, IPointerClickHandler): the pointer clicks it.
-                    Component clicked = Target(name);
-                    Safely(() => EventSystem.current.HostClick(clicked.gameObject));
-                    return;
-                }
-                if (!TryClick(name))
-                {
-                    // The button may not be up yet (the menu appears after the splash): wait for it.
-                    pendingClick = name;
-                    pendingClickFrames = options.ClickWaitFrames;
-                }
-                return;
-            }
-            if (trimmed.StartsWith("key ", StringComparison.Ordinal))
-            {
-                Console.WriteLine("[host] key " + trimmed.Substring(4).Trim());
-                // A chord (LeftShift+W, 9+0) holds its keys together for the frame.
-                foreach (string key in trimmed.Substring(4).Trim().Split('+'))
-                {
-                    PressKey(key);
-                }
-                return;
             }
             TypeText(line);
         }
@@ -334,26 +332,29 @@ namespace Example
                 Console.WriteLine("[host] no handler " + head);
                 return;
             }
-            object[] arguments = new object[method.GetParameters().Length];
-            if (arguments.Length == 1)
-            {
-                Type type = method.GetParameters()[0].ParameterType;
-                if (type.IsEnum)
-                {
-                    arguments[0] = Enum.Parse(type, argument, true);
-                }
-                else if (typeof(Object).IsAssignableFrom(type))
-                {
-                    Component component = Target(argument);
-                    arguments[0] = type == typeof(GameObject) && component != null ? (object)component.gameObject : component;
-                }
-                else
-                {
-                    arguments[0] = Convert.ChangeType(argument, type, CultureInfo.InvariantCulture);
-                }
-            }
             Console.WriteLine("[host] press " + call);
-            Safely(() => method.Invoke(target, arguments));
+            Safely(() =>
+            {
+                object[] arguments = new object[method.GetParameters().Length];
+                if (arguments.Length == 1)
+                {
+                    Type type = method.GetParameters()[0].ParameterType;
+                    if (type.IsEnum)
+                    {
+                        arguments[0] = Enum.Parse(type, argument, true);
+                    }
+                    else if (typeof(Object).IsAssignableFrom(type))
+                    {
+                        Component component = Target(argument);
+                        arguments[0] = type == typeof(GameObject) && component != null ? (object)component.gameObject : component;
+                    }
+                    else
+                    {
+                        arguments[0] = Convert.ChangeType(argument, type, CultureInfo.InvariantCulture);
+                    }
+                }
+                method.Invoke(target, arguments);
+            });
         }
 
         /// <summary>

@@ -4,9 +4,15 @@ namespace Example
 {
     /// <summary>
     /// The program's start is what Unity calls: loads scene 0 and runs frames.
-    /// Input lines: `click &lt;button&gt;`, `key &lt;KeyCode&gt;`, anything else is typed into the focused
-    /// input field followed by Return. Options: --frames N, --step SECONDS, --lines-every FRAMES,
-    /// --no-dev (developer mode off), --realtime.
+    /// Input lines, what a player does (README, "The start"): `click &lt;button&gt;|&lt;target&gt;`,
+    /// `key &lt;KeyCode&gt;[+&lt;KeyCode&gt;…]` (Mouse0-2 the mouse buttons), `mouse &lt;x&gt; &lt;y&gt;`, `scroll &lt;dy&gt;`,
+    /// `press &lt;target&gt;.&lt;Method&gt; [argument]`, `hover [&lt;target&gt;]`, `set &lt;control&gt; [value]`; anything
+    /// else is typed into the focused input field followed by Return. A target is `Type` or
+    /// `Type[field=value]`. Place a building:
+    /// `press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding`, `mouse 960 400`,
+    /// `key Mouse0`; select it: `key Mouse1`, `key Mouse0`; press its panel's button:
+    /// `press MenuControllerClickableObject.OnClickPowerToggle false`.
+    /// Options: --frames N, --step SECONDS, --lines-every FRAMES, --no-dev (developer mode off), --realtime.
     /// </summary>
     public static class Program
     {
