@@ -218,6 +218,14 @@ namespace Example
             SetField(console, "inputField", field);
             canvas.SetActive(false);
 
+            // The menu's mod list: ModLoader puts one toggle with the mod's name there per loaded mod.
+            ModLoader modLoader = Add<ModLoader>("ModLoader", root.transform);
+            pc.modLoader = modLoader;
+            ModToggle modToggle = GameAssets.ViewPrefab<ModToggle>("ModToggle");
+            modToggle.toggle = modToggle.gameObject.AddComponent<Toggle>();
+            SetField(modLoader, "modTogglePrefab", modToggle);
+            SetField(modLoader, "modListParent", topLevel.transform);
+
             Wiring.Wire(new List<GameObject> { root }, root.transform, null, Wiring.TypesNamedBy(typeof(PersistantController)), false);
             return root;
         }
@@ -266,9 +274,30 @@ namespace Example
             GameObject managers = new GameObject("Scene");
             roots.Add(managers);
             Add<ModEditorSceneReferenceController>("ModEditorSceneReferenceController", managers.transform);
-            Add<TextAssetGenerator>("TextAssetGenerator", managers.transform);
+            TextAssetGenerator editor = Add<TextAssetGenerator>("TextAssetGenerator", managers.transform);
             // The building prefabs the editor lists.
             Add<PrefabManager>("PrefabManager", managers.transform).prefabManagerScriptableObject = GameAssets.Prefabs;
+            // The editor's own fields, each named after its inspector field; the building list calls
+            // DropdownValueChanged, Save calls SaveAsset and Back returns to the main menu.
+            foreach (string field in new[] { "buildingNameInputField", "modNameInputField", "maxPopulationInputField", "powerUsageInputField",
+                "footprintScaleXInputField", "footprintScaleZInputField", "xScaleInputField", "yScaleInputField", "zScaleInputField" })
+            {
+                SetField(editor, field, Add<InputField>(field, managers.transform));
+            }
+            SetField(editor, "buildingCategoryDropdown", Add<Dropdown>("buildingCategoryDropdown", managers.transform));
+            Dropdown buildingList = Add<Dropdown>("buildingTypeDropdown", managers.transform);
+            buildingList.onValueChanged.AddListener(editor.DropdownValueChanged);
+            SetField(editor, "buildingTypeDropdown", buildingList);
+            WiredButton("SaveMod", managers.transform, editor.SaveAsset);
+            WiredButton("BackToMenu", managers.transform, Object.FindObjectOfType<PersistantController>().ReturnToMainMenu);
+            // The property list: a row is the property's name and an input field for its value.
+            ModSceneInventory properties = Add<ModSceneInventory>("ModSceneInventory", managers.transform);
+            properties.inventoryBase = properties.gameObject.AddComponent<InventoryBase>();
+            InventoryItem row = GameAssets.ViewPrefab<InventoryItem>("PropertyRow");
+            row.textItems.Add(Add<Text>("Name", row.transform));
+            row.gameObjects.Add(Add<InputField>("Value", row.transform).gameObject);
+            properties.inventoryBase.specificInventoryObject = row.gameObject;
+            properties.inventoryBase.inventoryParent = properties.gameObject;
             Wiring.Wire(roots, managers.transform, PersistentRoots(), Wiring.TypesNamedBy(typeof(ModEditorSceneReferenceController)), false);
         }
     }

@@ -1,10 +1,11 @@
 using System.Collections.Generic;
+using System.IO;
 using SLua;
 using UnityEngine;
 
 /// <summary>
 /// Owns the game's one Lua state, reached through the static lua. The scripts set in the
-/// inspector run in Awake, so the globals they define (crew names, vital and hook functions) are
+/// inspector and those of the active mods run in Awake, so the globals they define (crew names, vital and hook functions) are
 /// there before any manager is initialised. Everything the scripts print, and any Lua error, is
 /// kept as a log entry.
 /// </summary>
@@ -31,6 +32,16 @@ public class LuaController : MonoBehaviour
         for (int i = 0; i < luaScripts.Count; i++)
         {
             state.doString(luaScripts[i].text, luaScripts[i].name);
+        }
+
+        // The active mods' scripts define their hook functions.
+        ModLoader modLoader = FindObjectOfType<ModLoader>();
+        if (modLoader != null)
+        {
+            foreach (string script in modLoader.ActiveModScripts())
+            {
+                state.doString(File.ReadAllText(script), Path.GetFileName(script));
+            }
         }
     }
 

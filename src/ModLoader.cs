@@ -18,6 +18,11 @@ public class ModLoader : MonoBehaviour
     [HideInInspector] public List<Mod> mods = new List<Mod>();
     [HideInInspector] public List<BuildingMod> buildingMods = new List<BuildingMod>();
 
+    [Header("Mod list")]
+    [SerializeField] ModToggle modTogglePrefab;
+    [SerializeField] Transform modListParent;
+    readonly List<ModToggle> modToggles = new List<ModToggle>();
+
     string base_dir;
 
     private void Awake()
@@ -94,6 +99,54 @@ public class ModLoader : MonoBehaviour
                 modAsset = modAsset
             });
         }
+
+        CreateModToggles();
+    }
+
+    /// <summary>
+    /// One toggle per loaded mod in the menu's mod list, switched on when the mod is; the flag it
+    /// sets is read when the next scene loads the mods again.
+    /// </summary>
+    void CreateModToggles()
+    {
+        foreach (ModToggle oldToggle in modToggles)
+        {
+            Destroy(oldToggle.gameObject);
+        }
+        modToggles.Clear();
+
+        if (modTogglePrefab == null)
+        {
+            return;
+        }
+
+        for (int i = 0; i < mods.Count; i++)
+        {
+            ModToggle modToggle = Instantiate(modTogglePrefab, modListParent);
+            modToggle.name = mods[i].modName;
+            modToggle.mod = mods[i];
+            modToggle.modIndex = i;
+            modToggle.modLoader = this;
+            modToggle.modNameText.text = mods[i].modName;
+            modToggle.toggle.SetIsOnWithoutNotify(mods[i].active);
+            modToggle.toggle.onValueChanged.AddListener(modToggle.OnToggleChange);
+            modToggles.Add(modToggle);
+        }
+    }
+
+    /// <summary>The Lua scripts in the Scripts folders of the active mods, which define their hooks.</summary>
+    public List<string> ActiveModScripts()
+    {
+        List<string> scripts = new List<string>();
+        foreach (Mod mod in mods)
+        {
+            string scriptsDirectory = base_dir + mod.modName + "/Scripts";
+            if (mod.active && Directory.Exists(scriptsDirectory))
+            {
+                scripts.AddRange(Directory.GetFiles(scriptsDirectory, "*.lua").OrderBy(x => x, System.StringComparer.Ordinal));
+            }
+        }
+        return scripts;
     }
 
     bool IsModActive(string modName, List<Mod> savedMods, List<Mod> previousMods)
