@@ -364,14 +364,18 @@ namespace Example
         /// </summary>
         public static void Set(string name, string value)
         {
-            Selectable control = null;
+            // `name#n`: the n-th (from 0) active control of that name, such as one row of a list.
+            string[] nameAndRow = name.Split('#');
+            List<Selectable> controls = new List<Selectable>();
             foreach (Selectable selectable in Object.FindObjectsOfType<Selectable>())
             {
-                if (string.Equals(selectable.gameObject.name, name, StringComparison.OrdinalIgnoreCase) && selectable.IsActive())
+                if (string.Equals(selectable.gameObject.name, nameAndRow[0], StringComparison.OrdinalIgnoreCase) && selectable.IsActive())
                 {
-                    control = selectable;
+                    controls.Add(selectable);
                 }
             }
+            int row = nameAndRow.Length > 1 ? int.Parse(nameAndRow[1]) : controls.Count - 1;
+            Selectable control = row >= 0 && row < controls.Count ? controls[row] : null;
             Console.WriteLine("[host] set " + name + " " + value + (control == null ? ": no active control of that name" : string.Empty));
             Safely(() =>
             {
