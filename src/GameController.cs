@@ -53,6 +53,8 @@ public class GameController : MonoBehaviour
         {
             persistantController.gameController = this;
             persistantController.menuControllerGameStart.gameController = this;
+            persistantController.menuControllerGameStart.menuController = sceneRef.menuController;
+            persistantController.menuControllerGameStart.gamePaused = false;
             persistantController.menuControllerGameStart.SetGameUI(SceneManager.GetActiveScene().buildIndex);
         }
 

@@ -64,9 +64,8 @@ public class MenuControllerPause : MonoBehaviour, IInitialise
     }
     public void CheckTimeHighlight()
     {
-        // Invoke calls ShowHightlight by name with no arguments, while ShowHightlight needs an
-        // int; Unity can only invoke methods without parameters this way.
-        Invoke("ShowHightlight", 0.1f);
+        // The highlight index counts the speed steps 0, 1, 2 and 4.
+        ShowHightlight(Mathf.Min(SceneReferenceController.SR.timeController.currentTimeSpeed, 3));
     }
     /// <summary>
     /// buttonNum must be a valid index in both lists; it is stored so the highlight can be applied

@@ -213,7 +213,8 @@ public class SaveGameController : MonoBehaviour, IInitialise
             try
             {
                 persistantController.saveGameController.SaveGame(fileName, true);
-                persistantController.saveGameController.DeleteSave(oldFilePath);
+                if (Path.GetFileName(oldFilePath) != fileName)
+                    persistantController.saveGameController.DeleteSave(oldFilePath);
             }
             catch (Exception e)
             {
@@ -259,6 +260,7 @@ public class SaveGameController : MonoBehaviour, IInitialise
 
         string currentTime = System.DateTime.Now.ToLongDateString() + " " + System.DateTime.Now.ToString("HH_mm_ss");
         SaveLoadGame.CreateNewSaveAsync(saveName + "(" + currentTime + ")", Game.current, Application.persistentDataPath + "/Saves", false);
+        RefreshSaveFiles();
     }
     public void LoadGame(string path)
     {
@@ -420,6 +422,12 @@ public class SaveGameController : MonoBehaviour, IInitialise
     }
     public void DeleteAllSaves()
     {
+        RefreshSaveFiles();
+        for (int i = 0; i < saveFileInfo.Length; i++)
+        {
+            SaveLoadGame.DeleteSave(saveFileInfo[i].FullName);
+        }
+        CheckMenuItems();
     }
 
 

@@ -20,32 +20,39 @@ public static class SaveLoadGame
     /// </summary>
     public static async Task CreateNewSaveAsync(string saveName, Game game, string directory, bool overwrite)
     {
-        if (SceneReferenceController.SR != null && SceneReferenceController.SR.persistantController != null)
-        {
-            SceneReferenceController.SR.persistantController.saveGameController.SavableSaveGame();
-        }
-
-        byte[] data;
-        using (MemoryStream memoryStream = new MemoryStream())
-        {
-            BinaryFormatter binaryFormatter = new BinaryFormatter();
-            binaryFormatter.Serialize(memoryStream, game);
-            data = memoryStream.ToArray();
-        }
-
         string path = Path.Combine(directory, saveName);
-        FileMode fileMode = overwrite ? FileMode.Create : FileMode.CreateNew;
 
+        // The callers do not await this, so a failure is reported here: logged and shown on the
+        // save-file error panel.
         try
         {
+            if (SceneReferenceController.SR != null && SceneReferenceController.SR.persistantController != null)
+            {
+                SceneReferenceController.SR.persistantController.saveGameController.SavableSaveGame();
+            }
+
+            byte[] data;
+            using (MemoryStream memoryStream = new MemoryStream())
+            {
+                BinaryFormatter binaryFormatter = new BinaryFormatter();
+                binaryFormatter.Serialize(memoryStream, game);
+                data = memoryStream.ToArray();
+            }
+
+            FileMode fileMode = overwrite ? FileMode.Create : FileMode.CreateNew;
+
             using (FileStream fileStream = new FileStream(path, fileMode, FileAccess.Write, FileShare.None, 4096, true))
             {
                 await fileStream.WriteAsync(data, 0, data.Length);
             }
         }
-        catch (IOException e)
+        catch (Exception e)
         {
-            Debug.LogError("Couldn't write save file " + path + ": " + e.Message);
+            Debug.LogError("Couldn't write save file " + path + ": " + e);
+            if (SceneReferenceController.SR != null && SceneReferenceController.SR.persistantController != null)
+            {
+                SceneReferenceController.SR.persistantController.globalConfirmationPanel.Activate(GlobalConfirmationPanelEnum.SaveFileError, "", null);
+            }
         }
     }
 

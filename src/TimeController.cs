@@ -37,6 +37,12 @@ public class TimeController : MonoBehaviour
     private void Update()
     {
         Shader.SetGlobalFloat("UnityUnscaledTime", Time.unscaledTime);
+        // The play time the save list shows.
+        if (Game.current != null)
+        {
+            Game.current.scaledPlayTime += Time.deltaTime;
+            Game.current.unscaledPlayTime += Time.unscaledDeltaTime;
+        }
 
         if (sceneReferenceController)
         {
