@@ -183,6 +183,8 @@ public class MenuControllerPhotoMode : MonoBehaviour
     #region Music Functionality
     public void ToggleMusic()
     {
+        AudioSource music = SceneReferenceController.SR.gameAudioController.musicAudio;
+        music.mute = !music.mute;
     }
     #endregion
 }

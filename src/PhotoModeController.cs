@@ -66,6 +66,8 @@ public class PhotoModeController : MonoBehaviour
     public void SetOrbitSpeed(float speed)
     {
         photoModeFreeCamera.orbitSpeed = speed;
+        // A non-zero orbit speed sets the camera orbiting its target; zero stops it.
+        photoModeFreeCamera.isOrbiting = speed != 0f;
     }
 
     public void SetFOV(float fov)

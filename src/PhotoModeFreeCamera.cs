@@ -3,7 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// The photo mode camera's free movement: it moves with the movement input at moveSpeed, and while
-/// orbiting the orbital transposer turns it around its target at orbitSpeed.
+/// orbiting (a non-zero orbit speed) the orbital transposer turns it around its target at
+/// orbitSpeed. The orbit input turns the orbit by hand at inputOrbitSpeed, and the zoom input moves
+/// the camera along its view at zoomSpeed.
 /// </summary>
 public class PhotoModeFreeCamera : MonoBehaviour
 {
@@ -13,18 +15,25 @@ public class PhotoModeFreeCamera : MonoBehaviour
     public float moveSpeed = 1;
     public float orbitSpeed;
     public bool isOrbiting;
+    [Tooltip("Degrees per second at full orbit input.")]
+    public float inputOrbitSpeed;
+    [Tooltip("Units per unit of scroll.")]
+    public float zoomSpeed;
 
     private void Update()
     {
-        if (isOrbiting)
-        {
-            vc1OrbitalTransposer.m_XAxis.Value += orbitSpeed * Time.unscaledDeltaTime;
-            return;
-        }
-
         InputController inputController = SceneReferenceController.SR.inputController;
         if (inputController == null)
         {
+            return;
+        }
+
+        vc1OrbitalTransposer.m_XAxis.Value += inputController.orbitVector2.x * inputController.invertOrbitXMultiplyer * inputOrbitSpeed * Time.unscaledDeltaTime;
+        cameraParent.position += cameraParent.forward * inputController.cameraZoomVector2.y * zoomSpeed;
+
+        if (isOrbiting)
+        {
+            vc1OrbitalTransposer.m_XAxis.Value += orbitSpeed * Time.unscaledDeltaTime;
             return;
         }
 

@@ -34,6 +34,12 @@ public class RebindController : MonoBehaviour
         {
             inputManager = new InputManager();
         }
+
+        // The saved rebindings apply from the start, before the settings' rows are ever shown.
+        for (int i = 0; i < rebindObjects.Count; i++)
+        {
+            LoadBindingOverride(rebindObjects[i].actionName);
+        }
     }
 
     public void StartRebind(string actionName, int bindingIndex, TextMeshProUGUI statusText, bool excludeMouse)

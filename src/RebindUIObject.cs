@@ -21,6 +21,7 @@ public class RebindUIObject : MonoBehaviour
     {
         RebindController.rebindComplete += UpdateUI;
         RebindController.rebindCanceled += UpdateUI;
+        RebindController.LoadBindingOverride(actionName);
         UpdateUI();
     }
 
