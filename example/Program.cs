@@ -6,10 +6,14 @@ namespace Example
     /// The program's start is what Unity calls: loads scene 0 and runs frames.
     /// Input lines: `click &lt;button&gt;`, `key &lt;KeyCode&gt;`, anything else is typed into the focused
     /// input field followed by Return. Options: --frames N, --step SECONDS, --lines-every FRAMES,
-    /// --no-dev (developer mode off), --realtime.
+    /// --no-dev (developer mode off), --realtime, --patch-server URL (the address the main menu's
+    /// patch manager and audio modder fetch from; nothing is fetched without it).
     /// </summary>
     public static class Program
     {
+        /// <summary>The address given with --patch-server, or null.</summary>
+        public static string PatchServer;
+
         public static int Main(string[] args)
         {
             HostOptions options = new HostOptions();
@@ -32,6 +36,9 @@ namespace Example
                         break;
                     case "--realtime":
                         options.RealTime = true;
+                        break;
+                    case "--patch-server":
+                        PatchServer = args[++i];
                         break;
                     default:
                         Console.Error.WriteLine("unknown option " + args[i]);

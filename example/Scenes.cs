@@ -216,6 +216,8 @@ namespace Example
             SetField(console, "developerConsoleCanvas", canvas);
             InputField field = (InputField)Wiring.Placeholder(typeof(InputField), canvas.transform, "InputField");
             SetField(console, "inputField", field);
+            // The console's Help button lists every command.
+            WiredButton("Help", canvas.transform, console.OutputHelp);
             canvas.SetActive(false);
 
             Wiring.Wire(new List<GameObject> { root }, root.transform, null, Wiring.TypesNamedBy(typeof(PersistantController)), false);
@@ -231,6 +233,16 @@ namespace Example
             MainMenuSceneController controller = Add<MainMenuSceneController>("MainMenuSceneController", null);
             controller.persistantControllerObj = PersistantControllerPrefab;
             roots.Add(controller.gameObject);
+            // The patch manager and the audio modder fetch from the address given with --patch-server;
+            // without it their object stays off and nothing is fetched.
+            GameObject patches = new GameObject("Patches");
+            patches.SetActive(false);
+            patches.AddComponent<PatchManager>().url = Program.PatchServer + "patch.bundle";
+            AudioModder audioModder = patches.AddComponent<AudioModder>();
+            audioModder.url = Program.PatchServer + "mod.mp3";
+            audioModder.modAudioSource = patches.AddComponent<AudioSource>();
+            patches.SetActive(Program.PatchServer != null);
+            roots.Add(patches);
             GameObject managers = new GameObject("Scene");
             roots.Add(managers);
             Wiring.Wire(roots, managers.transform, PersistentRoots(), new HashSet<Type>(), false);

@@ -8,6 +8,8 @@ public class PatchManager : MonoBehaviour
 
     private int latestPatchVersionNumber;
     public bool isCheckingRequest;
+    [Tooltip("Where the patch bundle is downloaded from.")]
+    public string url;
 
     /// <summary>
     /// The download starts as soon as the object exists; Update polls for completion.
@@ -19,8 +21,7 @@ public class PatchManager : MonoBehaviour
 
     public void SendRequest()
     {
-        string URL = "https://patches.example/bundle";
-        request = UnityWebRequestAssetBundle.GetAssetBundle(URL);
+        request = UnityWebRequestAssetBundle.GetAssetBundle(url);
         isCheckingRequest = true;
         // Sending is asynchronous; the result is read later in Update once isDone turns true.
         request.SendWebRequest();
