@@ -1,0 +1,410 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading.Tasks;
+using Assets.SimpleLocalization;
+using Example;
+using Scripts.Developer.DeveloperConsole;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The menus and the game's flow from the start: new game, pause, exit to the menu, time control,
+/// saves, settings, language, the developer console, the camera and photo mode, bug reports and
+/// the patch download.
+/// </summary>
+[Collection("Engine")]
+public class FlowTests
+{
+    /// <summary>The program as example/ starts it, on the main menu, with a fresh data folder.</summary>
+    private static Host Start(HostOptions options = null)
+    {
+        TestWorld.Reset();
+        // A new program: the input manager the rebindings live in is made afresh.
+        RebindController.inputManager = null;
+        Host host = new Host(options ?? new HostOptions());
+        host.Start();
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
+        return host;
+    }
+
+    /// <summary>Clicks NewGame and plays until the game loop runs and the intro is over.</summary>
+    private static void NewGame(Host host)
+    {
+        host.Handle("click NewGame");
+        Assert.True(host.RunUntil(() =>
+        {
+            GameController game = Object.FindObjectOfType<GameController>();
+            return game != null && game.isGameLoopReady && game.gameIntro.introOver;
+        }, 300), "the game loop runs");
+    }
+
+    /// <summary>Presses a key for one frame and plays the frame after it.</summary>
+    private static void Key(Host host, string key)
+    {
+        host.Handle("key " + key);
+        host.StepFrame();
+        host.StepFrame();
+    }
+
+    private static T Field<T>(object target, string name)
+    {
+        return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+    }
+
+    [Fact]
+    public void ASecondNewGameAfterExitToMenuPausesOnEscape()
+    {
+        Host host = Start();
+        // Without --patch-server nothing is fetched.
+        Assert.Null(Object.FindObjectOfType<PatchManager>());
+        host.Handle("click Continue");
+        host.StepFrame();
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+
+        NewGame(host);
+        MenuControllerGameStart menu = SceneReferenceController.SR.menuControllerGameStart;
+        Key(host, "Escape");
+        Assert.True(host.RunUntil(() => menu.gamePaused && menu.sharedMenu.activeSelf, 30), "the first game paused");
+        host.Handle("click ExitToMenu");
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "back on the main menu");
+
+        NewGame(host);
+        Assert.Same(SceneReferenceController.SR.menuController, menu.menuController);
+        Key(host, "Escape");
+        Assert.True(host.RunUntil(() => menu.gamePaused && menu.sharedMenu.activeSelf, 30), "the second game paused");
+        Assert.Equal(0f, Time.timeScale);
+
+        host.Handle("click Exit");
+        Assert.True(EngineHost.QuitRequested);
+        EngineHost.Reset();
+    }
+
+    [Fact]
+    public void TimeKeysSetTheSpeedAndTheSpeedButtonsHighlightIt()
+    {
+        Host host = Start();
+        NewGame(host);
+
+        Key(host, "Alpha2");
+        Assert.Equal(2f, Time.timeScale);
+        Key(host, "Equals");
+        Assert.Equal(4f, Time.timeScale);
+        Key(host, "Minus");
+        Assert.Equal(2f, Time.timeScale);
+        Key(host, "Space");
+        Assert.Equal(0f, Time.timeScale);
+
+        // A speed button of the pause menu: SetSpeed, then CheckTimeHighlight.
+        MenuControllerPause pause = SceneReferenceController.SR.menuController.menuControllerPause;
+        pause.SetSpeed(1);
+        pause.CheckTimeHighlight();
+        List<GameObject> highlights = Field<List<GameObject>>(pause, "buttonSelectedList");
+        Assert.True(highlights[1].activeSelf);
+        Assert.False(highlights[0].activeSelf);
+        EngineHost.Reset();
+    }
+
+    [Fact]
+    public void QuickSaveIsListedAndASaveOverwrittenUnderItsNameStays()
+    {
+        Host host = Start();
+        NewGame(host);
+        host.RunUntil(() => false, 30);
+        Assert.True(Game.current.unscaledPlayTime > 0f, "play time counts");
+        SaveGameController saves = SceneReferenceController.SR.persistantController.saveGameController;
+
+        Key(host, "F5");
+        Assert.Single(saves.saveFileInfo);
+        Assert.StartsWith(SaveGameController.QUICKSAVENAME, saves.saveFileInfo[0].Name);
+
+        string folder = Application.persistentDataPath + "/Saves";
+        saves.OnClickConfirmNewSaveFile("");
+        Assert.Single(Directory.GetFiles(folder));
+        saves.OnClickConfirmNewSaveFile("Colony");
+        saves.OnClickConfirmOverwriteSaveFile(new FileInfo(folder + "/Colony").FullName, "Colony");
+        Assert.True(File.Exists(folder + "/Colony"), "the overwritten save is still there");
+
+        saves.DeleteAllSaves();
+        Assert.Empty(Directory.GetFiles(folder));
+        EngineHost.Reset();
+    }
+
+    [Fact]
+    public void ASaveThatFailsIsLoggedAndShowsTheSaveErrorPanel()
+    {
+        Host host = Start();
+        NewGame(host);
+        // An expedition bound for a biome object that has no savable entity: its SaveData throws.
+        GameObject expedition = new GameObject("Expedition");
+        SavableEntity entity = expedition.AddComponent<SavableEntity>();
+        entity.uniqueID = "Expedition";
+        entity.isReadyToSave = true;
+        expedition.AddComponent<ExpeditionObject>().destinationBiomeGameObject = new GameObject("Biome");
+        List<string> errors = new List<string>();
+        Application.LogCallback onLog = (message, stack, type) =>
+        {
+            if (type == LogType.Error)
+            {
+                errors.Add(message);
+            }
+        };
+        Application.logMessageReceived += onLog;
+
+        Key(host, "F5");
+
+        Application.logMessageReceived -= onLog;
+        Assert.Contains(errors, e => e.StartsWith("Couldn't write save file"));
+        GlobalConfirmationPanel panel = SceneReferenceController.SR.persistantController.globalConfirmationPanel;
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.Equal(LocalizationManager.Localize("_SLSaveFileErrorTextKey"), panel.headerText.text);
+        EngineHost.Reset();
+    }
+
+    [Fact]
+    public void ChangedSettingsAreReadBackOnTheNextStart()
+    {
+        Host host = Start();
+        SettingsManager settings = Object.FindObjectOfType<PersistantController>().settingsManager;
+        settings.SetMusicVolume(0.25f);
+        settings.OnClickConfirmSettingsChanged();
+        string dataPath = Application.persistentDataPath;
+        Assert.True(File.Exists(dataPath + "/settings.gd"));
+
+        host = new Host(new HostOptions());
+        host.Start();
+        host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300);
+        settings = Object.FindObjectOfType<PersistantController>().settingsManager;
+        Assert.Equal(0.25f, settings.settingsConfig.musicVolumeFloat);
+        EngineHost.Reset();
+    }
+
+    /// <summary>
+    /// The persistent controller's rebind controller with the settings' key binding row for an
+    /// action, the row under the settings panel (shown or not), as a scene holds them before it wakes.
+    /// </summary>
+    private static RebindUIObject KeyBindingRow(string actionName, bool settingsShown)
+    {
+        GameObject persistent = new GameObject("PersistantController");
+        persistent.SetActive(false);
+        PersistantController persistantController = persistent.AddComponent<PersistantController>();
+        persistantController.settingsManager = persistent.AddComponent<SettingsManager>();
+        persistantController.settingsManager.persistantController = persistantController;
+        RebindController rebindController = persistent.AddComponent<RebindController>();
+        Wiring.ApplySerializerDefaults(rebindController);
+        rebindController.persistantController = persistantController;
+        persistantController.rebindController = rebindController;
+
+        GameObject rowObject = new GameObject(actionName + "Binding");
+        rowObject.SetActive(false);
+        RebindUIObject row = rowObject.AddComponent<RebindUIObject>();
+        row.actionName = actionName;
+        row.rebindController = rebindController;
+        row.bindingText = rowObject.AddComponent<TMPro.TextMeshProUGUI>();
+        rebindController.rebindObjects.Add(row);
+        persistent.SetActive(true);
+        rowObject.SetActive(settingsShown);
+        return row;
+    }
+
+    [Fact]
+    public void AReboundKeyStillWorksAfterARestart()
+    {
+        TestWorld.Reset();
+        RebindController.inputManager = null;
+        RebindUIObject row = KeyBindingRow("Pause", true);
+        row.DoRebind();
+        InputSystemHost.Tap("<Keyboard>/f1");
+        row.rebindController.persistantController.settingsManager.OnClickConfirmRebindingsChanged();
+
+        // The next start: a new input manager and a new settings panel, the settings not yet opened.
+        EngineHost.Reset();
+        RebindController.inputManager = null;
+        KeyBindingRow("Pause", false);
+        Assert.Equal("<Keyboard>/f1", RebindController.inputManager.PlayerControls.Pause.bindings[0].effectivePath);
+        int paused = 0;
+        RebindController.inputManager.PlayerControls.Pause.performed += context => paused++;
+        RebindController.inputManager.PlayerControls.Enable();
+        InputSystemHost.Tap("<Keyboard>/f1");
+        Assert.Equal(1, paused);
+        RebindController.inputManager = null;
+        EngineHost.Reset();
+    }
+
+    [Fact]
+    public void ALanguageWithoutTranslationsShowsTheEnglishTextsInTheGame()
+    {
+        Host host = Start();
+        NewGame(host);
+        string day = LocalizationManager.Localize("_Day");
+        PersistantController persistantController = SceneReferenceController.SR.persistantController;
+        try
+        {
+            persistantController.GetComponent<SetLocalizationLanguage>().SetLocalization("French");
+            Assert.True(persistantController.advisorLanguageUpdated, "the in-game texts were told to refresh");
+            Assert.Equal("French", persistantController.selectedLanguage);
+            host.StepFrame();
+            Assert.Equal(day, LocalizationManager.Localize("_Day"));
+        }
+        finally
+        {
+            LocalizationManager.Language = "English";
+            EngineHost.Reset();
+        }
+    }
+
+    [Fact]
+    public void TheConsoleHelpButtonListsEveryCommand()
+    {
+        Host host = Start();
+        NewGame(host);
+        Key(host, "BackQuote");
+        DeveloperConsoleBehaviour console = DeveloperConsoleBehaviour.DC;
+        Assert.True(console.devConsoleOpen);
+
+        host.Handle("click Help");
+        List<PreviousConsoleCommandBehviour> shown = Field<List<PreviousConsoleCommandBehviour>>(console, "previousCommandBehaviours");
+        ConsoleCommand[] commands = Field<ConsoleCommand[]>(console, "commands");
+        Assert.Equal(commands.Length, shown.Count);
+        Assert.Contains(shown, entry => entry.previousCommandText.text == commands[0].commandInfo);
+        EngineHost.Reset();
+    }
+
+    [Fact]
+    public void WithoutDeveloperModeTheConsoleStaysShut()
+    {
+        Host host = Start(new HostOptions { DeveloperMode = false });
+        NewGame(host);
+        Key(host, "BackQuote");
+        Assert.False(DeveloperConsoleBehaviour.DC.devConsoleOpen);
+        EngineHost.Reset();
+    }
+
+    [Fact]
+    public void OrbitPitchAndZoomKeysTurnTheCameraAroundItsTarget()
+    {
+        Host host = Start();
+        NewGame(host);
+        CameraController camera = SceneReferenceController.SR.cameraController;
+        CameraMovement movement = camera.cameraMovmentTemp;
+        // The rig's inspector values: 90 degrees a second, 10 to 80 degrees up, 5 to 100 away.
+        movement.orbitSpeed = 90f;
+        movement.minPitch = 10f;
+        movement.maxPitch = 80f;
+        movement.zoomSpeed = 1f;
+        movement.minZoomDistance = 5f;
+        movement.maxZoomDistance = 100f;
+        Transform rig = camera.cameraParent.transform;
+        Vector3 target = camera.cameraOrbitTarget.transform.position;
+        rig.position = target + new Vector3(0f, 30f, -40f);
+
+        Key(host, "Q");
+        Assert.Equal(30f, rig.position.y - target.y, 3);
+        Assert.NotEqual(0f, rig.position.x - target.x);
+        Assert.Equal(50f, Vector3.Distance(rig.position, target), 3);
+
+        Key(host, "PageUp");
+        Assert.True(rig.position.y - target.y > 30f, "pitched up");
+
+        InputSystemHost.SetValue("<Mouse>/scroll", new Vector2(0f, 10f));
+        host.StepFrame();
+        InputSystemHost.Release("<Mouse>/scroll");
+        Assert.Equal(40f, Vector3.Distance(rig.position, target), 3);
+
+        // The photo-mode camera is off until photo mode starts.
+        SceneReferenceController.SR.photoModeController.photoModeCamera.SetActive(false);
+        Key(host, "F10");
+        Assert.True(SceneReferenceController.SR.photoModeController.photoModeCamera.activeSelf, "photo mode");
+        SceneReferenceController.SR.menuController.menuControllerPhotoMode.ToggleMusic();
+        Assert.True(SceneReferenceController.SR.gameAudioController.musicAudio.mute);
+        SceneReferenceController.SR.menuController.menuControllerPhotoMode.OrbitSpeed = 30f;
+        Assert.True(SceneReferenceController.SR.photoModeController.photoModeFreeCamera.isOrbiting);
+        EngineHost.Reset();
+    }
+
+    [Fact]
+    public void TheBugReportCarriesTheScreenshotsAndTheLogLines()
+    {
+        Host host = Start();
+        NewGame(host);
+        Debug.Log("before the bug report");
+        MenuControllerGameStart menu = SceneReferenceController.SR.menuControllerGameStart;
+        Key(host, "Escape");
+        Assert.True(host.RunUntil(() => menu.gamePaused, 30));
+
+        // The pause menu's UserReport button.
+        UserReportingScript reporting = SceneReferenceController.SR.persistantController.userReportingScript;
+        reporting.CreateUserReport();
+
+        Assert.Equal(3, reporting.CurrentUserReport.Screenshots.Count);
+        Assert.Contains("Log: before the bug report", reporting.CurrentUserReport.LogLines);
+        EngineHost.Reset();
+    }
+
+    [Fact]
+    public void ThePatchManagerAndTheAudioModderFetchFromTheGivenServer()
+    {
+        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        int port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        string address = "http://127.0.0.1:" + port + "/";
+        List<string> requested = new List<string>();
+        using (HttpListener listener = new HttpListener())
+        {
+            listener.Prefixes.Add(address);
+            listener.Start();
+            Task serving = Task.Run(() =>
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext context;
+                    try
+                    {
+                        context = listener.GetContext();
+                    }
+                    catch (HttpListenerException)
+                    {
+                        return;
+                    }
+                    lock (requested)
+                    {
+                        requested.Add(context.Request.Url.AbsolutePath);
+                    }
+                    byte[] body = new byte[] { 1, 2, 3 };
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            });
+            Program.PatchServer = address;
+            try
+            {
+                Host host = Start();
+                PatchManager patch = Object.FindObjectOfType<PatchManager>();
+                AudioModder audio = Object.FindObjectOfType<AudioModder>();
+                // The frames run faster than real time; each waits a little for the server.
+                Assert.True(host.RunUntil(() =>
+                {
+                    System.Threading.Thread.Sleep(10);
+                    return !patch.isCheckingRequest && audio.modAudioSource.clip != null;
+                }, 1000), "both fetched");
+                lock (requested)
+                {
+                    Assert.Contains("/patch.bundle", requested);
+                    Assert.Contains("/mod.mp3", requested);
+                }
+            }
+            finally
+            {
+                Program.PatchServer = null;
+                EngineHost.Reset();
+            }
+        }
+    }
+}
