@@ -12,10 +12,15 @@ namespace Example
     /// `press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding`, `mouse 960 400`,
     /// `key Mouse0`; select it: `key Mouse1`, `key Mouse0`; press its panel's button:
     /// `press MenuControllerClickableObject.OnClickPowerToggle false`.
-    /// Options: --frames N, --step SECONDS, --lines-every FRAMES, --no-dev (developer mode off), --realtime.
+    /// Options: --frames N, --step SECONDS, --lines-every FRAMES, --no-dev (developer mode off), --realtime,
+    /// --patch-server URL (the address the main menu's patch manager and audio modder fetch from;
+    /// nothing is fetched without it).
     /// </summary>
     public static class Program
     {
+        /// <summary>The address given with --patch-server, or null.</summary>
+        public static string PatchServer;
+
         public static int Main(string[] args)
         {
             HostOptions options = new HostOptions();
@@ -38,6 +43,9 @@ namespace Example
                         break;
                     case "--realtime":
                         options.RealTime = true;
+                        break;
+                    case "--patch-server":
+                        PatchServer = args[++i];
                         break;
                     default:
                         Console.Error.WriteLine("unknown option " + args[i]);

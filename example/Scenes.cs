@@ -222,6 +222,8 @@ namespace Example
             SetField(console, "developerConsoleCanvas", canvas);
             InputField field = (InputField)Wiring.Placeholder(typeof(InputField), canvas.transform, "InputField");
             SetField(console, "inputField", field);
+            // The console's Help button lists every command.
+            WiredButton("Help", canvas.transform, console.OutputHelp);
             canvas.SetActive(false);
 
             // The menu's mod list: ModLoader puts one toggle with the mod's name there per loaded mod.
@@ -245,6 +247,16 @@ namespace Example
             MainMenuSceneController controller = Add<MainMenuSceneController>("MainMenuSceneController", null);
             controller.persistantControllerObj = PersistantControllerPrefab;
             roots.Add(controller.gameObject);
+            // The patch manager and the audio modder fetch from the address given with --patch-server;
+            // without it their object stays off and nothing is fetched.
+            GameObject patches = new GameObject("Patches");
+            patches.SetActive(false);
+            patches.AddComponent<PatchManager>().url = Program.PatchServer + "patch.bundle";
+            AudioModder audioModder = patches.AddComponent<AudioModder>();
+            audioModder.url = Program.PatchServer + "mod.mp3";
+            audioModder.modAudioSource = patches.AddComponent<AudioSource>();
+            patches.SetActive(Program.PatchServer != null);
+            roots.Add(patches);
             GameObject managers = new GameObject("Scene");
             roots.Add(managers);
             Wiring.Wire(roots, managers.transform, PersistentRoots(), new HashSet<Type>(), false);
