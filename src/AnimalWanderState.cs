@@ -15,8 +15,7 @@ public class AnimalWanderState : IAnimalDoCurrentState
 
     public void AnimalStartState(WildlifeManager wildlifeManager, AnimalInstance currentAnimal)
     {
-        // Reset to zero here, so unless the count is raised after this runs, the next check
-        // switches straight to leaving.
+        // Reset to zero here; the wildlife manager raises it to its wanderPositions right after.
         currentAnimal.wanderPositionsRemaining = 0;
         // With no pooled object there is nothing to steer; the stored position keeps its old
         // value.

@@ -348,12 +348,12 @@ public class MenuControllerMessagingSystem : MonoBehaviour, IInitialise
         currentMessage = messageToShow;
         messageAlertPanel.SetActive(true);
         // Finds the message's parent event by unique ID: first among active events, then completed
-        // ones, then the passed fallback.
+        // ones, then queued ones, then the passed fallback.
         EventBase _parentEvent = SceneReferenceController.SR.eventManager.currentActiveEvents.FirstOrDefault(x => x.uniqueID == messageToShow.eventUID);
 
         if(_parentEvent == null)
         {
-            _parentEvent = SceneReferenceController.SR.eventManager.completedEvents.FirstOrDefault(x => x.uniqueID == messageToShow.eventUID);     
+            _parentEvent = SceneReferenceController.SR.eventManager.completedEvents.FirstOrDefault(x => x.uniqueID == messageToShow.eventUID) ?? SceneReferenceController.SR.eventManager.currentQueuedEvents.FirstOrDefault(x => x.uniqueID == messageToShow.eventUID);
             if(_parentEvent == null)
             {
                 if(eventBase != null)

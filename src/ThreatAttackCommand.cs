@@ -8,7 +8,7 @@ public class ThreatAttackCommand : ConsoleCommand
     public override bool Operation(string[] args)
     {
 
-        if (int.TryParse(args[0], out int targetWave))
+        if (args.Length > 0 && int.TryParse(args[0], out int targetWave))
         {
             SceneReferenceController.SR.threatManager.SetStateActive(targetWave);
             return true;

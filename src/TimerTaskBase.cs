@@ -7,7 +7,12 @@ using UnityEngine;
 public class TimerTaskBase : EventTaskBase
 {
     public bool taskFailed;
-    public int currentElapasedDuration;
+    /// <summary>The seconds counted so far, shown as the task's tracked amount.</summary>
+    public int currentElapasedDuration
+    {
+        get { return trackedCurrentAmount; }
+        set { trackedCurrentAmount = value; }
+    }
     public int targetDuration;
     public int targetNumberOfDays;
 

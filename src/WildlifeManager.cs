@@ -49,6 +49,8 @@ public class WildlifeManager : MonoBehaviour, ISaveable
     [Tooltip("Seconds between two state updates of every animal.")]
     public float stateUpdateInterval = 1f;
     private WaitForSeconds stateUpdateDelay;
+    [Tooltip("Points an animal swims to in its biome before it leaves; set each time it starts wandering.")]
+    public int wanderPositions = 3;
 
     [Header("Animals")]
     public List<AnimalInstance> allAnimals = new List<AnimalInstance>();
@@ -162,6 +164,10 @@ public class WildlifeManager : MonoBehaviour, ISaveable
         {
             animal.stateTime = 0;
             animal.currentStateInterface.AnimalStartState(this, animal);
+            if (animal.currentStateInterface == animalWanderState)
+            {
+                animal.wanderPositionsRemaining = wanderPositions;
+            }
         }
         else
         {

@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine animation: Animator (parameter and state values only), RuntimeAnimatorController, AnimationClip, AnimatorStateInfo.
+// Stand-in for UnityEngine animation: Animator (parameter and state values; the playing clip's time and its animation events), RuntimeAnimatorController, AnimationClip, AnimationEvent, AnimatorStateInfo.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -29,11 +30,23 @@ namespace UnityEngine
         public float length;
         public float frameRate = 60f;
         public bool isLooping;
+        public AnimationEvent[] events = new AnimationEvent[0];
+    }
+
+    /// <summary>A clip's event: when the clip's time passes time (seconds), functionName is sent to the Animator's GameObject.</summary>
+    public sealed class AnimationEvent
+    {
+        public string functionName = "";
+        public float time;
+        public int intParameter;
+        public float floatParameter;
+        public string stringParameter = "";
     }
 
     /// <summary>
     /// The controller asset. Unity reads states and parameters from the asset; here the scene or
-    /// host fills stateNames (layer 0 first) and parameters.
+    /// host fills stateNames (layer 0 first) and parameters. A state plays the clip of its name;
+    /// until a state is played the first clip plays (the default state).
     /// </summary>
     public class RuntimeAnimatorController : Object
     {
@@ -77,6 +90,146 @@ namespace UnityEngine
         public bool keepAnimatorStateOnDisable;
 
         private static uint[] crcTable;
+
+        private static readonly List<Animator> animators = new List<Animator>();
+
+        static Animator()
+        {
+            EngineCore.FrameStarted += AdvanceAll;
+        }
+
+        internal override void OnAddedToGameObject()
+        {
+            animators.Add(this);
+        }
+
+        /// <summary>Each frame every active Animator plays its layer-0 clip on.</summary>
+        private static void AdvanceAll()
+        {
+            animators.RemoveAll(a => a == null);
+            foreach (Animator animator in animators.ToArray())
+            {
+                if (animator != null && animator.isActiveAndEnabled)
+                {
+                    animator.Advance(Time.deltaTime * animator.speed);
+                }
+            }
+        }
+
+        private AnimationClip PlayingClip()
+        {
+            if (runtimeAnimatorController == null || runtimeAnimatorController.animationClips.Length == 0)
+            {
+                return null;
+            }
+            if (!currentState.TryGetValue(0, out int state))
+            {
+                return runtimeAnimatorController.animationClips[0];
+            }
+            foreach (AnimationClip clip in runtimeAnimatorController.animationClips)
+            {
+                if (clip != null && StringToHash(clip.name) == state)
+                {
+                    return clip;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Moves the clip's time on and sends the events in [from, to); a clip that does not loop stops at its end (an event there is sent).</summary>
+        private void Advance(float step)
+        {
+            AnimationClip clip = PlayingClip();
+            if (clip == null || clip.length <= 0f || step <= 0f)
+            {
+                return;
+            }
+            stateNormalizedTime.TryGetValue(0, out float normalized);
+            float from = normalized * clip.length;
+            if (!clip.isLooping && from >= clip.length)
+            {
+                return;
+            }
+            float to = clip.isLooping ? from + step : Math.Min(from + step, clip.length);
+            stateNormalizedTime[0] = to / clip.length;
+            for (float start = from; start < to;)
+            {
+                float cycleStart = (float)Math.Floor(start / clip.length) * clip.length;
+                float end = Math.Min(to, cycleStart + clip.length);
+                bool clipEnd = !clip.isLooping && end >= clip.length;
+                foreach (AnimationEvent animationEvent in clip.events)
+                {
+                    float at = cycleStart + animationEvent.time;
+                    if (at >= start && (at < end || clipEnd && at <= end))
+                    {
+                        SendEvent(clip, animationEvent);
+                    }
+                }
+                start = end;
+            }
+        }
+
+        /// <summary>As Unity does: the method of that name on every script of the GameObject, given the event's parameter of its type.</summary>
+        private void SendEvent(AnimationClip clip, AnimationEvent animationEvent)
+        {
+            bool received = false;
+            foreach (MonoBehaviour behaviour in gameObject.GetComponents<MonoBehaviour>())
+            {
+                MethodInfo method = null;
+                for (Type t = behaviour.GetType(); t != null && method == null && t != typeof(MonoBehaviour); t = t.BaseType)
+                {
+                    foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (m.Name == animationEvent.functionName && m.GetParameters().Length <= 1)
+                        {
+                            method = m;
+                            break;
+                        }
+                    }
+                }
+                if (method == null)
+                {
+                    continue;
+                }
+                received = true;
+                ParameterInfo[] parameters = method.GetParameters();
+                object[] args = null;
+                if (parameters.Length == 1)
+                {
+                    Type type = parameters[0].ParameterType;
+                    object arg = null;
+                    if (type == typeof(int))
+                    {
+                        arg = animationEvent.intParameter;
+                    }
+                    else if (type == typeof(float))
+                    {
+                        arg = animationEvent.floatParameter;
+                    }
+                    else if (type == typeof(string))
+                    {
+                        arg = animationEvent.stringParameter;
+                    }
+                    else if (type == typeof(AnimationEvent))
+                    {
+                        arg = animationEvent;
+                    }
+                    args = new object[] { arg };
+                }
+                try
+                {
+                    method.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, args, null);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e, behaviour);
+                }
+            }
+            if (!received)
+            {
+                Debug.LogError("AnimationEvent '" + animationEvent.functionName + "' on animation '" + clip.name + "' has no receiver! Are you missing a component?");
+            }
+        }
 
         /// <summary>CRC-32 of the UTF-8 name, as Unity hashes state and parameter names.</summary>
         public static int StringToHash(string name)

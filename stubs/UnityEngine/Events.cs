@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events: UnityEvent, UnityEvent<T0>, UnityAction, UnityAction<T0> (runtime listeners, real invocation).
+// Stand-in for UnityEngine.Events: UnityEvent, UnityEvent<T0>, UnityAction, UnityAction<T0> (inspector-set and runtime listeners, real invocation).
 using System;
 using System.Collections.Generic;
 
@@ -13,6 +13,8 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         private List<Delegate> runtimeListeners;
+        // The listeners set in the inspector (Unity's persistent calls), added by UnityEventTools.
+        private List<Delegate> persistentListeners;
 
         private List<Delegate> Listeners
         {
@@ -37,15 +39,34 @@ namespace UnityEngine.Events
             runtimeListeners.RemoveAll(d => d.Method == call.Method && Equals(d.Target, call.Target));
         }
 
+        internal void AddPersistentDelegate(Delegate call)
+        {
+            (persistentListeners ?? (persistentListeners = new List<Delegate>())).Add(call);
+        }
+
+        public int GetPersistentEventCount()
+        {
+            return persistentListeners == null ? 0 : persistentListeners.Count;
+        }
+
         public void RemoveAllListeners()
         {
             runtimeListeners?.Clear();
         }
 
-        /// <summary>A snapshot, so listeners added or removed during Invoke take effect next time.</summary>
+        /// <summary>A snapshot, inspector-set listeners first, so listeners added or removed during Invoke take effect next time.</summary>
         protected Delegate[] GetCalls()
         {
-            return runtimeListeners == null ? Array.Empty<Delegate>() : runtimeListeners.ToArray();
+            List<Delegate> calls = new List<Delegate>();
+            if (persistentListeners != null)
+            {
+                calls.AddRange(persistentListeners);
+            }
+            if (runtimeListeners != null)
+            {
+                calls.AddRange(runtimeListeners);
+            }
+            return calls.ToArray();
         }
     }
 

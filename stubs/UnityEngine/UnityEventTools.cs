@@ -1,0 +1,13 @@
+// Stand-in for UnityEditor.Events.UnityEventTools: sets an inspector (persistent) listener, as the scene's editor does.
+using UnityEngine.Events;
+
+namespace UnityEditor.Events
+{
+    public static class UnityEventTools
+    {
+        public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call)
+        {
+            unityEvent.AddPersistentDelegate(call);
+        }
+    }
+}
