@@ -1,0 +1,140 @@
+using System.Collections.Generic;
+using Example;
+using Scripts.Developer.DeveloperConsole;
+using UnityEditor.Events;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Wildlife and the stabiliser, threat waves, events and messages, objectives and tutorials (issue 19).</summary>
+[Collection("Engine")]
+public class WildlifeEventTests
+{
+    /// <summary>A species asset and the wildlife manager's list that holds it.</summary>
+    private static AnimalDefinition Species(SceneReferenceController sr, string name, int id)
+    {
+        AnimalDefinition fish = GameAssets.Create<AnimalDefinition>(name);
+        fish.animalID = id;
+        fish.animalRarity = AnimalRarity.Abundant;
+        fish.animalNameLocalisationKey = "NO DESCRIPTION";
+        fish.maxAnimalSpeed = 20;
+        if (sr.wildlifeManager.wildlifeSCManager == null)
+        {
+            sr.wildlifeManager.wildlifeSCManager = GameAssets.Create<WildlifeSCManager>("Wildlife");
+        }
+        sr.wildlifeManager.wildlifeSCManager.animalDefinitions.Add(fish);
+        return fish;
+    }
+
+    [Fact]
+    public void ConsoleSpawnedFishEntersWandersItsCountAndLeaves()
+    {
+        SceneReferenceController sr = TestScene.Hub(typeof(WildlifeManager), typeof(WildlifeObjectPoolManager), typeof(ObjectPoolController),
+            typeof(BiomeController), typeof(CameraController), typeof(AreaLightManager));
+        // The sea floor's path graph: a flat 200 x 200 grid.
+        AstarPath astar = TestWorld.Add<AstarPath>("AstarPath");
+        Pathfinding.GridGraph grid = astar.data.AddGraph<Pathfinding.GridGraph>();
+        grid.SetDimensions(100, 100, 2);
+        astar.Scan();
+
+        Biome biome = GameAssets.Create<Biome>("Biome");
+        biome.bounds = new Bounds(Vector3.zero, new Vector3(60, 10, 60));
+        sr.biomeController.generatedBiomes.Add(biome);
+        sr.cameraController.cameraOrbitTarget = new GameObject("Orbit target");
+        sr.wildlifeManager.maxNumberOfAnimals = 0;
+        sr.wildlifeManager.stateUpdateInterval = 0.5f;
+        AnimalDefinition anglerfish = Species(sr, "Anglerfish", 0);
+        biome.animalSpecies.Add(anglerfish);
+
+        // The animal body prefab for the species' depth band.
+        GameObject body = EngineHost.CreatePrefab("Animal body");
+        ObjectToPool pooled = body.AddComponent<ObjectToPool>();
+        body.AddComponent<Pathfinding.Seeker>();
+        MovingObjectPathfinding pathfinding = body.AddComponent<MovingObjectPathfinding>();
+        pathfinding.maxSpeed = 20;
+        AnimalClickableObject clickable = body.AddComponent<AnimalClickableObject>();
+        clickable.movingObjectPathfinding = pathfinding;
+        clickable.aIPath = pathfinding;
+        pooled.animalClickableObject = clickable;
+        sr.wildlifeManager.wildlifeObjectPoolManager.animalObjectPrefabs.Add(pooled);
+
+        DeveloperConsole console = new DeveloperConsole("/", new ConsoleCommand[] { Command<SpawnSpecificFish>("spawnspecificfish", c => c.animalDefinitions = new List<AnimalDefinition> { anglerfish }) });
+        // The manager finds the biome under the camera on its first tick.
+        EngineHost.Step(1f);
+        EngineHost.Step(1f);
+        Assert.Same(biome, sr.wildlifeManager.currentBiome);
+        console.ExecuteCommand("/spawnspecificfish nemo");
+        Assert.Empty(sr.wildlifeManager.allAnimals);
+        console.ExecuteCommand("/spawnspecificfish anglerfish");
+        AnimalInstance animal = Assert.Single(sr.wildlifeManager.allAnimals);
+
+        List<string> states = new List<string>();
+        List<int> wanderCounts = new List<int>();
+        for (int i = 0; i < 60 * 40 && sr.wildlifeManager.allAnimals.Count > 0; i++)
+        {
+            EngineHost.Step(1f / 60);
+            if (animal.currentStateString != null && (states.Count == 0 || states[states.Count - 1] != animal.currentStateString))
+            {
+                states.Add(animal.currentStateString);
+            }
+            if (animal.currentStateString == "Wander" && animal.wanderPositionsRemaining > 0 && !wanderCounts.Contains(animal.wanderPositionsRemaining))
+            {
+                wanderCounts.Add(animal.wanderPositionsRemaining);
+            }
+        }
+
+        Assert.Equal(new List<string> { "Enter", "Wander", "Leave", "Pooled" }, states);
+        Assert.Equal(new List<int> { 3, 2, 1 }, wanderCounts);
+        Assert.Empty(sr.wildlifeManager.allAnimals);
+    }
+
+    private static T Command<T>(string actionWord, System.Action<T> set) where T : ConsoleCommand
+    {
+        T command = ScriptableObject.CreateInstance<T>();
+        TestWorld.Set(command, "actionWord", actionWord);
+        set(command);
+        return command;
+    }
+
+    [Fact]
+    public void StabiliserRaisesThePopulationOfTheHabitatInItsArea()
+    {
+        LayerMask.SetLayerName(12, "ClickableObject");
+        SceneReferenceController sr = TestScene.Hub(typeof(WildlifeManager), typeof(MenuController), typeof(MenuControllerClickableObject),
+            typeof(BuildingManager), typeof(PowerManager), typeof(PowerPriorityManager), typeof(PowerGridManager), typeof(OxygenGridManager),
+            typeof(OxygenManager), typeof(AreaLightManager), typeof(UpgradeController), typeof(GameController));
+        sr.gameController.enabled = false;
+        AnimalDefinition fish = Species(sr, "Fish", 0);
+        Habitat habitat = TestScene.Component<Habitat>("Habitat");
+        habitat.gameObject.layer = 12;
+        habitat.gameObject.AddComponent<BoxCollider>();
+        habitat.transform.position = new Vector3(10, 0, 0);
+        habitat.habitants.Add(new Habitat.Habitant(fish.animalID, 3, 10));
+
+        // The stabiliser prefab: its area of effect hands the habitats to the stabiliser through
+        // the listener set in the inspector.
+        GameObject building = new GameObject("Marine stabiliser");
+        building.SetActive(false);
+        BuildingModule module = building.AddComponent<BuildingModule>();
+        Wiring.ApplySerializerDefaults(module);
+        module.buildingEfficiencyScore = 100;
+        StabiliserModule stabiliser = building.AddComponent<StabiliserModule>();
+        stabiliser.buildingModule = module;
+        stabiliser.baseProductionTime = 2;
+        AreaOfEffectModule area = building.AddComponent<AreaOfEffectModule>();
+        Wiring.ApplySerializerDefaults(area);
+        TestWorld.Set(area, "moddableValues", new AreaOfEffectModule.ModdableValues { tickRate = 1, radius = 30 });
+        stabiliser.areaOfEffectModule = area;
+        UnityEventTools.AddPersistentListener(area.AOEHabitatEvent, stabiliser.GetAllAOEHabitats);
+        module.stabiliserModule = stabiliser;
+        building.SetActive(true);
+        module.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
+
+        for (int i = 0; i < 3; i++)
+        {
+            EngineHost.Step(1f);
+        }
+
+        Assert.Equal(new List<Habitat> { habitat }, stabiliser.aoeHabitats);
+        Assert.True(habitat.habitants[0].Population > 3);
+    }
+}
