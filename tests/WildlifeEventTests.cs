@@ -137,4 +137,85 @@ public class WildlifeEventTests
         Assert.Equal(new List<Habitat> { habitat }, stabiliser.aoeHabitats);
         Assert.True(habitat.habitants[0].Population > 3);
     }
+
+    /// <summary>The status tag prefabs and their icons, as the scene holds them.</summary>
+    private static void StatusTags()
+    {
+        MenuControllerStatusTags statusTags = Object.FindObjectOfType<MenuControllerStatusTags>();
+        GameAssets.SetField(statusTags, "objectTagPrefab", GameAssets.ViewPrefab<ObjectTag>("ObjectTag").gameObject);
+        GameAssets.SetField(statusTags, "buildingStatusTagPrefab", GameAssets.ViewPrefab<BuildingStatusTag>("BuildingStatusTag").gameObject);
+        statusTags.objectStatusTagSprites = GameAssets.Sprites(System.Math.Max(System.Enum.GetValues(typeof(SubTagTypes)).Length, 23));
+    }
+
+    /// <summary>A finished building of the given name key, as placement leaves it, in the building manager's list.</summary>
+    private static BuildingModule Building(SceneReferenceController sr, string name, Vector3 position)
+    {
+        GameObject building = new GameObject(name);
+        building.SetActive(false);
+        building.transform.position = position;
+        BuildingModule module = building.AddComponent<BuildingModule>();
+        Wiring.ApplySerializerDefaults(module);
+        module.objectName = "_LivingQuartersNameText";
+        ChildBuildingPrefab child = TestScene.Component<ChildBuildingPrefab>("Child");
+        child.exteriorMeshes = new[] { child.gameObject.AddComponent<MeshRenderer>() };
+        module.childBuildingPrefab = child;
+        building.SetActive(true);
+        module.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
+        module.attackable = true;
+        sr.buildingManager.buildingModules.Add(module);
+        return module;
+    }
+
+    [Fact]
+    public void ThreatAttackWithoutACountStartsTheWaveThatSparesLitBuildingsInUVMode()
+    {
+        SceneReferenceController sr = TestScene.Hub(typeof(ThreatManager), typeof(BuildingManager), typeof(PowerManager), typeof(PowerPriorityManager),
+            typeof(PowerGridManager), typeof(OxygenGridManager), typeof(OxygenManager), typeof(AreaLightManager), typeof(UpgradeController),
+            typeof(GameController), typeof(GameAudioController), typeof(MenuController), typeof(MenuControllerThreat), typeof(MenuControllerNotification),
+            typeof(SimpleObjectPooler), typeof(MenuControllerToolTip), typeof(ToolTipManager), typeof(StatusTagController), typeof(ResourceController),
+            typeof(MenuControllerResources), typeof(MenuControllerBuilding), typeof(MenuGenerator), typeof(MenuControllerHUD), typeof(MenuControllerStatusTags), typeof(SonarTowerManager), typeof(WildlifeAcquisitionManager));
+        StatusTags();
+        sr.statusTagController.Initialise(false);
+        sr.gameController.enabled = false;
+        TestScene.Alerts();
+        Assets.SimpleLocalization.LocalizationManager.Read();
+        Wiring.Sized(sr.menuController.menuControllerThreat, "ultraVioletButtons", 2);
+        sr.buildingManager.damageParticleSystem = new GameObject("Damage particles");
+        ThreatManager threat = sr.threatManager;
+        threat.attackDamage = 30;
+        threat.baseDuration = 60;
+        threat.baseTimeBetweenWaves = 600;
+        threat.maxNumberOfAttacksDuringWave = 3;
+        threat.baseAttackCooldown = 2;
+        threat.tentacleAttackSmallPrefab = EngineHost.CreatePrefab("Tentacle");
+        threat.attackLightGameObject = new GameObject("Attack light");
+
+        BuildingModule lit = Building(sr, "Lit", new Vector3(0, 0, 0));
+        BuildingModule dark = Building(sr, "Dark", new Vector3(50, 0, 0));
+        lit.Lit = true;
+        GameObject persistent = new GameObject("PersistantController");
+        persistent.SetActive(false);
+        sr.persistantController = persistent.AddComponent<PersistantController>();
+        sr.resourceController.Initialise(false);
+        threat.Initialise(false);
+        threat.UVMode = true;
+
+        DeveloperConsole console = new DeveloperConsole("/", new ConsoleCommand[] { Command<ThreatAttackCommand>("threatattack", c => { }) });
+        console.ExecuteCommand("/threatattack");
+        for (int i = 0; i < 10; i++)
+        {
+            EngineHost.Step(1f);
+        }
+
+        Assert.Equal(0, threat.wave.waveNumber);
+        Assert.True(dark.UnderAttackFromThreat);
+        Assert.False(lit.UnderAttackFromThreat);
+        Assert.Equal("Tentacle(Clone)", dark.transform.GetChild(dark.transform.childCount - 1).name);
+        Assert.Equal(new List<BuildingModule> { dark }, threat.buildingsToReceiveDOT);
+
+        // The tentacle clip's hit event (its receiver is the threat manager's).
+        threat.TentacleAnimationEventReceiver(1);
+        Assert.Equal(70, dark.BuildingIntegrity);
+        Assert.Equal(100, lit.BuildingIntegrity);
+    }
 }
