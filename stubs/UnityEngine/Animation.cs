@@ -92,6 +92,8 @@ namespace UnityEngine
         private static uint[] crcTable;
 
         private static readonly List<Animator> animators = new List<Animator>();
+        // The layer-0 clip's time in seconds; a value field, so each clone plays on its own.
+        private float clipTime;
 
         static Animator()
         {
@@ -144,14 +146,13 @@ namespace UnityEngine
             {
                 return;
             }
-            stateNormalizedTime.TryGetValue(0, out float normalized);
-            float from = normalized * clip.length;
+            float from = clipTime;
             if (!clip.isLooping && from >= clip.length)
             {
                 return;
             }
             float to = clip.isLooping ? from + step : Math.Min(from + step, clip.length);
-            stateNormalizedTime[0] = to / clip.length;
+            clipTime = to;
             for (float start = from; start < to;)
             {
                 float cycleStart = (float)Math.Floor(start / clip.length) * clip.length;
@@ -346,6 +347,11 @@ namespace UnityEngine
             int l = layer < 0 ? 0 : layer;
             currentState[l] = stateNameHash;
             stateNormalizedTime[l] = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+            if (l == 0)
+            {
+                AnimationClip clip = PlayingClip();
+                clipTime = clip != null ? stateNormalizedTime[0] * clip.length : 0f;
+            }
         }
 
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
@@ -374,6 +380,7 @@ namespace UnityEngine
             bools.Clear();
             currentState.Clear();
             stateNormalizedTime.Clear();
+            clipTime = 0f;
         }
     }
 }
