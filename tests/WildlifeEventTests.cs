@@ -218,4 +218,114 @@ public class WildlifeEventTests
         Assert.Equal(70, dark.BuildingIntegrity);
         Assert.Equal(100, lit.BuildingIntegrity);
     }
+
+    /// <summary>A list of the message log with its slot prefab (four texts, two marks, a button).</summary>
+    private static T Inventory<T>(string name) where T : Component
+    {
+        GameObject holder = new GameObject(name);
+        holder.SetActive(false);
+        T inventory = holder.AddComponent<T>();
+        InventoryBase inventoryBase = holder.AddComponent<InventoryBase>();
+        Wiring.ApplySerializerDefaults(inventoryBase);
+        InventoryItem item = GameAssets.ViewPrefab<InventoryItem>(name + " slot");
+        Wiring.Sized(item, "textItemsTMP", 4);
+        Wiring.Sized(item, "gameObjects", 2);
+        inventoryBase.specificInventoryObject = item.gameObject;
+        inventoryBase.inventoryParent = new GameObject(name + " content");
+        TestWorld.Set(inventory, "inventoryBase", inventoryBase);
+        holder.SetActive(true);
+        return inventory;
+    }
+
+    /// <summary>An objective asset with its activation message (sheet keys) and tasks.</summary>
+    private static ObjectiveEventBase Objective(int id, string header, params EventTaskBase[] tasks)
+    {
+        ObjectiveEventBase objective = GameAssets.Create<ObjectiveEventBase>("Objective " + id);
+        objective.eventID = id;
+        objective.eventActivateMessage = GameAssets.Create<MessageObject>("Message " + id);
+        objective.eventActivateMessage.messageHeaderTextKey = header;
+        objective.eventActivateMessage.messageBodyTextKey = "_MessagingObjectiveLockedBody";
+        objective.allObjectiveTasks.AddRange(tasks);
+        objective.successEventOutcomes = new List<EventOutcome>();
+        objective.failureEventOutcomes = new List<EventOutcome>();
+        objective.objectiveSuccessOutcomeMessage = null;
+        objective.objectiveFailureOutcomeMessage = null;
+        return objective;
+    }
+
+    [Fact]
+    public void ObjectiveStrandPinsItsFirstObjectiveCountsItsTimerAndQueuesTheNext()
+    {
+        SceneReferenceController sr = TestScene.Hub(typeof(EventManager), typeof(EventTriggerManager), typeof(MessageManager), typeof(DayCycleController),
+            typeof(BuildingManager), typeof(StatusTagController), typeof(SonarTowerManager), typeof(WildlifeAcquisitionManager), typeof(GameAudioController),
+            typeof(ObjectPlacement), typeof(GameController), typeof(MenuController), typeof(MenuControllerStatusTags), typeof(MenuControllerMessagingSystem),
+            typeof(MenuControllerObjective), typeof(MenuControllerCrewRelations), typeof(MenuControllerTutorial), typeof(MenuControllerMissionRewards),
+            typeof(MenuControllerNotification), typeof(SimpleObjectPooler));
+        sr.gameController.enabled = false;
+        sr.dayCycleController.lengthOfDayInSeconds = 60;
+        sr.dayCycleController.enabled = false;
+        MenuControllerMessagingSystem log = sr.menuController.menuControllerMessagingSystem;
+        MessagesInventory messages = Inventory<MessagesInventory>("Messages");
+        messages.menuControllerMessaging = log;
+        TestWorld.Set(log, "messagesInventory", messages);
+        StrandsInventory strands = Inventory<StrandsInventory>("Strands");
+        strands.menuControllerMessaging = log;
+        TestWorld.Set(log, "strandInventory", strands);
+        log.objectiveTasksInventory = Inventory<ObjectiveTasksInventory>("Tasks");
+        sr.objectPlacement.enabled = false;
+        TestScene.Alerts();
+        StatusTags();
+        sr.statusTagController.Initialise(false);
+        Assets.SimpleLocalization.LocalizationManager.Read();
+        GameObject persistent = new GameObject("PersistantController");
+        persistent.SetActive(false);
+        sr.persistantController = persistent.AddComponent<PersistantController>();
+        sr.buildingManager.centralHubModule = TestScene.Component<BuildingModule>("Central hub");
+        sr.eventManager.objectiveEventCoolDownTimeThreshold = 1;
+
+        // The strand: a timed objective, then a second one.
+        TimerTaskBase wait = GameAssets.Create<TimerTaskBase>("Wait");
+        wait.targetDuration = 5;
+        wait.shortDescriptionKey = "_ObjectiveWinDescriptionText";
+        ObjectiveEventBase first = Objective(1, "_ObjectiveWinTitleText", wait);
+        ObjectiveEventBase second = Objective(2, "_ObjectiveLoseTitleText");
+        ObjectiveEventStrand strand = GameAssets.Create<ObjectiveEventStrand>("Strand");
+        strand.eventStrandNameKey = "_MessagingCompletedTotalObjectivesHeader";
+        strand.eventStrandDescriptionKey = "_MessagingCompletedTotalObjectivesBody";
+        strand.objectiveEvents = new List<EventBase> { first, second };
+        strand.delayTimeBeforeEventStep = new List<float> { 0, 0 };
+        strand.unlockedStrandsPerStep = new List<UnlockedStrandsPerStep>();
+        sr.eventTriggerManager.firstObjectiveEventStrandNormal = strand;
+        sr.eventTriggerManager.firstObjectiveEventStrandTutorial = GameAssets.Create<ObjectiveEventStrand>("Tutorial strand");
+
+        // A new game starts the strand after 12 s; its first objective is queued and tagged on the hub.
+        sr.eventTriggerManager.Initialise(false);
+        for (int i = 0; i < 16; i++)
+        {
+            EngineHost.Step(1f);
+        }
+        ObjectTag tag = Assert.Single(sr.eventManager.eventObjectTags);
+
+        // The player opens it from its tag: it is pinned and its timer counts, shown in the log.
+        tag.OnClickCrewTag();
+        EventBase active = Assert.Single(sr.eventManager.currentActiveEvents);
+        Assert.Equal(1, active.eventID);
+        Assert.Contains(active, sr.eventManager.currentPinnedUIEvents);
+        EngineHost.Step(1f);
+        EngineHost.Step(1f);
+        EventTaskBase counting = ((ObjectiveEventBase)active).allObjectiveTasks[0];
+        // One second is counted as it starts, then one a second.
+        Assert.Equal(3, counting.trackedCurrentAmount);
+        Assert.Equal(5, counting.trackedRequiredAmount);
+
+        // Done, the next objective of the strand is queued; the message log opens on it.
+        for (int i = 0; i < 8; i++)
+        {
+            EngineHost.Step(1f);
+        }
+        Assert.Equal(1, Assert.Single(sr.eventManager.completedEvents).eventID);
+        Assert.Equal(2, Assert.Single(sr.eventManager.currentQueuedEvents).eventID);
+        sr.menuController.menuControllerMessagingSystem.ToggleMessagingCanvas();
+        Assert.Equal(Assets.SimpleLocalization.LocalizationManager.Localize("_NoFurtherObjectivesMIssionLog"), sr.menuController.menuControllerMessagingSystem.nextObjectiveTMP.text);
+    }
 }
