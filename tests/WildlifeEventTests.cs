@@ -328,4 +328,83 @@ public class WildlifeEventTests
         sr.menuController.menuControllerMessagingSystem.ToggleMessagingCanvas();
         Assert.Equal(Assets.SimpleLocalization.LocalizationManager.Localize("_NoFurtherObjectivesMIssionLog"), sr.menuController.menuControllerMessagingSystem.nextObjectiveTMP.text);
     }
+
+    [Fact]
+    public void EmergentEventIsTaggedAfterItsCooldownAndTheDecisionTakenAppliesItsOutcome()
+    {
+        SceneReferenceController sr = TestScene.Hub(typeof(EventManager), typeof(EventTriggerManager), typeof(MessageManager), typeof(DayCycleController),
+            typeof(BuildingManager), typeof(StatusTagController), typeof(SonarTowerManager), typeof(WildlifeAcquisitionManager), typeof(GameAudioController),
+            typeof(ObjectPlacement), typeof(GameController), typeof(CrewManager), typeof(ResourceController), typeof(PhotoModeController), typeof(PrefabManager),
+            typeof(PowerPriorityManager), typeof(PowerManager), typeof(MenuController), typeof(MenuControllerStatusTags), typeof(MenuControllerMessagingSystem),
+            typeof(MenuControllerObjective), typeof(MenuControllerCrewRelations), typeof(MenuControllerTutorial), typeof(MenuControllerMissionRewards),
+            typeof(MenuControllerNotification), typeof(SimpleObjectPooler), typeof(MenuControllerResources), typeof(MenuControllerBuilding),
+            typeof(MenuGenerator), typeof(MenuControllerHUD), typeof(MenuControllerConsole));
+        // The alerts are the notification controller itself, not the mission rewards one derived from it.
+        sr.menuController.menuControllerAlerts = System.Array.Find(Object.FindObjectsOfType<MenuControllerNotification>(), n => n.GetType() == typeof(MenuControllerNotification));
+        sr.gameController.enabled = false;
+        sr.objectPlacement.enabled = false;
+        sr.crewManager.enabled = false;
+        sr.dayCycleController.enabled = false;
+        sr.dayCycleController.lengthOfDayInSeconds = 60;
+        TestScene.Alerts();
+        StatusTags();
+        sr.statusTagController.Initialise(false);
+        Assets.SimpleLocalization.LocalizationManager.Read();
+        GameObject persistent = new GameObject("PersistantController");
+        persistent.SetActive(false);
+        sr.persistantController = persistent.AddComponent<PersistantController>();
+        // The persistent event system the message log hands the focus back to.
+        EventSystemPersistentController focus = persistent.AddComponent<EventSystemPersistentController>();
+        TestWorld.Set(focus, "eventSystem", persistent.AddComponent<UnityEngine.EventSystems.EventSystem>());
+        sr.persistantController.persistentEventSystem = focus;
+        sr.prefabManager.prefabManagerScriptableObject = GameAssets.Prefabs;
+        GameAssets.AddResource(GameAssets.Prefabs, ResourceType.Coal, false);
+        sr.resourceController.startingStockpileLimit = 100;
+        sr.resourceController.Initialise(false);
+        sr.photoModeController.photoModeCamera.SetActive(false);
+        sr.buildingManager.centralHubModule = TestScene.Component<BuildingModule>("Central hub");
+        Game.current = new Game();
+        // Nine crew, the fewest for which emergent events come.
+        for (int i = 0; i < 9; i++)
+        {
+            sr.crewManager.allCrew.Add(new Crew());
+        }
+
+        // The event: one decision, which gives coal.
+        ResourceOutcome coal = GameAssets.Create<ResourceOutcome>("Coal");
+        coal.resourceType = ResourceType.Coal;
+        coal.outcomeAmount = 5;
+        EmergentEvent emergent = GameAssets.Create<EmergentEvent>("Supply drop");
+        emergent.eventID = 7;
+        emergent.eventActivateMessage = GameAssets.Create<MessageObject>("Supply drop message");
+        emergent.eventActivateMessage.messageHeaderTextKey = "_ObjectiveWinTitleText";
+        emergent.eventActivateMessage.messageBodyTextKey = "_ObjectiveWinDescriptionText";
+        emergent.decisions = new List<Decision> { new Decision("_IsSelectableOutcomes", 100, null, null, new List<EventOutcome> { coal }) };
+        sr.eventTriggerManager.allEmergentEvents = new List<EmergentEvent> { emergent };
+        sr.eventManager.emergentEventCoolDownTimeThreshold = 3;
+
+        // Stopped from the console, nothing comes; resumed, the event is queued and tagged.
+        DeveloperConsole console = new DeveloperConsole("/", new ConsoleCommand[] { Command<ToggleEmergentEvents>("toggleemergentevents", c => { }) });
+        console.ExecuteCommand("/toggleemergentevents");
+        for (int i = 0; i < 5; i++)
+        {
+            EngineHost.Step(1f);
+        }
+        Assert.Empty(sr.eventManager.currentQueuedEvents);
+        console.ExecuteCommand("/toggleemergentevents");
+        for (int i = 0; i < 5; i++)
+        {
+            EngineHost.Step(1f);
+        }
+        ObjectTag tag = Assert.Single(sr.eventManager.eventObjectTags);
+
+        // The player opens it from its tag and takes the decision.
+        tag.OnClickCrewTag();
+        EventBase active = Assert.Single(sr.eventManager.currentActiveEvents);
+        sr.menuController.menuControllerMessagingSystem.SelectOption(active.uniqueID, 0);
+
+        Assert.Equal(5, sr.resourceController.allResources[(int)ResourceType.Coal]);
+        Assert.Equal(7, Assert.Single(sr.eventManager.completedEvents).eventID);
+        Assert.Empty(sr.eventManager.eventObjectTags);
+    }
 }
