@@ -407,4 +407,75 @@ public class WildlifeEventTests
         Assert.Equal(7, Assert.Single(sr.eventManager.completedEvents).eventID);
         Assert.Empty(sr.eventManager.eventObjectTags);
     }
+
+    [Fact]
+    public void TutorialRaisedByItsButtonShowsOnceAndTheLogSelectsIt()
+    {
+        SceneReferenceController sr = TestScene.Hub(typeof(MenuController), typeof(MenuControllerTutorialPrompt), typeof(RebindController));
+        Assets.SimpleLocalization.LocalizationManager.Read();
+        GameObject persistent = new GameObject("PersistantController");
+        persistent.SetActive(false);
+        sr.persistantController = persistent.AddComponent<PersistantController>();
+        sr.persistantController.persistentEventSystem = persistent.AddComponent<EventSystemPersistentController>();
+        InputController input = TestWorld.Add<InputController>("InputController");
+        TestWorld.Set(input, "sceneReferenceController", sr);
+        TestWorld.Set(input, "playerInput", TestWorld.Add<UnityEngine.InputSystem.PlayerInput>("PlayerInput"));
+        input.Initialise(true);
+        input.enabled = false;
+        sr.inputController = input;
+
+        // Two tutorials of one step each.
+        List<Tutorial> tutorials = new List<Tutorial>();
+        foreach (string header in new[] { "_FaunaTrapBaitHeader", "_CloningLockedSlotsHeader" })
+        {
+            Tutorial tutorial = GameAssets.Create<Tutorial>(tutorials.Count == 0 ? "FaunaTrap" : "Cloning");
+            tutorial.tutorialPromptInformation.id = tutorials.Count;
+            tutorial.tutorialPromptInformation.tutorialHeaderKey = header;
+            tutorial.tutorialPromptInformation.tutorialDescriptionKey = "_MessagingObjectiveLockedBody";
+            tutorial.tutorialPromptInformation.strategyDescriptionLocalisationKey = "_MessagingObjectiveLockedBody";
+            tutorial.tutorialPromptInformation.tutorialSteps.Add(new TutorialStep { descriptionLocalisationKey = "_ObjectiveWinDescriptionText" });
+            tutorials.Add(tutorial);
+        }
+        GameObject managerObject = new GameObject("TutorialManager");
+        managerObject.SetActive(false);
+        TutorialManager manager = managerObject.AddComponent<TutorialManager>();
+        manager.tutorialsScriptableObjects = tutorials;
+        manager.tutorialsRuntimeInstances = new List<Tutorial>();
+        manager.displayTime = 5;
+        manager.timer = 5;
+        managerObject.SetActive(true);
+        sr.tutorialManager = manager;
+
+        // The log's selection button and its three step panels (the layout rebuilds three).
+        MenuControllerTutorialPrompt prompt = sr.menuController.menuControllerTutorialPrompt;
+        prompt.TutorialSelectionButtonPrefab = GameAssets.ViewPrefab<TutorialSelectionItem>("TutorialSelectionButton").gameObject;
+        prompt.tutorialStepUIObjects = new List<TutorialStepUIObject>();
+        for (int i = 0; i < 3; i++)
+        {
+            TutorialStepUIObject panel = TestScene.Component<TutorialStepUIObject>("Step " + i);
+            Wiring.AddPlaceholders(panel);
+            prompt.tutorialStepUIObjects.Add(panel);
+        }
+        TutorialStepUIObject step = prompt.tutorialStepUIObjects[0];
+        Wiring.AddPlaceholders(prompt.overviewStepUIObject);
+        prompt.tutorialPromptCanvas.gameObject.SetActive(false);
+        EngineHost.Step(0.1f);
+
+        // A button raises its tutorial once; an unknown id raises nothing.
+        prompt.OnClickActivateTutorial(7);
+        prompt.OnClickActivateTutorial(1);
+        prompt.OnClickActivateTutorial(1);
+        EngineHost.Step(0.1f);
+        Assert.Equal("Cloning", manager.currentTutorial.name.Replace("(Clone)", ""));
+        Assert.Empty(manager.tutorialPromptQueue);
+        Assert.Equal("New Tutorial Available: " + Assets.SimpleLocalization.LocalizationManager.Localize("_CloningLockedSlotsHeader"), prompt.tutorialPopUpText.text);
+
+        // The log opens on it; the other one is selected; the log closes.
+        prompt.OpenTutorialLogScreen();
+        Assert.True(prompt.tutorialPromptCanvas.gameObject.activeSelf);
+        prompt.OnClickTutorialSelection(0);
+        Assert.Equal(Assets.SimpleLocalization.LocalizationManager.Localize("_TutorialMainHeader", Assets.SimpleLocalization.LocalizationManager.Localize("_FaunaTrapBaitHeader")), prompt.tutorialHeaderText.text);
+        Assert.Equal(Assets.SimpleLocalization.LocalizationManager.Localize("_ObjectiveWinDescriptionText"), step.descriptionText.text);
+        prompt.CloseTutorialLogScreen();
+    }
 }
