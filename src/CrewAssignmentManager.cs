@@ -502,7 +502,7 @@ public class CrewAssignmentManager : MonoBehaviour
     public void TryToSendCrewToResidentialBuidling(Crew crew, BuildingModule currentBuilding)
     {
         // With no residential role, or when already at home, crew without a workplace are sent to
-        // the hub and crew with one are left alone.
+        // the hub, unless they already hold a holding role there, and crew with one are left alone.
         if (crew.crewResidentialRole != null && currentBuilding != crew.crewResidentialRole.buildingModule)
         {
             var checkPathDetails = crewManager.crewNavigationManager.CheckPath(crew, crew.crewResidentialRole.buildingModule, true);
@@ -529,7 +529,7 @@ public class CrewAssignmentManager : MonoBehaviour
             }
         }
 
-        else if (crew.crewWorkplaceRole == null)
+        else if (crew.crewWorkplaceRole == null && crew.crewHoldingRole == null)
         {
             AssignCrewToCentralHub(crew, true);
         }

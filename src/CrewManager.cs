@@ -161,7 +161,7 @@ public class CrewManager : MonoBehaviour, ISaveable, IInitialise
             }
             else
             {
-                AddCrew(numberOfStartingCrew, CrewSpecialistType.Generalist);
+                AddCrew(Game.current?.scenarioSettings?.scenarioStartingCrew ?? numberOfStartingCrew, CrewSpecialistType.Generalist);
             }
         }
     }
@@ -1002,11 +1002,6 @@ public class CrewManager : MonoBehaviour, ISaveable, IInitialise
                     crew.crewWorkplaceRole.RemoveCrewFromRole(false, false);
                 }
 
-                if (crew.crewHoldingRole != null)
-                {
-                    crew.crewHoldingRole.RemoveCrewFromRole(false, false);
-                }
-
                 //If the dead crew is there safety clean up
                 if (crew.hospitalBuildingModule)
                 {
@@ -1017,6 +1012,12 @@ public class CrewManager : MonoBehaviour, ISaveable, IInitialise
                 if (crew.crewSubmarineRole != null)
                 {
                     crew.crewSubmarineRole.RemoveCrewFromRole(false, false);
+                }
+
+                // Cleared last: removing the other roles can send the crew member back to the hub.
+                if (crew.crewHoldingRole != null)
+                {
+                    crew.crewHoldingRole.RemoveCrewFromRole(false, false);
                 }
             }
 

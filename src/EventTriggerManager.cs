@@ -347,6 +347,7 @@ public class EventTriggerManager : MonoBehaviour, IInitialise
         }
 
         ObjectiveEventBase newModeUnlockedEvent = (ObjectiveEventBase)SceneReferenceController.SR.eventTriggerManager.CreateCopyScriptableObject(lastDitchEvent);
+        (newModeUnlockedEvent as LastDitchEvent)?.SetUpLastDitchEvent();
         SceneReferenceController.SR.eventManager.AddEventToQueue(newModeUnlockedEvent);
     }
 

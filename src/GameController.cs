@@ -39,7 +39,8 @@ public class GameController : MonoBehaviour
 
         if (!loadedFromSaveFile)
         {
-            Game.current = new Game();
+            // Keeps the scenario settings the main menu saved into Game.current, if any.
+            Game.current = new Game() { scenarioSettings = Game.current?.scenarioSettings };
 
             if (persistantController != null)
             {

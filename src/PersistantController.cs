@@ -182,9 +182,11 @@ public class PersistantController : MonoBehaviour
 
     public void OnClickSaveScenarioSettingsAndStartNewGame()
     {
-        // Settings are saved before NewGame so the new game is started with them.
-        scenarioManager.SaveScenarioSettings();
+        // NewGame clears Game.current and the scene loads on the next frame, so the settings are
+        // saved after it and the new game is started with them.
+        scenarioManager.SetScenario();
         NewGame();
+        scenarioManager.SaveScenarioSettings();
     }
 
     public void OnClickDiscord()

@@ -28,6 +28,8 @@ public class ScenarioManager : MonoBehaviour
 
     public void SaveScenarioSettings()
     {
+        // Game.current is null in the main menu, so the settings go into the Game the new scene keeps.
+        Game.current = new Game();
         Game.current.scenarioSettings = scenarioSettings;
     }
 }

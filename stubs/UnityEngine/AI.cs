@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AI: NavMeshAgent, NavMeshPath, NavMesh queries, NavMeshSurface, NavMeshObstacle (no baked mesh: paths are straight lines, agents hold state).
+// Stand-in for UnityEngine.AI: NavMeshAgent, NavMeshPath, NavMesh queries, NavMeshSurface, NavMeshObstacle (no baked mesh: paths are straight lines; agents walk them at their speed each frame).
 using System;
 using System.Collections.Generic;
 
@@ -88,11 +88,29 @@ namespace UnityEngine.AI
         public Bounds sourceBounds;
     }
 
-    /// <summary>Holds its target and a straight path to it; it does not move on its own.</summary>
+    /// <summary>
+    /// A destination's straight path is found at the start of the next frame (pathPending until
+    /// then); each frame the agent then walks its path at its speed until it is within its stopping
+    /// distance of the end.
+    /// </summary>
     public class NavMeshAgent : Behaviour
     {
+        private static readonly List<NavMeshAgent> s_Agents = new List<NavMeshAgent>();
+
         private Vector3 target;
         private NavMeshPath currentPath = new NavMeshPath();
+        private int nextCorner;
+        private bool pending;
+
+        static NavMeshAgent()
+        {
+            EngineCore.FrameStarted += MoveAgents;
+        }
+
+        public NavMeshAgent()
+        {
+            s_Agents.Add(this);
+        }
 
         public float speed = 3.5f;
         public float angularSpeed = 120f;
@@ -113,7 +131,7 @@ namespace UnityEngine.AI
         public Vector3 velocity;
 
         public bool hasPath { get { return currentPath.pathCorners.Length > 0; } }
-        public bool pathPending { get { return false; } }
+        public bool pathPending { get { return pending; } }
         public bool isOnNavMesh { get { return enabled && gameObject.activeInHierarchy; } }
         public NavMeshPathStatus pathStatus { get { return currentPath.status; } }
 
@@ -130,12 +148,27 @@ namespace UnityEngine.AI
             set { SetDestination(value); }
         }
 
+        /// <summary>Along the rest of the path; unknown (infinity) while the path is pending.</summary>
         public float remainingDistance
         {
-            get { return hasPath ? Vector3.Distance(transform.position, target) : 0f; }
+            get
+            {
+                if (pending)
+                {
+                    return float.PositiveInfinity;
+                }
+                float distance = 0f;
+                Vector3 from = transform.position;
+                for (int i = nextCorner; i < currentPath.pathCorners.Length; i++)
+                {
+                    distance += Vector3.Distance(from, currentPath.pathCorners[i]);
+                    from = currentPath.pathCorners[i];
+                }
+                return distance;
+            }
         }
 
-        public Vector3 steeringTarget { get { return hasPath ? target : transform.position; } }
+        public Vector3 steeringTarget { get { return nextCorner < currentPath.pathCorners.Length ? currentPath.pathCorners[nextCorner] : transform.position; } }
 
         public NavMeshPath path
         {
@@ -157,7 +190,7 @@ namespace UnityEngine.AI
                 return false;
             }
             this.target = target;
-            currentPath.SetStraight(transform.position, target);
+            pending = true;
             return true;
         }
 
@@ -177,12 +210,16 @@ namespace UnityEngine.AI
             currentPath.pathCorners = (Vector3[])path.pathCorners.Clone();
             currentPath.status = path.status;
             target = path.pathCorners[path.pathCorners.Length - 1];
+            nextCorner = 1;
+            pending = false;
             return true;
         }
 
         public void ResetPath()
         {
             currentPath.ClearCorners();
+            pending = false;
+            velocity = Vector3.zero;
         }
 
         /// <summary>Moves the agent (and its transform) and drops its path.</summary>
@@ -196,6 +233,50 @@ namespace UnityEngine.AI
         public void Move(Vector3 offset)
         {
             transform.position += offset;
+        }
+
+        static void MoveAgents()
+        {
+            s_Agents.RemoveAll(a => a.m_Destroyed);
+            foreach (NavMeshAgent agent in s_Agents.ToArray())
+            {
+                if (agent.isOnNavMesh)
+                {
+                    agent.Advance(Time.deltaTime);
+                }
+            }
+        }
+
+        void Advance(float deltaTime)
+        {
+            if (pending)
+            {
+                currentPath.SetStraight(transform.position, target);
+                nextCorner = 1;
+                pending = false;
+            }
+            velocity = Vector3.zero;
+            if (isStopped || !updatePosition || remainingDistance <= stoppingDistance)
+            {
+                return;
+            }
+            float step = speed * deltaTime;
+            Vector3 position = transform.position;
+            while (step > 0f && nextCorner < currentPath.pathCorners.Length)
+            {
+                Vector3 corner = currentPath.pathCorners[nextCorner];
+                float toCorner = Vector3.Distance(position, corner);
+                if (toCorner > step)
+                {
+                    velocity = (corner - position) / toCorner * speed;
+                    position += (corner - position) * (step / toCorner);
+                    break;
+                }
+                position = corner;
+                step -= toCorner;
+                nextCorner++;
+            }
+            transform.position = position;
         }
     }
 
