@@ -69,13 +69,72 @@ public class CrewTests
         Assert.NotEqual(Vector3.zero, agent.transform.position);
     }
 
+    [Fact]
+    public void LowCrewRelationsQueueTheLastDitchEventWithItsDemands()
+    {
+        SceneReferenceController sr = Colony(1, typeof(CrewRelationsManager), typeof(EventManager), typeof(EventTriggerManager),
+            typeof(MenuControllerCrewRelations));
+        Game.current = new Game();
+        CrewRelationsManager relations = sr.crewRelationsManager;
+        relations.crewRelationTick = 1;
+        relations.baseCrewRelationValue = 20;
+        relations.individualCrewUnhousedAffector = Affector(1, -15);
+        relations.individualCrewDeathAffector = Affector(2, 0);
+        relations.individualCrewNoLightAffector = Affector(3, 0);
+        relations.individualCrewUnemployedAffector = Affector(4, 0);
+        relations.individualCrewHungryAffector = Affector(5, 0);
+        relations.individualCrewStarvingAffector = Affector(6, 0);
+
+        // The event asset: no food for the crew member is one demand; building materials make up
+        // the three.
+        LastDitchEvent lastDitch = ScriptableObject.CreateInstance<LastDitchEvent>();
+        lastDitch.eventID = 40;
+        lastDitch.eventActivateMessage = ScriptableObject.CreateInstance<MessageObject>();
+        TestWorld.Set(lastDitch, "introText", "_AcknowledgeMessageText");
+        TestWorld.Set(lastDitch, "outroText", "_AcknowledgeMessageText");
+        ResourceStockpileTaskBase food = ScriptableObject.CreateInstance<ResourceStockpileTaskBase>();
+        food.taskResourceType = ResourceType.LowQualityFood;
+        TestWorld.Set(lastDitch, "foodTask", food);
+        TestWorld.Set(lastDitch, "foodText", "_AlertNotEnoughResourcesForBuildingText");
+        string[] materials = { "Concrete", "Steel", "Glass" };
+        ResourceType[] types = { ResourceType.Concrete, ResourceType.Steel, ResourceType.QuartzGlass };
+        for (int i = 0; i < 3; i++)
+        {
+            ResourceStockpileTaskBase task = ScriptableObject.CreateInstance<ResourceStockpileTaskBase>();
+            task.taskResourceType = types[i];
+            TestWorld.Set(lastDitch, "buildingMaterials" + materials[i] + "Task", task);
+            TestWorld.Set(lastDitch, "buildingMaterials" + materials[i] + "Text", "_AlertNotEnoughResourcesForBuildingText");
+        }
+        TestWorld.Set(sr.eventTriggerManager, "lastDitchEvent", lastDitch);
+        sr.resourceController.allResources[(int)ResourceType.Steel] = 100;
+
+        sr.crewManager.Initialise(false);
+        relations.Initialise(false);
+        // One unhoused crew member: 20 - 15 = 5, under the last-ditch threshold of 10.
+        for (int i = 0; i < 5 && sr.eventManager.currentQueuedEvents.Count == 0; i++)
+        {
+            EngineHost.Step(1f);
+        }
+
+        Assert.Equal(5f, relations.CurrentCrewRelationValue);
+        LastDitchEvent queued = Assert.IsType<LastDitchEvent>(sr.eventManager.currentQueuedEvents[0]);
+        Assert.NotSame(lastDitch, queued);
+        Assert.Equal(3, queued.allObjectiveTasks.Count);
+        Assert.Equal(20, ((ResourceStockpileTaskBase)queued.allObjectiveTasks[0]).stockpileAmount);
+        ResourceStockpileTaskBase steel = Assert.IsType<ResourceStockpileTaskBase>(queued.allObjectiveTasks[2]);
+        Assert.Same(queued, steel.parentObjective);
+        Assert.InRange(steel.stockpileAmount, 100 + 30, 100 + 88);
+        Assert.Contains(steel.stockpileAmount.ToString(), steel.shortDescriptionKey);
+        Assert.Contains(steel.shortDescriptionKey, queued.eventActivateMessage.messageBodyTextKey);
+    }
+
     /// <summary>
     /// The game scene's crew managers and a central hub with food, air and the given number of
     /// holding roles; one starting crew member.
     /// </summary>
-    private static SceneReferenceController Colony(int holdingRoles)
+    private static SceneReferenceController Colony(int holdingRoles, params System.Type[] more)
     {
-        SceneReferenceController sr = TestScene.Hub(typeof(CrewManager), typeof(CrewDeathManager), typeof(CrewStateManager),
+        SceneReferenceController sr = TestScene.Hub(new[] { typeof(CrewManager), typeof(CrewDeathManager), typeof(CrewStateManager),
             typeof(CrewAssignmentManager), typeof(CrewObjectPoolManager), typeof(CrewNavigationManager), typeof(CrewManagerUtilities),
             typeof(ObjectPoolController), typeof(CrewObjectPoolFunctionality), typeof(CriticalCrewController), typeof(HospitalManager),
             typeof(BuildingManager), typeof(UpgradeController), typeof(PrefabManager), typeof(ResourceController), typeof(ProductionManager),
@@ -84,7 +143,7 @@ public class CrewTests
             typeof(DayCycleController), typeof(DeveloperMode), typeof(MenuController), typeof(MenuControllerNotification),
             typeof(SimpleObjectPooler), typeof(MenuControllerHUD), typeof(MenuControllerClickableObject), typeof(MenuControllerCrewManagement),
             typeof(MenuControllerToolTip), typeof(ToolTipManager), typeof(MenuControllerCloning), typeof(MenuControllerResources),
-            typeof(MenuControllerBuilding), typeof(MenuGenerator));
+            typeof(MenuControllerBuilding), typeof(MenuGenerator) }.Concat(more).ToArray());
         sr.gameController.enabled = false;
         sr.controllableUnitManager.enabled = false;
         sr.dayCycleController.lengthOfDayInSeconds = 60;
@@ -157,6 +216,15 @@ public class CrewTests
         // Crew assignment listens for the crew and buildings added from here on.
         crew.crewAssignmentManager.Initialise(false);
         return sr;
+    }
+
+    private static Affector Affector(int id, float amount)
+    {
+        Affector affector = ScriptableObject.CreateInstance<Affector>();
+        affector.id = id;
+        affector.type = AffectorType.Cumulative;
+        affector.baseAffectAmount = amount;
+        return affector;
     }
 
     /// <summary>A completed building of the type at the position, with a triangle of floor.</summary>
