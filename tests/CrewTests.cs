@@ -128,6 +128,34 @@ public class CrewTests
         Assert.Contains(steel.shortDescriptionKey, queued.eventActivateMessage.messageBodyTextKey);
     }
 
+    [Fact]
+    public void TheScenarioSavedInTheMainMenuStartsTheNewGameWithItsCrew()
+    {
+        TestWorld.Reset();
+        try
+        {
+            Host host = new Host(new HostOptions());
+            host.Start();
+            Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
+
+            // The customise-scenario panel's buttons: two crew instead of the default twelve, saved
+            // and started.
+            PersistantController menu = Object.FindObjectOfType<PersistantController>();
+            menu.scenarioManager.IncrementStartingCrew(-10);
+            menu.OnClickSaveScenarioSettingsAndStartNewGame();
+
+            GameController game = null;
+            Assert.True(host.RunUntil(() => (game = Object.FindObjectOfType<GameController>()) != null && game.isGameLoopReady, 300),
+                "GameController.isGameLoopReady");
+            Assert.Equal(2, Game.current.scenarioSettings.scenarioStartingCrew);
+            Assert.Equal(2, SceneReferenceController.SR.crewManager.allCrew.Count);
+        }
+        finally
+        {
+            TestWorld.Reset();
+        }
+    }
+
     /// <summary>
     /// The game scene's crew managers and a central hub with food, air and the given number of
     /// holding roles; one starting crew member.
