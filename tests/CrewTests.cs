@@ -65,8 +65,50 @@ public class CrewTests
         }
 
         Assert.True(idled, "the crew member reached the wander point");
-        UnityEngine.AI.NavMeshAgent agent = member.crewObject.crewClickableObject.navMeshAgent;
-        Assert.NotEqual(Vector3.zero, agent.transform.position);
+        Assert.NotEqual(Vector3.zero, member.crewObject.transform.position);
+    }
+
+    [Fact]
+    public void AWorkerAddedByHandWalksToTheWorkplaceAndIsRemovedByHand()
+    {
+        SceneReferenceController sr = Colony(1);
+        BuildingModule hub = sr.buildingManager.centralHubModule;
+        // The farm's entry in the prefab list gives its icon in the crew list.
+        GameAssets.AddBuilding(sr.prefabManager.prefabManagerScriptableObject, BuildingTypesEnum.LowQualityFarm, BuildingCategoryEnum.LifeSupport);
+        BuildingModule farm = Building(sr, "Farm", BuildingTypesEnum.LowQualityFarm, new Vector3(20, 0, 0));
+        farm.objectName = "_AdvancedLowQualityFarmNameText";
+        BuildingRole job = new BuildingRole();
+        job.roleType = RoleType.Workplace;
+        job.buildingModule = farm;
+        farm.buildingRoles.Add(job);
+        farm.connectedAdjacentBuildings.Add(hub);
+        hub.connectedAdjacentBuildings.Add(farm);
+        sr.crewManager.Initialise(false);
+        Crew member = Assert.Single(sr.crewManager.allCrew);
+        CrewAssignmentManager assignment = sr.crewManager.crewAssignmentManager;
+
+        // The crew list's row handler: refused while the farm is only placed, taken once it is built.
+        Assert.False(assignment.AssignCrewToBuilding(member, job, true));
+        Assert.Null(job.crewMemberInRole);
+        TestWorld.Set(farm, "buildingStage", BuildingModule.BuildingConstructionStage.ConstructionComplete);
+        Assert.True(assignment.AssignCrewToBuilding(member, job, true));
+        Assert.Same(farm, member.workplaceBuildingModule);
+        Assert.Null(member.crewHoldingRole);
+        Assert.Null(hub.buildingRoles[0].crewMemberInRole);
+
+        // The walk over: the body arrives in the farm, and the crew member wanders there.
+        for (int i = 0; i < 30 && member.iCurrentState != sr.crewManager.crewStateManager.crewWanderState; i++)
+        {
+            EngineHost.Step(1f);
+        }
+        Assert.Same(farm, member.currentBuildingModule);
+        Assert.InRange(member.crewObject.transform.position.x, 19.9f, 24.1f);
+
+        // Removed by hand: the slot is freed and the crew member goes back to the hub.
+        assignment.RemoveCrewFromBuilding(member, farm, true, true);
+        Assert.Null(job.crewMemberInRole);
+        Assert.Null(member.workplaceBuildingModule);
+        Assert.Same(hub.buildingRoles[0], member.crewHoldingRole);
     }
 
     [Fact]
@@ -171,7 +213,7 @@ public class CrewTests
             typeof(DayCycleController), typeof(DeveloperMode), typeof(MenuController), typeof(MenuControllerNotification),
             typeof(SimpleObjectPooler), typeof(MenuControllerHUD), typeof(MenuControllerClickableObject), typeof(MenuControllerCrewManagement),
             typeof(MenuControllerToolTip), typeof(ToolTipManager), typeof(MenuControllerCloning), typeof(MenuControllerResources),
-            typeof(MenuControllerBuilding), typeof(MenuGenerator) }.Concat(more).ToArray());
+            typeof(MenuControllerBuilding), typeof(MenuGenerator), typeof(GameAudioController) }.Concat(more).ToArray());
         sr.gameController.enabled = false;
         sr.controllableUnitManager.enabled = false;
         sr.dayCycleController.lengthOfDayInSeconds = 60;
@@ -227,6 +269,8 @@ public class CrewTests
             CrewClickableObject body = GameAssets.Prefab<CrewClickableObject>("Crew body " + i);
             ObjectToPool pooled = body.gameObject.AddComponent<ObjectToPool>();
             pooled.crewClickableObject = body;
+            // The body walks on its own agent.
+            body.navMeshAgent = body.gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
             bodies.allCrewOjectPrefabs.Add(pooled);
         }
 
