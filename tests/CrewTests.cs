@@ -12,6 +12,29 @@ using Xunit;
 public class CrewTests
 {
     [Fact]
+    public void HungryCrewEatTheColonysFood()
+    {
+        SceneReferenceController sr = Colony(1);
+        sr.resourceController.allResources[(int)ResourceType.LowQualityFood] = 20;
+        sr.crewManager.Initialise(false);
+        Crew member = Assert.Single(sr.crewManager.allCrew);
+        VitalInstance hunger = member.vitalValues[CrewManager.HUNGER];
+
+        // Every 4 s hunger falls by 10; under 50 the crew member asks for food and eats back to full.
+        float lowest = hunger.currentValue;
+        for (int i = 0; i < 40; i++)
+        {
+            EngineHost.Step(1f);
+            lowest = Mathf.Min(lowest, hunger.currentValue);
+        }
+
+        Assert.True(lowest < 50f, "hunger fell under the hungry threshold");
+        Assert.True(hunger.currentValue > lowest, "the crew member ate");
+        Assert.True(sr.resourceController.allResources[(int)ResourceType.LowQualityFood] < 20f, "the colony's food was eaten");
+        Assert.Contains(member, sr.crewManager.allCrew);
+    }
+
+    [Fact]
     public void ANewCrewMemberTakesOneHoldingRoleInTheHub()
     {
         SceneReferenceController sr = Colony(2);
