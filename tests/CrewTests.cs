@@ -194,6 +194,90 @@ public class CrewTests
     }
 
     [Fact]
+    public void AGenomeBatchIsStartedCancelledAndClonesCrewOfTheGenomesTypeAndLifespan()
+    {
+        SceneReferenceController sr = Colony(1, typeof(GeneticModificationController), typeof(TerrainGenerator3), typeof(CineMachineManager),
+            typeof(WildlifeManager));
+        sr.wildlifeManager.enabled = false;
+        MenuControllerCloning panel = sr.menuController.menuControllerCloning;
+        panel.Initialise(false);
+        int specialistTypes = System.Enum.GetValues(typeof(CrewSpecialistType)).Length;
+        foreach (string colours in new[] { "specialistImages", "fullGenomeColours", "mutedGenomeColours", "positiveColours", "neutralColours", "negativeColours" })
+        {
+            Wiring.Sized(panel, colours, specialistTypes);
+        }
+        Rows(panel.fishInventoryBase, "Genome row", "buttons", 2, "gameObjects", 3, "imagesItems", 13, "textItems", 4);
+        Rows(panel.selectedFishForBatchInventory.inventoryBase, "Batch genome row", "buttons", 2, "gameObjects", 3, "imagesItems", 13, "textItems", 4);
+        Rows(panel.skillListInventory.inventoryBase, "Skill row", "imagesItems", 1, "textItemsTMP", 2);
+        Rows(panel.specialistPieChartInventory.inventoryBase, "Pie slice", "imagesItems", 1);
+        Rows(panel.cloneBatchInventory.inventoryBase, "Clone row", "gameObjects", 4, "imagesItems", 5, "textItems", 2);
+        Wiring.Sized(panel.cloneBatchInventory, "textColours", 4);
+        Wiring.Sized(panel, "cloningButtons", 2);
+        Wiring.Sized(panel, "selectedFishCategoryButtonObjects", specialistTypes + 1);
+        Wiring.Sized(panel, "batchingTextColours", 2);
+        sr.upgradeController.cloningPotencyUpgrades = new float[specialistTypes];
+        sr.upgradeController.cloningMutationUpgrades = new float[specialistTypes];
+        TestWorld.Set(sr.crewManager, "maxMutatedLifespan", 200f);
+
+        // A cloning lab beside the hub, built and staffed.
+        BuildingModule lab = Building(sr, "Cloning lab", BuildingTypesEnum.CloningLab, new Vector3(20, 0, 0));
+        lab.cloningLabModule = lab.gameObject.AddComponent<CloningLabModule>();
+        lab.connectedAdjacentBuildings.Add(sr.buildingManager.centralHubModule);
+        sr.cloningManager.listOfCloningLabs = new List<BuildingModule> { lab };
+        lab.buildingEfficiencyScore = 100;
+        TestWorld.Set(sr.cloningManager, "defaultTimeToClone", 3f);
+        sr.crewManager.Initialise(false);
+        Crew donor = Assert.Single(sr.crewManager.allCrew);
+
+        // Starting with no genomes in the sequence is refused.
+        panel.OnClickStartCloning();
+        Assert.False(sr.cloningManager.creatingBatch);
+
+        // Two scientist genomes, one use each, a mutation of 25: the lifespan is 200 * 0.75.
+        sr.wildlifeManager.wildlifeSCManager = GameAssets.Create<WildlifeSCManager>("Wildlife");
+        AnimalInstance[] genomes = new AnimalInstance[2];
+        for (int i = 0; i < 2; i++)
+        {
+            genomes[i] = new AnimalInstance();
+            genomes[i].animalDefinition = GameAssets.Create<AnimalDefinition>("Fish " + i);
+            genomes[i].animalDefinition.animalID = i;
+            genomes[i].animalDefinition.animalNameLocalisationKey = "NO DESCRIPTION";
+            sr.wildlifeManager.wildlifeSCManager.animalDefinitions.Add(genomes[i].animalDefinition);
+            genomes[i].animalDefinition.genomeData = new GenomeData { genomeSpecialistType = CrewSpecialistType.Scientist, genomePotency = 100, numberOfuses = 1, mutation = 25 - 25 * i };
+            sr.cloningManager.capturedAnimalList.Add(genomes[i]);
+            panel.AddGenomeToList(genomes[i]);
+        }
+        Assert.Equal(2, sr.cloningManager.remainingUses);
+
+        panel.OnClickStartCloning();
+        Assert.True(sr.cloningManager.creatingBatch);
+        panel.CancelCloning();
+        Assert.False(sr.cloningManager.creatingBatch);
+        Assert.Empty(sr.cloningManager.selectedGenomesList);
+
+        for (int i = 0; i < 2; i++)
+        {
+            sr.cloningManager.capturedAnimalList.Add(genomes[i]);
+            panel.AddGenomeToList(genomes[i]);
+        }
+        sr.cloningManager.cloneToCreate = donor;
+        panel.OnClickStartCloning();
+        for (int i = 0; i < 20 && sr.cloningManager.creatingBatch; i++)
+        {
+            EngineHost.Step(1f);
+        }
+
+        Assert.False(sr.cloningManager.creatingBatch);
+        Assert.Equal(3, sr.crewManager.allCrew.Count);
+        foreach (Crew clone in sr.crewManager.allCrew.Skip(1))
+        {
+            Assert.Equal(CrewSpecialistType.Scientist, clone.crewSpecialistType);
+            Assert.Equal(150, clone.crewLifespan);
+            Assert.True(clone.hasLifespan);
+        }
+    }
+
+    [Fact]
     public void TheScenarioSavedInTheMainMenuStartsTheNewGameWithItsCrew()
     {
         TestWorld.Reset();
@@ -311,6 +395,19 @@ public class CrewTests
         // Crew assignment listens for the crew and buildings added from here on.
         crew.crewAssignmentManager.Initialise(false);
         return sr;
+    }
+
+    /// <summary>The inventory's row prefab, with as many views of each kind as the rows fill.</summary>
+    private static void Rows(InventoryBase inventory, string name, params object[] sizes)
+    {
+        InventoryItem row = GameAssets.ViewPrefab<InventoryItem>(name);
+        for (int i = 0; i < sizes.Length; i += 2)
+        {
+            Wiring.Sized(row, (string)sizes[i], (int)sizes[i + 1]);
+        }
+        inventory.specificInventoryObject = row.gameObject;
+        // Its pool is made again from this row, as Awake makes it from the scene's row.
+        TestWorld.Set(inventory, "pooler", null);
     }
 
     private static Affector Affector(int id, float amount)
