@@ -135,6 +135,40 @@ public class CrewTests
     }
 
     [Fact]
+    public void ACrewMemberAtLowHealthIsTakenToHospitalAndHealed()
+    {
+        SceneReferenceController sr = Colony(1);
+        BuildingModule hospital = Hospital(sr);
+        BuildingRole bed = hospital.secondaryBuildingRoles[0];
+        TestWorld.Set(hospital, "buildingStage", BuildingModule.BuildingConstructionStage.ConstructionComplete);
+        hospital.ignoreEfficiency = true;
+        hospital.medicalBayModule.buildingModule = hospital;
+        hospital.medicalBayModule.affectorDecreaseRate = 30;
+        hospital.medicalBayModule.numberOfTreatmentsPerDay = 12;
+        sr.crewManager.crewIncapacitatedHealthThreshold = 40;
+        sr.resourceController.allResources[(int)ResourceType.HighQualityFood] = 50;
+        sr.crewManager.Initialise(false);
+        Crew member = Assert.Single(sr.crewManager.allCrew);
+
+        // Injured to 33 health: on the next vitals tick the crew member is incapacitated and given
+        // the bed; every 5 s (a 60 s day, 12 treatments) the injury falls by 30.
+        member.InjuryHealthAffector = 67;
+        bool admitted = false;
+        for (int i = 0; i < 60 && !(admitted && !member.isPatient); i++)
+        {
+            EngineHost.Step(1f);
+            admitted |= member.isPatient && bed.crewMemberInRole == member;
+        }
+
+        Assert.True(admitted, "the crew member became a patient");
+        Assert.False(member.isPatient);
+        Assert.False(member.IsCrewMemberIncapacitated);
+        Assert.Equal(0f, member.InjuryHealthAffector);
+        Assert.Null(bed.crewMemberInRole);
+        Assert.Empty(hospital.medicalBayModule.patientsInHospital);
+    }
+
+    [Fact]
     public void LowCrewRelationsQueueTheLastDitchEventWithItsDemands()
     {
         SceneReferenceController sr = Colony(1, typeof(CrewRelationsManager), typeof(EventManager), typeof(EventTriggerManager),
