@@ -67,6 +67,10 @@ namespace Example
             GameAssets.SetField(biomes, "newBiomeExpeditionDestinationGameobject", biomeDestination.gameObject);
             TerrainGenerator3 generator = Scenes.Add<TerrainGenerator3>("TerrainGenerator", scene);
             generator.listOfBiomeScriptableObjects = new List<Biome> { GameAssets.Biome };
+
+            // One expedition set-up menu and one terrain culling, shared by the objects that name them.
+            Scenes.Add<MenuControllerExpeditionSetup>("MenuControllerExpeditionSetup", scene);
+            Scenes.Add<TerrainCameraCulling>("TerrainCameraCulling", scene);
         }
 
         public static void After(Transform scene)
@@ -89,6 +93,8 @@ namespace Example
 
             // The starting crew: one generalist, spawned in the central hub.
             Object.FindObjectOfType<CrewManager>().numberOfStartingCrew = 1;
+            // One portrait a new crew member draws from.
+            Object.FindObjectOfType<CrewManager>().allCrewSprites = GameAssets.Sprites(1);
             // The crew bodies the pool copies, one per body type a new crew member draws (0 to 2): an
             // ObjectToPool with its clickable crew object.
             List<ObjectToPool> crewBodies = new List<ObjectToPool>();
@@ -166,6 +172,228 @@ namespace Example
             MenuControllerPause pause = Object.FindObjectOfType<MenuControllerPause>();
             GameAssets.SetField(pause, "buttonSelectedList", Blanks(4, "TimeSpeed", pause.transform));
             GameAssets.SetField(pause, "buttonExplorationSelectedList", Blanks(4, "ExplorationTimeSpeed", pause.transform));
+
+            Hud();
+            BuildMenu();
+            FullscreenMenus();
+            SelectionPanels();
+            InventoryRows(scene);
+            ToolTips();
+            Lenses(pooler);
+        }
+
+        /// <summary>The HUD: every stat item in allStatUIItem, each with its own id (the floating
+        /// numbers find their item by id).</summary>
+        static void Hud()
+        {
+            MenuControllerHUD hud = Object.FindObjectOfType<MenuControllerHUD>();
+            hud.allStatUIItem = new List<HUDStatUIItem>();
+            foreach (System.Reflection.FieldInfo f in Wiring.InspectorFields(typeof(MenuControllerHUD)))
+            {
+                if (f.FieldType == typeof(HUDStatUIItem))
+                {
+                    HUDStatUIItem item = (HUDStatUIItem)f.GetValue(hud);
+                    item.id = hud.allStatUIItem.Count + 1;
+                    hud.allStatUIItem.Add(item);
+                }
+            }
+        }
+
+        /// <summary>The build menu: one button, highlight, scroll content and title key per building
+        /// category, every building type in menu order, the hover panel's cost and crew slots; the entry
+        /// prefab spawns by building type (objectToSpawn null).</summary>
+        static void BuildMenu()
+        {
+            MenuControllerBuilding building = Object.FindObjectOfType<MenuControllerBuilding>();
+            int categories = Enum.GetValues(typeof(BuildingCategoryEnum)).Length;
+            building.buildingTypes = new List<BuildingTypesEnum>((BuildingTypesEnum[])Enum.GetValues(typeof(BuildingTypesEnum)));
+            Wiring.Sized(building, "buildingCategoryButtons", categories);
+            Wiring.Sized(building, "buildingCategoryHighlight", categories);
+            Wiring.Sized(building, "selectedCategoryDetail", categories);
+            Wiring.Sized(building, "adviserCategoryHighlight", categories);
+            Wiring.Sized(building, "buildingParentRects", categories);
+            building.localisationHoverCategoryKeys = new string[categories];
+            for (int i = 0; i < categories; i++)
+            {
+                building.localisationHoverCategoryKeys[i] = "_BuildingCategory" + (BuildingCategoryEnum)i + "Text";
+            }
+            // The hover panel shows one cost slot per resource a building costs, one crew slot per role.
+            Wiring.Sized(building, "buildingCostBehaviours", Enum.GetValues(typeof(ResourceType)).Length);
+            int roles = 1;
+            foreach (BuildingPrefab prefab in GameAssets.Prefabs.buildings)
+            {
+                roles = Math.Max(roles, prefab.buildingModule.buildingRoles.Count);
+            }
+            CrewSlots(building, "crewSlots", roles);
+            Wiring.Sized(building, "buildingFunctionUIItems", 2);
+            Wiring.Sized(building, "rebuildTransforms", 1);
+            building.mainBuildingPanel.SetActive(false);
+            building.hoverPanel.SetActive(false);
+
+            MenuGenerator menuGenerator = Object.FindObjectOfType<MenuGenerator>();
+            menuGenerator.buildingSelectionPrefab.GetComponent<BuildingSelectionBehaviour>().objectToSpawn = null;
+        }
+
+        /// <summary>The full-screen menus (0 cloning, 1 tech tree, 2 exploration, 3 message log,
+        /// 4 tutorial log, 5 crew management, 6 objectives): a highlight and header key each, their
+        /// canvases closed until opened.</summary>
+        static void FullscreenMenus()
+        {
+            MenuControllerFullscreenMenus fullscreen = Object.FindObjectOfType<MenuControllerFullscreenMenus>();
+            Wiring.Sized(fullscreen, "fullscreenButtonHighlights", 7);
+            fullscreen.localisationKeys = new List<string>
+            {
+                "_FullScreenCloningHeaderText", "_FullScreenTechTreeHeaderText", "_FullScreenExplorationHeaderText",
+                "_FullScreenMessageLogHeaderText", "_FullScreenTutorialLogHeaderText", "_FullScreenCrewManagementHeaderText",
+                "_FullScreenObjectivesHeaderText",
+            };
+            MenuController menu = Object.FindObjectOfType<MenuController>();
+            menu.menuControllerCloning.cloningLabPanel.SetActive(false);
+            menu.menuControllerTechTree.techTreeCanvas.SetActive(false);
+            menu.menuControllerMessagingSystem.messagingSystemCanvasGameObject.SetActive(false);
+            menu.menuControllerExploration.subCommandCanvas.SetActive(false);
+            menu.menuControllerTutorialPrompt.tutorialPromptCanvas.gameObject.SetActive(false);
+            menu.menuControllerCrewManagement.crewManagementCanvas.enabled = false;
+            menu.menuControllerObjective.objectiveCanvas.SetActive(false);
+            fullscreen.topBarObject.SetActive(false);
+        }
+
+        /// <summary>The selection panel: its main panels (0 building, 1 crew, 2 other objects), the
+        /// building function panels at the indices the code selects (0 to 20) and their tab buttons,
+        /// the colour, sprite and key lists it indexes by enum.</summary>
+        static void SelectionPanels()
+        {
+            MenuControllerClickableObject clickable = Object.FindObjectOfType<MenuControllerClickableObject>();
+            Wiring.Sized(clickable, "mainSelectionPanels", 3);
+            Wiring.Sized(clickable, "buildingPanels", 21);
+            Wiring.Sized(clickable, "buildingTabButtons", 2);
+            Wiring.Sized(clickable, "buildingFunctionButtons", 1);
+            CrewSlots(clickable, "internalCrewSlots", 2);
+            // The power toggle's "no toggle" image sits two levels under the panel it hides.
+            GameObject powerToggle = new GameObject("PowerToggle");
+            powerToggle.transform.SetParent(clickable.transform, false);
+            GameObject powerButtons = new GameObject("PowerButtons");
+            powerButtons.transform.SetParent(powerToggle.transform, false);
+            GameAssets.SetField(clickable, "powerNoToggleImage", Wiring.Placeholder(typeof(UnityEngine.UI.Image), powerButtons.transform, "PowerNoToggleImage"));
+            Wiring.Sized(clickable, "allCrewSortingTypes", 1);
+            Wiring.Sized(clickable, "allResourceListingBehaviours", 1);
+            Wiring.Sized(clickable, "multiselectNameButtons", 2);
+            Wiring.Sized(clickable, "multiselectNameTexts", 2);
+            Wiring.Sized(clickable, "constructionUI", 1);
+            // Building operable (0) and not (1).
+            Wiring.Sized(clickable, "operableImageColours", 2);
+            Wiring.Sized(clickable, "operableTextColours", 2);
+            // By CrewSpecialistType.
+            int specialists = Enum.GetValues(typeof(CrewSpecialistType)).Length;
+            Wiring.Sized(clickable, "skillColours", specialists);
+            Wiring.Sized(clickable, "skillBackgroundColours", specialists);
+            clickable.allCrewSkillImages = GameAssets.Sprites(specialists);
+            // By Resource.ResourceRarities, AnimalRarity, the crew's state (0 idle, 1 working) and the
+            // sonar beacon's scan type (identified, unidentified, both, POI, genome habitat).
+            clickable.resourceRarityTypeKeys = new List<string>
+            {
+                "_ResourceRarityAbundantText", "_ResourceRarityCommonText", "_ResourceRarityUncommonText", "_ResourceRarityRareText",
+            };
+            clickable.FaunaRarityStrings = new List<string>();
+            foreach (string rarity in Enum.GetNames(typeof(AnimalRarity)))
+            {
+                clickable.FaunaRarityStrings.Add("_FaunaRarity" + rarity + "Text");
+            }
+            GameAssets.SetField(clickable, "animalRarityTypeKeys", new List<string>(clickable.FaunaRarityStrings));
+            GameAssets.SetField(clickable, "crewStateStringLocalisationKeys", new List<string> { "_CrewStateIdleText", "_CrewStateWorkingText" });
+            clickable.sonarBeaconDensityKeys = new List<string>
+            {
+                "_SonarBeaconScanIdentifiedText", "_SonarBeaconScanUnidentifiedText", "_SonarBeaconScanBothText",
+                "_SonarBeaconScanPOIText", "_SonarBeaconScanGenomeHabitatText",
+            };
+            clickable.sonarBeaconNameKeys = new List<string> { "_SonarBeaconNameText" };
+        }
+
+        /// <summary>count crew slots (InternalCrewAssignment): the images, add/remove buttons and
+        /// switch/lock objects each slot shows by index.</summary>
+        static void CrewSlots(Component owner, string field, int count)
+        {
+            Wiring.Sized(owner, field, count);
+            foreach (InternalCrewAssignment slot in (System.Collections.IEnumerable)GameAssets.GetField(owner, field))
+            {
+                Wiring.Sized(slot, "images", 5);
+                Wiring.Sized(slot, "buttons", 2);
+                Wiring.Sized(slot, "gameObjects", 3);
+            }
+        }
+
+        /// <summary>The inventory lists' row prefab: an InventoryItem with the texts, images, buttons and
+        /// objects the lists fill in by index.</summary>
+        static void InventoryRows(Transform scene)
+        {
+            InventoryItem row = GameAssets.ViewPrefab<InventoryItem>("InventoryRow");
+            Wiring.Sized(row, "textItemsTMP", 8);
+            Wiring.Sized(row, "textItems", 5);
+            Wiring.Sized(row, "imagesItems", 13);
+            Wiring.Sized(row, "buttons", 2);
+            Wiring.Sized(row, "gameObjects", 4);
+            row.groupedUIItems = new List<InventoryItem.GroupedUIImages>();
+            for (int i = 0; i < 3; i++)
+            {
+                InventoryItem.GroupedUIImages group = new InventoryItem.GroupedUIImages();
+                group.groupedImages = new List<UnityEngine.UI.Image>();
+                for (int j = 0; j < 2; j++)
+                {
+                    group.groupedImages.Add((UnityEngine.UI.Image)Wiring.Placeholder(typeof(UnityEngine.UI.Image), row.transform, "Group" + i + "Image" + j));
+                }
+                row.groupedUIItems.Add(group);
+            }
+            foreach (GameObject go in Wiring.Hierarchy(new[] { scene.gameObject }))
+            {
+                foreach (InventoryBase inventory in go.GetComponents<InventoryBase>())
+                {
+                    inventory.specificInventoryObject = row.gameObject;
+                }
+                // The colours and icons the lists give their rows by index.
+                foreach (ExternalCrewListingInventory crewList in go.GetComponents<ExternalCrewListingInventory>())
+                {
+                    Wiring.Sized(crewList, "crewAssignmentColours", 12);
+                    Wiring.Sized(crewList, "buildingIcons", 4);
+                }
+                foreach (CloneBatchInventory batches in go.GetComponents<CloneBatchInventory>())
+                {
+                    Wiring.Sized(batches, "textColours", 4);
+                }
+            }
+        }
+
+        /// <summary>The tooltip panel: one info row per line a tooltip shows (seven at most), its frames
+        /// (0 to 4) and header text.</summary>
+        static void ToolTips()
+        {
+            ToolTipManager toolTips = Object.FindObjectOfType<ToolTipManager>();
+            Wiring.Sized(toolTips, "toolTipInfoItems", 8);
+            foreach (ToolTipInfoUIItem item in toolTips.toolTipInfoItems)
+            {
+                // A row's frame, background, icon and highlight images, its description and amount texts.
+                Wiring.Sized(item, "toolTipItemImageItem", 4);
+                Wiring.Sized(item, "toolTipTextItem", 2);
+            }
+            Wiring.Sized(toolTips, "uiFramesItems", 5);
+            Wiring.Sized(toolTips, "uiTextItems", 1);
+        }
+
+        /// <summary>The lenses: the power-grid button prefab, the tunnel-connection marker pool and the
+        /// placement's tunnel preview line.</summary>
+        static void Lenses(SimpleObjectPooler pooler)
+        {
+            MenuControllerLenses lenses = Object.FindObjectOfType<MenuControllerLenses>();
+            UnityEngine.UI.Button gridButton = GameAssets.ViewPrefab<UnityEngine.UI.Button>("PowerGridButton");
+            Wiring.Placeholder(typeof(UnityEngine.UI.Text), gridButton.transform, "Text");
+            lenses.powerGridButtonPrefab = gridButton.gameObject;
+
+            GameObject marker = EngineHost.CreatePrefab("TCMarker");
+            new GameObject("Marker").AddComponent<MeshRenderer>().transform.SetParent(marker.transform, false);
+            pooler.itemsToPool.Add(Pool("TCMarker", marker));
+
+            GameObject line = EngineHost.CreatePrefab("TunnelPreviewLine");
+            line.AddComponent<LineRenderer>();
+            Object.FindObjectOfType<ObjectPlacement>().tunnelPreviewLineRendererPrefab = line;
         }
 
         /// <summary>The alert pop-up: its panel images and texts, one outcome panel and inventory per OutcomePanels.</summary>

@@ -184,6 +184,14 @@ namespace Example
             }
             settingsManager.transform.SetParent(secondLevel.transform, false);
             menu.secondLevelMenuObjects.Add(settingsManager.gameObject);
+            // The mod list (3) and the new-game settings (4, the panel a new game begins from).
+            foreach (string panel in new[] { "ModActiveListPanel", "NewGameSettingsPanel" })
+            {
+                GameObject p = new GameObject(panel);
+                p.transform.SetParent(secondLevel.transform, false);
+                p.SetActive(false);
+                menu.secondLevelMenuObjects.Add(p);
+            }
 
             Transform buttons = topLevel.transform;
             menu.returnToGameButton = WiredButton("ReturnToGame", buttons, pc.ReturnToGame).gameObject;
