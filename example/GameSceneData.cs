@@ -180,6 +180,76 @@ namespace Example
             InventoryRows(scene);
             ToolTips();
             Lenses(pooler);
+            Managers();
+        }
+
+        /// <summary>The managers' numbers: crew hunger, food and health, deaths allowed, crew relations
+        /// and its affectors, air quality, camera speeds, the intro's length; the photo-mode camera off.</summary>
+        static void Managers()
+        {
+            // Hunger (0 to 100) drops 1 a tick; a crew member is hungry below 50 and eats 10 hunger
+            // a food unit; no food costs 10 health, low-quality food 2, high-quality food gives 2
+            // back; below 20 health a crew member is incapacitated.
+            CrewManager crew = Object.FindObjectOfType<CrewManager>();
+            crew.hungryThreshold = 50;
+            crew.hungerDepleteBaseAmount = 1;
+            crew.foodEatenHungerBaseAmount = 10;
+            crew.noFoodHealthDecrease = 10;
+            crew.lowQualityFoodHealthDecrease = 2;
+            crew.lowQualityFoodHealthIncrease = 2;
+            crew.crewIncapacitatedHealthThreshold = 20;
+            Object.FindObjectOfType<CrewDeathManager>().maxAllowedDeaths = 1;
+
+            // Crew relations: from 50, recalculated every 5 s, its display following at 10 a second;
+            // states from 0 (critical) to 80 (excellent); one affector per cause, each its own id.
+            CrewRelationsManager relations = Object.FindObjectOfType<CrewRelationsManager>();
+            relations.baseCrewRelationValue = 50;
+            relations.crewRelationTick = 5;
+            relations.moveTowardsSpeed = 10;
+            relations.verylowThresold = 0;
+            relations.lowThresold = 20;
+            relations.mediumThresold = 40;
+            relations.highThresold = 60;
+            relations.veryHighThresold = 80;
+            relations.individualCrewDeathAffector = Affector(1, "_CrewRelationsDeathAffector", AffectorType.Cumulative, -5);
+            relations.individualCrewUnhousedAffector = Affector(2, "_CrewRelationsUnhousedAffector", AffectorType.Cumulative, -2);
+            relations.individualCrewNoLightAffector = Affector(3, "_CrewRelationsNoLightAffector", AffectorType.Cumulative, -2);
+            relations.individualCrewUnemployedAffector = Affector(4, "_CrewRelationsUnemployedAffector", AffectorType.Cumulative, -1);
+            relations.individualCrewHungryAffector = Affector(5, "_CrewRelationsHungryAffector", AffectorType.Cumulative, -2);
+            relations.individualCrewStarvingAffector = Affector(6, "_CrewRelationsStarvingAffector", AffectorType.Cumulative, -5);
+            GameAssets.SetField(relations, "crewRelationsEventAffector", Affector(7, "_CrewRelationsEventAffector", AffectorType.Event, 0));
+            GameAssets.SetField(relations, "persistantRecreationAffector", Affector(8, "_CrewRelationsRecreationAffector", AffectorType.Persistent, 0));
+
+            // Air quality: 70 and above is safe, 40 to 69 unsafe, below 40 dangerous.
+            OxygenManager oxygen = Object.FindObjectOfType<OxygenManager>();
+            oxygen.SafeThreshold1 = 70;
+            oxygen.UnsafeLowerThreshold1 = 40;
+
+            // The camera moves 50 units a second, three times that with shift.
+            CameraMovement cameraMovement = Object.FindObjectOfType<CameraMovement>();
+            cameraMovement.moveSpeed = 50;
+            cameraMovement.maxShiftMult = 3;
+
+            GameAssets.SetField(Object.FindObjectOfType<GameIntro>(), "introLength", 5f);
+
+            // The photo-mode camera is off until photo mode; the game camera is the scene's camera.
+            PhotoModeController photoMode = Object.FindObjectOfType<PhotoModeController>();
+            CameraController cameraController = Object.FindObjectOfType<CameraController>();
+            photoMode.gameCamera = cameraController.gameObject;
+            photoMode.gameCameraParent = cameraController.cameraParent;
+            photoMode.photoModeCamera.SetActive(false);
+        }
+
+        /// <summary>A crew relations affector: its id, name (a localization key), type and amount; the
+        /// cumulative ones count each crew member at the full amount (a flat curve).</summary>
+        static Affector Affector(int id, string name, AffectorType type, float amount)
+        {
+            Affector affector = GameAssets.Create<Affector>(name);
+            affector.id = id;
+            affector.type = type;
+            affector.baseAffectAmount = amount;
+            affector.affectorCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1));
+            return affector;
         }
 
         /// <summary>The HUD: every stat item in allStatUIItem, each with its own id (the floating

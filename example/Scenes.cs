@@ -156,6 +156,15 @@ namespace Example
             SetField(settingsManager, "shadowLevelButtons", Views<SharedButtonBehaviour>(4, "ShadowLevel", settingsManager.transform));
             SetField(settingsManager, "ambientOcclusionQualityButtons", Views<SharedButtonBehaviour>(4, "AmbientOcclusionQuality", settingsManager.transform));
             SetField(settingsManager, "qualityLevelButtons", Views<SharedButtonBehaviour>(4, "QualityLevel", settingsManager.transform));
+            // Its tabs (0 video, 1 audio, 2 key bindings) and their buttons.
+            settingsManager.fullscreenSettingsMenus = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                settingsManager.fullscreenSettingsMenus[i] = new GameObject("SettingsTab" + i);
+                settingsManager.fullscreenSettingsMenus[i].transform.SetParent(settingsManager.transform, false);
+            }
+            settingsManager.fullscreenSettingsMenuButtons = Views<SharedButtonBehaviour>(3, "SettingsTabButton", settingsManager.transform).ToArray();
+            settingsManager.defaultSettings = DefaultSettings();
             // The language is read and set when the persistent controller wakes.
             root.AddComponent<Assets.SimpleLocalization.SetLocalizationLanguage>();
 
@@ -228,6 +237,32 @@ namespace Example
 
             Wiring.Wire(new List<GameObject> { root }, root.transform, null, Wiring.TypesNamedBy(typeof(PersistantController)), false);
             return root;
+        }
+
+        /// <summary>The settings a first start writes: half volume, full screen, the middle quality steps.</summary>
+        static SettingsManager.SettingsConfig DefaultSettings()
+        {
+            SettingsManager.SettingsConfig config = (SettingsManager.SettingsConfig)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(SettingsManager.SettingsConfig));
+            config.masterVolumeFloat = 0.5f;
+            config.musicVolumeFloat = 0.5f;
+            config.sfxVolumeFloat = 0.5f;
+            config.isFullScreen = true;
+            config.selectedTextureQuality = 2;
+            config.isDepthOfField = true;
+            config.depthOfFieldLevel = 1;
+            config.isBloom = true;
+            config.bloomQuality = 1;
+            config.fieldOfView = 60;
+            config.vSyncCount = 1;
+            config.targetFrameRate = 2;
+            config.shadowSetting = 1;
+            config.shadowToggle = true;
+            config.volumetricFogQualityIndex = 2;
+            config.affectsVolumetric = true;
+            config.qualitySettingsLevel = 1;
+            config.ambientOcclusionToggle = true;
+            config.ambientOcclusionLevel = 1;
+            return config;
         }
 
         // ------------------------------------------------------------------ scene 0
