@@ -64,6 +64,10 @@ namespace Example
             biomes.defaultBiome = GameAssets.Biome;
             ExpeditionObject biomeDestination = GameAssets.Prefab<ExpeditionObject>("BiomeExpeditionDestination");
             biomeDestination.expeditionDestinationObjectType = ExpeditionDestinationObjectType.Biome;
+            // Each copy has its own id, which the expedition's save names it by.
+            SavableEntity biomeDestinationSavable = biomeDestination.gameObject.AddComponent<SavableEntity>();
+            biomeDestinationSavable.isInstantiated = true;
+            biomeDestinationSavable.PrefabManagerScriptableObject = GameAssets.Prefabs;
             GameAssets.SetField(biomes, "newBiomeExpeditionDestinationGameobject", biomeDestination.gameObject);
             TerrainGenerator3 generator = Scenes.Add<TerrainGenerator3>("TerrainGenerator", scene);
             generator.listOfBiomeScriptableObjects = new List<Biome> { GameAssets.Biome };
@@ -181,6 +185,135 @@ namespace Example
             ToolTips();
             Lenses(pooler);
             Managers();
+            TechTree();
+            Wildlife();
+            SceneParents();
+            SavableManagers(scene);
+        }
+
+        /// <summary>The scene's own parents of what the game places (buildings, resources, crew, vehicles,
+        /// animals, power lines): objects of their own, not children of the managers that save their
+        /// data.</summary>
+        static void SceneParents()
+        {
+            ObjectPlacement placement = Object.FindObjectOfType<ObjectPlacement>();
+            placement.buildingSceneParentTransform = new GameObject("Buildings").transform;
+            placement.resourceSceneParentTransform = new GameObject("Resources").transform;
+            Object.FindObjectOfType<CrewManager>().crewParent = new GameObject("Crew").transform;
+            Object.FindObjectOfType<ControllableUnitManager>().controllableUnitParent = new GameObject("ControllableUnits").transform;
+            Object.FindObjectOfType<WildlifeManager>().instantiatedAnimalsParent = new GameObject("Animals").transform;
+            Object.FindObjectOfType<PathController>().powerlinesParent = new GameObject("Powerlines").transform;
+        }
+
+        /// <summary>The tech tree: two items in tier 1 of the life-support category (the second needs
+        /// the first), their slots in the one tier and the item prefab they are shown with.</summary>
+        static void TechTree()
+        {
+            TechTreeController techTree = Object.FindObjectOfType<TechTreeController>();
+            TechTreeItem first = TechTreeItem(0, "_TechTreeFirstItemName", 1, 10);
+            TechTreeItem second = TechTreeItem(1, "_TechTreeSecondItemName", 2, 50);
+            second.prerequisiteTechTreeItems.Add(first);
+            techTree.techTreeSCManager = GameAssets.Create<TechTreeSCManager>("TechTree");
+            techTree.techTreeSCManager.techTreeItems = new List<TechTreeItem> { first, second };
+
+            MenuControllerTechTree techTreeMenu = Object.FindObjectOfType<MenuControllerTechTree>();
+            TierGroupInfo tier = techTreeMenu.tierGroupInfos[0];
+            foreach (TechTreeItem item in techTree.techTreeSCManager.techTreeItems)
+            {
+                TechTreeSlot slot = Scenes.Views<TechTreeSlot>(1, "Slot" + item.itemID, tier.transform)[0];
+                slot.tierNumber = item.techTreeTierNum;
+                slot.rowNumber = item.techTreeRowNumber;
+                slot.columnNumber = item.techTreeColumnNumber;
+                tier.slotPositions.Add(slot);
+            }
+            techTreeMenu.techTreeUIObjectPrefab = GameAssets.ViewPrefab<TechTreeUIObject>("TechTreeItem").gameObject;
+        }
+
+        static TechTreeItem TechTreeItem(int id, string name, int column, float cost)
+        {
+            TechTreeItem item = GameAssets.Create<TechTreeItem>(name);
+            item.itemID = id;
+            item.itemName = name;
+            item.techTreeItemType = TechTreeItemType.Default;
+            item.techTreeCategory = TechTreeCategory.LifeSupport;
+            item.techTreeTierNum = 1;
+            item.techTreeRowNumber = 1;
+            item.techTreeColumnNumber = column;
+            item.sciencePointCostToUnlock = cost;
+            return item;
+        }
+
+        /// <summary>The fish: the three species the console spawns by name (anglerfish, Atlantic
+        /// torpedo ray, John Dory), one animal body per ObjectPoolableType, the rarity keys; up to two
+        /// animals about a biome, 20 to 60 units from its centre.</summary>
+        static void Wildlife()
+        {
+            WildlifeManager wildlife = Object.FindObjectOfType<WildlifeManager>();
+            wildlife.wildlifeSCManager = GameAssets.Create<WildlifeSCManager>("Wildlife");
+            wildlife.wildlifeSCManager.animalDefinitions = new List<AnimalDefinition>
+            {
+                Fish(0, "Anglerfish", AnimalRarity.Abundant, CrewSpecialistType.Generalist),
+                Fish(1, "AtlanticTorpedoRay", AnimalRarity.Common, CrewSpecialistType.Scientist),
+                Fish(2, "JohnDory", AnimalRarity.Uncommon, CrewSpecialistType.Engineer),
+            };
+            wildlife.animalRarityLocalisationKeys = Object.FindObjectOfType<MenuControllerClickableObject>().FaunaRarityStrings.ToArray();
+            wildlife.maxNumberOfAnimals = 2;
+            wildlife.spawnMinDistance = 20;
+            wildlife.spawnMaxDistance = 60;
+
+            List<ObjectToPool> bodies = new List<ObjectToPool>();
+            foreach (string type in Enum.GetNames(typeof(ObjectPoolableType)))
+            {
+                ObjectToPool body = GameAssets.Prefab<ObjectToPool>("AnimalBody" + type);
+                body.animalClickableObject = body.gameObject.AddComponent<AnimalClickableObject>();
+                body.animalClickableObject.aIPath = body.gameObject.AddComponent<Pathfinding.AIPath>();
+                Wiring.Wire(new List<GameObject> { body.gameObject }, body.transform, null, new HashSet<Type>(), false);
+                bodies.Add(body);
+            }
+            Object.FindObjectOfType<WildlifeObjectPoolManager>().animalObjectPrefabs = bodies;
+
+            Scripts.Developer.DeveloperConsole.SpawnSpecificFish spawnFish = (Scripts.Developer.DeveloperConsole.SpawnSpecificFish)GameAssets.Blank(typeof(Scripts.Developer.DeveloperConsole.SpawnSpecificFish));
+            spawnFish.animalDefinitions = wildlife.wildlifeSCManager.animalDefinitions;
+        }
+
+        static AnimalDefinition Fish(int id, string name, AnimalRarity rarity, CrewSpecialistType specialist)
+        {
+            AnimalDefinition fish = GameAssets.Create<AnimalDefinition>(name);
+            fish.animalID = id;
+            fish.animalNameLocalisationKey = "_" + name + "Name";
+            fish.animalNameLatin = "_" + name + "LatinName";
+            fish.animalDescriptionLocalisationKey = "_" + name + "Description";
+            fish.animalRarity = rarity;
+            fish.genomeData.genomeSpecialistType = specialist;
+            fish.genomeData.genomePotency = 1;
+            fish.genomeData.numberOfuses = 1;
+            fish.populationMin = 2;
+            fish.populationMax = 4;
+            fish.weightedDistribution = 1;
+            fish.captureTime = fish.baseCaptureTime;
+            return fish;
+        }
+
+        /// <summary>A SavableEntity on each of the scene's managers that saves its data, under the
+        /// manager's name: the crew and event managers load after the objects they refer to, the
+        /// terrain generator with the terrain, the rest first.</summary>
+        static void SavableManagers(Transform scene)
+        {
+            for (int i = 0; i < scene.childCount; i++)
+            {
+                GameObject manager = scene.GetChild(i).gameObject;
+                if (manager.GetComponent<ISaveable>() == null || manager.GetComponent<SavableEntity>() != null)
+                {
+                    continue;
+                }
+                SavableEntity entity = manager.AddComponent<SavableEntity>();
+                entity.uniqueID = manager.name;
+                entity.isReadyToSave = true;
+                entity.savableType = manager.GetComponent<CrewManager>() != null ? SavableType.CrewManager
+                    : manager.GetComponent<EventManager>() != null ? SavableType.EventManager
+                    : manager.GetComponent<TerrainGenerator3>() != null ? SavableType.Terrain
+                    : SavableType.Preinstantiated;
+            }
         }
 
         /// <summary>The managers' numbers: crew hunger, food and health, deaths allowed, crew relations
