@@ -188,7 +188,75 @@ namespace Example
             TechTree();
             Wildlife();
             SceneParents();
+            Tutorials();
+            Threat();
             SavableManagers(scene);
+        }
+
+        /// <summary>The tutorials: two, each one step without media (ids 0 and 1, by list order), their
+        /// selection button prefab and three step slots; no tutorial current at the start; a popup shown
+        /// for 5 s; the crew relations prompt closed.</summary>
+        static void Tutorials()
+        {
+            TutorialManager tutorials = Object.FindObjectOfType<TutorialManager>();
+            tutorials.tutorialsScriptableObjects = new List<Tutorial> { Tutorial(0, "FirstTutorial"), Tutorial(1, "SecondTutorial") };
+            tutorials.currentTutorial = null;
+            tutorials.mostRecentTutorial = null;
+            tutorials.displayTime = 5;
+
+            MenuControllerTutorialPrompt prompt = Object.FindObjectOfType<MenuControllerTutorialPrompt>();
+            prompt.TutorialSelectionButtonPrefab = GameAssets.ViewPrefab<TutorialSelectionItem>("TutorialSelectionButton").gameObject;
+            Wiring.Sized(prompt, "tutorialStepUIObjects", 3);
+            prompt.tutorialPromptCanvas.gameObject.SetActive(false);
+            Object.FindObjectOfType<MenuControllerCrewRelations>().promptTextCanvas.SetActive(false);
+        }
+
+        static Tutorial Tutorial(int id, string name)
+        {
+            Tutorial tutorial = GameAssets.Create<Tutorial>(name);
+            TutorialPromptInformation information = tutorial.tutorialPromptInformation;
+            information.id = id;
+            information.tutorialHeaderKey = "_" + name + "Header";
+            information.tutorialDescriptionKey = "_" + name + "Description";
+            information.strategyDescriptionLocalisationKey = "_" + name + "StrategyDescription";
+            TutorialStep step = new TutorialStep();
+            step.descriptionLocalisationKey = "_" + name + "Step1Description";
+            information.tutorialSteps = new List<TutorialStep> { step };
+            return tutorial;
+        }
+
+        /// <summary>The threat: after it is revealed, a wave every 2 minutes (warned 30 s ahead) of 30 s
+        /// with up to two attacks 10 s apart, each taking 10 integrity; the same at every stage of the
+        /// game. The cloning upgrades (none bought) and the art of rarities.</summary>
+        static void Threat()
+        {
+            ThreatManager threat = Object.FindObjectOfType<ThreatManager>();
+            threat.threatInactiveTimePeriod = 120;
+            threat.waveWarningTimePeriod = 30;
+            threat.baseTimeBetweenWaves = 120;
+            threat.baseDuration = 30;
+            threat.maxNumberOfAttacksDuringWave = 2;
+            threat.baseAttackCooldown = 10;
+            threat.attackDamage = 10;
+            threat.baseAttackPowerModifier = 1;
+            threat.stateMultipliers = new[] { 1f, 1f, 1f };
+            threat.attackNumberMultipliers = new[] { 1f, 1f, 1f };
+
+            // By CrewSpecialistType.
+            UpgradeController upgrades = Object.FindObjectOfType<UpgradeController>();
+            int specialists = Enum.GetValues(typeof(CrewSpecialistType)).Length;
+            upgrades.cloningPotencyUpgrades = new float[specialists];
+            upgrades.cloningMutationUpgrades = new float[specialists];
+
+            // By AnimalRarity: the fauna rarity icons; a habitat's mesh by its rarity less one.
+            int rarities = Enum.GetValues(typeof(AnimalRarity)).Length;
+            Object.FindObjectOfType<MenuControllerClickableObject>().FaunaRaritySprites = GameAssets.Sprites(rarities);
+            List<Mesh> meshes = new List<Mesh>();
+            for (int i = 1; i < rarities; i++)
+            {
+                meshes.Add(new Mesh());
+            }
+            Object.FindObjectOfType<TerrainGenerator3>().habitatRarityMeshes = meshes;
         }
 
         /// <summary>The scene's own parents of what the game places (buildings, resources, crew, vehicles,
@@ -614,6 +682,8 @@ namespace Example
             }
             Wiring.Sized(item, "notificationPanelImages", 3);
             Wiring.Sized(item, "notificationPanelTexts", 2);
+            // The rarity icons the fauna alerts show (abundant, common, uncommon, rare).
+            GameAssets.SetField(GameAssets.GetField(item, "populateNotification"), "rarityIcons", GameAssets.Sprites(4).ToArray());
             return item;
         }
 
