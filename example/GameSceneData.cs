@@ -160,7 +160,7 @@ namespace Example
             pooler.itemsToPool = new List<SimpleObjectPooler.Pool>
             {
                 Pool("Notification", NotificationPrefab().gameObject),
-                Pool("MissionReward", GameAssets.ViewPrefab<MissionRewardUiItem>("MissionReward").gameObject),
+                Pool("MissionReward", MissionRewardPrefab().gameObject),
             };
 
             // The status tag prefabs.
@@ -190,7 +190,92 @@ namespace Example
             SceneParents();
             Tutorials();
             Threat();
+            Events();
             SavableManagers(scene);
+        }
+
+        /// <summary>The events: one objective strand of two objectives, each a 30 s timer task (the
+        /// main objectives, for the tutorial and the normal game alike); one emergent event with one
+        /// decision that gives 10 coal; the last-ditch objective.</summary>
+        static void Events()
+        {
+            ObjectiveEventBase first = Objective(100, "FirstObjective");
+            ObjectiveEventBase second = Objective(101, "SecondObjective");
+            ObjectiveEventStrand strand = GameAssets.Create<ObjectiveEventStrand>("MainStrand");
+            strand.eventStrandNameKey = "_MainStrandName";
+            strand.eventStrandDescriptionKey = "_MainStrandDescription";
+            strand.objectiveEvents = new List<EventBase> { first, second };
+            strand.delayTimeBeforeEventStep = new List<float> { 0, 0 };
+
+            EventTriggerManager triggers = Object.FindObjectOfType<EventTriggerManager>();
+            triggers.firstObjectiveEventStrandNormal = strand;
+            triggers.firstObjectiveEventStrandTutorial = strand;
+            triggers.eventStrandsSCManager = GameAssets.Create<EventStrandsSCManager>("EventStrands");
+            triggers.eventStrandsSCManager.allEventStrands = new List<ObjectiveEventStrand> { strand };
+            triggers.narrativeObjectiveEvents = new List<EventBase> { first, second };
+            GameAssets.SetField(triggers, "lastDitchEvent", Objective(102, "LastDitchObjective"));
+
+            EmergentEvent emergent = GameAssets.Create<EmergentEvent>("SupplyCrateEvent");
+            emergent.eventID = 200;
+            emergent.eventBaseName = "SupplyCrateEvent";
+            emergent.eventActivateMessage = Message("SupplyCrateEvent");
+            emergent.eventActivateMessage.messageHasChoices = true;
+            emergent.eventActivateMessage.choiceTextList = new List<string> { "_SupplyCrateEventChoice" };
+            ResourceOutcome coal = GameAssets.Create<ResourceOutcome>("SupplyCrateCoal");
+            coal.resourceType = ResourceType.Coal;
+            coal.outcomeAmount = 10;
+            coal.outcomeDescription = "_SupplyCrateEventOutcome";
+            Decision take = new Decision("_SupplyCrateEventChoice", 100, "_SupplyCrateEventSuccess", "_SupplyCrateEventFailure");
+            take.outcomes = new List<EventOutcome> { coal };
+            emergent.decisions = new List<Decision> { take };
+            triggers.allEmergentEvents = new List<EmergentEvent> { emergent };
+
+            // The event prompt's choice buttons.
+            MenuControllerCrewRelations prompt = Object.FindObjectOfType<MenuControllerCrewRelations>();
+            Wiring.Sized(prompt, "uIPromptSelections", 2);
+            foreach (UIPromptSelection selection in prompt.uIPromptSelections)
+            {
+                // A button shows itself with its image.
+                selection.selectionButton.image = selection.selectionButton.gameObject.AddComponent<UnityEngine.UI.Image>();
+            }
+            Wiring.Sized(prompt, "eventSelectionPrompts", 2);
+            // Their styles: background and text colours, plain and for an option not available.
+            Wiring.Sized(prompt.UIPromptStyle, "defaultColours", 2);
+            Wiring.Sized(prompt.UIPromptStyle, "negativeColours", 2);
+            Wiring.Sized(prompt, "UIPromptInventoryItems", 2);
+            foreach (InventoryItem item in prompt.UIPromptInventoryItems)
+            {
+                Wiring.Sized(item, "textItems", 2);
+                Wiring.Sized(item, "imagesItems", 2);
+            }
+        }
+
+        /// <summary>An objective: its message and tracked header, one 30 s timer task.</summary>
+        static ObjectiveEventBase Objective(int id, string name)
+        {
+            ObjectiveEventBase objective = GameAssets.Create<ObjectiveEventBase>(name);
+            objective.eventID = id;
+            objective.eventBaseName = name;
+            objective.isSingleTimeEvent = true;
+            objective.eventActivateMessage = Message(name);
+            objective.objectiveSuccessOutcomeMessage = null;
+            objective.objectiveFailureOutcomeMessage = null;
+            objective.trackedObjectiveInfo.objectiveHeader = "_" + name + "Header";
+            TimerTaskBase timer = GameAssets.Create<TimerTaskBase>(name + "Timer");
+            timer.shortDescriptionKey = "_" + name + "Task";
+            timer.targetDuration = 30;
+            objective.allObjectiveTasks = new List<EventTaskBase> { timer };
+            return objective;
+        }
+
+        /// <summary>A message: its sender, header and body keys.</summary>
+        static MessageObject Message(string name)
+        {
+            MessageObject message = GameAssets.Create<MessageObject>(name + "Message");
+            message.messageSenderTextKey = "_EventSenderName";
+            message.messageHeaderTextKey = "_" + name + "Header";
+            message.messageBodyTextKey = "_" + name + "Body";
+            return message;
         }
 
         /// <summary>The tutorials: two, each one step without media (ids 0 and 1, by list order), their
@@ -684,6 +769,26 @@ namespace Example
             Wiring.Sized(item, "notificationPanelTexts", 2);
             // The rarity icons the fauna alerts show (abundant, common, uncommon, rare).
             GameAssets.SetField(GameAssets.GetField(item, "populateNotification"), "rarityIcons", GameAssets.Sprites(4).ToArray());
+            return item;
+        }
+
+        /// <summary>The mission reward card: its header (text 0, images 0 to 3), two outcome rows (two
+        /// texts and images each), the research and expedition rows, the two highlight colours.</summary>
+        static MissionRewardUiItem MissionRewardPrefab()
+        {
+            MissionRewardUiItem item = GameAssets.ViewPrefab<MissionRewardUiItem>("MissionReward");
+            Wiring.Sized(item, "outcomesGameObjects", 2);
+            Wiring.Sized(item, "outcomeInventoryItem", 2);
+            List<InventoryItem> rows = new List<InventoryItem>(item.outcomeInventoryItem);
+            rows.Add((InventoryItem)GameAssets.GetField(item, "headerPanel"));
+            rows.Add((InventoryItem)GameAssets.GetField(item, "researchOutcomeInventory"));
+            rows.Add((InventoryItem)GameAssets.GetField(item, "expeditionInventory"));
+            foreach (InventoryItem row in rows)
+            {
+                Wiring.Sized(row, "textItemsTMP", 2);
+                Wiring.Sized(row, "imagesItems", 4);
+            }
+            Wiring.Sized(item, "highlightColours", 2);
             return item;
         }
 
