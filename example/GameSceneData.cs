@@ -184,6 +184,7 @@ namespace Example
             InventoryRows(scene);
             ToolTips();
             Lenses(pooler);
+            Cloning();
             Managers();
             TechTree();
             Wildlife();
@@ -624,7 +625,13 @@ namespace Example
             Wiring.Sized(clickable, "buildingPanels", 21);
             Wiring.Sized(clickable, "buildingTabButtons", 2);
             Wiring.Sized(clickable, "buildingFunctionButtons", 1);
-            CrewSlots(clickable, "internalCrewSlots", 2);
+            // One crew slot per role of the building with the most.
+            int roles = 1;
+            foreach (BuildingPrefab prefab in GameAssets.Prefabs.buildings)
+            {
+                roles = Math.Max(roles, prefab.buildingModule.buildingRoles.Count);
+            }
+            CrewSlots(clickable, "internalCrewSlots", roles);
             // The power toggle's "no toggle" image sits two levels under the panel it hides.
             GameObject powerToggle = new GameObject("PowerToggle");
             powerToggle.transform.SetParent(clickable.transform, false);
@@ -676,6 +683,30 @@ namespace Example
                 Wiring.Sized(slot, "buttons", 2);
                 Wiring.Sized(slot, "gameObjects", 3);
             }
+        }
+
+        /// <summary>The cloning menu: the specialist icons and genome colours (by CrewSpecialistType),
+        /// the positive, neutral and negative text colours, its start and cancel buttons, the "all" and
+        /// per-specialist category highlights, one genome sort option (potency, lowest first) for its
+        /// list and the fauna trap's bait list.</summary>
+        static void Cloning()
+        {
+            MenuControllerCloning cloning = Object.FindObjectOfType<MenuControllerCloning>();
+            int specialists = Enum.GetValues(typeof(CrewSpecialistType)).Length;
+            cloning.specialistImages = GameAssets.Sprites(specialists).ToArray();
+            Wiring.Sized(cloning, "fullGenomeColours", specialists);
+            Wiring.Sized(cloning, "mutedGenomeColours", specialists);
+            Wiring.Sized(cloning, "positiveColours", 2);
+            Wiring.Sized(cloning, "neutralColours", 2);
+            Wiring.Sized(cloning, "negativeColours", 2);
+            Wiring.Sized(cloning, "batchingTextColours", 2);
+            Wiring.Sized(cloning, "cloningButtons", 2);
+            Wiring.Sized(cloning, "selectedFishCategoryButtonObjects", specialists + 1);
+            cloning.genomeLocalisationStrings = new List<string> { "_GenomeSortPotencyLowestText" };
+            ((UnityEngine.UI.Dropdown)GameAssets.GetField(cloning, "genomeDropdown")).options =
+                new List<UnityEngine.UI.Dropdown.OptionData> { new UnityEngine.UI.Dropdown.OptionData("_GenomeSortPotencyLowestText") };
+            Object.FindObjectOfType<MenuControllerClickableObject>().baitListDropdown.options =
+                new List<UnityEngine.UI.Dropdown.OptionData> { new UnityEngine.UI.Dropdown.OptionData("_GenomeSortPotencyLowestText") };
         }
 
         /// <summary>The inventory lists' row prefab: an InventoryItem with the texts, images, buttons and
