@@ -525,6 +525,8 @@ namespace Example
             photoMode.gameCamera = cameraController.gameObject;
             photoMode.gameCameraParent = cameraController.cameraParent;
             photoMode.photoModeCamera.SetActive(false);
+            // Its free camera orbits at 30 degrees a second.
+            photoMode.photoModeFreeCamera.orbitSpeed = 30;
         }
 
         /// <summary>A crew relations affector: its id, name (a localization key), type and amount; the
