@@ -208,9 +208,6 @@ namespace Example
             menu.returnToGameButton = WiredButton("ReturnToGame", buttons, pc.ReturnToGame).gameObject;
             menu.newGameButton = WiredButton("NewGame", buttons, pc.NewGame).gameObject;
             GameObject settings = WiredButton("Settings", buttons, () => Object.FindObjectOfType<MenuControllerGameStart>().OpenSecondaryMenu(2)).gameObject;
-            // Its tabs (video, audio, key bindings) and their buttons, which opening it switches.
-            Wiring.Sized(settingsManager, "fullscreenSettingsMenus", 3);
-            Wiring.Sized(settingsManager, "fullscreenSettingsMenuButtons", 3);
             menu.exitToMenuButton = WiredButton("ExitToMenu", buttons, pc.ReturnToMainMenu).gameObject;
             menu.openModSceneButton = WiredButton("ModEditor", buttons, pc.OpenModEditorScene).gameObject;
             menu.openSaveMenuButton = WiredButton("SaveMenu", buttons, () => Object.FindObjectOfType<MenuControllerGameStart>().OpenSecondaryMenu(1)).gameObject;
