@@ -1015,6 +1015,15 @@ public class BuildingModule : NonLivingObject, ISaveable, IModdable, IBuildingFu
         constructionUnits.Clear();
         SceneReferenceController.SR.menuController.menuControllerClickableObject.UpdateBuildingMenuAfterConstruction(this);
 
+        if (stockpileModule != null)
+        {
+            SceneReferenceController.SR.resourceController.AddResourceTypeMaxStorage(stockpileModule.stockpileType, stockpileModule.storageIncrease);
+        }
+        if (snapToBuilding && attachmentModuleBuilding != null)
+        {
+            attachmentModuleBuilding.OnAttachmentComplete();
+        }
+
         OnBuildingComplete?.Invoke(this, true);
         // Supply is zeroed so the power and oxygen grids re-establish it. The setters add the
         // powerline, unpowered or oxygen tags until the grid feeds the building.

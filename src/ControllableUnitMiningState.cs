@@ -53,9 +53,9 @@ public class ControllableUnitMiningState : IControllable
             return this;
         }
 
-        if (controllableUnit.miningSubmarineModule.targetResourceToMine == null)
+        if (controllableUnit.miningSubmarineModule.targetResourceToMine == null && controllableUnit.allHoldingResources.Count == 0)
         {
-            // Without a target, a unit that is not mining the lowest resource is first released
+            // Without a target or a load, a unit that is not mining the lowest resource is released
             // from its relay, if it has one; every path here ends in idle.
             if (!controllableUnit.miningSubmarineModule.isMiningLowestResource)
             {
@@ -70,7 +70,7 @@ public class ControllableUnitMiningState : IControllable
             }
             return controllableUnit.controllableUnitManager.controllableUnitIdleState;
         }
-        else if (SceneReferenceController.SR.resourceController.isResourceStockpileLimitReached((int)controllableUnit.miningSubmarineModule.targetResourceToMine.resourceType))
+        else if (controllableUnit.miningSubmarineModule.targetResourceToMine != null && SceneReferenceController.SR.resourceController.isResourceStockpileLimitReached((int)controllableUnit.miningSubmarineModule.targetResourceToMine.resourceType))
         {
             controllableUnit.miningSubmarineModule.ableToMineTargetResource = false;
             return controllableUnit.controllableUnitManager.controllableUnitIdleState;

@@ -138,6 +138,15 @@ public class MenuControllerTechTree : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The category tabs' handler: a tab passes its TechTreeCategory as an int and its items are
+    /// shown.
+    /// </summary>
+    public void OnClickCategoryTab(int category)
+    {
+        SpawnUIItems((TechTreeCategory)category);
+    }
+
     private TechTreeSlot FindSlot(TechTreeItem item)
     {
         for (int i = 0; i < tierGroupInfos.Count; i++)

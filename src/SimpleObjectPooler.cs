@@ -128,7 +128,10 @@ public class SimpleObjectPooler : MonoBehaviour
             return;
         }
 
-        objectToReturn.SetActive(false);
+        if (pooledObjects[tag].Contains(objectToReturn))
+        {
+            objectToReturn.SetActive(false);
+        }
     }
 
     public void SetActiveObjectsInPool(string tag, bool active)

@@ -6,4 +6,8 @@ using UnityEngine;
 public class StockpileModule : MonoBehaviour
 {
     public StockpileTypeEnum stockpileType;
+    /// <summary>
+    /// How much each resource of the type's limit rises once the stockpile is built.
+    /// </summary>
+    public int storageIncrease;
 }

@@ -1,0 +1,170 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Power, oxygen, resources and production, research, vehicles, expeditions and sonar.</summary>
+[Collection("Engine")]
+public class EconomyTests
+{
+    /// <summary>The hub with the stock (a new game's limits of 100) and the managers a finished building reaches.</summary>
+    static SceneReferenceController Colony(params System.Type[] more)
+    {
+        List<System.Type> managers = new List<System.Type> { typeof(ResourceController), typeof(BuildingManager), typeof(UpgradeController),
+            typeof(PowerManager), typeof(PowerPriorityManager), typeof(PowerGridManager), typeof(OxygenGridManager), typeof(OxygenManager),
+            typeof(ClickController), typeof(ObjectPlacement), typeof(MenuController), typeof(MenuControllerClickableObject), typeof(MenuControllerHUD),
+            typeof(MenuControllerResources), typeof(MenuControllerBuilding), typeof(MenuGenerator), typeof(GameController) };
+        managers.AddRange(more);
+        SceneReferenceController sr = TestScene.Hub(managers.ToArray());
+        sr.gameController.enabled = false;
+        GameObject persistent = new GameObject("PersistantController");
+        persistent.SetActive(false);
+        sr.persistantController = persistent.AddComponent<PersistantController>();
+        sr.resourceController.startingStockpileLimit = 100;
+        sr.resourceController.Initialise(false);
+        return sr;
+    }
+
+    static BuildingModule Building(string name, BuildingTypesEnum type)
+    {
+        BuildingModule building = TestScene.Component<BuildingModule>(name);
+        building.buildingType = type;
+        building.isDiscovered = true;
+        return building;
+    }
+
+    [Fact]
+    public void ABuiltMaterialStockpileRaisesTheLimitsOfBuildingMaterialsOnly()
+    {
+        SceneReferenceController sr = Colony();
+        ResourceController stock = sr.resourceController;
+        BuildingModule building = Building("Building material stockpile", BuildingTypesEnum.BuildingMaterialStockpile);
+        StockpileModule stockpile = building.gameObject.AddComponent<StockpileModule>();
+        stockpile.stockpileType = StockpileTypeEnum.BuildingMaterial;
+        stockpile.storageIncrease = 50;
+        building.stockpileModule = stockpile;
+        sr.buildingManager.buildingModules.Add(building);
+
+        // The construction sub's last tick finishes the building; a delivery then fills past the old limit of 100.
+        building.CompleteConstruction(null, false);
+        stock.AddResource((int)ResourceType.Iron, 140);
+
+        Assert.Equal(140f, stock.allResources[(int)ResourceType.Iron]);
+        Assert.Equal((150f, 150f, 100f), (stock.allResourcesMaxStorage[(int)ResourceType.Iron], stock.allResourcesMaxStorage[(int)ResourceType.Steel],
+            stock.allResourcesMaxStorage[(int)ResourceType.Coal]));
+    }
+
+    [Fact]
+    public void AFinishedRefineryJoinsItsOilWellAndTakesItsPowerAndOxygen()
+    {
+        SceneReferenceController sr = Colony();
+        BuildingModule well = Building("Oil well", BuildingTypesEnum.OilWell);
+        OilWellModule wellModule = well.gameObject.AddComponent<OilWellModule>();
+        wellModule.buildingModule = well;
+        well.oilWellModule = wellModule;
+        well.RequiredPower = 2;
+        BuildingModule refinery = Building("Oil refinery", BuildingTypesEnum.OilRefinery);
+        OilRefineryModule attachment = refinery.gameObject.AddComponent<OilRefineryModule>();
+        attachment.attachmentBuildingModule = refinery;
+        refinery.attachmentModuleBuilding = attachment;
+        sr.buildingManager.buildingModules.Add(well);
+        sr.buildingManager.buildingModules.Add(refinery);
+        // Placement snapped it onto the well.
+        refinery.snapToBuilding = true;
+        attachment.connectedToBuildingModule = well;
+        well.attachmentModules.Add(attachment);
+
+        refinery.CompleteConstruction(null, false);
+
+        Assert.Equal(refinery, Assert.Single(wellModule.oilRefineryBuildingModules));
+        Assert.Equal((3f, 1f), (well.RequiredPower, well.RequiredOxygen));
+    }
+
+    [Fact]
+    public void ASubHoldingAPartLoadWhenItsDepositRunsOutDeliversItToTheStockpile()
+    {
+        SceneReferenceController sr = Colony(typeof(ResourceManager), typeof(ControllableUnitManager), typeof(LensController),
+            typeof(SonarTowerManager), typeof(TerrainUtilities), typeof(TerrainGridHandler));
+        sr.controllableUnitManager.enabled = false;
+        sr.terrainUtilities.terrainGridHandler.texMain = new Texture2D(8, 8);
+        BuildingModule stockpile = Building("Building material stockpile", BuildingTypesEnum.BuildingMaterialStockpile);
+        stockpile.stockpileModule = stockpile.gameObject.AddComponent<StockpileModule>();
+        stockpile.buildingVolumeCollider = stockpile.gameObject.AddComponent<BoxCollider>();
+        sr.buildingManager.buildingModules.Add(stockpile);
+
+        Resource deposit = TestScene.Component<Resource>("Iron deposit");
+        deposit.resourceType = ResourceType.Iron;
+        deposit.resourceAmount = 9;
+        deposit.resourcePerTick = 10;
+        deposit.resourceMineTime = 1;
+        deposit.mineTimeRemaining = 1;
+        sr.resourceManager.resourceList.Add(deposit);
+        ControllableUnit sub = TestScene.Component<ControllableUnit>("Mining submarine");
+        sub.enabled = false;
+        sub.controllableUnitManager = sr.controllableUnitManager;
+        sub.movingObjectPathfinding = sub.gameObject.AddComponent<MovingObjectPathfinding>();
+        sub.transform.position = new Vector3(40, 0, 0);
+        MiningSubmarineModule mining = sub.gameObject.AddComponent<MiningSubmarineModule>();
+        mining.controllableUnit = sub;
+        mining.maxReourceCapacity = 50;
+        sub.miningSubmarineModule = mining;
+        mining.targetResourceToMine = deposit;
+        ControllableUnitManager units = sr.controllableUnitManager;
+
+        IControllable state = units.controllableUnitMiningState;
+        state.OnEnterState(sub);
+        for (int i = 0; i < 5; i++)
+        {
+            EngineHost.Step(1f);
+        }
+        Assert.Equal(9, Assert.Single(sub.allHoldingResources).amount);
+        Assert.True(deposit == null);
+
+        state = state.OnUpdateState(sub);
+
+        Assert.Same(units.controllableUnitMovingToDestinationState, state);
+        Assert.Same(stockpile, sub.targetStockPile);
+        Assert.Same(units.controllableUnitDeliverResourceState, sub.onDestinationReachedState);
+        sub.onDestinationReachedState.OnUpdateState(sub);
+        Assert.Equal(9f, sr.resourceController.allResources[(int)ResourceType.Iron]);
+    }
+
+    [Fact]
+    public void ATechTreeCategoryTabShowsTheItemsOfItsCategory()
+    {
+        TestWorld.Reset();
+        TestWorld.Add<DeveloperMode>("DeveloperMode");
+        SceneReferenceController sr = TestWorld.Add<SceneReferenceController>("SceneReferenceController");
+        sr.menuController = TestWorld.Add<MenuController>("MenuController");
+        MenuControllerTechTree screen = sr.menuController.menuControllerTechTree = TestWorld.Add<MenuControllerTechTree>("TechTreeCanvas");
+        TierGroupInfo tier = TestWorld.Add<TierGroupInfo>("Tier1");
+        tier.UnlockTierParent = new GameObject("UnlockTier");
+        tier.insufficientResearchObject = new GameObject("InsufficientResearch");
+        TechTreeSlot slot = TestWorld.Add<TechTreeSlot>("Slot");
+        slot.tierNumber = 1;
+        slot.rowNumber = 1;
+        slot.columnNumber = 1;
+        tier.slotPositions = new List<TechTreeSlot> { slot };
+        screen.tierGroupInfos.Add(tier);
+        screen.techTreeUIObjectPrefab = Example.GameAssets.ViewPrefab<TechTreeUIObject>("TechTreeItem").gameObject;
+        TechTreeController techTree = sr.techTreeController = TestWorld.Add<TechTreeController>("TechTreeController");
+        techTree.tierCosts = new[] { 0 };
+        techTree.techTreeSCManager = ScriptableObject.CreateInstance<TechTreeSCManager>();
+        TechTreeItem generator = ScriptableObject.CreateInstance<TechTreeItem>();
+        generator.itemName = "Steam generator";
+        generator.techTreeTierNum = 1;
+        generator.techTreeItemType = TechTreeItemType.Default;
+        generator.techTreeCategory = TechTreeCategory.Power;
+        generator.prerequisiteTechTreeItems = new List<TechTreeItem>();
+        generator.techTreeUnlock = new TechTreeUnlock[0];
+        techTree.techTreeSCManager.techTreeItems = new List<TechTreeItem> { generator };
+        // The tree opens on LifeSupport.
+        techTree.TechTreeSetup();
+        generator = techTree.allTechTreeItems[0];
+        Assert.Null(slot.techTreeUIObject);
+
+        screen.OnClickCategoryTab((int)TechTreeCategory.Power);
+
+        Assert.Same(generator, slot.techTreeUIObject.currentItem);
+        Assert.Same(slot.techTreeUIObject, generator.techTreeUIObjectRef);
+    }
+}
