@@ -19,6 +19,9 @@ public class EconomyTests
         GameObject persistent = new GameObject("PersistantController");
         persistent.SetActive(false);
         sr.persistantController = persistent.AddComponent<PersistantController>();
+        // The HUD's stat items, which play the floating change numbers.
+        MenuControllerHUD hud = sr.menuController.menuControllerHUD;
+        hud.allStatUIItem.AddRange(new[] { hud.coalStatUIItem, hud.ironStatUIItem, hud.oilStatUIItem });
         sr.resourceController.startingStockpileLimit = 100;
         sr.resourceController.Initialise(false);
         return sr;
@@ -166,5 +169,75 @@ public class EconomyTests
 
         Assert.Same(generator, slot.techTreeUIObject.currentItem);
         Assert.Same(slot.techTreeUIObject, generator.techTreeUIObjectRef);
+    }
+
+    [Fact]
+    public void AGeneratorPowersItsLineInBuildOrderAndAShortfallLeavesTheLastUnpowered()
+    {
+        SceneReferenceController sr = Colony(typeof(DeveloperMode), typeof(MenuControllerLenses), typeof(ResearchManager), typeof(DayCycleController),
+            typeof(GameAudioController), typeof(CrewManager), typeof(CrewAssignmentManager));
+        // The lens panel lists each grid as a button.
+        GameObject gridButton = Example.GameAssets.ViewPrefab<UnityEngine.UI.Button>("PowerGridButton").gameObject;
+        new GameObject("Text").AddComponent<UnityEngine.UI.Text>().transform.SetParent(gridButton.transform, false);
+        sr.menuController.menuControllerLenses.powerGridButtonPrefab = gridButton;
+        BuildingModule generator = Building("Steam generator", BuildingTypesEnum.SteamGenerator);
+        generator.ignoreEfficiency = true;
+        PowerGeneratorModule power = generator.gameObject.AddComponent<PowerGeneratorModule>();
+        power.buildingModule = generator;
+        power.MaxPowerOutput = 10;
+        power.requiresFuel = true;
+        power.resourceType = ResourceType.Coal;
+        power.amountOfResourceToUse = 5;
+        TestWorld.Set(power, "fuelBurnTime", 60f);
+        power.powerLineModules = new List<PowerLineModule>();
+        generator.powerGeneratorModule = power;
+        BuildingModule pylon = Building("Power line", BuildingTypesEnum.PowerLine);
+        PowerLineModule line = pylon.gameObject.AddComponent<PowerLineModule>();
+        line.buildingModule = pylon;
+        line.powerLineModules = new List<PowerLineModule>();
+        new GameObject("Spline").AddComponent<Dreamteck.Splines.SplineComputer>().transform.SetParent(pylon.transform, false);
+        pylon.powerLineModule = line;
+        power.AddPowerLineModule(line);
+        BuildingModule lab = Building("Lab", BuildingTypesEnum.BasicResearchLab);
+        BuildingModule farm = Building("Farm", BuildingTypesEnum.LowQualityFarm);
+        BuildingModule farAway = Building("Far lab", BuildingTypesEnum.BasicResearchLab);
+        line.inRangeBuildingModules = new List<BuildingModule> { lab, farm };
+        foreach (BuildingModule b in new[] { lab, farm, farAway })
+        {
+            b.requiresPower = true;
+            b.RequiredPower = 6;
+        }
+        foreach (BuildingModule b in new[] { generator, pylon, lab, farm, farAway })
+        {
+            b.builtOrderID = sr.buildingManager.buildingModules.Count;
+            sr.buildingManager.buildingModules.Add(b);
+            b.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
+        }
+        generator.CalculateBuildingSkillScore();
+        sr.resourceController.AddResource((int)ResourceType.Coal, 20);
+        sr.powerGridManager.CreateNewGrid(generator);
+
+        sr.powerPriorityManager.Initialise(false);
+        for (int i = 0; i < 40; i++)
+        {
+            EngineHost.Step(0.1f);
+        }
+
+        PowerGrid grid = Assert.Single(sr.powerGridManager.allPowerGrids);
+        Assert.Equal(4, grid.buildingModules.Count);
+        Assert.Equal((6f, 0f, 0f), (lab.CurrentPower, farm.CurrentPower, farAway.CurrentPower));
+        Assert.Equal(-2f, sr.powerPriorityManager.netPower);
+        Assert.Equal(15f, sr.resourceController.allResources[(int)ResourceType.Coal]);
+
+        // The lab's panel: power off; its share goes to the farm on the next update.
+        MenuControllerClickableObject panel = sr.menuController.menuControllerClickableObject;
+        panel.currentBuildingModule = lab;
+        panel.OnClickPowerToggle(false);
+        for (int i = 0; i < 30; i++)
+        {
+            EngineHost.Step(0.1f);
+        }
+
+        Assert.Equal((0f, 6f), (lab.CurrentPower, farm.CurrentPower));
     }
 }
