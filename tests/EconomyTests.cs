@@ -240,4 +240,67 @@ public class EconomyTests
 
         Assert.Equal((0f, 6f), (lab.CurrentPower, farm.CurrentPower));
     }
+
+    [Fact]
+    public void ASubmarineBoughtAtTheFactoryIsPaidForBuiltAndTheCapRefusesTheNext()
+    {
+        SceneReferenceController sr = Colony(typeof(DeveloperMode), typeof(ControllableUnitManager), typeof(TechTreeController),
+            typeof(SubmarineResourceCostCSVImporter), typeof(SimpleObjectPooler), typeof(MenuControllerNotification), typeof(AreaLightManager), typeof(GameAudioController));
+        TestScene.Alerts();
+        Assets.SimpleLocalization.LocalizationManager.Read();
+        ControllableUnitManager units = sr.controllableUnitManager;
+        TestWorld.Set(units, "currentMaxSubmarineAmount", 1);
+        // The cost sheet: a mining submarine costs 30 iron.
+        string sheet = "Submarine";
+        foreach (string type in System.Enum.GetNames(typeof(SubmarineType)))
+        {
+            sheet += "\r" + type;
+            for (int i = 0; i < System.Enum.GetNames(typeof(ResourceType)).Length; i++)
+            {
+                sheet += i == (int)ResourceType.Iron && type == nameof(SubmarineType.MiningDrone) ? ",30" : ",0";
+            }
+        }
+        SubmarineResourceCostCSVImporter importer = Object.FindObjectOfType<SubmarineResourceCostCSVImporter>();
+        importer.submarineResourceCost = new TextAsset(sheet);
+        importer.GenerateCSVResourceCost();
+        ControllableUnit miningSub = Example.GameAssets.Prefab<ControllableUnit>("Mining submarine");
+        miningSub.miningSubmarineModule = miningSub.gameObject.AddComponent<MiningSubmarineModule>();
+        units.dronePrefabs = new List<GameObject> { miningSub.gameObject };
+        units.controllableUnitParent = new GameObject("Submarines").transform;
+
+        BuildingModule factory = Building("Vehicle factory", BuildingTypesEnum.VehicleManufacturing);
+        factory.ignoreEfficiency = true;
+        factory.childBuildingPrefab = Example.GameAssets.Prefab<ChildBuildingPrefab>("Factory model");
+        VehicleManufacturingModule manufacturing = factory.gameObject.AddComponent<VehicleManufacturingModule>();
+        manufacturing.buildingModule = factory;
+        manufacturing.controllableUnitManager = units;
+        manufacturing.droneTypes = new List<GameObject> { miningSub.gameObject };
+        manufacturing.droneSpawnPoint = new GameObject("Spawn point");
+        factory.vehicleManufacturingModule = manufacturing;
+        sr.buildingManager.buildingModules.Add(factory);
+        factory.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
+        factory.CalculateBuildingSkillScore();
+        sr.resourceController.AddResource((int)ResourceType.Iron, 50);
+        VehicleSelectionBehaviour entry = TestScene.Component<VehicleSelectionBehaviour>("Mining submarine entry");
+        entry.vehicleID = (int)SubmarineType.MiningDrone;
+
+        // The factory's panel: the mining submarine's entry.
+        sr.menuController.menuControllerClickableObject.currentVehicleManufacturingBuilding = factory;
+        entry.SetSpawnVehicle();
+        Assert.Equal(20f, sr.resourceController.allResources[(int)ResourceType.Iron]);
+        for (int i = 0; i < 400 && units.controllableUnits.Count == 0; i++)
+        {
+            EngineHost.Step(0.5f);
+        }
+
+        ControllableUnit built = Assert.Single(units.controllableUnits);
+        Assert.NotNull(built.miningSubmarineModule);
+        Assert.Equal(1, manufacturing.NumOfProducedVehicles);
+        entry.SetSpawnVehicle();
+        Assert.Equal(20f, sr.resourceController.allResources[(int)ResourceType.Iron]);
+        Assert.False(manufacturing.isProducing);
+        NotificationUIItem alert = System.Array.Find(Object.FindObjectsOfType<NotificationUIItem>(), n => n.name == "Notification(Clone)");
+        InventoryItem invalid = ((InventoryItem[])Example.GameAssets.GetField(alert, "outcomePanelInventories"))[(int)OutcomePanels.Invalid];
+        Assert.Equal(Assets.SimpleLocalization.LocalizationManager.Localize("_SubCapacityMetAlertText"), invalid.textItemsTMP[1].text);
+    }
 }
