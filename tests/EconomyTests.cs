@@ -303,4 +303,71 @@ public class EconomyTests
         InventoryItem invalid = ((InventoryItem[])Example.GameAssets.GetField(alert, "outcomePanelInventories"))[(int)OutcomePanels.Invalid];
         Assert.Equal(Assets.SimpleLocalization.LocalizationManager.Localize("_SubCapacityMetAlertText"), invalid.textItemsTMP[1].text);
     }
+
+    [Fact]
+    public void ABeaconFromAFinishedTowerTagsTheFuelDepositInRange()
+    {
+        // The project's layer for clickable things of the world (its tag manager).
+        LayerMask.SetLayerName(12, "ClickableObject");
+        try
+        {
+            SonarBeaconScan();
+        }
+        finally
+        {
+            LayerMask.SetLayerName(12, "");
+        }
+    }
+
+    static void SonarBeaconScan()
+    {
+        SceneReferenceController sr = Colony(typeof(SonarTowerManager), typeof(ResourceManager), typeof(GameAudioController),
+            typeof(SimpleObjectPooler), typeof(MenuControllerNotification));
+        TestScene.Alerts();
+        Assets.SimpleLocalization.LocalizationManager.Read();
+        BuildingModule tower = Building("Sonar tower", BuildingTypesEnum.SonarTower);
+        SonarTowerModule towerModule = tower.gameObject.AddComponent<SonarTowerModule>();
+        towerModule.buildingModule = tower;
+        tower.sonarTowerModule = towerModule;
+        sr.buildingManager.buildingModules.Add(tower);
+        tower.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
+        tower.CalculateBuildingSkillScore();
+        Resource coal = TestScene.Component<Resource>("Coal deposit");
+        coal.resourceType = ResourceType.Coal;
+        coal.gameObject.layer = LayerMask.NameToLayer("ClickableObject");
+        coal.gameObject.AddComponent<BoxCollider>();
+        coal.transform.position = new Vector3(30, 0, 0);
+        Resource iron = TestScene.Component<Resource>("Iron deposit");
+        iron.resourceType = ResourceType.Iron;
+        iron.gameObject.layer = LayerMask.NameToLayer("ClickableObject");
+        iron.gameObject.AddComponent<BoxCollider>();
+
+        // The beacon launched from the tower (ObjectPlacement hands it the tower and the scan type).
+        BuildingModule beacon = Building("Sonar beacon", BuildingTypesEnum.SonarBeacon);
+        SonarModule sonar = beacon.gameObject.AddComponent<SonarModule>();
+        Example.Wiring.AddPlaceholders(sonar);
+        TestWorld.Set(sonar, "sonarBeaconBuildingModule", beacon);
+        AreaOfEffectModule area = beacon.gameObject.AddComponent<AreaOfEffectModule>();
+        Example.Wiring.ApplySerializerDefaults(area);
+        area.radius = 100;
+        TestWorld.Set(sonar, "areaOfEffectModule", area);
+        beacon.sonarModule = sonar;
+        sonar.sonarTowerManager = sr.sonarTowerManager;
+        sonar.parentSonarTowerModule = towerModule;
+        sonar.sonarScanType = SonarScanType.Fuel;
+        sonar.OnPrePlacement();
+        area.FindAllInRadius();
+        sonar.OnPlacementComplete();
+        sr.buildingManager.buildingModules.Add(beacon);
+        beacon.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
+        beacon.CalculateBuildingSkillScore();
+
+        // The beacon's ping (an animation event).
+        sonar.InitiateSonarScan();
+
+        Assert.True(coal.IsTaggedBySonar);
+        Assert.False(iron.IsTaggedBySonar);
+        Assert.Equal(coal, Assert.Single(sr.sonarTowerManager.scannedResources));
+        Assert.Equal(1, towerModule.currentNumberOfSonarBeacons);
+    }
 }
