@@ -370,4 +370,60 @@ public class EconomyTests
         Assert.Equal(coal, Assert.Single(sr.sonarTowerManager.scannedResources));
         Assert.Equal(1, towerModule.currentNumberOfSonarBeacons);
     }
+
+    [Fact]
+    public void AFarmProducesFoodUntilItsPanelStopsItAndResumesWhenStarted()
+    {
+        SceneReferenceController sr = Colony(typeof(ProductionManager), typeof(MenuControllerManufacturing), typeof(MathUtilities), typeof(PrefabManager));
+        // The mouse is another job; the manufacturing panel's colours come from the UI style.
+        sr.clickController.enabled = false;
+        Example.GameAssets.Reset();
+        Assert.NotNull(Example.GameAssets.UIStyle);
+        Assets.SimpleLocalization.LocalizationManager.Read();
+        Example.Wiring.Sized(sr.menuController.menuControllerManufacturing, "foodRects", 3);
+        // The food's resource prefab, whose sprite the panel shows.
+        PrefabManagerScriptableObject prefabs = Example.GameAssets.Create<PrefabManagerScriptableObject>("Prefab Manager");
+        Example.GameAssets.AddResource(prefabs, ResourceType.LowQualityFood, false);
+        sr.prefabManager.prefabManagerScriptableObject = prefabs;
+        MenuControllerHUD hud = sr.menuController.menuControllerHUD;
+        hud.allStatUIItem.Add(hud.foodStatUIItem);
+        BuildingModule farm = Building("Farm", BuildingTypesEnum.LowQualityFarm);
+        farm.ignoreEfficiency = true;
+        ProductionModule production = farm.gameObject.AddComponent<ProductionModule>();
+        production.buildingModule = farm;
+        production.resource = ResourceType.LowQualityFood;
+        production.productionRate = 4;
+        production.resourcesToMine = new List<ResourceType>();
+        production.allAvailableProductionIDs.Add(0);
+        TestWorld.Set(production, "baseProductionTime", 2f);
+        farm.productionModule = production;
+        sr.buildingManager.buildingModules.Add(farm);
+        sr.productionManager.productionModules.Add(farm);
+        farm.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
+        farm.CalculateBuildingSkillScore();
+        sr.clickController.clickedBuildingModule = farm;
+        float Food() => sr.resourceController.allResources[(int)ResourceType.LowQualityFood];
+
+        for (int i = 0; i < 50; i++)
+        {
+            EngineHost.Step(0.1f);
+        }
+        float produced = Food();
+        Assert.True(produced >= 8, "food after 5 s: " + produced);
+
+        // The farm's panel: stop, then start.
+        sr.menuController.menuControllerManufacturing.OnClickStopProduction();
+        for (int i = 0; i < 50; i++)
+        {
+            EngineHost.Step(0.1f);
+        }
+        Assert.Equal(produced, Food());
+        Assert.Equal(ProductionModuleState.Paused, production.currentState);
+        sr.menuController.menuControllerManufacturing.OnClickStartProduction();
+        for (int i = 0; i < 50; i++)
+        {
+            EngineHost.Step(0.1f);
+        }
+        Assert.True(Food() > produced);
+    }
 }
