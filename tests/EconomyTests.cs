@@ -426,4 +426,71 @@ public class EconomyTests
         }
         Assert.True(Food() > produced);
     }
+
+    [Fact]
+    public void AnExplorationSubReachesItsDepositDropsABeaconAndIsBackAtItsDock()
+    {
+        SceneReferenceController sr = Colony(typeof(ControllableUnitManager), typeof(ExplorationManager), typeof(SonarTowerManager),
+            typeof(ResourceManager), typeof(CrewManager), typeof(GameAudioController), typeof(SimpleObjectPooler), typeof(MenuControllerNotification),
+            typeof(PrefabManager), typeof(TerrainUtilities), typeof(TerrainGridHandler), typeof(DeveloperMode), typeof(AreaLightManager),
+            typeof(BiomeController), typeof(LensController));
+        TestScene.Alerts();
+        Assets.SimpleLocalization.LocalizationManager.Read();
+        sr.controllableUnitManager.enabled = false;
+        sr.clickController.enabled = false;
+        sr.terrainUtilities.terrainGridHandler.texMain = new Texture2D(8, 8);
+        sr.terrainUtilities.terrainGridHandler.SetGridMaterialFloat("_GridSpacing", 0.04f);
+        sr.objectPlacement.SetUpGridSpacing();
+        // The flare an arriving sub drops.
+        PrefabManagerScriptableObject prefabs = Example.GameAssets.Create<PrefabManagerScriptableObject>("Prefab Manager");
+        Example.GameAssets.AddBuilding(prefabs, BuildingTypesEnum.Beacon, BuildingCategoryEnum.LifeSupport);
+        sr.prefabManager.prefabManagerScriptableObject = prefabs;
+        BuildingModule hub = Building("Central hub", BuildingTypesEnum.CentralHub);
+        DockModule dock = hub.gameObject.AddComponent<DockModule>();
+        DockingPoint point = new DockingPoint();
+        point.pos = new GameObject("Dock point").transform;
+        point.isFree = true;
+        dock.dockingPoints = new List<DockingPoint> { point };
+        hub.dockModule = dock;
+        sr.buildingManager.centralHubModule = hub;
+
+        Resource deposit = TestScene.Component<Resource>("Large coal deposit");
+        deposit.resourceType = ResourceType.Coal;
+        deposit.transform.position = new Vector3(200, 0, 0);
+        sr.sonarTowerManager.scannedResources.Add(deposit);
+        ExpeditionObject expedition = TestScene.Component<ExpeditionObject>("Expedition");
+        expedition.expeditionDestinationObjectType = ExpeditionDestinationObjectType.LargeResouceDeposit;
+        expedition.destinationResource = deposit;
+        expedition.transform.position = deposit.transform.position;
+        ControllableUnit sub = TestScene.Component<ControllableUnit>("Exploration submarine");
+        sub.enabled = false;
+        sub.submarineType = SubmarineType.Exploration;
+        sub.controllableUnitManager = sr.controllableUnitManager;
+        sub.explorationSubmarineModule = sub.gameObject.AddComponent<ExplorationSubmarineModule>();
+        sub.movingObjectPathfinding = sub.gameObject.AddComponent<MovingObjectPathfinding>();
+        sub.aIPath = sub.gameObject.AddComponent<Pathfinding.AIPath>();
+        sub.aIPath.speed = 10;
+        sub.homeBuildingModule = hub;
+        ControllableUnitManager units = sr.controllableUnitManager;
+
+        // The expedition screen's start button, then the submarine's states as its manager runs them.
+        sr.explorationManager.SendSubOnExpedition(sub, expedition);
+        IControllable state = units.controllableUnitIdleState.OnUpdateState(sub);
+        Assert.Same(units.controllableUnitMovingToDestinationState, state);
+        Assert.Equal(deposit.transform.position, sub.destinationPosition);
+        sub.transform.position = sub.destinationPosition;
+        units.controllableUnitWaitAtPositionState.OnEnterState(sub);
+        Assert.True(sub.explorationSubmarineModule.expeditionCompleted);
+        Assert.Contains(sr.buildingManager.buildingModules, b => b.buildingType == BuildingTypesEnum.Beacon);
+        Assert.Empty(sr.sonarTowerManager.scannedResources);
+        Assert.Equal(point.pos.position, sub.destinationPosition);
+        state = units.controllableUnitWaitAtPositionState.OnUpdateState(sub);
+        Assert.Same(units.controllableUnitIdleState, sub.onDestinationReachedState);
+        state = units.controllableUnitIdleState.OnUpdateState(sub);
+
+        Assert.False(sub.explorationSubmarineModule.expeditionActive);
+        Assert.Null(sub.explorationSubmarineModule.expeditionObjectReferance);
+        NotificationUIItem alert = System.Array.Find(Object.FindObjectsOfType<NotificationUIItem>(), n => n.name == "Notification(Clone)");
+        Assert.NotNull(alert);
+    }
 }
