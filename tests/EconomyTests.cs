@@ -493,4 +493,35 @@ public class EconomyTests
         NotificationUIItem alert = System.Array.Find(Object.FindObjectsOfType<NotificationUIItem>(), n => n.name == "Notification(Clone)");
         Assert.NotNull(alert);
     }
+
+    [Fact]
+    public void AWorkingLabAddsItsDailyScienceWhenTheClockReachesScienceTime()
+    {
+        SceneReferenceController sr = Colony(typeof(DayCycleController), typeof(TechTreeController), typeof(MenuControllerTechTree));
+        MenuControllerHUD hud = sr.menuController.menuControllerHUD;
+        hud.allStatUIItem.Add(hud.sciencePointsUIItem);
+        BuildingModule lab = Building("Research lab", BuildingTypesEnum.BasicResearchLab);
+        lab.ignoreEfficiency = true;
+        ResearchModule research = lab.gameObject.AddComponent<ResearchModule>();
+        research.buildingModule = lab;
+        TestWorld.Set(research, "baseSciencePerDay", 5f);
+        lab.researchModule = research;
+        sr.buildingManager.buildingModules.Add(lab);
+        lab.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
+        lab.CalculateBuildingSkillScore();
+        DayCycleController days = sr.dayCycleController;
+        days.lengthOfDayInSeconds = 24;
+        TestWorld.Set(days, "scienceGenerationTime", 12);
+        float before = sr.techTreeController.TotalResearchData;
+
+        // Half a day: the clock passes noon.
+        for (int i = 0; i < 13; i++)
+        {
+            EngineHost.Step(1f);
+        }
+
+        Assert.Equal(5, research.CurrentScienceOutput);
+        Assert.Equal(before + 5, sr.techTreeController.TotalResearchData);
+        Assert.Equal((before + 5).ToString(), sr.menuController.menuControllerTechTree.currentSciencePointCountText.text);
+    }
 }
