@@ -1,13 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Marks a building as a stockpile; the type says which resources it stores.
+/// Marks a building as a stockpile; the type says which resources it stores, and a finished
+/// stockpile raises their limits by storageIncrease.
 /// </summary>
 public class StockpileModule : MonoBehaviour
 {
     public StockpileTypeEnum stockpileType;
     /// <summary>
-    /// How much each resource of the type's limit rises once the stockpile is built.
+    /// How much the limit of each resource of the type rises once the stockpile is built.
     /// </summary>
     public int storageIncrease;
 }

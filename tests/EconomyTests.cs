@@ -321,10 +321,7 @@ public class EconomyTests
 
     static void SonarBeaconScan()
     {
-        SceneReferenceController sr = Colony(typeof(SonarTowerManager), typeof(ResourceManager), typeof(GameAudioController),
-            typeof(SimpleObjectPooler), typeof(MenuControllerNotification));
-        TestScene.Alerts();
-        Assets.SimpleLocalization.LocalizationManager.Read();
+        SceneReferenceController sr = Colony(typeof(SonarTowerManager), typeof(ResourceManager), typeof(GameAudioController));
         BuildingModule tower = Building("Sonar tower", BuildingTypesEnum.SonarTower);
         SonarTowerModule towerModule = tower.gameObject.AddComponent<SonarTowerModule>();
         towerModule.buildingModule = tower;
