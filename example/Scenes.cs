@@ -156,6 +156,15 @@ namespace Example
             SetField(settingsManager, "shadowLevelButtons", Views<SharedButtonBehaviour>(4, "ShadowLevel", settingsManager.transform));
             SetField(settingsManager, "ambientOcclusionQualityButtons", Views<SharedButtonBehaviour>(4, "AmbientOcclusionQuality", settingsManager.transform));
             SetField(settingsManager, "qualityLevelButtons", Views<SharedButtonBehaviour>(4, "QualityLevel", settingsManager.transform));
+            // Its tabs (0 video, 1 audio, 2 key bindings) and their buttons.
+            settingsManager.fullscreenSettingsMenus = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                settingsManager.fullscreenSettingsMenus[i] = new GameObject("SettingsTab" + i);
+                settingsManager.fullscreenSettingsMenus[i].transform.SetParent(settingsManager.transform, false);
+            }
+            settingsManager.fullscreenSettingsMenuButtons = Views<SharedButtonBehaviour>(3, "SettingsTabButton", settingsManager.transform).ToArray();
+            settingsManager.defaultSettings = DefaultSettings();
             // The language is read and set when the persistent controller wakes.
             root.AddComponent<Assets.SimpleLocalization.SetLocalizationLanguage>();
 
@@ -184,15 +193,26 @@ namespace Example
             }
             settingsManager.transform.SetParent(secondLevel.transform, false);
             menu.secondLevelMenuObjects.Add(settingsManager.gameObject);
+            // The mod list (3) and the new-game settings (4, the panel a new game begins from).
+            foreach (string panel in new[] { "ModActiveListPanel", "NewGameSettingsPanel" })
+            {
+                GameObject p = new GameObject(panel);
+                p.transform.SetParent(secondLevel.transform, false);
+                p.SetActive(false);
+                menu.secondLevelMenuObjects.Add(p);
+            }
 
+            // Settings and SaveMenu call OpenSecondaryMenu(2 / 1) on the live MenuControllerGameStart, as
+            // their persistent calls do (Instantiate does not remap a closure over the prefab's `menu`).
             Transform buttons = topLevel.transform;
             menu.returnToGameButton = WiredButton("ReturnToGame", buttons, pc.ReturnToGame).gameObject;
             menu.newGameButton = WiredButton("NewGame", buttons, pc.NewGame).gameObject;
-            GameObject settings = WiredButton("Settings", buttons, () => menu.OpenSecondaryMenu(2)).gameObject;
+            GameObject settings = WiredButton("Settings", buttons, () => Object.FindObjectOfType<MenuControllerGameStart>().OpenSecondaryMenu(2)).gameObject;
             menu.exitToMenuButton = WiredButton("ExitToMenu", buttons, pc.ReturnToMainMenu).gameObject;
             menu.openModSceneButton = WiredButton("ModEditor", buttons, pc.OpenModEditorScene).gameObject;
-            menu.openSaveMenuButton = WiredButton("SaveMenu", buttons, () => menu.OpenSecondaryMenu(1)).gameObject;
-            menu.userReportButton = Add<Button>("UserReport", buttons).gameObject;
+            menu.openSaveMenuButton = WiredButton("SaveMenu", buttons, () => Object.FindObjectOfType<MenuControllerGameStart>().OpenSecondaryMenu(1)).gameObject;
+            pc.userReportingScript = Add<UserReportingScript>("UserReportingScript", root.transform);
+            menu.userReportButton = WiredButton("UserReport", buttons, pc.userReportingScript.CreateUserReport).gameObject;
             menu.continueButton = WiredButton("Continue", buttons, pc.Continue).gameObject;
             WiredButton("Exit", buttons, pc.ExitGame);
             menu.menuButtons = new[]
@@ -216,10 +236,46 @@ namespace Example
             SetField(console, "developerConsoleCanvas", canvas);
             InputField field = (InputField)Wiring.Placeholder(typeof(InputField), canvas.transform, "InputField");
             SetField(console, "inputField", field);
+            // The console's Help button lists every command.
+            WiredButton("Help", canvas.transform, console.OutputHelp);
             canvas.SetActive(false);
+
+            // The menu's mod list: ModLoader puts one toggle with the mod's name there per loaded mod.
+            ModLoader modLoader = Add<ModLoader>("ModLoader", root.transform);
+            pc.modLoader = modLoader;
+            ModToggle modToggle = GameAssets.ViewPrefab<ModToggle>("ModToggle");
+            modToggle.toggle = modToggle.gameObject.AddComponent<Toggle>();
+            SetField(modLoader, "modTogglePrefab", modToggle);
+            SetField(modLoader, "modListParent", topLevel.transform);
 
             Wiring.Wire(new List<GameObject> { root }, root.transform, null, Wiring.TypesNamedBy(typeof(PersistantController)), false);
             return root;
+        }
+
+        /// <summary>The settings a first start writes: half volume, full screen, the middle quality steps.</summary>
+        static SettingsManager.SettingsConfig DefaultSettings()
+        {
+            SettingsManager.SettingsConfig config = (SettingsManager.SettingsConfig)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(SettingsManager.SettingsConfig));
+            config.masterVolumeFloat = 0.5f;
+            config.musicVolumeFloat = 0.5f;
+            config.sfxVolumeFloat = 0.5f;
+            config.isFullScreen = true;
+            config.selectedTextureQuality = 2;
+            config.isDepthOfField = true;
+            config.depthOfFieldLevel = 1;
+            config.isBloom = true;
+            config.bloomQuality = 1;
+            config.fieldOfView = 60;
+            config.vSyncCount = 1;
+            config.targetFrameRate = 2;
+            config.shadowSetting = 1;
+            config.shadowToggle = true;
+            config.volumetricFogQualityIndex = 2;
+            config.affectsVolumetric = true;
+            config.qualitySettingsLevel = 1;
+            config.ambientOcclusionToggle = true;
+            config.ambientOcclusionLevel = 1;
+            return config;
         }
 
         // ------------------------------------------------------------------ scene 0
@@ -231,6 +287,16 @@ namespace Example
             MainMenuSceneController controller = Add<MainMenuSceneController>("MainMenuSceneController", null);
             controller.persistantControllerObj = PersistantControllerPrefab;
             roots.Add(controller.gameObject);
+            // The patch manager and the audio modder fetch from the address given with --patch-server;
+            // without it their object stays off and nothing is fetched.
+            GameObject patches = new GameObject("Patches");
+            patches.SetActive(false);
+            patches.AddComponent<PatchManager>().url = Program.PatchServer + "patch.bundle";
+            AudioModder audioModder = patches.AddComponent<AudioModder>();
+            audioModder.url = Program.PatchServer + "mod.mp3";
+            audioModder.modAudioSource = patches.AddComponent<AudioSource>();
+            patches.SetActive(Program.PatchServer != null);
+            roots.Add(patches);
             GameObject managers = new GameObject("Scene");
             roots.Add(managers);
             Wiring.Wire(roots, managers.transform, PersistentRoots(), new HashSet<Type>(), false);
@@ -266,9 +332,30 @@ namespace Example
             GameObject managers = new GameObject("Scene");
             roots.Add(managers);
             Add<ModEditorSceneReferenceController>("ModEditorSceneReferenceController", managers.transform);
-            Add<TextAssetGenerator>("TextAssetGenerator", managers.transform);
+            TextAssetGenerator editor = Add<TextAssetGenerator>("TextAssetGenerator", managers.transform);
             // The building prefabs the editor lists.
             Add<PrefabManager>("PrefabManager", managers.transform).prefabManagerScriptableObject = GameAssets.Prefabs;
+            // The editor's own fields, each named after its inspector field; the building list calls
+            // DropdownValueChanged, Save calls SaveAsset and Back returns to the main menu.
+            foreach (string field in new[] { "buildingNameInputField", "modNameInputField", "maxPopulationInputField", "powerUsageInputField",
+                "footprintScaleXInputField", "footprintScaleZInputField", "xScaleInputField", "yScaleInputField", "zScaleInputField" })
+            {
+                SetField(editor, field, Add<InputField>(field, managers.transform));
+            }
+            SetField(editor, "buildingCategoryDropdown", Add<Dropdown>("buildingCategoryDropdown", managers.transform));
+            Dropdown buildingList = Add<Dropdown>("buildingTypeDropdown", managers.transform);
+            buildingList.onValueChanged.AddListener(editor.DropdownValueChanged);
+            SetField(editor, "buildingTypeDropdown", buildingList);
+            WiredButton("SaveMod", managers.transform, editor.SaveAsset);
+            WiredButton("BackToMenu", managers.transform, Object.FindObjectOfType<PersistantController>().ReturnToMainMenu);
+            // The property list: a row is the property's name and an input field for its value.
+            ModSceneInventory properties = Add<ModSceneInventory>("ModSceneInventory", managers.transform);
+            properties.inventoryBase = properties.gameObject.AddComponent<InventoryBase>();
+            InventoryItem row = GameAssets.ViewPrefab<InventoryItem>("PropertyRow");
+            row.textItems.Add(Add<Text>("Name", row.transform));
+            row.gameObjects.Add(Add<InputField>("Value", row.transform).gameObject);
+            properties.inventoryBase.specificInventoryObject = row.gameObject;
+            properties.inventoryBase.inventoryParent = properties.gameObject;
             Wiring.Wire(roots, managers.transform, PersistentRoots(), Wiring.TypesNamedBy(typeof(ModEditorSceneReferenceController)), false);
         }
     }
