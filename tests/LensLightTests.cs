@@ -100,7 +100,8 @@ public class LensLightTests
             Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
             host.Handle("click NewGame");
             Assert.True(host.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameController>()?.isGameLoopReady == true, 300), "the new game runs");
-            host.RunUntil(() => false, 120);
+            host.Handle("key Space");
+            Assert.True(host.RunUntil(() => SceneReferenceController.SR.gameIntro.introOver, 30), "Space skipped the intro");
             SceneReferenceController sr = SceneReferenceController.SR;
 
             // D-pad left: the oxygen lens and its panel; again: off.

@@ -139,7 +139,8 @@ public class WorldPlacementTests
         Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
         host.Handle("click NewGame");
         Assert.True(host.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameController>()?.isGameLoopReady == true, 300), "the new game runs");
-        host.RunUntil(() => false, 60);
+        host.Handle("key Space");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR.gameIntro.introOver, 30), "Space skipped the intro");
         return host;
     }
 
@@ -217,8 +218,6 @@ public class WorldPlacementTests
         {
             Host host = NewGame(() => { });
             Assert.Equal(8f, SceneReferenceController.SR.objectPlacement.GridSpaceSize);
-            // F5 quick-saves once the intro has handed the keys to the player.
-            host.RunUntil(() => false, 60);
             host.Handle("key F5");
             string saves = System.IO.Path.Combine(Application.persistentDataPath, "Saves");
             Assert.True(host.RunUntil(() => System.IO.Directory.Exists(saves) && System.IO.Directory.GetFiles(saves).Length == 1, 300), "the quick save was written");
@@ -448,11 +447,9 @@ public class WorldPlacementTests
         Camera camera = SceneReferenceController.SR.mainCamera;
         camera.transform.position = spot + new Vector3(0, 500, 0);
         camera.transform.rotation = Quaternion.Euler(90, 0, 0);
-        Input.SetMousePosition(new Vector3(camera.pixelWidth / 2f, camera.pixelHeight / 2f, 0));
+        host.Handle(string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0} {1}", camera.pixelWidth / 2f, camera.pixelHeight / 2f));
         host.RunUntil(() => false, 3);
-        Input.SetMouseButton(0, true);
-        host.StepFrame();
-        Input.SetMouseButton(0, false);
+        host.Handle("key Mouse0");
         host.RunUntil(() => false, 3);
     }
 
