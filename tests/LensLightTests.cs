@@ -21,10 +21,10 @@ public class LensLightTests
     }
 
     [Fact]
-    public void BuildingPlacedInALightsReachIsLitAndPoweredOneOutsideStaysDark()
+    public void BuildingAndDepositInALightsReachAreLitAndTheBuildingPoweredOnesOutsideStayDark()
     {
         SceneReferenceController sr = TestScene.Hub(typeof(UpgradeController), typeof(BuildingManager), typeof(PowerManager),
-            typeof(PowerPriorityManager), typeof(PowerGridManager), typeof(AreaLightManager), typeof(ResearchManager), typeof(OxygenGridManager), typeof(OxygenManager), typeof(ResourceController), typeof(MenuController), typeof(MenuControllerLenses), typeof(LensController), typeof(BiomeController), typeof(DeveloperMode), typeof(GameController));
+            typeof(PowerPriorityManager), typeof(PowerGridManager), typeof(AreaLightManager), typeof(ResearchManager), typeof(OxygenGridManager), typeof(OxygenManager), typeof(ResourceController), typeof(MenuController), typeof(MenuControllerLenses), typeof(LensController), typeof(BiomeController), typeof(DeveloperMode), typeof(ResourceManager), typeof(GameController));
         sr.gameController.enabled = false;
         // An empty stockpile, one entry per resource type (as ResourceController.Initialise sets it up).
         sr.resourceController.allResources = new ObservableCollection<float>(new float[Enum.GetValues(typeof(ResourceType)).Length]);
@@ -70,6 +70,24 @@ public class LensLightTests
         }
         sr.powerPriorityManager.UpdatePowerSystem();
 
+        // Iron deposits on the resource layer, one in the lamp's reach and one beyond it.
+        sr.areaLightManager.resourceLayer = 1 << 10;
+        List<Resource> deposits = new List<Resource>();
+        foreach (Vector3 position in new[] { new Vector3(0, 0, 30), new Vector3(0, 0, 90) })
+        {
+            Resource iron = TestScene.Component<Resource>("Iron");
+            iron.tag = "Resource";
+            iron.gameObject.layer = 10;
+            iron.transform.position = position;
+            iron.gameObject.AddComponent<BoxCollider>().size = new Vector3(8, 8, 8);
+            deposits.Add(iron);
+        }
+        sr.areaLightManager.CheckResourceRanges();
+
+        Assert.True(deposits[0].Lit);
+        Assert.True(deposits[0].isDiscovered);
+        Assert.Contains(deposits[0], sr.resourceManager.litResources);
+        Assert.False(deposits[1].Lit);
         Assert.True(labs[0].Lit);
         Assert.Contains(labs[0], light.buildingsInRange);
         Assert.Equal(5f, labs[0].CurrentPower);
