@@ -67,6 +67,7 @@ namespace Example
             GameAssets.SetField(biomes, "newBiomeExpeditionDestinationGameobject", biomeDestination.gameObject);
             TerrainGenerator3 generator = Scenes.Add<TerrainGenerator3>("TerrainGenerator", scene);
             generator.listOfBiomeScriptableObjects = new List<Biome> { GameAssets.Biome };
+            WorldSceneData.Before(scene);
         }
 
         public static void After(Transform scene)
@@ -166,6 +167,7 @@ namespace Example
             MenuControllerPause pause = Object.FindObjectOfType<MenuControllerPause>();
             GameAssets.SetField(pause, "buttonSelectedList", Blanks(4, "TimeSpeed", pause.transform));
             GameAssets.SetField(pause, "buttonExplorationSelectedList", Blanks(4, "ExplorationTimeSpeed", pause.transform));
+            WorldSceneData.After(scene);
         }
 
         /// <summary>The alert pop-up: its panel images and texts, one outcome panel and inventory per OutcomePanels.</summary>
