@@ -136,6 +136,14 @@ namespace Example
             grid.invalidPowerlineGridColours = new[] { grid.invalidPowerlineGridColour };
             grid.validPowerlineGridColours = new[] { grid.validPowerlineGridColour };
 
+            // The pathfinding graph: one 8-unit node per grid cell of the world, on the floor as the tiles
+            // are saved (scanned when the scene wakes); nearest-node queries reach the floor from above.
+            AstarPath astar = Scenes.Add<AstarPath>("AstarPath", scene);
+            Pathfinding.GridGraph graph = astar.data.AddGraph<Pathfinding.GridGraph>();
+            graph.SetDimensions(512, 512, 8);
+            graph.center = new Vector3(TileSize * TilesPerSide / 2f, BaseHeight * TileHeight, TileSize * TilesPerSide / 2f);
+            astar.maxNearestNodeDistance = 60;
+
             // The generator: a new seed each game, a gentle floor (the three noise layers vary the
             // floor by a few units over hundreds), the hub's area flattened.
             TerrainGenerator3 generator = Object.FindObjectOfType<TerrainGenerator3>();
@@ -219,6 +227,50 @@ namespace Example
             {
                 Spawn(ResourceType.Iron, false, 1, 3), Spawn(ResourceType.Concrete, false, 1, 3), Spawn(ResourceType.Copper, false, 1, 2),
             });
+
+            // Paths: the tunnel and power-line builders search at most this many nodes for a nearby one.
+            foreach (PathbuilderModule pathbuilder in Object.FindObjectsOfType<PathbuilderModule>())
+            {
+                GameAssets.SetField(pathbuilder, "nodeSearchLimit", 2000);
+                SeekerConfig config = (SeekerConfig)GameAssets.GetField(pathbuilder, "seekerConfig");
+                config.nodeSearchLimit = 2000;
+                config.tagPenalties = new int[Enum.GetValues(typeof(SeekerTag)).Length];
+                config.traversableTags = ~(1 << (int)SeekerTag.Restricted);
+                GameAssets.SetField(pathbuilder, "seekerConfig", config);
+            }
+
+            // Units: a construction and a mining drone start docked at the hub; the prefabs the
+            // factory builds, one per SubmarineType; their climb speed and clearance; refunds and
+            // repairs cost half and a quarter of the build cost.
+            ControllableUnitManager units = Object.FindObjectOfType<ControllableUnitManager>();
+            units.yPositionMovementSpeed = 5;
+            units.yHeight = 10;
+            units.dronePrefabs = GameAssets.Drones();
+            GameAssets.SetField(units, "startingDrones", new List<SubmarineType> { SubmarineType.ConstructionDrone, SubmarineType.MiningDrone });
+            units.mineableResources = new List<ResourceType> { ResourceType.Coal, ResourceType.Iron, ResourceType.Concrete, ResourceType.Copper, ResourceType.QuartzGlass };
+            BuildingManager buildings = Object.FindObjectOfType<BuildingManager>();
+            buildings.resourceReturnDivision = 2;
+            buildings.resourceRepairDivision = 4;
+
+            // The crew bodies: the nav-mesh agent on the body itself and a collider on the crew layer
+            // (clicked by the crew mask).
+            foreach (ObjectToPool body in Object.FindObjectOfType<CrewObjectPoolManager>().allCrewOjectPrefabs)
+            {
+                UnityEngine.AI.NavMeshAgent agent = body.GetComponent<UnityEngine.AI.NavMeshAgent>();
+                if (agent == null)
+                {
+                    agent = body.gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
+                }
+                agent.speed = 3.5f;
+                body.crewClickableObject.navMeshAgent = agent;
+                body.gameObject.layer = CrewLayer;
+                if (body.GetComponent<Collider>() == null)
+                {
+                    CapsuleCollider collider = body.gameObject.AddComponent<CapsuleCollider>();
+                    collider.height = 2;
+                    collider.radius = 0.5f;
+                }
+            }
 
             // The terrain culling looks through the main camera.
             Camera mainCamera = Object.FindObjectOfType<CameraController>().GetComponent<Camera>();
