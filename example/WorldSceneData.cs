@@ -155,6 +155,30 @@ namespace Example
             generator.maxResourceChance = 10;
             generator.resourceChance = 1;
             generator.blockingLayers = Mask(BuildingVolumeLayer, ClickableObjectLayer, EnvironmentLayer);
+            // The biomes around the starter one: one tier, each biome once, 400 units across, 600
+            // units (give or take 100) from the hub.
+            generator.listOfBiomeScriptableObjects.AddRange(GameAssets.Biomes);
+            Tier tier = new Tier();
+            tier.name = "First";
+            tier.tierSize = 60;
+            tier.relativeMapSize = 60;
+            tier.numberOfBiomesToSpawn = GameAssets.Biomes.Count;
+            tier.biomeDetails = new List<Tier.BiomeDetails>();
+            foreach (Biome biome in GameAssets.Biomes)
+            {
+                Tier.BiomeDetails details = new Tier.BiomeDetails();
+                details.biome = biome;
+                details.minimumAmountToSpawn = 1;
+                details.chanceOfSpawning = 100 / GameAssets.Biomes.Count;
+                details.overrideSize = true;
+                details.overrideXDiameter = 400;
+                details.overrideZDiameter = 400;
+                details.useFixedRadius = true;
+                details.fixedRadius = 600;
+                details.fixedRadiusVariation = 100;
+                tier.biomeDetails.Add(details);
+            }
+            generator.tiers = new List<Tier> { tier };
         }
 
         public static void After(Transform scene)
@@ -179,6 +203,7 @@ namespace Example
             placement.hydroThermalVentSnapLayerMask = clickable;
             placement.snapToLayerMask = clickable;
             placement.blockingObjectsLayerMask = volume | clickable | Mask(EnvironmentLayer);
+            GameAssets.SetField(placement, "spawnablePointsOfInterest", GameAssets.PointsOfInterest);
 
             AreaLightManager lights = Object.FindObjectOfType<AreaLightManager>();
             lights.buildingLayer = volume;
