@@ -179,6 +179,14 @@ namespace Example
                 tier.biomeDetails.Add(details);
             }
             generator.tiers = new List<Tier> { tier };
+            // The habitats: the prefab and one mesh per fauna rarity (by rarity, less one).
+            generator.habitatPrefab = GameAssets.HabitatPrefab;
+            generator.anomalyHabitatPrefab = GameAssets.HabitatPrefab;
+            generator.habitatRarityMeshes = new List<Mesh>();
+            foreach (AnimalRarity rarity in Enum.GetValues(typeof(AnimalRarity)))
+            {
+                generator.habitatRarityMeshes.Add(new Mesh());
+            }
         }
 
         public static void After(Transform scene)
@@ -252,6 +260,13 @@ namespace Example
             {
                 Spawn(ResourceType.Iron, false, 1, 3), Spawn(ResourceType.Concrete, false, 1, 3), Spawn(ResourceType.Copper, false, 1, 2),
             });
+
+            // The fauna the habitats hold.
+            WildlifeManager wildlife = Object.FindObjectOfType<WildlifeManager>();
+            if (!wildlife.wildlifeSCManager.animalDefinitions.Contains(GameAssets.Animal))
+            {
+                wildlife.wildlifeSCManager.animalDefinitions.Add(GameAssets.Animal);
+            }
 
             // Paths: the tunnel and power-line builders search at most this many nodes for a nearby one.
             foreach (PathbuilderModule pathbuilder in Object.FindObjectsOfType<PathbuilderModule>())
