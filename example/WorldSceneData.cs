@@ -155,38 +155,6 @@ namespace Example
             generator.maxResourceChance = 10;
             generator.resourceChance = 1;
             generator.blockingLayers = Mask(BuildingVolumeLayer, ClickableObjectLayer, EnvironmentLayer);
-            // The biomes around the starter one: one tier, each biome once, 400 units across, 600
-            // units (give or take 100) from the hub.
-            generator.listOfBiomeScriptableObjects.AddRange(GameAssets.Biomes);
-            Tier tier = new Tier();
-            tier.name = "First";
-            tier.tierSize = 60;
-            tier.relativeMapSize = 60;
-            tier.numberOfBiomesToSpawn = GameAssets.Biomes.Count;
-            tier.biomeDetails = new List<Tier.BiomeDetails>();
-            foreach (Biome biome in GameAssets.Biomes)
-            {
-                Tier.BiomeDetails details = new Tier.BiomeDetails();
-                details.biome = biome;
-                details.minimumAmountToSpawn = 1;
-                details.chanceOfSpawning = 100 / GameAssets.Biomes.Count;
-                details.overrideSize = true;
-                details.overrideXDiameter = 400;
-                details.overrideZDiameter = 400;
-                details.useFixedRadius = true;
-                details.fixedRadius = 600;
-                details.fixedRadiusVariation = 100;
-                tier.biomeDetails.Add(details);
-            }
-            generator.tiers = new List<Tier> { tier };
-            // The habitats: the prefab and one mesh per fauna rarity (by rarity, less one).
-            generator.habitatPrefab = GameAssets.HabitatPrefab;
-            generator.anomalyHabitatPrefab = GameAssets.HabitatPrefab;
-            generator.habitatRarityMeshes = new List<Mesh>();
-            foreach (AnimalRarity rarity in Enum.GetValues(typeof(AnimalRarity)))
-            {
-                generator.habitatRarityMeshes.Add(new Mesh());
-            }
         }
 
         public static void After(Transform scene)
@@ -260,6 +228,40 @@ namespace Example
             {
                 Spawn(ResourceType.Iron, false, 1, 3), Spawn(ResourceType.Concrete, false, 1, 3), Spawn(ResourceType.Copper, false, 1, 2),
             });
+
+            // The biomes around the starter one: one tier, each biome once, 400 units across, 600
+            // units (give or take 100) from the hub.
+            TerrainGenerator3 generator = Object.FindObjectOfType<TerrainGenerator3>();
+            generator.listOfBiomeScriptableObjects.AddRange(GameAssets.Biomes);
+            Tier tier = new Tier();
+            tier.name = "First";
+            tier.tierSize = 60;
+            tier.relativeMapSize = 60;
+            tier.numberOfBiomesToSpawn = GameAssets.Biomes.Count;
+            tier.biomeDetails = new List<Tier.BiomeDetails>();
+            foreach (Biome biome in GameAssets.Biomes)
+            {
+                Tier.BiomeDetails details = new Tier.BiomeDetails();
+                details.biome = biome;
+                details.minimumAmountToSpawn = 1;
+                details.chanceOfSpawning = 100 / GameAssets.Biomes.Count;
+                details.overrideSize = true;
+                details.overrideXDiameter = 400;
+                details.overrideZDiameter = 400;
+                details.useFixedRadius = true;
+                details.fixedRadius = 600;
+                details.fixedRadiusVariation = 100;
+                tier.biomeDetails.Add(details);
+            }
+            generator.tiers = new List<Tier> { tier };
+            // The habitats: the prefab and one mesh per fauna rarity (by rarity, less one).
+            generator.habitatPrefab = GameAssets.HabitatPrefab;
+            generator.anomalyHabitatPrefab = GameAssets.HabitatPrefab;
+            generator.habitatRarityMeshes = new List<Mesh>();
+            foreach (AnimalRarity rarity in Enum.GetValues(typeof(AnimalRarity)))
+            {
+                generator.habitatRarityMeshes.Add(new Mesh());
+            }
 
             // The fauna the habitats hold.
             WildlifeManager wildlife = Object.FindObjectOfType<WildlifeManager>();
