@@ -281,6 +281,10 @@ namespace Example
                 GameAssets.SetField(pathbuilder, "seekerConfig", config);
             }
 
+            // The spline pieces the tunnel and power-line builders lay.
+            Object.FindObjectOfType<TunnelBuilder>().tunnelSplinePrefab = GameAssets.SplinePiece(SplineType.Tunnel);
+            powerlines.powerSplinePrefab = GameAssets.SplinePiece(SplineType.Powerline);
+
             // Units: a construction and a mining drone start docked at the hub; the prefabs the
             // factory builds, one per SubmarineType; their climb speed and clearance; refunds and
             // repairs cost half and a quarter of the build cost.
