@@ -144,6 +144,9 @@ namespace Example
             graph.center = new Vector3(TileSize * TilesPerSide / 2f, BaseHeight * TileHeight, TileSize * TilesPerSide / 2f);
             astar.maxNearestNodeDistance = 60;
 
+            // The path-builder menu (its power-line button's handler).
+            Scenes.Add<MenuControllerPathBuilder>("MenuControllerPathBuilder", scene);
+
             // The generator: a new seed each game, a gentle floor (the three noise layers vary the
             // floor by a few units over hundreds), the hub's area flattened.
             TerrainGenerator3 generator = Object.FindObjectOfType<TerrainGenerator3>();
