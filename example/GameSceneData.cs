@@ -64,6 +64,10 @@ namespace Example
             biomes.defaultBiome = GameAssets.Biome;
             ExpeditionObject biomeDestination = GameAssets.Prefab<ExpeditionObject>("BiomeExpeditionDestination");
             biomeDestination.expeditionDestinationObjectType = ExpeditionDestinationObjectType.Biome;
+            // Each copy has its own id, which the expedition's save names it by.
+            SavableEntity biomeDestinationSavable = biomeDestination.gameObject.AddComponent<SavableEntity>();
+            biomeDestinationSavable.isInstantiated = true;
+            biomeDestinationSavable.PrefabManagerScriptableObject = GameAssets.Prefabs;
             GameAssets.SetField(biomes, "newBiomeExpeditionDestinationGameobject", biomeDestination.gameObject);
             TerrainGenerator3 generator = Scenes.Add<TerrainGenerator3>("TerrainGenerator", scene);
             generator.listOfBiomeScriptableObjects = new List<Biome> { GameAssets.Biome };
@@ -157,7 +161,7 @@ namespace Example
             pooler.itemsToPool = new List<SimpleObjectPooler.Pool>
             {
                 Pool("Notification", NotificationPrefab().gameObject),
-                Pool("MissionReward", GameAssets.ViewPrefab<MissionRewardUiItem>("MissionReward").gameObject),
+                Pool("MissionReward", MissionRewardPrefab().gameObject),
             };
 
             // The status tag prefabs.
@@ -181,7 +185,362 @@ namespace Example
             InventoryRows(scene);
             ToolTips();
             Lenses(pooler);
+            Cloning();
+            Managers();
+            TechTree();
+            Wildlife();
+            SceneParents();
+            Tutorials();
+            Threat();
+            Events();
+            SavableManagers(scene);
             WorldSceneData.After(scene);
+        }
+
+        /// <summary>The events: one objective strand of two objectives, each a 30 s timer task (the
+        /// main objectives, for the tutorial and the normal game alike); one emergent event with one
+        /// decision that gives 10 coal; the last-ditch objective.</summary>
+        static void Events()
+        {
+            ObjectiveEventBase first = Objective(100, "FirstObjective");
+            ObjectiveEventBase second = Objective(101, "SecondObjective");
+            ObjectiveEventStrand strand = GameAssets.Create<ObjectiveEventStrand>("MainStrand");
+            strand.eventStrandNameKey = "_MainStrandName";
+            strand.eventStrandDescriptionKey = "_MainStrandDescription";
+            strand.objectiveEvents = new List<EventBase> { first, second };
+            strand.delayTimeBeforeEventStep = new List<float> { 0, 0 };
+
+            EventTriggerManager triggers = Object.FindObjectOfType<EventTriggerManager>();
+            triggers.firstObjectiveEventStrandNormal = strand;
+            triggers.firstObjectiveEventStrandTutorial = strand;
+            triggers.eventStrandsSCManager = GameAssets.Create<EventStrandsSCManager>("EventStrands");
+            triggers.eventStrandsSCManager.allEventStrands = new List<ObjectiveEventStrand> { strand };
+            triggers.narrativeObjectiveEvents = new List<EventBase> { first, second };
+            GameAssets.SetField(triggers, "lastDitchEvent", Objective(102, "LastDitchObjective"));
+
+            EmergentEvent emergent = GameAssets.Create<EmergentEvent>("SupplyCrateEvent");
+            emergent.eventID = 200;
+            emergent.eventBaseName = "SupplyCrateEvent";
+            emergent.eventActivateMessage = Message("SupplyCrateEvent");
+            emergent.eventActivateMessage.messageHasChoices = true;
+            emergent.eventActivateMessage.choiceTextList = new List<string> { "_SupplyCrateEventChoice" };
+            ResourceOutcome coal = GameAssets.Create<ResourceOutcome>("SupplyCrateCoal");
+            coal.resourceType = ResourceType.Coal;
+            coal.outcomeAmount = 10;
+            coal.outcomeDescription = "_SupplyCrateEventOutcome";
+            Decision take = new Decision("_SupplyCrateEventChoice", 100, "_SupplyCrateEventSuccess", "_SupplyCrateEventFailure");
+            take.outcomes = new List<EventOutcome> { coal };
+            emergent.decisions = new List<Decision> { take };
+            triggers.allEmergentEvents = new List<EmergentEvent> { emergent };
+
+            // The event prompt's choice buttons.
+            MenuControllerCrewRelations prompt = Object.FindObjectOfType<MenuControllerCrewRelations>();
+            Wiring.Sized(prompt, "uIPromptSelections", 2);
+            foreach (UIPromptSelection selection in prompt.uIPromptSelections)
+            {
+                // A button shows itself with its image.
+                selection.selectionButton.image = selection.selectionButton.gameObject.AddComponent<UnityEngine.UI.Image>();
+            }
+            Wiring.Sized(prompt, "eventSelectionPrompts", 2);
+            // Their styles: background and text colours, plain and for an option not available.
+            Wiring.Sized(prompt.UIPromptStyle, "defaultColours", 2);
+            Wiring.Sized(prompt.UIPromptStyle, "negativeColours", 2);
+            Wiring.Sized(prompt, "UIPromptInventoryItems", 2);
+            foreach (InventoryItem item in prompt.UIPromptInventoryItems)
+            {
+                Wiring.Sized(item, "textItems", 2);
+                Wiring.Sized(item, "imagesItems", 2);
+            }
+        }
+
+        /// <summary>An objective: its message and tracked header, one 30 s timer task.</summary>
+        static ObjectiveEventBase Objective(int id, string name)
+        {
+            ObjectiveEventBase objective = GameAssets.Create<ObjectiveEventBase>(name);
+            objective.eventID = id;
+            objective.eventBaseName = name;
+            objective.isSingleTimeEvent = true;
+            objective.eventActivateMessage = Message(name);
+            objective.objectiveSuccessOutcomeMessage = null;
+            objective.objectiveFailureOutcomeMessage = null;
+            objective.trackedObjectiveInfo.objectiveHeader = "_" + name + "Header";
+            TimerTaskBase timer = GameAssets.Create<TimerTaskBase>(name + "Timer");
+            timer.shortDescriptionKey = "_" + name + "Task";
+            timer.targetDuration = 30;
+            objective.allObjectiveTasks = new List<EventTaskBase> { timer };
+            return objective;
+        }
+
+        /// <summary>A message: its sender, header and body keys.</summary>
+        static MessageObject Message(string name)
+        {
+            MessageObject message = GameAssets.Create<MessageObject>(name + "Message");
+            message.messageSenderTextKey = "_EventSenderName";
+            message.messageHeaderTextKey = "_" + name + "Header";
+            message.messageBodyTextKey = "_" + name + "Body";
+            return message;
+        }
+
+        /// <summary>The tutorials: two, each one step without media (ids 0 and 1, by list order), their
+        /// selection button prefab and three step slots; no tutorial current at the start; a popup shown
+        /// for 5 s; the crew relations prompt closed.</summary>
+        static void Tutorials()
+        {
+            TutorialManager tutorials = Object.FindObjectOfType<TutorialManager>();
+            tutorials.tutorialsScriptableObjects = new List<Tutorial> { Tutorial(0, "FirstTutorial"), Tutorial(1, "SecondTutorial") };
+            tutorials.currentTutorial = null;
+            tutorials.mostRecentTutorial = null;
+            tutorials.displayTime = 5;
+
+            MenuControllerTutorialPrompt prompt = Object.FindObjectOfType<MenuControllerTutorialPrompt>();
+            prompt.TutorialSelectionButtonPrefab = GameAssets.ViewPrefab<TutorialSelectionItem>("TutorialSelectionButton").gameObject;
+            Wiring.Sized(prompt, "tutorialStepUIObjects", 3);
+            prompt.tutorialPromptCanvas.gameObject.SetActive(false);
+            Object.FindObjectOfType<MenuControllerCrewRelations>().promptTextCanvas.SetActive(false);
+        }
+
+        static Tutorial Tutorial(int id, string name)
+        {
+            Tutorial tutorial = GameAssets.Create<Tutorial>(name);
+            TutorialPromptInformation information = tutorial.tutorialPromptInformation;
+            information.id = id;
+            information.tutorialHeaderKey = "_" + name + "Header";
+            information.tutorialDescriptionKey = "_" + name + "Description";
+            information.strategyDescriptionLocalisationKey = "_" + name + "StrategyDescription";
+            TutorialStep step = new TutorialStep();
+            step.descriptionLocalisationKey = "_" + name + "Step1Description";
+            information.tutorialSteps = new List<TutorialStep> { step };
+            return tutorial;
+        }
+
+        /// <summary>The threat: after it is revealed, a wave every 2 minutes (warned 30 s ahead) of 30 s
+        /// with up to two attacks 10 s apart, each taking 10 integrity; the same at every stage of the
+        /// game. The cloning upgrades (none bought) and the art of rarities.</summary>
+        static void Threat()
+        {
+            ThreatManager threat = Object.FindObjectOfType<ThreatManager>();
+            threat.threatInactiveTimePeriod = 120;
+            threat.waveWarningTimePeriod = 30;
+            threat.baseTimeBetweenWaves = 120;
+            threat.baseDuration = 30;
+            threat.maxNumberOfAttacksDuringWave = 2;
+            threat.baseAttackCooldown = 10;
+            threat.attackDamage = 10;
+            threat.baseAttackPowerModifier = 1;
+            threat.stateMultipliers = new[] { 1f, 1f, 1f };
+            threat.attackNumberMultipliers = new[] { 1f, 1f, 1f };
+
+            // By CrewSpecialistType.
+            UpgradeController upgrades = Object.FindObjectOfType<UpgradeController>();
+            int specialists = Enum.GetValues(typeof(CrewSpecialistType)).Length;
+            upgrades.cloningPotencyUpgrades = new float[specialists];
+            upgrades.cloningMutationUpgrades = new float[specialists];
+
+            // By AnimalRarity: the fauna rarity icons; a habitat's mesh by its rarity less one.
+            int rarities = Enum.GetValues(typeof(AnimalRarity)).Length;
+            Object.FindObjectOfType<MenuControllerClickableObject>().FaunaRaritySprites = GameAssets.Sprites(rarities);
+            List<Mesh> meshes = new List<Mesh>();
+            for (int i = 1; i < rarities; i++)
+            {
+                meshes.Add(new Mesh());
+            }
+            Object.FindObjectOfType<TerrainGenerator3>().habitatRarityMeshes = meshes;
+        }
+
+        /// <summary>The scene's own parents of what the game places (buildings, resources, crew, vehicles,
+        /// animals, power lines): objects of their own, not children of the managers that save their
+        /// data.</summary>
+        static void SceneParents()
+        {
+            ObjectPlacement placement = Object.FindObjectOfType<ObjectPlacement>();
+            placement.buildingSceneParentTransform = new GameObject("Buildings").transform;
+            placement.resourceSceneParentTransform = new GameObject("Resources").transform;
+            Object.FindObjectOfType<CrewManager>().crewParent = new GameObject("Crew").transform;
+            Object.FindObjectOfType<ControllableUnitManager>().controllableUnitParent = new GameObject("ControllableUnits").transform;
+            Object.FindObjectOfType<WildlifeManager>().instantiatedAnimalsParent = new GameObject("Animals").transform;
+            Object.FindObjectOfType<PathController>().powerlinesParent = new GameObject("Powerlines").transform;
+        }
+
+        /// <summary>The tech tree: two items in tier 1 of the life-support category (the second needs
+        /// the first), their slots in the one tier and the item prefab they are shown with.</summary>
+        static void TechTree()
+        {
+            TechTreeController techTree = Object.FindObjectOfType<TechTreeController>();
+            TechTreeItem first = TechTreeItem(0, "_TechTreeFirstItemName", 1, 10);
+            TechTreeItem second = TechTreeItem(1, "_TechTreeSecondItemName", 2, 50);
+            second.prerequisiteTechTreeItems.Add(first);
+            techTree.techTreeSCManager = GameAssets.Create<TechTreeSCManager>("TechTree");
+            techTree.techTreeSCManager.techTreeItems = new List<TechTreeItem> { first, second };
+
+            MenuControllerTechTree techTreeMenu = Object.FindObjectOfType<MenuControllerTechTree>();
+            TierGroupInfo tier = techTreeMenu.tierGroupInfos[0];
+            foreach (TechTreeItem item in techTree.techTreeSCManager.techTreeItems)
+            {
+                TechTreeSlot slot = Scenes.Views<TechTreeSlot>(1, "Slot" + item.itemID, tier.transform)[0];
+                slot.tierNumber = item.techTreeTierNum;
+                slot.rowNumber = item.techTreeRowNumber;
+                slot.columnNumber = item.techTreeColumnNumber;
+                tier.slotPositions.Add(slot);
+            }
+            techTreeMenu.techTreeUIObjectPrefab = GameAssets.ViewPrefab<TechTreeUIObject>("TechTreeItem").gameObject;
+        }
+
+        static TechTreeItem TechTreeItem(int id, string name, int column, float cost)
+        {
+            TechTreeItem item = GameAssets.Create<TechTreeItem>(name);
+            item.itemID = id;
+            item.itemName = name;
+            item.techTreeItemType = TechTreeItemType.Default;
+            item.techTreeCategory = TechTreeCategory.LifeSupport;
+            item.techTreeTierNum = 1;
+            item.techTreeRowNumber = 1;
+            item.techTreeColumnNumber = column;
+            item.sciencePointCostToUnlock = cost;
+            return item;
+        }
+
+        /// <summary>The fish: the three species the console spawns by name (anglerfish, Atlantic
+        /// torpedo ray, John Dory), one animal body per ObjectPoolableType, the rarity keys; up to two
+        /// animals about a biome, 20 to 60 units from its centre.</summary>
+        static void Wildlife()
+        {
+            WildlifeManager wildlife = Object.FindObjectOfType<WildlifeManager>();
+            wildlife.wildlifeSCManager = GameAssets.Create<WildlifeSCManager>("Wildlife");
+            wildlife.wildlifeSCManager.animalDefinitions = new List<AnimalDefinition>
+            {
+                Fish(0, "Anglerfish", AnimalRarity.Abundant, CrewSpecialistType.Generalist),
+                Fish(1, "AtlanticTorpedoRay", AnimalRarity.Common, CrewSpecialistType.Scientist),
+                Fish(2, "JohnDory", AnimalRarity.Uncommon, CrewSpecialistType.Engineer),
+            };
+            wildlife.animalRarityLocalisationKeys = Object.FindObjectOfType<MenuControllerClickableObject>().FaunaRarityStrings.ToArray();
+            wildlife.maxNumberOfAnimals = 2;
+            wildlife.spawnMinDistance = 20;
+            wildlife.spawnMaxDistance = 60;
+
+            List<ObjectToPool> bodies = new List<ObjectToPool>();
+            foreach (string type in Enum.GetNames(typeof(ObjectPoolableType)))
+            {
+                ObjectToPool body = GameAssets.Prefab<ObjectToPool>("AnimalBody" + type);
+                body.animalClickableObject = body.gameObject.AddComponent<AnimalClickableObject>();
+                body.animalClickableObject.aIPath = body.gameObject.AddComponent<Pathfinding.AIPath>();
+                Wiring.Wire(new List<GameObject> { body.gameObject }, body.transform, null, new HashSet<Type>(), false);
+                bodies.Add(body);
+            }
+            Object.FindObjectOfType<WildlifeObjectPoolManager>().animalObjectPrefabs = bodies;
+
+            Scripts.Developer.DeveloperConsole.SpawnSpecificFish spawnFish = (Scripts.Developer.DeveloperConsole.SpawnSpecificFish)GameAssets.Blank(typeof(Scripts.Developer.DeveloperConsole.SpawnSpecificFish));
+            spawnFish.animalDefinitions = wildlife.wildlifeSCManager.animalDefinitions;
+        }
+
+        static AnimalDefinition Fish(int id, string name, AnimalRarity rarity, CrewSpecialistType specialist)
+        {
+            AnimalDefinition fish = GameAssets.Create<AnimalDefinition>(name);
+            fish.animalID = id;
+            fish.animalNameLocalisationKey = "_" + name + "Name";
+            fish.animalNameLatin = "_" + name + "LatinName";
+            fish.animalDescriptionLocalisationKey = "_" + name + "Description";
+            fish.animalRarity = rarity;
+            fish.genomeData.genomeSpecialistType = specialist;
+            fish.genomeData.genomePotency = 1;
+            fish.genomeData.numberOfuses = 1;
+            fish.populationMin = 2;
+            fish.populationMax = 4;
+            fish.weightedDistribution = 1;
+            fish.captureTime = fish.baseCaptureTime;
+            return fish;
+        }
+
+        /// <summary>A SavableEntity on each of the scene's managers that saves its data, under the
+        /// manager's name: the crew and event managers load after the objects they refer to, the
+        /// terrain generator with the terrain, the rest first.</summary>
+        static void SavableManagers(Transform scene)
+        {
+            for (int i = 0; i < scene.childCount; i++)
+            {
+                GameObject manager = scene.GetChild(i).gameObject;
+                if (manager.GetComponent<ISaveable>() == null || manager.GetComponent<SavableEntity>() != null)
+                {
+                    continue;
+                }
+                SavableEntity entity = manager.AddComponent<SavableEntity>();
+                entity.uniqueID = manager.name;
+                entity.isReadyToSave = true;
+                entity.savableType = manager.GetComponent<CrewManager>() != null ? SavableType.CrewManager
+                    : manager.GetComponent<EventManager>() != null ? SavableType.EventManager
+                    : manager.GetComponent<TerrainGenerator3>() != null ? SavableType.Terrain
+                    : SavableType.Preinstantiated;
+            }
+        }
+
+        /// <summary>The managers' numbers: crew hunger, food and health, deaths allowed, crew relations
+        /// and its affectors, air quality, camera speeds, the intro's length; the photo-mode camera off.</summary>
+        static void Managers()
+        {
+            // Hunger (0 to 100) drops 1 a tick; a crew member is hungry below 50 and eats 10 hunger
+            // a food unit; no food costs 10 health, low-quality food 2, high-quality food gives 2
+            // back; below 20 health a crew member is incapacitated.
+            CrewManager crew = Object.FindObjectOfType<CrewManager>();
+            crew.hungryThreshold = 50;
+            crew.hungerDepleteBaseAmount = 1;
+            crew.foodEatenHungerBaseAmount = 10;
+            crew.noFoodHealthDecrease = 10;
+            crew.lowQualityFoodHealthDecrease = 2;
+            crew.lowQualityFoodHealthIncrease = 2;
+            crew.crewIncapacitatedHealthThreshold = 20;
+            Object.FindObjectOfType<CrewDeathManager>().maxAllowedDeaths = 1;
+
+            // Crew relations: from 50, recalculated every 5 s, its display following at 10 a second;
+            // states from 0 (critical) to 80 (excellent); one affector per cause, each its own id.
+            CrewRelationsManager relations = Object.FindObjectOfType<CrewRelationsManager>();
+            relations.baseCrewRelationValue = 50;
+            relations.crewRelationTick = 5;
+            relations.moveTowardsSpeed = 10;
+            relations.verylowThresold = 0;
+            relations.lowThresold = 20;
+            relations.mediumThresold = 40;
+            relations.highThresold = 60;
+            relations.veryHighThresold = 80;
+            relations.individualCrewDeathAffector = Affector(1, "_CrewRelationsDeathAffector", AffectorType.Cumulative, -5);
+            relations.individualCrewUnhousedAffector = Affector(2, "_CrewRelationsUnhousedAffector", AffectorType.Cumulative, -2);
+            relations.individualCrewNoLightAffector = Affector(3, "_CrewRelationsNoLightAffector", AffectorType.Cumulative, -2);
+            relations.individualCrewUnemployedAffector = Affector(4, "_CrewRelationsUnemployedAffector", AffectorType.Cumulative, -1);
+            relations.individualCrewHungryAffector = Affector(5, "_CrewRelationsHungryAffector", AffectorType.Cumulative, -2);
+            relations.individualCrewStarvingAffector = Affector(6, "_CrewRelationsStarvingAffector", AffectorType.Cumulative, -5);
+            GameAssets.SetField(relations, "crewRelationsEventAffector", Affector(7, "_CrewRelationsEventAffector", AffectorType.Event, 0));
+            GameAssets.SetField(relations, "persistantRecreationAffector", Affector(8, "_CrewRelationsRecreationAffector", AffectorType.Persistent, 0));
+
+            // Air quality: 70 and above is safe, 40 to 69 unsafe, below 40 dangerous.
+            OxygenManager oxygen = Object.FindObjectOfType<OxygenManager>();
+            oxygen.SafeThreshold1 = 70;
+            oxygen.UnsafeLowerThreshold1 = 40;
+
+            // The camera moves 50 units a second, three times that with shift.
+            CameraMovement cameraMovement = Object.FindObjectOfType<CameraMovement>();
+            cameraMovement.moveSpeed = 50;
+            cameraMovement.maxShiftMult = 3;
+
+            GameAssets.SetField(Object.FindObjectOfType<GameIntro>(), "introLength", 5f);
+
+            // The photo-mode camera is off until photo mode; the game camera is the scene's camera.
+            PhotoModeController photoMode = Object.FindObjectOfType<PhotoModeController>();
+            CameraController cameraController = Object.FindObjectOfType<CameraController>();
+            photoMode.gameCamera = cameraController.gameObject;
+            photoMode.gameCameraParent = cameraController.cameraParent;
+            photoMode.photoModeCamera.SetActive(false);
+            // Its free camera orbits at 30 degrees a second.
+            photoMode.photoModeFreeCamera.orbitSpeed = 30;
+        }
+
+        /// <summary>A crew relations affector: its id, name (a localization key), type and amount; the
+        /// cumulative ones count each crew member at the full amount (a flat curve).</summary>
+        static Affector Affector(int id, string name, AffectorType type, float amount)
+        {
+            Affector affector = GameAssets.Create<Affector>(name);
+            affector.id = id;
+            affector.type = type;
+            affector.baseAffectAmount = amount;
+            affector.affectorCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1));
+            return affector;
         }
 
         /// <summary>The HUD: every stat item in allStatUIItem, each with its own id (the floating
@@ -270,7 +629,13 @@ namespace Example
             Wiring.Sized(clickable, "buildingPanels", 21);
             Wiring.Sized(clickable, "buildingTabButtons", 2);
             Wiring.Sized(clickable, "buildingFunctionButtons", 1);
-            CrewSlots(clickable, "internalCrewSlots", 2);
+            // One crew slot per role of the building with the most.
+            int roles = 1;
+            foreach (BuildingPrefab prefab in GameAssets.Prefabs.buildings)
+            {
+                roles = Math.Max(roles, prefab.buildingModule.buildingRoles.Count);
+            }
+            CrewSlots(clickable, "internalCrewSlots", roles);
             // The power toggle's "no toggle" image sits two levels under the panel it hides.
             GameObject powerToggle = new GameObject("PowerToggle");
             powerToggle.transform.SetParent(clickable.transform, false);
@@ -322,6 +687,30 @@ namespace Example
                 Wiring.Sized(slot, "buttons", 2);
                 Wiring.Sized(slot, "gameObjects", 3);
             }
+        }
+
+        /// <summary>The cloning menu: the specialist icons and genome colours (by CrewSpecialistType),
+        /// the positive, neutral and negative text colours, its start and cancel buttons, the "all" and
+        /// per-specialist category highlights, one genome sort option (potency, lowest first) for its
+        /// list and the fauna trap's bait list.</summary>
+        static void Cloning()
+        {
+            MenuControllerCloning cloning = Object.FindObjectOfType<MenuControllerCloning>();
+            int specialists = Enum.GetValues(typeof(CrewSpecialistType)).Length;
+            cloning.specialistImages = GameAssets.Sprites(specialists).ToArray();
+            Wiring.Sized(cloning, "fullGenomeColours", specialists);
+            Wiring.Sized(cloning, "mutedGenomeColours", specialists);
+            Wiring.Sized(cloning, "positiveColours", 2);
+            Wiring.Sized(cloning, "neutralColours", 2);
+            Wiring.Sized(cloning, "negativeColours", 2);
+            Wiring.Sized(cloning, "batchingTextColours", 2);
+            Wiring.Sized(cloning, "cloningButtons", 2);
+            Wiring.Sized(cloning, "selectedFishCategoryButtonObjects", specialists + 1);
+            cloning.genomeLocalisationStrings = new List<string> { "_GenomeSortPotencyLowestText" };
+            ((UnityEngine.UI.Dropdown)GameAssets.GetField(cloning, "genomeDropdown")).options =
+                new List<UnityEngine.UI.Dropdown.OptionData> { new UnityEngine.UI.Dropdown.OptionData("_GenomeSortPotencyLowestText") };
+            Object.FindObjectOfType<MenuControllerClickableObject>().baitListDropdown.options =
+                new List<UnityEngine.UI.Dropdown.OptionData> { new UnityEngine.UI.Dropdown.OptionData("_GenomeSortPotencyLowestText") };
         }
 
         /// <summary>The inventory lists' row prefab: an InventoryItem with the texts, images, buttons and
@@ -413,6 +802,28 @@ namespace Example
             }
             Wiring.Sized(item, "notificationPanelImages", 3);
             Wiring.Sized(item, "notificationPanelTexts", 2);
+            // The rarity icons the fauna alerts show (abundant, common, uncommon, rare).
+            GameAssets.SetField(GameAssets.GetField(item, "populateNotification"), "rarityIcons", GameAssets.Sprites(4).ToArray());
+            return item;
+        }
+
+        /// <summary>The mission reward card: its header (text 0, images 0 to 3), two outcome rows (two
+        /// texts and images each), the research and expedition rows, the two highlight colours.</summary>
+        static MissionRewardUiItem MissionRewardPrefab()
+        {
+            MissionRewardUiItem item = GameAssets.ViewPrefab<MissionRewardUiItem>("MissionReward");
+            Wiring.Sized(item, "outcomesGameObjects", 2);
+            Wiring.Sized(item, "outcomeInventoryItem", 2);
+            List<InventoryItem> rows = new List<InventoryItem>(item.outcomeInventoryItem);
+            rows.Add((InventoryItem)GameAssets.GetField(item, "headerPanel"));
+            rows.Add((InventoryItem)GameAssets.GetField(item, "researchOutcomeInventory"));
+            rows.Add((InventoryItem)GameAssets.GetField(item, "expeditionInventory"));
+            foreach (InventoryItem row in rows)
+            {
+                Wiring.Sized(row, "textItemsTMP", 2);
+                Wiring.Sized(row, "imagesItems", 4);
+            }
+            Wiring.Sized(item, "highlightColours", 2);
             return item;
         }
 
