@@ -17,9 +17,9 @@ namespace Example
         // sets by number (highlight and nav-mesh layers).
         public const int TerrainLayer = 8;
         public const int BuildingVolumeLayer = 9;
-        public const int ClickableObjectLayer = 10;
+        public const int ClickableObjectLayer = 12;
         public const int TunnelLayer = 11;
-        public const int CrewLayer = 12;
+        public const int CrewLayer = 10;
         public const int EnvironmentLayer = 13;
         public const int GridTerrainLayer = 15;
 
@@ -266,11 +266,11 @@ namespace Example
                 generator.habitatRarityMeshes.Add(new Mesh());
             }
 
-            // The fauna the habitats hold.
+            // The fauna the tier biomes' habitats hold: the scene's species.
             WildlifeManager wildlife = Object.FindObjectOfType<WildlifeManager>();
-            if (!wildlife.wildlifeSCManager.animalDefinitions.Contains(GameAssets.Animal))
+            foreach (Biome biome in GameAssets.Biomes)
             {
-                wildlife.wildlifeSCManager.animalDefinitions.Add(GameAssets.Animal);
+                biome.animalSpecies = new List<AnimalDefinition>(wildlife.wildlifeSCManager.animalDefinitions);
             }
 
             // Paths: the tunnel and power-line builders search at most this many nodes for a nearby one.
