@@ -75,6 +75,7 @@ namespace Example
             // One expedition set-up menu and one terrain culling, shared by the objects that name them.
             Scenes.Add<MenuControllerExpeditionSetup>("MenuControllerExpeditionSetup", scene);
             Scenes.Add<TerrainCameraCulling>("TerrainCameraCulling", scene);
+            WorldSceneData.Before(scene);
         }
 
         public static void After(Transform scene)
@@ -193,6 +194,7 @@ namespace Example
             Threat();
             Events();
             SavableManagers(scene);
+            WorldSceneData.After(scene);
         }
 
         /// <summary>The events: one objective strand of two objectives, each a 30 s timer task (the
