@@ -353,7 +353,9 @@ namespace Example
             properties.inventoryBase = properties.gameObject.AddComponent<InventoryBase>();
             InventoryItem row = GameAssets.ViewPrefab<InventoryItem>("PropertyRow");
             row.textItems.Add(Add<Text>("Name", row.transform));
-            row.gameObjects.Add(Add<InputField>("Value", row.transform).gameObject);
+            InputField value = Add<InputField>("Value", row.transform);
+            Wiring.AddPlaceholders(value);
+            row.gameObjects.Add(value.gameObject);
             properties.inventoryBase.specificInventoryObject = row.gameObject;
             properties.inventoryBase.inventoryParent = properties.gameObject;
             Wiring.Wire(roots, managers.transform, PersistentRoots(), Wiring.TypesNamedBy(typeof(ModEditorSceneReferenceController)), false);

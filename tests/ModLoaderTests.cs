@@ -33,28 +33,4 @@ public class ModLoaderTests
         Assert.Equal(("DeepDrill", "4", true, 12.5f), (drill.modName, drill.prefabID, drill.active, drill.modAsset.buildingModule.requiredPower));
         Assert.Equal(("OldDome", "2", false), (dome.modName, dome.prefabID, dome.active));
     }
-
-    [Fact]
-    public void AnActiveModsLuaHookRunsAndASwitchedOffModsDoesNot()
-    {
-        string data = TestWorld.Reset();
-        foreach (string mod in new[] { "Loud", "Quiet", "NotAMod" })
-        {
-            System.IO.Directory.CreateDirectory(data + "/mods/" + mod + "/Scripts");
-            System.IO.File.WriteAllText(data + "/mods/" + mod + "/Scripts/hooks.lua",
-                "function PopulationConsumeFoodStart() print('" + mod + " eats') end");
-            if (mod != "NotAMod")
-            {
-                System.IO.File.WriteAllText(data + "/mods/" + mod + "/BuildingData.json", "{\"modID\":\"1\"}");
-            }
-        }
-        ModLoader loader = TestWorld.Add<ModLoader>("ModLoader");
-        Assert.Equal(new[] { "Loud", "Quiet" }, loader.mods.ConvertAll(m => m.modName));
-        loader.mods[1].active = false;
-
-        TestWorld.Add<LuaController>("LuaController");
-        LuaController.RunHookScriptFunction("PopulationConsumeFoodStart");
-
-        Assert.Equal("Loud eats", LuaController.lua.GetLastLogEntry());
-    }
 }

@@ -362,7 +362,15 @@ namespace UnityEngine.EventSystems
             List<T> handlers = Handlers<T>(target);
             foreach (T handler in handlers)
             {
-                functor(handler);
+                // As Unity's event execution: a handler that throws is logged and the event goes on.
+                try
+                {
+                    functor(handler);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
             return handlers.Count > 0;
         }
