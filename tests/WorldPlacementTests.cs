@@ -493,7 +493,7 @@ public class WorldPlacementTests
             // steel left buy no second one, so no new preview.
             ClickOn(host, hub + new Vector3(0, 0, 24));
             BuildingModule placed = Assert.Single(UnityEngine.Object.FindObjectsOfType<BuildingModule>(), x => x.buildingType == BuildingTypesEnum.TowerFoundation);
-            Assert.Equal(new Vector2(516, 540), new Vector2(placed.transform.position.x, placed.transform.position.z));
+            Assert.Equal(new Vector2(hub.x + 4, hub.z + 28), new Vector2(placed.transform.position.x, placed.transform.position.z));
             Assert.Equal(5f, sr.resourceController.allResources[(int)ResourceType.Steel]);
             Assert.Equal(ObjectToPlaceState.NoPlacement, placement.ObjectToPlaceState);
         }
