@@ -193,6 +193,7 @@ namespace Example
             Tutorials();
             Threat();
             Events();
+            Issue19Data();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -422,7 +423,8 @@ namespace Example
             {
                 ObjectToPool body = GameAssets.Prefab<ObjectToPool>("AnimalBody" + type);
                 body.animalClickableObject = body.gameObject.AddComponent<AnimalClickableObject>();
-                body.animalClickableObject.aIPath = body.gameObject.AddComponent<Pathfinding.AIPath>();
+                body.animalClickableObject.aIPath = body.gameObject.AddComponent<MovingObjectPathfinding>();
+                body.animalClickableObject.movingObjectPathfinding = (MovingObjectPathfinding)body.animalClickableObject.aIPath;
                 Wiring.Wire(new List<GameObject> { body.gameObject }, body.transform, null, new HashSet<Type>(), false);
                 bodies.Add(body);
             }
@@ -861,6 +863,34 @@ namespace Example
                 parents.Add(go.transform);
             }
             return parents;
+        }
+
+        /// <summary>Issue 19: the threat's tentacles (small and large), each an Animator whose one
+        /// clip, 3 s long, sends the hit event TentacleAnimationEventReceiver(1) at 1.5 s; the events
+        /// the console's `event` command queues by name (the strand's objectives, the emergent event).</summary>
+        static void Issue19Data()
+        {
+            EventTriggerManager triggers = Object.FindObjectOfType<EventTriggerManager>();
+            triggers.eventSCManager.allEvents = new List<EventBase>(triggers.narrativeObjectiveEvents);
+            triggers.eventSCManager.allEvents.AddRange(triggers.allEmergentEvents);
+
+            ThreatManager threat = Object.FindObjectOfType<ThreatManager>();
+            threat.tentacleAttackSmallPrefab = Tentacle("TentacleAttackSmall");
+            threat.tentacleAttackLargePrefab = Tentacle("TentacleAttackLarge");
+        }
+
+        static GameObject Tentacle(string name)
+        {
+            GameObject tentacle = EngineHost.CreatePrefab(name);
+            AnimationClip attack = new AnimationClip();
+            attack.name = "Attack";
+            attack.length = 3;
+            attack.events = new[] { new AnimationEvent { functionName = "TentacleAnimationEventReceiver", time = 1.5f, intParameter = 1 } };
+            RuntimeAnimatorController controller = new RuntimeAnimatorController();
+            controller.name = name + "Controller";
+            controller.animationClips = new[] { attack };
+            tentacle.AddComponent<Animator>().runtimeAnimatorController = controller;
+            return tentacle;
         }
     }
 }

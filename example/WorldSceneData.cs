@@ -137,12 +137,13 @@ namespace Example
             grid.validPowerlineGridColours = new[] { grid.validPowerlineGridColour };
 
             // The pathfinding graph: one 8-unit node per grid cell of the world, on the floor as the tiles
-            // are saved (scanned when the scene wakes); nearest-node queries reach the floor from above.
+            // are saved (scanned when the scene wakes); nearest-node queries reach the floor from above
+            // and from the height 0 under it (the animals' destinations).
             AstarPath astar = Scenes.Add<AstarPath>("AstarPath", scene);
             Pathfinding.GridGraph graph = astar.data.AddGraph<Pathfinding.GridGraph>();
             graph.SetDimensions(512, 512, 8);
             graph.center = new Vector3(TileSize * TilesPerSide / 2f, BaseHeight * TileHeight, TileSize * TilesPerSide / 2f);
-            astar.maxNearestNodeDistance = 60;
+            astar.maxNearestNodeDistance = 120;
 
             // The path-builder menu (its power-line button's handler).
             Scenes.Add<MenuControllerPathBuilder>("MenuControllerPathBuilder", scene);
