@@ -867,12 +867,17 @@ namespace Example
 
         /// <summary>Issue 19: the threat's tentacles (small and large), each an Animator whose one
         /// clip, 3 s long, sends the hit event TentacleAnimationEventReceiver(1) at 1.5 s; the events
-        /// the console's `event` command queues by name (the strand's objectives, the emergent event).</summary>
+        /// the console's `event` command queues by name (the strand's objectives, the emergent event);
+        /// the events' cooldowns.</summary>
         static void Issue19Data()
         {
             EventTriggerManager triggers = Object.FindObjectOfType<EventTriggerManager>();
             triggers.eventSCManager.allEvents = new List<EventBase>(triggers.narrativeObjectiveEvents);
             triggers.eventSCManager.allEvents.AddRange(triggers.allEmergentEvents);
+            // A strand's next objective comes 10 s after the last; an emergent event every 60 s.
+            EventManager events = Object.FindObjectOfType<EventManager>();
+            events.objectiveEventCoolDownTimeThreshold = 10;
+            events.emergentEventCoolDownTimeThreshold = 60;
 
             ThreatManager threat = Object.FindObjectOfType<ThreatManager>();
             threat.tentacleAttackSmallPrefab = Tentacle("TentacleAttackSmall");
