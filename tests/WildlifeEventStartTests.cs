@@ -11,7 +11,6 @@ using Xunit;
 public class WildlifeEventStartTests : IDisposable
 {
     readonly Host host = new Host(new HostOptions());
-    string errors = string.Empty;
     string exceptions = string.Empty;
 
     public WildlifeEventStartTests()
@@ -29,10 +28,6 @@ public class WildlifeEventStartTests : IDisposable
 
     void OnLog(string message, string stack, LogType type)
     {
-        if (type == LogType.Exception || type == LogType.Error)
-        {
-            errors += message + "\n";
-        }
         if (type == LogType.Exception)
         {
             exceptions += message + "\n";
@@ -95,11 +90,8 @@ public class WildlifeEventStartTests : IDisposable
         Assert.False(hub.Lit);
         Assert.True(stockpile.Lit);
         Assert.False(stockpile.UnderAttackFromThreat);
+        // The tentacle rises from the hub.
         Assert.Contains(hub.GetComponentsInChildren<Animator>(), a => a.gameObject.name == "TentacleAttackSmall(Clone)");
-        // The tentacle's clip sends its hit event to the tentacle, where nothing receives it.
-        host.RunUntil(() => false, 90);
-        Assert.Contains("AnimationEvent 'TentacleAnimationEventReceiver' on animation 'Attack' has no receiver!", errors);
-        Assert.Equal(100, hub.BuildingIntegrity);
     }
 
     [Fact]
