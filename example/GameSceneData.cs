@@ -193,6 +193,7 @@ namespace Example
             Tutorials();
             Threat();
             Events();
+            Issue18Data();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -861,6 +862,61 @@ namespace Example
                 parents.Add(go.transform);
             }
             return parents;
+        }
+
+        /// <summary>Crew life, relations and the crew list (issue 18): the external crew list's row, its
+        /// button named for the click that assigns its crew member; the emergent event's decision also
+        /// costs 50 crew relations; the events the console's `event` command finds by name; the
+        /// last-ditch event, its texts and one task per demand; crew relations at their base value.</summary>
+        static void Issue18Data()
+        {
+            InventoryItem crewRow = GameAssets.ViewPrefab<InventoryItem>("CrewListRow");
+            Wiring.Sized(crewRow, "textItems", 3);
+            Wiring.Sized(crewRow, "imagesItems", 8);
+            Wiring.Sized(crewRow, "textItemsTMP", 1);
+            Wiring.Sized(crewRow, "buttons", 1);
+            crewRow.buttons[0].gameObject.name = "AssignCrewRow";
+            ExternalCrewListingInventory crewList = (ExternalCrewListingInventory)GameAssets.GetField(Object.FindObjectOfType<MenuControllerClickableObject>(), "externalCrewListingInventory");
+            crewList.inventoryBase.specificInventoryObject = crewRow.gameObject;
+
+            EventTriggerManager triggers = Object.FindObjectOfType<EventTriggerManager>();
+            CrewRelationsOutcome relationsCost = GameAssets.Create<CrewRelationsOutcome>("SupplyCrateRelations");
+            relationsCost.crewRelationsAmount = -50;
+            triggers.allEmergentEvents[0].decisions[0].outcomes.Add(relationsCost);
+
+            LastDitchEvent lastDitch = GameAssets.Create<LastDitchEvent>("LastDitchEvent");
+            lastDitch.eventID = 102;
+            lastDitch.eventBaseName = "LastDitchEvent";
+            lastDitch.isSingleTimeEvent = true;
+            lastDitch.eventActivateMessage = Message("LastDitchEvent");
+            lastDitch.trackedObjectiveInfo.objectiveHeader = "_LastDitchEventHeader";
+            GameAssets.SetField(lastDitch, "introText", "_LastDitchEventIntro");
+            GameAssets.SetField(lastDitch, "outroText", "_LastDitchEventOutro");
+            string[] demands = { "food", "o2", "lights", "recreation", "livingQuarters", "crewNumber", "buildingMaterialsConcrete", "buildingMaterialsSteel", "buildingMaterialsGlass" };
+            Type[] tasks = { typeof(ResourceStockpileTaskBase), typeof(ConstructionTaskBase), typeof(PowerGenModuleBuildingTask), typeof(RecreationModuleBuildingTask),
+                typeof(ResidentialModuleBuildingTask), typeof(AddNumberOfCrewTask), typeof(ResourceStockpileTaskBase), typeof(ResourceStockpileTaskBase), typeof(ResourceStockpileTaskBase) };
+            ResourceType[] resources = { ResourceType.LowQualityFood, 0, 0, 0, 0, 0, ResourceType.Concrete, ResourceType.Steel, ResourceType.QuartzGlass };
+            for (int i = 0; i < demands.Length; i++)
+            {
+                EventTaskBase task = (EventTaskBase)ScriptableObject.CreateInstance(tasks[i]);
+                task.name = "LastDitch" + demands[i] + "Task";
+                if (task is ResourceStockpileTaskBase stockpile)
+                {
+                    stockpile.taskResourceType = resources[i];
+                }
+                GameAssets.SetField(lastDitch, demands[i] + "Task", task);
+                GameAssets.SetField(lastDitch, demands[i] + "Text", "_LastDitchEvent" + char.ToUpperInvariant(demands[i][0]) + demands[i].Substring(1) + "Demand");
+            }
+            GameAssets.SetField(lastDitch, "crewNumberThresold", 2);
+            GameAssets.SetField(triggers, "lastDitchEvent", lastDitch);
+
+            triggers.eventSCManager = GameAssets.Create<EventSCManager>("Events");
+            triggers.eventSCManager.allEvents = new List<EventBase> { triggers.allEmergentEvents[0], lastDitch };
+
+            // Crew relations start at their base value (50, above the low threshold) before the first tick.
+            CrewRelationsManager relations = Object.FindObjectOfType<CrewRelationsManager>();
+            relations.currentCrewRelationValue = relations.baseCrewRelationValue;
+            relations.currentDisplayCrewRelationValue = relations.baseCrewRelationValue;
         }
     }
 }

@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>The crew jobs run from the start through the Host, as a player's scripted input drives
+/// them: relations, the scenario's crew, crew life, assignment and cloning.</summary>
+[Collection("Engine")]
+public class CrewStartTests : IDisposable
+{
+    readonly Host host = new Host(new HostOptions());
+    string exceptions = string.Empty;
+
+    public CrewStartTests()
+    {
+        string dataPath = Path.Combine(Path.GetTempPath(), "crew-start-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataPath);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+        Application.logMessageReceived += OnLog;
+        host.Start();
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
+    }
+
+    void OnLog(string message, string stack, LogType type)
+    {
+        if (type == LogType.Exception)
+        {
+            exceptions += message + "\n";
+        }
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= OnLog;
+        EngineHost.Reset();
+    }
+
+    /// <summary>Each line as the start takes it, 30 frames apart.</summary>
+    void Lines(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            host.Handle(line);
+            for (int i = 0; i < 30; i++)
+            {
+                host.StepFrame();
+            }
+        }
+    }
+
+    void NewGame()
+    {
+        host.Handle("click NewGame");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
+        Lines("key Space");
+    }
+
+    [Fact]
+    public void ADecisionCostingRelationsQueuesTheLastDitchEventWithItsDemands()
+    {
+        NewGame();
+        SceneReferenceController sr = SceneReferenceController.SR;
+        float before = sr.crewRelationsManager.CurrentCrewRelationValue;
+        Assert.True(before > sr.crewRelationsManager.lowThresold);
+
+        // No event open: the decision does nothing.
+        Lines("press MenuControllerCrewRelations.OnClickDecision 0");
+        Assert.Equal(before, sr.crewRelationsManager.CurrentCrewRelationValue);
+
+        Lines("key BackQuote", "event supplycrateevent", "key BackQuote", "hover", "press ObjectTag.OnClickCrewTag", "hover");
+        Lines("press MenuControllerCrewRelations.OnClickDecision 0", "hover", "hover", "hover", "hover", "hover", "hover");
+        Assert.Contains(sr.crewRelationsManager.allActiveAffectors, a => a.baseAffectAmount == -50);
+        Assert.True(sr.crewRelationsManager.CurrentCrewRelationValue <= 10);
+        LastDitchEvent lastDitch = (LastDitchEvent)sr.eventManager.currentActiveEvents.Concat(sr.eventManager.currentQueuedEvents).First(e => e is LastDitchEvent);
+        Assert.Equal(3, lastDitch.allObjectiveTasks.Count);
+        Assert.Contains("They demand:", lastDitch.eventActivateMessage.messageBodyTextKey);
+        Assert.Equal(string.Empty, exceptions);
+    }
+}
