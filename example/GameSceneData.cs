@@ -889,6 +889,8 @@ namespace Example
             lastDitch.eventBaseName = "LastDitchEvent";
             lastDitch.isSingleTimeEvent = true;
             lastDitch.eventActivateMessage = Message("LastDitchEvent");
+            lastDitch.objectiveSuccessOutcomeMessage = null;
+            lastDitch.objectiveFailureOutcomeMessage = null;
             lastDitch.trackedObjectiveInfo.objectiveHeader = "_LastDitchEventHeader";
             GameAssets.SetField(lastDitch, "introText", "_LastDitchEventIntro");
             GameAssets.SetField(lastDitch, "outroText", "_LastDitchEventOutro");
@@ -896,6 +898,7 @@ namespace Example
             Type[] tasks = { typeof(ResourceStockpileTaskBase), typeof(ConstructionTaskBase), typeof(PowerGenModuleBuildingTask), typeof(RecreationModuleBuildingTask),
                 typeof(ResidentialModuleBuildingTask), typeof(AddNumberOfCrewTask), typeof(ResourceStockpileTaskBase), typeof(ResourceStockpileTaskBase), typeof(ResourceStockpileTaskBase) };
             ResourceType[] resources = { ResourceType.LowQualityFood, 0, 0, 0, 0, 0, ResourceType.Concrete, ResourceType.Steel, ResourceType.QuartzGlass };
+            BuildingTypesEnum[] buildings = { 0, BuildingTypesEnum.OxygenGenerator, BuildingTypesEnum.FuelBurningGenerator, BuildingTypesEnum.MessHall, BuildingTypesEnum.LivingQuarters, 0, 0, 0, 0 };
             for (int i = 0; i < demands.Length; i++)
             {
                 EventTaskBase task = (EventTaskBase)ScriptableObject.CreateInstance(tasks[i]);
@@ -904,10 +907,13 @@ namespace Example
                 {
                     stockpile.taskResourceType = resources[i];
                 }
+                if (task is ConstructionTaskBase construction)
+                {
+                    construction.taskBuildingType = buildings[i];
+                }
                 GameAssets.SetField(lastDitch, demands[i] + "Task", task);
                 GameAssets.SetField(lastDitch, demands[i] + "Text", "_LastDitchEvent" + char.ToUpperInvariant(demands[i][0]) + demands[i].Substring(1) + "Demand");
             }
-            GameAssets.SetField(lastDitch, "crewNumberThresold", 2);
             GameAssets.SetField(triggers, "lastDitchEvent", lastDitch);
 
             triggers.eventSCManager = GameAssets.Create<EventSCManager>("Events");

@@ -131,8 +131,9 @@ public class MenuControllerCrewRelations : MonoBehaviour, IInitialise
 
             //Refresh the prompt UI
             promptHeaderText.text = Assets.SimpleLocalization.LocalizationManager.Localize(message.messageHeaderTextKey, message.messageHeaderTextValuesForInjection);
-            promptDescriptionText.text = Assets.SimpleLocalization.LocalizationManager.Localize(message.messageBodyTextKey, message.messageBodyTextValuesForInjection);
-            promptDescriptionTMP.text = Assets.SimpleLocalization.LocalizationManager.Localize(message.messageBodyTextKey, message.messageBodyTextValuesForInjection);
+            // The body may be text already localized (the last-ditch event writes its demands there).
+            promptDescriptionText.text = Assets.SimpleLocalization.LocalizationHelper.TryToLocalize(message.messageBodyTextKey, message.messageBodyTextValuesForInjection);
+            promptDescriptionTMP.text = Assets.SimpleLocalization.LocalizationHelper.TryToLocalize(message.messageBodyTextKey, message.messageBodyTextValuesForInjection);
 
             // The body text is localised into the TMP field first, then passed through keyword
             // styling. Both steps must stay in this order.

@@ -387,7 +387,7 @@ public class MenuControllerMessagingSystem : MonoBehaviour, IInitialise
         }
 
         //Injectable text for messages
-        mainMessageText.text = LocalizationManager.Localize(messageToShow.messageBodyTextKey, messageToShow.messageBodyTextValuesForInjection);
+        mainMessageText.text = LocalizationHelper.TryToLocalize(messageToShow.messageBodyTextKey, messageToShow.messageBodyTextValuesForInjection);
 
         if (_parentEvent != null)
         {

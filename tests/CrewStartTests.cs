@@ -77,6 +77,16 @@ public class CrewStartTests : IDisposable
         LastDitchEvent lastDitch = (LastDitchEvent)sr.eventManager.currentActiveEvents.Concat(sr.eventManager.currentQueuedEvents).First(e => e is LastDitchEvent);
         Assert.Equal(3, lastDitch.allObjectiveTasks.Count);
         Assert.Contains("They demand:", lastDitch.eventActivateMessage.messageBodyTextKey);
+
+        // Its tag opens the prompt with the demands (its body already localized); at 0 for five
+        // minutes (the developer speed) the game is lost.
+        Lines("press ObjectTag.OnClickCrewTag");
+        Assert.StartsWith("The crew will not go on like this. They demand:", sr.menuController.menuControllerCrewRelations.promptDescriptionTMP.text);
+        Lines("press MenuControllerCrewRelations.OnClickDecision 0", "key 9+0");
+        Assert.Equal(0f, sr.crewRelationsManager.CurrentCrewRelationValue);
+        Assert.False(sr.objectiveController.isFailedObjctive);
+        host.RunUntil(() => sr.objectiveController.isFailedObjctive, 1200);
+        Assert.True(sr.objectiveController.isFailedObjctive);
         Assert.Equal(string.Empty, exceptions);
     }
 }
