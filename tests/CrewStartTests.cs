@@ -18,6 +18,11 @@ public class CrewStartTests : IDisposable
     {
         string dataPath = Path.Combine(Path.GetTempPath(), "crew-start-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dataPath);
+        // A mod's vitals hook prints the crew's average hunger and oxygen on each vitals tick.
+        Directory.CreateDirectory(dataPath + "/mods/CrewWatch/Scripts");
+        File.WriteAllText(dataPath + "/mods/CrewWatch/BuildingData.json", "{\"modID\":\"1\"}");
+        File.WriteAllText(dataPath + "/mods/CrewWatch/Scripts/hooks.lua",
+            "function PopulationConsumeFoodExit() print('hunger ' .. crewManager:CalculateAverageCrewHunger() .. ', oxygen ' .. crewManager:CalculateAverageCrewOxygen()) end");
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
         Application.logMessageReceived += OnLog;
         host.Start();
@@ -87,6 +92,42 @@ public class CrewStartTests : IDisposable
         Assert.False(sr.objectiveController.isFailedObjctive);
         host.RunUntil(() => sr.objectiveController.isFailedObjctive, 1200);
         Assert.True(sr.objectiveController.isFailedObjctive);
+        Assert.Equal(string.Empty, exceptions);
+    }
+    [Fact]
+    public void TheCustomisedScenarioStartsTheNewGameWithItsCrew()
+    {
+        // Continue with no save does nothing; the panel opens, twelve crew become three.
+        Lines("click Continue", "press PersistantController.OnClickOpenCustomiseScenarioPanel");
+        Assert.Null(Object.FindObjectOfType<GameController>());
+        MenuControllerGameStart menu = Object.FindObjectOfType<MenuControllerGameStart>();
+        Assert.True(menu.secondLevelMenuObjects[(int)MainMenuPanelSelectionEnums.Beginning].activeInHierarchy);
+        Lines("press ScenarioManager.IncrementStartingCrew -10", "press ScenarioManager.IncrementStartingCrew 1");
+        Assert.Equal("3", menu.scenarioStartingCrewText.text);
+
+        host.Handle("press PersistantController.OnClickSaveScenarioSettingsAndStartNewGame");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
+        Assert.Equal(3, SceneReferenceController.SR.crewManager.allCrew.Count);
+        Assert.Equal(string.Empty, exceptions);
+    }
+    [Fact]
+    public void CrewGetHungryEatAndSuffocateInTheUnpoweredHubAndTheGameIsLost()
+    {
+        NewGame();
+        SceneReferenceController sr = SceneReferenceController.SR;
+        Crew member = Assert.Single(sr.crewManager.allCrew);
+        float food = sr.resourceController.TotalFood;
+
+        // The hub selected and powered down, at the developer speed.
+        Lines("mouse 960 600", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false", "key 9+0");
+        Assert.True(sr.buildingManager.centralHubModule.buildingManuallyPoweredDown);
+        Assert.True(host.RunUntil(() => sr.crewManager.CalculateAverageCrewHunger() > 0 && sr.crewManager.CalculateAverageCrewHunger() < sr.crewManager.hungryThreshold, 3000), "hunger fell");
+        Assert.StartsWith("hunger ", LuaController.lua.GetLastLogEntry());
+        Assert.True(host.RunUntil(() => sr.resourceController.TotalFood < food, 300), "the hungry crew ate");
+
+        Assert.True(host.RunUntil(() => sr.objectiveController.isFailedObjctive, 6000), "all dead ends the game: " + sr.crewManager.allCrew.Count);
+        Assert.Empty(sr.crewManager.allCrew);
+        Assert.Equal("_AlertHasDiedOxygenText", member.crewDeathTypeLocalizationKey);
         Assert.Equal(string.Empty, exceptions);
     }
 }
