@@ -865,7 +865,9 @@ namespace Example
         }
 
         /// <summary>Crew life, relations and the crew list (issue 18): the external crew list's row, its
-        /// button named for the click that assigns its crew member; the emergent event's decision also
+        /// button named for the click that assigns its crew member, the building panel's slot buttons named
+        /// (the add button with its image);
+        /// the emergent event's decision also
         /// costs 50 crew relations; the events the console's `event` command finds by name; the
         /// last-ditch event, its texts and one task per demand; crew relations at their base value.</summary>
         static void Issue18Data()
@@ -878,6 +880,16 @@ namespace Example
             crewRow.buttons[0].gameObject.name = "AssignCrewRow";
             ExternalCrewListingInventory crewList = (ExternalCrewListingInventory)GameAssets.GetField(Object.FindObjectOfType<MenuControllerClickableObject>(), "externalCrewListingInventory");
             crewList.inventoryBase.specificInventoryObject = crewRow.gameObject;
+            // The building panel's crew slots: their add and remove buttons named by slot.
+            int slot = 0;
+            foreach (InternalCrewAssignment crewSlot in (System.Collections.IEnumerable)GameAssets.GetField(Object.FindObjectOfType<MenuControllerClickableObject>(), "internalCrewSlots"))
+            {
+                crewSlot.buttons[0].gameObject.name = "AddCrew" + slot;
+                crewSlot.buttons[1].gameObject.name = "RemoveCrew" + slot;
+                // The add button takes the slot's colour on its image.
+                crewSlot.buttons[0].image = crewSlot.buttons[0].gameObject.AddComponent<UnityEngine.UI.Image>();
+                slot++;
+            }
 
             EventTriggerManager triggers = Object.FindObjectOfType<EventTriggerManager>();
             CrewRelationsOutcome relationsCost = GameAssets.Create<CrewRelationsOutcome>("SupplyCrateRelations");

@@ -130,4 +130,45 @@ public class CrewStartTests : IDisposable
         Assert.Equal("_AlertHasDiedOxygenText", member.crewDeathTypeLocalizationKey);
         Assert.Equal(string.Empty, exceptions);
     }
+    [Fact]
+    public void ACrewMemberPickedFromTheBuildingPanelsListIsRefusedWithoutATunnel()
+    {
+        NewGame();
+        SceneReferenceController sr = SceneReferenceController.SR;
+        Lines("press BuildingSelectionBehaviour[buildingType=FuelBurningGenerator].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
+        BuildingModule generator = sr.buildingManager.buildingModules.Last();
+        Assert.Equal(BuildingTypesEnum.FuelBurningGenerator, generator.buildingType);
+        Assert.True(host.RunUntil(() => generator.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 6000));
+
+        // The generator's panel: its empty slot's add button opens the crew list; the crew member
+        // picked from it has no way there (no tunnel to the hub), so stays in the hub.
+        string errors = string.Empty;
+        Application.LogCallback onError = (message, stack, type) => errors += type == LogType.Error ? message : string.Empty;
+        Application.logMessageReceived += onError;
+        Lines("mouse 980 460", "key Mouse0", "click AddCrew0");
+        MenuControllerClickableObject panel = sr.menuController.menuControllerClickableObject;
+        Assert.Same(generator, panel.currentBuildingModule);
+        Assert.Same(generator.buildingRoles[0], panel.buildingRoleToFill);
+        Lines("click AssignCrewRow");
+        Application.logMessageReceived -= onError;
+        Assert.Contains("Crew can't be assigned to building", errors);
+        Crew member = Assert.Single(sr.crewManager.allCrew);
+        Assert.Null(member.workplaceBuildingModule);
+        Assert.Null(generator.buildingRoles[0].crewMemberInRole);
+        Assert.Same(sr.buildingManager.centralHubModule, member.currentBuildingModule);
+        Assert.Equal(string.Empty, exceptions);
+    }
+
+    [Fact]
+    public void TheCloningLabAndABatchWithNoGenomesAreRefusedWithoutALab()
+    {
+        NewGame();
+        SceneReferenceController sr = SceneReferenceController.SR;
+        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 0", "press MenuControllerCloning.OnClickStartCloning");
+        Assert.False(sr.menuController.menuControllerCloning.cloningLabPanel.activeInHierarchy);
+        Assert.False(sr.cloningManager.creatingBatch);
+        Assert.Single(sr.crewManager.allCrew);
+        Assert.Equal(string.Empty, exceptions);
+    }
+
 }
