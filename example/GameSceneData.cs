@@ -194,6 +194,7 @@ namespace Example
             Threat();
             Events();
             Issue19Data();
+            Issue18Data();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -896,6 +897,79 @@ namespace Example
             controller.animationClips = new[] { attack };
             tentacle.AddComponent<Animator>().runtimeAnimatorController = controller;
             return tentacle;
+        }
+
+        /// <summary>Crew life, relations and the crew list (issue 18): the external crew list's row, its
+        /// button named for the click that assigns its crew member, the building panel's slot buttons named
+        /// (the add button with its image);
+        /// the emergent event's decision also
+        /// costs 50 crew relations; the events the console's `event` command finds by name; the
+        /// last-ditch event, its texts and one task per demand; crew relations at their base value.</summary>
+        static void Issue18Data()
+        {
+            InventoryItem crewRow = GameAssets.ViewPrefab<InventoryItem>("CrewListRow");
+            Wiring.Sized(crewRow, "textItems", 3);
+            Wiring.Sized(crewRow, "imagesItems", 8);
+            Wiring.Sized(crewRow, "textItemsTMP", 1);
+            Wiring.Sized(crewRow, "buttons", 1);
+            crewRow.buttons[0].gameObject.name = "AssignCrewRow";
+            ExternalCrewListingInventory crewList = (ExternalCrewListingInventory)GameAssets.GetField(Object.FindObjectOfType<MenuControllerClickableObject>(), "externalCrewListingInventory");
+            crewList.inventoryBase.specificInventoryObject = crewRow.gameObject;
+            // The building panel's crew slots: their add and remove buttons named by slot.
+            int slot = 0;
+            foreach (InternalCrewAssignment crewSlot in (System.Collections.IEnumerable)GameAssets.GetField(Object.FindObjectOfType<MenuControllerClickableObject>(), "internalCrewSlots"))
+            {
+                crewSlot.buttons[0].gameObject.name = "AddCrew" + slot;
+                crewSlot.buttons[1].gameObject.name = "RemoveCrew" + slot;
+                // The add button takes the slot's colour on its image.
+                crewSlot.buttons[0].image = crewSlot.buttons[0].gameObject.AddComponent<UnityEngine.UI.Image>();
+                slot++;
+            }
+
+            EventTriggerManager triggers = Object.FindObjectOfType<EventTriggerManager>();
+            CrewRelationsOutcome relationsCost = GameAssets.Create<CrewRelationsOutcome>("SupplyCrateRelations");
+            relationsCost.crewRelationsAmount = -50;
+            triggers.allEmergentEvents[0].decisions[0].outcomes.Add(relationsCost);
+
+            LastDitchEvent lastDitch = GameAssets.Create<LastDitchEvent>("LastDitchEvent");
+            lastDitch.eventID = 102;
+            lastDitch.eventBaseName = "LastDitchEvent";
+            lastDitch.isSingleTimeEvent = true;
+            lastDitch.eventActivateMessage = Message("LastDitchEvent");
+            lastDitch.objectiveSuccessOutcomeMessage = null;
+            lastDitch.objectiveFailureOutcomeMessage = null;
+            lastDitch.trackedObjectiveInfo.objectiveHeader = "_LastDitchEventHeader";
+            GameAssets.SetField(lastDitch, "introText", "_LastDitchEventIntro");
+            GameAssets.SetField(lastDitch, "outroText", "_LastDitchEventOutro");
+            string[] demands = { "food", "o2", "lights", "recreation", "livingQuarters", "crewNumber", "buildingMaterialsConcrete", "buildingMaterialsSteel", "buildingMaterialsGlass" };
+            Type[] tasks = { typeof(ResourceStockpileTaskBase), typeof(ConstructionTaskBase), typeof(PowerGenModuleBuildingTask), typeof(RecreationModuleBuildingTask),
+                typeof(ResidentialModuleBuildingTask), typeof(AddNumberOfCrewTask), typeof(ResourceStockpileTaskBase), typeof(ResourceStockpileTaskBase), typeof(ResourceStockpileTaskBase) };
+            ResourceType[] resources = { ResourceType.LowQualityFood, 0, 0, 0, 0, 0, ResourceType.Concrete, ResourceType.Steel, ResourceType.QuartzGlass };
+            BuildingTypesEnum[] buildings = { 0, BuildingTypesEnum.OxygenGenerator, BuildingTypesEnum.FuelBurningGenerator, BuildingTypesEnum.MessHall, BuildingTypesEnum.LivingQuarters, 0, 0, 0, 0 };
+            for (int i = 0; i < demands.Length; i++)
+            {
+                EventTaskBase task = (EventTaskBase)ScriptableObject.CreateInstance(tasks[i]);
+                task.name = "LastDitch" + demands[i] + "Task";
+                if (task is ResourceStockpileTaskBase stockpile)
+                {
+                    stockpile.taskResourceType = resources[i];
+                }
+                if (task is ConstructionTaskBase construction)
+                {
+                    construction.taskBuildingType = buildings[i];
+                }
+                GameAssets.SetField(lastDitch, demands[i] + "Task", task);
+                GameAssets.SetField(lastDitch, demands[i] + "Text", "_LastDitchEvent" + char.ToUpperInvariant(demands[i][0]) + demands[i].Substring(1) + "Demand");
+            }
+            GameAssets.SetField(triggers, "lastDitchEvent", lastDitch);
+
+            triggers.eventSCManager = GameAssets.Create<EventSCManager>("Events");
+            triggers.eventSCManager.allEvents = new List<EventBase> { triggers.allEmergentEvents[0], lastDitch };
+
+            // Crew relations start at their base value (50, above the low threshold) before the first tick.
+            CrewRelationsManager relations = Object.FindObjectOfType<CrewRelationsManager>();
+            relations.currentCrewRelationValue = relations.baseCrewRelationValue;
+            relations.currentDisplayCrewRelationValue = relations.baseCrewRelationValue;
         }
     }
 }

@@ -1,0 +1,174 @@
+using System;
+using System.IO;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>The crew jobs run from the start through the Host, as a player's scripted input drives
+/// them: relations, the scenario's crew, crew life, assignment and cloning.</summary>
+[Collection("Engine")]
+public class CrewStartTests : IDisposable
+{
+    readonly Host host = new Host(new HostOptions());
+    string exceptions = string.Empty;
+
+    public CrewStartTests()
+    {
+        string dataPath = Path.Combine(Path.GetTempPath(), "crew-start-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataPath);
+        // A mod's vitals hook prints the crew's average hunger and oxygen on each vitals tick.
+        Directory.CreateDirectory(dataPath + "/mods/CrewWatch/Scripts");
+        File.WriteAllText(dataPath + "/mods/CrewWatch/BuildingData.json", "{\"modID\":\"1\"}");
+        File.WriteAllText(dataPath + "/mods/CrewWatch/Scripts/hooks.lua",
+            "function PopulationConsumeFoodExit() print('hunger ' .. crewManager:CalculateAverageCrewHunger() .. ', oxygen ' .. crewManager:CalculateAverageCrewOxygen()) end");
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+        Application.logMessageReceived += OnLog;
+        host.Start();
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
+    }
+
+    void OnLog(string message, string stack, LogType type)
+    {
+        if (type == LogType.Exception)
+        {
+            exceptions += message + "\n";
+        }
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= OnLog;
+        EngineHost.Reset();
+    }
+
+    /// <summary>Each line as the start takes it, 30 frames apart.</summary>
+    void Lines(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            host.Handle(line);
+            for (int i = 0; i < 30; i++)
+            {
+                host.StepFrame();
+            }
+        }
+    }
+
+    void NewGame()
+    {
+        host.Handle("click NewGame");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
+        Lines("key Space");
+    }
+
+    [Fact]
+    public void ADecisionCostingRelationsQueuesTheLastDitchEventWithItsDemands()
+    {
+        NewGame();
+        SceneReferenceController sr = SceneReferenceController.SR;
+        float before = sr.crewRelationsManager.CurrentCrewRelationValue;
+        Assert.True(before > sr.crewRelationsManager.lowThresold);
+
+        // No event open: the decision does nothing.
+        Lines("press MenuControllerCrewRelations.OnClickDecision 0");
+        Assert.Equal(before, sr.crewRelationsManager.CurrentCrewRelationValue);
+
+        Lines("key BackQuote", "event supplycrateevent", "key BackQuote", "hover", "press ObjectTag.OnClickCrewTag", "hover");
+        Lines("press MenuControllerCrewRelations.OnClickDecision 0", "hover", "hover", "hover", "hover", "hover", "hover");
+        Assert.Contains(sr.crewRelationsManager.allActiveAffectors, a => a.baseAffectAmount == -50);
+        Assert.True(sr.crewRelationsManager.CurrentCrewRelationValue <= 10);
+        LastDitchEvent lastDitch = (LastDitchEvent)sr.eventManager.currentActiveEvents.Concat(sr.eventManager.currentQueuedEvents).First(e => e is LastDitchEvent);
+        Assert.Equal(3, lastDitch.allObjectiveTasks.Count);
+        Assert.Contains("They demand:", lastDitch.eventActivateMessage.messageBodyTextKey);
+
+        // Its tag opens the prompt with the demands (its body already localized); at 0 for five
+        // minutes (the developer speed) the game is lost.
+        Lines("press ObjectTag.OnClickCrewTag");
+        Assert.StartsWith("The crew will not go on like this. They demand:", sr.menuController.menuControllerCrewRelations.promptDescriptionTMP.text);
+        Lines("press MenuControllerCrewRelations.OnClickDecision 0", "key 9+0");
+        Assert.Equal(0f, sr.crewRelationsManager.CurrentCrewRelationValue);
+        Assert.False(sr.objectiveController.isFailedObjctive);
+        host.RunUntil(() => sr.objectiveController.isFailedObjctive, 1200);
+        Assert.True(sr.objectiveController.isFailedObjctive);
+        Assert.Equal(string.Empty, exceptions);
+    }
+    [Fact]
+    public void TheCustomisedScenarioStartsTheNewGameWithItsCrew()
+    {
+        // Continue with no save does nothing; the panel opens, twelve crew become three.
+        Lines("click Continue", "press PersistantController.OnClickOpenCustomiseScenarioPanel");
+        Assert.Null(Object.FindObjectOfType<GameController>());
+        MenuControllerGameStart menu = Object.FindObjectOfType<MenuControllerGameStart>();
+        Assert.True(menu.secondLevelMenuObjects[(int)MainMenuPanelSelectionEnums.Beginning].activeInHierarchy);
+        Lines("press ScenarioManager.IncrementStartingCrew -10", "press ScenarioManager.IncrementStartingCrew 1");
+        Assert.Equal("3", menu.scenarioStartingCrewText.text);
+
+        host.Handle("press PersistantController.OnClickSaveScenarioSettingsAndStartNewGame");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
+        Assert.Equal(3, SceneReferenceController.SR.crewManager.allCrew.Count);
+        Assert.Equal(string.Empty, exceptions);
+    }
+    [Fact]
+    public void CrewGetHungryEatAndSuffocateInTheUnpoweredHubAndTheGameIsLost()
+    {
+        NewGame();
+        SceneReferenceController sr = SceneReferenceController.SR;
+        Crew member = Assert.Single(sr.crewManager.allCrew);
+        float food = sr.resourceController.TotalFood;
+
+        // The hub selected and powered down, at the developer speed.
+        Lines("mouse 960 600", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false", "key 9+0");
+        Assert.True(sr.buildingManager.centralHubModule.buildingManuallyPoweredDown);
+        Assert.True(host.RunUntil(() => sr.crewManager.CalculateAverageCrewHunger() > 0 && sr.crewManager.CalculateAverageCrewHunger() < sr.crewManager.hungryThreshold, 3000), "hunger fell");
+        Assert.StartsWith("hunger ", LuaController.lua.GetLastLogEntry());
+        Assert.True(host.RunUntil(() => sr.resourceController.TotalFood < food, 300), "the hungry crew ate");
+
+        Assert.True(host.RunUntil(() => sr.objectiveController.isFailedObjctive, 6000), "all dead ends the game: " + sr.crewManager.allCrew.Count);
+        Assert.Empty(sr.crewManager.allCrew);
+        Assert.Equal("_AlertHasDiedOxygenText", member.crewDeathTypeLocalizationKey);
+        Assert.Equal(string.Empty, exceptions);
+    }
+    [Fact]
+    public void ACrewMemberPickedFromTheBuildingPanelsListIsRefusedWithoutATunnel()
+    {
+        NewGame();
+        SceneReferenceController sr = SceneReferenceController.SR;
+        Lines("press BuildingSelectionBehaviour[buildingType=FuelBurningGenerator].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
+        BuildingModule generator = sr.buildingManager.buildingModules.Last();
+        Assert.Equal(BuildingTypesEnum.FuelBurningGenerator, generator.buildingType);
+        Assert.True(host.RunUntil(() => generator.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 6000));
+
+        // The generator's panel: its empty slot's add button opens the crew list; the crew member
+        // picked from it has no way there (no tunnel to the hub), so stays in the hub.
+        string errors = string.Empty;
+        Application.LogCallback onError = (message, stack, type) => errors += type == LogType.Error ? message : string.Empty;
+        Application.logMessageReceived += onError;
+        Lines("mouse 980 460", "key Mouse0", "click AddCrew0");
+        MenuControllerClickableObject panel = sr.menuController.menuControllerClickableObject;
+        Assert.Same(generator, panel.currentBuildingModule);
+        Assert.Same(generator.buildingRoles[0], panel.buildingRoleToFill);
+        Lines("click AssignCrewRow");
+        Application.logMessageReceived -= onError;
+        Assert.Contains("Crew can't be assigned to building", errors);
+        Crew member = Assert.Single(sr.crewManager.allCrew);
+        Assert.Null(member.workplaceBuildingModule);
+        Assert.Null(generator.buildingRoles[0].crewMemberInRole);
+        Assert.Same(sr.buildingManager.centralHubModule, member.currentBuildingModule);
+        Assert.Equal(string.Empty, exceptions);
+    }
+
+    [Fact]
+    public void TheCloningLabAndABatchWithNoGenomesAreRefusedWithoutALab()
+    {
+        NewGame();
+        SceneReferenceController sr = SceneReferenceController.SR;
+        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 0", "press MenuControllerCloning.OnClickStartCloning");
+        Assert.False(sr.menuController.menuControllerCloning.cloningLabPanel.activeInHierarchy);
+        Assert.False(sr.cloningManager.creatingBatch);
+        Assert.Single(sr.crewManager.allCrew);
+        Assert.Equal(string.Empty, exceptions);
+    }
+
+}
