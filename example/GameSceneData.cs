@@ -193,6 +193,7 @@ namespace Example
             Tutorials();
             Threat();
             Events();
+            Issue17Data();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -862,5 +863,52 @@ namespace Example
             }
             return parents;
         }
-    }
+
+        /// <summary>Issue 17's values: the research lab's daily science (5), the stockpiles' limit
+        /// increase (50), the tech tree's description panel, and a tech-tree upgrade in the exploration tab that doubles the research lab's
+        /// output (the lab upgrade's id, 42), costing 20 science points.</summary>
+        static void Issue17Data()
+        {
+            foreach (BuildingPrefab entry in GameAssets.Prefabs.buildings)
+            {
+                if (entry.gameObject.GetComponent<ResearchModule>() != null)
+                {
+                    GameAssets.SetField(entry.gameObject.GetComponent<ResearchModule>(), "baseSciencePerDay", 5f);
+                }
+                if (entry.gameObject.GetComponent<StockpileModule>() != null)
+                {
+                    entry.gameObject.GetComponent<StockpileModule>().storageIncrease = 50;
+                }
+            }
+
+            TechTreeUpgradeItem upgrade = GameAssets.Create<TechTreeUpgradeItem>("_TechTreeLabUpgradeName");
+            upgrade.itemID = 42;
+            upgrade.itemName = "_TechTreeLabUpgradeName";
+            upgrade.techTreeItemType = TechTreeItemType.Upgrade;
+            upgrade.techTreeCategory = TechTreeCategory.Exploration;
+            upgrade.techTreeTierNum = 1;
+            upgrade.techTreeRowNumber = 2;
+            upgrade.techTreeColumnNumber = 1;
+            upgrade.sciencePointCostToUnlock = 20;
+            upgrade.techTreeUpgradeType = TechTreeUpgradeType.BuildingEffectivness;
+            upgrade.techTreeUpgradeCategory = TechTreeUpgradeCategory.Percentage;
+            upgrade.buildingToUpgrade = BuildingTypesEnum.BasicResearchLab;
+            upgrade.upgradeMultiplier = 2;
+            Object.FindObjectOfType<TechTreeController>().techTreeSCManager.techTreeItems.Add(upgrade);
+            // The tech tree's description panel, which shows the clicked item.
+            MenuControllerTechTree techTreeMenu = Object.FindObjectOfType<MenuControllerTechTree>();
+            techTreeMenu.descriptionPanel = new GameObject("DescriptionPanel");
+            techTreeMenu.descriptionPanel.transform.SetParent(techTreeMenu.transform, false);
+            techTreeMenu.descriptionNameText = (UnityEngine.UI.Text)Wiring.Placeholder(typeof(UnityEngine.UI.Text), techTreeMenu.descriptionPanel.transform, "Name");
+            techTreeMenu.descriptionText = (UnityEngine.UI.Text)Wiring.Placeholder(typeof(UnityEngine.UI.Text), techTreeMenu.descriptionPanel.transform, "Description");
+            techTreeMenu.descriptionCostText = (UnityEngine.UI.Text)Wiring.Placeholder(typeof(UnityEngine.UI.Text), techTreeMenu.descriptionPanel.transform, "Cost");
+            techTreeMenu.descriptionStatusText = (UnityEngine.UI.Text)Wiring.Placeholder(typeof(UnityEngine.UI.Text), techTreeMenu.descriptionPanel.transform, "Status");
+            TierGroupInfo tier = techTreeMenu.tierGroupInfos[0];
+            TechTreeSlot slot = Scenes.Views<TechTreeSlot>(1, "Slot42", tier.transform)[0];
+            slot.tierNumber = 1;
+            slot.rowNumber = 2;
+            slot.columnNumber = 1;
+            tier.slotPositions.Add(slot);
+        }
+}
 }

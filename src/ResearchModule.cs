@@ -12,9 +12,23 @@ public class ResearchModule : MonoBehaviour, ISaveable, IBuildingFunctions
 
     /// <summary>
     /// Recomputed from the multipliers on every output read, so a loaded value holds only until the
-    /// next calculation.
+    /// next calculation. An upgrade multiplies it (UpgradeController, ObjectPlacement); the setter
+    /// keeps that factor in upgradeMultiplier, so the recalculation holds the upgrade.
     /// </summary>
-    [HideInInspector] public float maxSciencePerDay = 1;
+    public float maxSciencePerDay
+    {
+        get => maxScience;
+        set
+        {
+            if (maxScience > 0)
+            {
+                upgradeMultiplier *= value / maxScience;
+            }
+            maxScience = value;
+        }
+    }
+    [HideInInspector] [SerializeField] private float maxScience = 1;
+    [HideInInspector] [SerializeField] private float upgradeMultiplier = 1;
     [Header("Basic Variables")]
     [SerializeField] private float baseSciencePerDay;
     /// <summary>
@@ -134,7 +148,7 @@ public class ResearchModule : MonoBehaviour, ISaveable, IBuildingFunctions
         // too.
         if (buildingModule.FullyFunctional == false)
         {
-            maxSciencePerDay = 0;
+            maxScience = 0;
             return;
         }
 
@@ -163,7 +177,7 @@ public class ResearchModule : MonoBehaviour, ISaveable, IBuildingFunctions
         }
 
         //Calculates Final Output Equation 
-        maxSciencePerDay = baseSciencePerDay * totalMultiplier + attachmentFlatRate;
+        maxScience = (baseSciencePerDay * totalMultiplier + attachmentFlatRate) * upgradeMultiplier;
     }
 
     #endregion
@@ -339,7 +353,7 @@ public class ResearchModule : MonoBehaviour, ISaveable, IBuildingFunctions
     {
         SavableEntityData data = (SavableEntityData)loadData;
 
-        maxSciencePerDay = data.maxScienceProductionPerDay;
+        maxScience = data.maxScienceProductionPerDay;
 
         //Add To Tech Tree Manager
         SceneReferenceController.SR.techTreeController.allResearchAndDevelopmentBuildingModules.Add(buildingModule);

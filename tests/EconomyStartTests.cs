@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.IO;
 using Example;
 using UnityEngine;
@@ -35,6 +36,61 @@ public class EconomyStartTests
 
             Assert.False(menus.fullScreenPanelOpen);
             Assert.True(menus.gameObject.activeSelf);
+        }
+        finally
+        {
+            EngineHost.Reset();
+        }
+    }
+
+    /// <summary>Plays the lines as the start's stdin does: one line, then 30 frames.</summary>
+    static void Play(Host host, params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            host.Handle(line);
+            host.RunUntil(() => false, 30);
+        }
+    }
+
+    static BuildingModule Placed(BuildingTypesEnum type)
+    {
+        return SceneReferenceController.SR.buildingManager.buildingModules.FirstOrDefault(b => b.buildingType == type);
+    }
+
+    [Fact]
+    public void TheTechTreeFromTheHudResearchesTheLabUpgradeRefusesWhatItCannotPayAndALabPlacedAfterHoldsTheUpgrade()
+    {
+        try
+        {
+            Host host = NewGame();
+            TechTreeController techTree = SceneReferenceController.SR.techTreeController;
+            Assert.Equal(30f, techTree.TotalResearchData);
+            Play(host, "key Space", "press MenuControllerFullscreenMenus.OpenFullScreenPanels 1", "press MenuControllerTechTree.OnClickCategoryTab 4",
+                "press TechTreeUIObject[ItemNameString=_TechTreeLabUpgradeName].ActivateSelected true", "press MenuControllerTechTree.OnClickCategoryTab 2",
+                "press TechTreeUIObject[ItemNameString=_TechTreeFirstItemName].ActivateSelected true", "press TechTreeUIObject[ItemNameString=_TechTreeSecondItemName].ActivateSelected true");
+
+            Assert.True(SceneReferenceController.SR.menuController.menuControllerTechTree.techTreeCanvas.activeSelf);
+            Assert.True(techTree.isUpgradeUnlocked(42));
+            Assert.Equal(ItemState.Unlocked, techTree.allTechTreeItems.First(i => i.itemID == 0).itemState);
+            Assert.Equal(0f, techTree.TotalResearchData);
+            // The second item (50 points) is refused with the alert.
+            Assert.Equal(ItemState.Available, techTree.allTechTreeItems.First(i => i.itemID == 1).itemState);
+            string alerts = string.Empty;
+            foreach (NotificationUIItem alert in SceneReferenceController.SR.menuController.menuControllerAlerts.notificationContentParent.GetComponentsInChildren<NotificationUIItem>())
+            {
+                foreach (InventoryItem panel in (InventoryItem[])Example.GameAssets.GetField(alert, "outcomePanelInventories"))
+                {
+                    alerts += panel.textItemsTMP[1].text + "\n";
+                }
+            }
+            Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_NotEnoughSciencePointsText"), alerts);
+
+            Play(host, "press MenuControllerFullscreenMenus.CloseFullScreenPanels", "press BuildingSelectionBehaviour[buildingType=BasicResearchLab].SetSpawnBuilding",
+                "mouse 960 400", "key Mouse0", "key Mouse1");
+
+            // The lab placed after the upgrade holds it: its maximum (1 before any calculation) doubled.
+            Assert.Equal(2f, Placed(BuildingTypesEnum.BasicResearchLab).researchModule.maxSciencePerDay);
         }
         finally
         {

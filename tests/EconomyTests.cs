@@ -521,4 +521,27 @@ public class EconomyTests
         Assert.Equal(before + 5, sr.techTreeController.TotalResearchData);
         Assert.Equal((before + 5).ToString(), sr.menuController.menuControllerTechTree.currentSciencePointCountText.text);
     }
+
+    [Fact]
+    public void AResearchedLabUpgradeKeepsDoublingTheLabsScienceOnEveryRecalculation()
+    {
+        SceneReferenceController sr = Colony(typeof(TechTreeController), typeof(MenuControllerTechTree));
+        BuildingModule lab = Building("Research lab", BuildingTypesEnum.BasicResearchLab);
+        lab.ignoreEfficiency = true;
+        ResearchModule research = lab.gameObject.AddComponent<ResearchModule>();
+        research.buildingModule = lab;
+        TestWorld.Set(research, "baseSciencePerDay", 5f);
+        lab.researchModule = research;
+        sr.buildingManager.buildingModules.Add(lab);
+        lab.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
+        lab.CalculateBuildingSkillScore();
+        Assert.Equal(5, research.CurrentScienceOutput);
+
+        // The lab upgrade researched (building effectiveness, x2) multiplies every placed lab; each
+        // read of the output recalculates it from the base rate.
+        sr.upgradeController.SetAllCurrentPlacedBuildingUpgrades(BuildingTypesEnum.BasicResearchLab, 2, 42);
+
+        Assert.Equal(10, research.CurrentScienceOutput);
+        Assert.Equal(10f, research.maxSciencePerDay);
+    }
 }
