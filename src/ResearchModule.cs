@@ -99,8 +99,9 @@ public class ResearchModule : MonoBehaviour, ISaveable, IBuildingFunctions
         CalculateMaxSciencePerDay();
 
         // Rounds to the nearest whole unit, e.g. 7.5 max at the 0.6 band gives 4.5, which
-        // Mathf.Round takes to 4 (banker's rounding).
-        float maxScience = Mathf.Round(this.maxSciencePerDay * BuildingScoreMultiplier());
+        // Mathf.Round takes to 4 (banker's rounding). A building that is not fully functional
+        // produces nothing; its maximum stays, so an upgrade researched meanwhile multiplies it.
+        float maxScience = buildingModule.FullyFunctional ? Mathf.Round(this.maxSciencePerDay * BuildingScoreMultiplier()) : 0;
 
         CurrentScienceOutput = (int)maxScience;
     }
@@ -144,14 +145,6 @@ public class ResearchModule : MonoBehaviour, ISaveable, IBuildingFunctions
     /// </summary>
     public void CalculateMaxSciencePerDay()
     {
-        // A building that is not fully functional produces nothing, and the flat rate is dropped
-        // too.
-        if (buildingModule.FullyFunctional == false)
-        {
-            maxScience = 0;
-            return;
-        }
-
         //Applies the Module Multiplier, if it is at least 1
 
         float modMultiplier1 = 1;

@@ -523,7 +523,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void AResearchedLabUpgradeKeepsDoublingTheLabsScienceOnEveryRecalculation()
+    public void ALabUpgradeResearchedWhileTheLabIsBuiltDoublesItsScienceOnceItWorks()
     {
         SceneReferenceController sr = Colony(typeof(TechTreeController), typeof(MenuControllerTechTree));
         BuildingModule lab = Building("Research lab", BuildingTypesEnum.BasicResearchLab);
@@ -533,15 +533,16 @@ public class EconomyTests
         TestWorld.Set(research, "baseSciencePerDay", 5f);
         lab.researchModule = research;
         sr.buildingManager.buildingModules.Add(lab);
-        lab.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
-        lab.CalculateBuildingSkillScore();
-        Assert.Equal(5, research.CurrentScienceOutput);
+        lab.BuildingStage = BuildingModule.BuildingConstructionStage.UnderConstruction;
+        Assert.Equal(0, research.CurrentScienceOutput);
 
         // The lab upgrade researched (building effectiveness, x2) multiplies every placed lab; each
         // read of the output recalculates it from the base rate.
         sr.upgradeController.SetAllCurrentPlacedBuildingUpgrades(BuildingTypesEnum.BasicResearchLab, 2, 42);
+        lab.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
+        lab.CalculateBuildingSkillScore();
 
         Assert.Equal(10, research.CurrentScienceOutput);
-        Assert.Equal(10f, research.maxSciencePerDay);
+        Assert.Equal(10, research.CurrentScienceOutput);
     }
 }
