@@ -53,6 +53,20 @@ public class EconomyStartTests
         }
     }
 
+    /// <summary>The texts of the alerts shown.</summary>
+    static string Alerts()
+    {
+        string alerts = string.Empty;
+        foreach (NotificationUIItem alert in SceneReferenceController.SR.menuController.menuControllerAlerts.notificationContentParent.GetComponentsInChildren<NotificationUIItem>())
+        {
+            foreach (InventoryItem panel in (InventoryItem[])Example.GameAssets.GetField(alert, "outcomePanelInventories"))
+            {
+                alerts += panel.textItemsTMP[1].text + "\n";
+            }
+        }
+        return alerts;
+    }
+
     static BuildingModule Placed(BuildingTypesEnum type)
     {
         return SceneReferenceController.SR.buildingManager.buildingModules.FirstOrDefault(b => b.buildingType == type);
@@ -76,21 +90,38 @@ public class EconomyStartTests
             Assert.Equal(0f, techTree.TotalResearchData);
             // The second item (50 points) is refused with the alert.
             Assert.Equal(ItemState.Available, techTree.allTechTreeItems.First(i => i.itemID == 1).itemState);
-            string alerts = string.Empty;
-            foreach (NotificationUIItem alert in SceneReferenceController.SR.menuController.menuControllerAlerts.notificationContentParent.GetComponentsInChildren<NotificationUIItem>())
-            {
-                foreach (InventoryItem panel in (InventoryItem[])Example.GameAssets.GetField(alert, "outcomePanelInventories"))
-                {
-                    alerts += panel.textItemsTMP[1].text + "\n";
-                }
-            }
-            Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_NotEnoughSciencePointsText"), alerts);
+            Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_NotEnoughSciencePointsText"), Alerts());
 
             Play(host, "press MenuControllerFullscreenMenus.CloseFullScreenPanels", "press BuildingSelectionBehaviour[buildingType=BasicResearchLab].SetSpawnBuilding",
                 "mouse 960 400", "key Mouse0", "key Mouse1");
 
             // The lab placed after the upgrade holds it: its maximum (1 before any calculation) doubled.
             Assert.Equal(2f, Placed(BuildingTypesEnum.BasicResearchLab).researchModule.maxSciencePerDay);
+        }
+        finally
+        {
+            EngineHost.Reset();
+        }
+    }
+
+    [Fact]
+    public void AFuelStockpileBuiltFromTheBuildMenuIsPaidForAndRaisesTheFuelLimits()
+    {
+        try
+        {
+            Host host = NewGame();
+            ResourceController stock = SceneReferenceController.SR.resourceController;
+            Play(host, "key Space", "press BuildingSelectionBehaviour[buildingType=FuelStockpile].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
+            BuildingModule stockpile = Placed(BuildingTypesEnum.FuelStockpile);
+            Assert.Equal((300f, 300f, 350f), (stock.allResourcesMaxStorage[(int)ResourceType.Coal], stock.allResourcesMaxStorage[(int)ResourceType.Oil],
+                stock.allResourcesMaxStorage[(int)ResourceType.Iron]));
+
+            // The construction drone builds it.
+            Assert.True(host.RunUntil(() => stockpile.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 6000), "the stockpile is built");
+
+            Assert.Equal((90f, 75f), (stock.allResources[(int)ResourceType.Concrete], stock.allResources[(int)ResourceType.Steel]));
+            Assert.Equal((350f, 350f, 350f), (stock.allResourcesMaxStorage[(int)ResourceType.Coal], stock.allResourcesMaxStorage[(int)ResourceType.Oil],
+                stock.allResourcesMaxStorage[(int)ResourceType.Iron]));
         }
         finally
         {
