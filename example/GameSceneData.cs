@@ -686,6 +686,11 @@ namespace Example
             {
                 Wiring.Sized(slot, "images", 5);
                 Wiring.Sized(slot, "buttons", 2);
+                // Each button's image, which the slot colours.
+                foreach (UnityEngine.UI.Button button in (List<UnityEngine.UI.Button>)GameAssets.GetField(slot, "buttons"))
+                {
+                    button.image = button.gameObject.AddComponent<UnityEngine.UI.Image>();
+                }
                 Wiring.Sized(slot, "gameObjects", 3);
             }
         }
@@ -865,12 +870,22 @@ namespace Example
         }
 
         /// <summary>Issue 17's values: the research lab's daily science (5), the stockpiles' limit
-        /// increase (50), the tech tree's description panel, and a tech-tree upgrade in the exploration tab that doubles the research lab's
+        /// increase (50), the factory's submarines and the mining submarine's entry in its panel, the tech
+        /// tree's description panel, and a tech-tree upgrade in the exploration tab that doubles the research lab's
         /// output (the lab upgrade's id, 42), costing 20 science points.</summary>
         static void Issue17Data()
         {
             foreach (BuildingPrefab entry in GameAssets.Prefabs.buildings)
             {
+                // The factory's submarines (in SubmarineType order, as vehicleID indexes them) and
+                // the point they leave from.
+                VehicleManufacturingModule factory = entry.gameObject.GetComponent<VehicleManufacturingModule>();
+                if (factory != null)
+                {
+                    factory.droneTypes = GameAssets.Drones();
+                    factory.droneSpawnPoint = new GameObject("DroneSpawnPoint");
+                    factory.droneSpawnPoint.transform.SetParent(entry.gameObject.transform, false);
+                }
                 if (entry.gameObject.GetComponent<ResearchModule>() != null)
                 {
                     GameAssets.SetField(entry.gameObject.GetComponent<ResearchModule>(), "baseSciencePerDay", 5f);
@@ -880,6 +895,12 @@ namespace Example
                     entry.gameObject.GetComponent<StockpileModule>().storageIncrease = 50;
                 }
             }
+
+            // The factory panel's vehicle list: the mining submarine's entry.
+            MenuControllerClickableObject clickableMenu = Object.FindObjectOfType<MenuControllerClickableObject>();
+            VehicleSelectionBehaviour miningSub = Scenes.Views<VehicleSelectionBehaviour>(1, "MiningSubmarineEntry", clickableMenu.vehicleLayoutGroupPanel.transform)[0];
+            miningSub.vehicleID = (int)SubmarineType.MiningDrone;
+            miningSub.vehicleSelectionName = "_MiningDroneNameText";
 
             TechTreeUpgradeItem upgrade = GameAssets.Create<TechTreeUpgradeItem>("_TechTreeLabUpgradeName");
             upgrade.itemID = 42;

@@ -128,4 +128,57 @@ public class EconomyStartTests
             EngineHost.Reset();
         }
     }
+
+    [Fact]
+    public void ASubmarineAskedOfTheFactoryIsRefusedAtTheCapAndPaidForOnceTheDocksRaiseIt()
+    {
+        try
+        {
+            Host host = NewGame();
+            ControllableUnitManager units = SceneReferenceController.SR.controllableUnitManager;
+            Play(host, "key Space", "press BuildingSelectionBehaviour[buildingType=VehicleManufacturing].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1",
+                "mouse 960 420", "key Mouse0", "press VehicleSelectionBehaviour[vehicleID=0].SetSpawnVehicle");
+            // The factory is selected; the cap (2) is met by the two starting drones.
+            Assert.Equal(Placed(BuildingTypesEnum.VehicleManufacturing), SceneReferenceController.SR.menuController.menuControllerClickableObject.currentVehicleManufacturingBuilding);
+            Assert.Equal((2, 2), (units.controllableUnits.Count, units.CurrentMaxSubmarineAmount));
+            Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_SubCapacityMetAlertText"), Alerts());
+
+            Play(host, "press BuildingSelectionBehaviour[buildingType=Docks].SetSpawnBuilding", "mouse 1100 450", "key Mouse0", "key Mouse1");
+            BuildingModule docks = Placed(BuildingTypesEnum.Docks);
+            Assert.True(host.RunUntil(() => docks.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 9000), "the docks are built");
+            Assert.Equal(4, units.CurrentMaxSubmarineAmount);
+            ResourceController stock = SceneReferenceController.SR.resourceController;
+            float[] before = stock.allResources.ToArray();
+            Play(host, "press VehicleSelectionBehaviour[vehicleID=0].SetSpawnVehicle");
+
+            // Below the cap now: the mining submarine's 5 copper and 20 steel are paid and the factory
+            // starts it (it builds while the factory works: powered and crewed).
+            Assert.Equal((before[(int)ResourceType.Copper] - 5, before[(int)ResourceType.Steel] - 20), (stock.allResources[(int)ResourceType.Copper], stock.allResources[(int)ResourceType.Steel]));
+            Assert.True(Placed(BuildingTypesEnum.VehicleManufacturing).vehicleManufacturingModule.isProducing);
+        }
+        finally
+        {
+            EngineHost.Reset();
+        }
+    }
+
+    [Fact]
+    public void ABeaconAskedOfASonarTowerUnderConstructionIsRefused()
+    {
+        try
+        {
+            Host host = NewGame();
+            Play(host, "key Space", "press BuildingSelectionBehaviour[buildingType=SonarTower].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1",
+                "mouse 960 420", "key Mouse0", "press MenuControllerClickableObject.OnClickLaunchSonarBeacon 0");
+            // The tower (selected, still waiting for its construction) launches nothing.
+            Assert.NotEqual(BuildingModule.BuildingConstructionStage.ConstructionComplete, Placed(BuildingTypesEnum.SonarTower).BuildingStage);
+            Assert.Null(Placed(BuildingTypesEnum.SonarBeacon));
+            Assert.Equal(ObjectToPlaceState.NoPlacement, SceneReferenceController.SR.objectPlacement.ObjectToPlaceState);
+            Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_AlertSonarTowerNotFullyFunctional"), Alerts());
+        }
+        finally
+        {
+            EngineHost.Reset();
+        }
+    }
 }
