@@ -181,4 +181,26 @@ public class EconomyStartTests
             EngineHost.Reset();
         }
     }
+
+    [Fact]
+    public void TheHubsPanelPowerToggleTurnsItOffAndOn()
+    {
+        try
+        {
+            Host host = NewGame();
+            BuildingModule hub = SceneReferenceController.SR.buildingManager.centralHubModule;
+            Play(host, "key Space", "mouse 1000 640", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false");
+            Assert.Same(hub, SceneReferenceController.SR.menuController.menuControllerClickableObject.currentBuildingModule);
+            Assert.True(hub.buildingManuallyPoweredDown);
+            Assert.False(hub.FullyFunctional);
+
+            Play(host, "press MenuControllerClickableObject.OnClickPowerToggle true");
+            Assert.False(hub.buildingManuallyPoweredDown);
+            Assert.True(hub.FullyFunctional);
+        }
+        finally
+        {
+            EngineHost.Reset();
+        }
+    }
 }
