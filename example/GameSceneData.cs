@@ -195,6 +195,7 @@ namespace Example
             Events();
             Issue19Data();
             Issue18Data();
+            Issue17Data();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -688,6 +689,11 @@ namespace Example
             {
                 Wiring.Sized(slot, "images", 5);
                 Wiring.Sized(slot, "buttons", 2);
+                // Each button's image, which the slot colours.
+                foreach (UnityEngine.UI.Button button in (List<UnityEngine.UI.Button>)GameAssets.GetField(slot, "buttons"))
+                {
+                    button.image = button.gameObject.AddComponent<UnityEngine.UI.Image>();
+                }
                 Wiring.Sized(slot, "gameObjects", 3);
             }
         }
@@ -900,8 +906,7 @@ namespace Example
         }
 
         /// <summary>Crew life, relations and the crew list (issue 18): the external crew list's row, its
-        /// button named for the click that assigns its crew member, the building panel's slot buttons named
-        /// (the add button with its image);
+        /// button named for the click that assigns its crew member, the building panel's slot buttons named;
         /// the emergent event's decision also
         /// costs 50 crew relations; the events the console's `event` command finds by name; the
         /// last-ditch event, its texts and one task per demand; crew relations at their base value.</summary>
@@ -921,8 +926,6 @@ namespace Example
             {
                 crewSlot.buttons[0].gameObject.name = "AddCrew" + slot;
                 crewSlot.buttons[1].gameObject.name = "RemoveCrew" + slot;
-                // The add button takes the slot's colour on its image.
-                crewSlot.buttons[0].image = crewSlot.buttons[0].gameObject.AddComponent<UnityEngine.UI.Image>();
                 slot++;
             }
 
@@ -970,6 +973,69 @@ namespace Example
             CrewRelationsManager relations = Object.FindObjectOfType<CrewRelationsManager>();
             relations.currentCrewRelationValue = relations.baseCrewRelationValue;
             relations.currentDisplayCrewRelationValue = relations.baseCrewRelationValue;
+        }
+
+        /// <summary>Issue 17's values: the research lab's daily science (5), the stockpiles' limit
+        /// increase (50), the factory's submarines and the mining submarine's entry in its panel, the tech
+        /// tree's description panel, and a tech-tree upgrade in the exploration tab that doubles the research lab's
+        /// output (the lab upgrade's id, 42), costing 20 science points.</summary>
+        static void Issue17Data()
+        {
+            foreach (BuildingPrefab entry in GameAssets.Prefabs.buildings)
+            {
+                // The factory's submarines (in SubmarineType order, as vehicleID indexes them) and
+                // the point they leave from.
+                VehicleManufacturingModule factory = entry.gameObject.GetComponent<VehicleManufacturingModule>();
+                if (factory != null)
+                {
+                    factory.droneTypes = GameAssets.Drones();
+                    factory.droneSpawnPoint = new GameObject("DroneSpawnPoint");
+                    factory.droneSpawnPoint.transform.SetParent(entry.gameObject.transform, false);
+                }
+                if (entry.gameObject.GetComponent<ResearchModule>() != null)
+                {
+                    GameAssets.SetField(entry.gameObject.GetComponent<ResearchModule>(), "baseSciencePerDay", 5f);
+                }
+                if (entry.gameObject.GetComponent<StockpileModule>() != null)
+                {
+                    entry.gameObject.GetComponent<StockpileModule>().storageIncrease = 50;
+                }
+            }
+
+            // The factory panel's vehicle list: the mining submarine's entry.
+            MenuControllerClickableObject clickableMenu = Object.FindObjectOfType<MenuControllerClickableObject>();
+            VehicleSelectionBehaviour miningSub = Scenes.Views<VehicleSelectionBehaviour>(1, "MiningSubmarineEntry", clickableMenu.vehicleLayoutGroupPanel.transform)[0];
+            miningSub.vehicleID = (int)SubmarineType.MiningDrone;
+            miningSub.vehicleSelectionName = "_MiningDroneNameText";
+
+            TechTreeUpgradeItem upgrade = GameAssets.Create<TechTreeUpgradeItem>("_TechTreeLabUpgradeName");
+            upgrade.itemID = 42;
+            upgrade.itemName = "_TechTreeLabUpgradeName";
+            upgrade.techTreeItemType = TechTreeItemType.Upgrade;
+            upgrade.techTreeCategory = TechTreeCategory.Exploration;
+            upgrade.techTreeTierNum = 1;
+            upgrade.techTreeRowNumber = 2;
+            upgrade.techTreeColumnNumber = 1;
+            upgrade.sciencePointCostToUnlock = 20;
+            upgrade.techTreeUpgradeType = TechTreeUpgradeType.BuildingEffectivness;
+            upgrade.techTreeUpgradeCategory = TechTreeUpgradeCategory.Percentage;
+            upgrade.buildingToUpgrade = BuildingTypesEnum.BasicResearchLab;
+            upgrade.upgradeMultiplier = 2;
+            Object.FindObjectOfType<TechTreeController>().techTreeSCManager.techTreeItems.Add(upgrade);
+            // The tech tree's description panel, which shows the clicked item.
+            MenuControllerTechTree techTreeMenu = Object.FindObjectOfType<MenuControllerTechTree>();
+            techTreeMenu.descriptionPanel = new GameObject("DescriptionPanel");
+            techTreeMenu.descriptionPanel.transform.SetParent(techTreeMenu.transform, false);
+            techTreeMenu.descriptionNameText = (UnityEngine.UI.Text)Wiring.Placeholder(typeof(UnityEngine.UI.Text), techTreeMenu.descriptionPanel.transform, "Name");
+            techTreeMenu.descriptionText = (UnityEngine.UI.Text)Wiring.Placeholder(typeof(UnityEngine.UI.Text), techTreeMenu.descriptionPanel.transform, "Description");
+            techTreeMenu.descriptionCostText = (UnityEngine.UI.Text)Wiring.Placeholder(typeof(UnityEngine.UI.Text), techTreeMenu.descriptionPanel.transform, "Cost");
+            techTreeMenu.descriptionStatusText = (UnityEngine.UI.Text)Wiring.Placeholder(typeof(UnityEngine.UI.Text), techTreeMenu.descriptionPanel.transform, "Status");
+            TierGroupInfo tier = techTreeMenu.tierGroupInfos[0];
+            TechTreeSlot slot = Scenes.Views<TechTreeSlot>(1, "Slot42", tier.transform)[0];
+            slot.tierNumber = 1;
+            slot.rowNumber = 2;
+            slot.columnNumber = 1;
+            tier.slotPositions.Add(slot);
         }
     }
 }
