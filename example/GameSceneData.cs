@@ -193,6 +193,7 @@ namespace Example
             Tutorials();
             Threat();
             Events();
+            Issue20Data(scene);
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -451,8 +452,8 @@ namespace Example
         }
 
         /// <summary>A SavableEntity on each of the scene's managers that saves its data, under the
-        /// manager's name: the crew and event managers load after the objects they refer to, the
-        /// terrain generator with the terrain, the rest first.</summary>
+        /// manager's name: the crew and event managers load after the objects they refer to, the rest
+        /// (the terrain generator too: the Terrain pass loads only spawned objects) first.</summary>
         static void SavableManagers(Transform scene)
         {
             for (int i = 0; i < scene.childCount; i++)
@@ -467,7 +468,6 @@ namespace Example
                 entity.isReadyToSave = true;
                 entity.savableType = manager.GetComponent<CrewManager>() != null ? SavableType.CrewManager
                     : manager.GetComponent<EventManager>() != null ? SavableType.EventManager
-                    : manager.GetComponent<TerrainGenerator3>() != null ? SavableType.Terrain
                     : SavableType.Preinstantiated;
             }
         }
@@ -861,6 +861,70 @@ namespace Example
                 parents.Add(go.transform);
             }
             return parents;
+        }
+
+        /// <summary>Issue 20: the deposits, points of interest, habitats and biome markers a game places
+        /// are saved (their prefabs ready to save; the biome marker one prefab of the list, loaded with
+        /// the resources after the terrain); the pause menu's speed buttons (pause, 1x, 2x, 3x).</summary>
+        static void Issue20Data(Transform scene)
+        {
+            // The habitat prefab is made when the world's data first names it.
+            GameAssets.HabitatPrefab.GetComponent<SavableEntity>().isReadyToSave = true;
+            foreach (GameObject prefab in GameAssets.Prefabs.allPrefabs)
+            {
+                SavableEntity savable = prefab.GetComponent<SavableEntity>();
+                if (savable != null && savable.savableType == SavableType.Resource)
+                {
+                    savable.isReadyToSave = true;
+                }
+            }
+            BiomeController biomes = Object.FindObjectOfType<BiomeController>();
+            GameObject marker = (GameObject)GameAssets.GetField(biomes, "newBiomeExpeditionDestinationGameobject");
+            GameObject listed = GameAssets.Prefabs.allPrefabs.Find(p => p.name == marker.name);
+            if (listed == null)
+            {
+                SavableEntity savable = marker.GetComponent<SavableEntity>();
+                savable.isReadyToSave = true;
+                savable.savableType = SavableType.Resource;
+                GameAssets.SetField(savable, "prefabID", GameAssets.Prefabs.allPrefabs.Count.ToString());
+                GameAssets.Prefabs.allPrefabs.Add(marker);
+                listed = marker;
+            }
+            GameAssets.SetField(biomes, "newBiomeExpeditionDestinationGameobject", listed);
+
+            MenuControllerPause pause = Object.FindObjectOfType<MenuControllerPause>();
+            int[] speeds = { 0, 1, 2, 4 };
+            for (int i = 0; i < speeds.Length; i++)
+            {
+                int speed = speeds[i];
+                UnityEngine.UI.Button button = Scenes.Add<UnityEngine.UI.Button>("SpeedButton" + i, pause.transform);
+                button.onClick.AddListener(() => pause.SetSpeed(speed));
+                Scenes.WiredButtons.Add(button.name);
+            }
+        }
+
+        /// <summary>Issue 20, the persistent controller: the key bindings tab's row for the pause action
+        /// (RebindUIObject, rebound with its DoRebind, kept with the tab's confirm) and a language button
+        /// for each language of the localization sheet (English), and the settings' Back button.</summary>
+        public static void Issue20Persistent(GameObject root)
+        {
+            SettingsManager settings = root.GetComponentInChildren<SettingsManager>(true);
+            RebindController rebindController = root.GetComponentInChildren<RebindController>(true);
+            RebindUIObject row = Scenes.Add<RebindUIObject>("PauseBinding", settings.fullscreenSettingsMenus[2].transform);
+            row.actionName = "Pause";
+            row.rebindController = rebindController;
+            row.bindingText = row.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+            rebindController.rebindObjects = new List<RebindUIObject> { row };
+
+            // The buttons call the live objects (a closure over the prefab's would not follow
+            // Instantiate): SetLocalization (the texts, and the game's menus refreshed); Back closes
+            // the settings and shows the menu's buttons again.
+            UnityEngine.UI.Button english = Scenes.Add<UnityEngine.UI.Button>("English", settings.transform);
+            english.onClick.AddListener(() => Object.FindObjectOfType<Assets.SimpleLocalization.SetLocalizationLanguage>().SetLocalization("English"));
+            Scenes.WiredButtons.Add(english.name);
+            UnityEngine.UI.Button back = Scenes.Add<UnityEngine.UI.Button>("Back", settings.transform.parent);
+            back.onClick.AddListener(() => Object.FindObjectOfType<MenuControllerGameStart>().CloseSecondaryMenus());
+            Scenes.WiredButtons.Add(back.name);
         }
     }
 }

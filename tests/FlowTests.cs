@@ -238,22 +238,40 @@ public class FlowTests
     }
 
     [Fact]
-    public void ALanguageWithoutTranslationsShowsTheEnglishTextsInTheGame()
+    public void AnUnknownLanguageIsRefusedAndTheEnglishButtonBringsTheTextsBack()
     {
         Host host = Start();
         NewGame(host);
-        string day = LocalizationManager.Localize("_Day");
+        string exceptions = string.Empty;
+        Application.LogCallback onLog = (message, stack, type) =>
+        {
+            if (type == LogType.Exception)
+            {
+                exceptions += message + "\n";
+            }
+        };
+        Application.logMessageReceived += onLog;
         PersistantController persistantController = SceneReferenceController.SR.persistantController;
         try
         {
-            persistantController.GetComponent<SetLocalizationLanguage>().SetLocalization("French");
-            Assert.True(persistantController.advisorLanguageUpdated, "the in-game texts were told to refresh");
-            Assert.Equal("French", persistantController.selectedLanguage);
+            host.Handle("key Escape");
             host.StepFrame();
-            Assert.Equal(day, LocalizationManager.Localize("_Day"));
+            host.Handle("click Settings");
+            host.RunUntil(() => !host.Busy, 60);
+            host.Handle("press SetLocalizationLanguage.SetLocalization Klingon");
+            Assert.Contains("Language not found: Klingon", exceptions);
+            Assert.Equal("English", persistantController.selectedLanguage);
+
+            // The sheet's one language, chosen in the game: its texts come back, and the game's menus
+            // are the ones a change refreshes.
+            host.Handle("click English");
+            Assert.False(host.Busy, "the settings show the English button");
+            Assert.Equal("Day", LocalizationManager.Localize("_Day"));
+            Assert.Same(SceneReferenceController.SR.menuController, persistantController.menuControllerGameStart.menuController);
         }
         finally
         {
+            Application.logMessageReceived -= onLog;
             LocalizationManager.Language = "English";
             EngineHost.Reset();
         }

@@ -8,8 +8,7 @@ namespace Assets.SimpleLocalization
 {
     /// <summary>
     /// Translations keyed by language, then by key. Sheets are CSV: the first row is
-    /// "Key,Language1,Language2,...", each following row a key and its translations; a missing or
-    /// empty translation is the English one.
+    /// "Key,Language1,Language2,...", each following row a key and its translations.
     /// </summary>
     public static class LocalizationManager
     {
@@ -70,8 +69,6 @@ namespace Assets.SimpleLocalization
                     dictionary.Add(lang, new Dictionary<string, string>());
                 }
             }
-            // A missing or empty translation stands as the English text.
-            int english = languages.IndexOf("English");
             for (int r = 1; r < rows.Count; r++)
             {
                 List<string> columns = rows[r];
@@ -83,10 +80,6 @@ namespace Assets.SimpleLocalization
                 for (int j = 0; j < languages.Count; j++)
                 {
                     string value = j + 1 < columns.Count ? columns[j + 1] : string.Empty;
-                    if (value.Length == 0 && english >= 0 && english + 1 < columns.Count)
-                    {
-                        value = columns[english + 1];
-                    }
                     if (dictionary[languages[j]].ContainsKey(key))
                     {
                         throw new ArgumentException("Duplicated key `" + key + "` in `" + Path.GetFileName(name) + "`.");
