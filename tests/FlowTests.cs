@@ -137,6 +137,61 @@ public class FlowTests
     }
 
     [Fact]
+    public void AQuickSaveContinuedFromTheMenuRestoresTheColony()
+    {
+        Host host = Start();
+        host.Handle("click Continue");
+        Assert.False(host.RunUntil(() => Object.FindObjectOfType<GameController>() != null, 60), "Continue with no save stays on the menu");
+        NewGame(host);
+        foreach (string line in new[] { "press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1" })
+        {
+            host.Handle(line);
+            host.RunUntil(() => false, 30);
+        }
+        host.RunUntil(() => false, 300);
+        SceneReferenceController sr = SceneReferenceController.SR;
+        int buildings = Object.FindObjectsOfType<BuildingModule>().Length;
+        Assert.True(buildings > 1, "the light was placed");
+        int day = sr.dayCycleController.CurrentNumberedDay;
+        double clock = sr.dayCycleController.currentTimeDouble;
+        List<string> crew = new List<string>();
+        foreach (Crew member in sr.crewManager.allCrew)
+        {
+            crew.Add(member.crewFirstName + " " + member.crewLastName);
+        }
+        List<float> stock = new List<float>(sr.resourceController.allResources);
+        float seed = Field<float>(Object.FindObjectOfType<TerrainGenerator3>(), "seedX");
+        int deposits = Object.FindObjectsOfType<Resource>().Length;
+
+        Key(host, "F5");
+        host.Handle("key Escape");
+        host.Handle("click ExitToMenu");
+        Assert.True(host.RunUntil(() => Object.FindObjectOfType<GameController>() == null, 300), "back on the menu");
+        host.Handle("click Continue");
+        Assert.True(host.RunUntil(() =>
+        {
+            GameController game = Object.FindObjectOfType<GameController>();
+            return game != null && game.isGameLoopReady;
+        }, 300), "the quick save loads");
+
+        sr = SceneReferenceController.SR;
+        Assert.True(sr.persistantController.isLoadedGame);
+        Assert.Equal(day, sr.dayCycleController.CurrentNumberedDay);
+        Assert.Equal(clock, sr.dayCycleController.currentTimeDouble, 0);
+        List<string> loadedCrew = new List<string>();
+        foreach (Crew member in sr.crewManager.allCrew)
+        {
+            loadedCrew.Add(member.crewFirstName + " " + member.crewLastName);
+        }
+        Assert.Equal(crew, loadedCrew);
+        Assert.Equal(buildings, Object.FindObjectsOfType<BuildingModule>().Length);
+        Assert.Equal(stock, new List<float>(sr.resourceController.allResources));
+        Assert.Equal(seed, Field<float>(Object.FindObjectOfType<TerrainGenerator3>(), "seedX"));
+        Assert.Equal(deposits, Object.FindObjectsOfType<Resource>().Length);
+        EngineHost.Reset();
+    }
+
+    [Fact]
     public void ASaveThatFailsIsLoggedAndShowsTheSaveErrorPanel()
     {
         Host host = Start();
