@@ -865,7 +865,7 @@ namespace Example
 
         /// <summary>Issue 20: the deposits, points of interest, habitats and biome markers a game places
         /// are saved (their prefabs ready to save; the biome marker one prefab of the list, loaded with
-        /// the resources after the terrain); the pause menu's speed buttons (pause, 1x, 2x, 3x).</summary>
+        /// the resources after the terrain); the camera's orbit, pitch and zoom; the pause menu's speed buttons (pause, 1x, 2x, 3x).</summary>
         static void Issue20Data(Transform scene)
         {
             // The habitat prefab is made when the world's data first names it.
@@ -891,6 +891,16 @@ namespace Example
                 listed = marker;
             }
             GameAssets.SetField(biomes, "newBiomeExpeditionDestinationGameobject", listed);
+
+            // The camera turns 90 degrees a second, between 10 and 80 degrees above the hub, and
+            // zooms 10 units a notch, 20 to 400 units from it.
+            CameraMovement cameraMovement = Object.FindObjectOfType<CameraMovement>();
+            cameraMovement.orbitSpeed = 90;
+            cameraMovement.minPitch = 10;
+            cameraMovement.maxPitch = 80;
+            cameraMovement.zoomSpeed = 10;
+            cameraMovement.minZoomDistance = 20;
+            cameraMovement.maxZoomDistance = 400;
 
             MenuControllerPause pause = Object.FindObjectOfType<MenuControllerPause>();
             int[] speeds = { 0, 1, 2, 4 };

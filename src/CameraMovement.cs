@@ -4,7 +4,8 @@ using UnityEngine;
 /// Moves the camera rig with the movement input, across the ground in the direction the rig faces.
 /// Holding shift raises the speed multiplier to maxShiftMult (set by InputController); moving
 /// stops the camera following an object. The orbit and pitch keys, or the mouse while its middle
-/// button is held, turn the rig around the orbit target, and the wheel zooms towards it.
+/// button is held, turn the rig around the orbit target and tilt the camera under it, and the
+/// wheel zooms the camera towards the target.
 /// </summary>
 public class CameraMovement : MonoBehaviour
 {
@@ -79,10 +80,12 @@ public class CameraMovement : MonoBehaviour
         float step = orbitSpeed * Time.unscaledDeltaTime;
         rig.RotateAround(target, Vector3.up, turn.x * inputController.invertOrbitXMultiplyer * step);
 
-        Vector3 offset = rig.position - target;
+        // The camera sits under the rig, away from the target: it is the one that tilts.
+        Transform eye = cameraController.transform;
+        Vector3 offset = eye.position - target;
         float pitch = Mathf.Asin(Mathf.Clamp(offset.normalized.y, -1f, 1f)) * Mathf.Rad2Deg;
         float newPitch = Mathf.Clamp(pitch + turn.y * inputController.invertOrbitYMultiplyer * step, minPitch, maxPitch);
-        rig.RotateAround(target, Vector3.Cross(offset, Vector3.up).normalized, newPitch - pitch);
+        eye.RotateAround(target, Vector3.Cross(offset, Vector3.up).normalized, newPitch - pitch);
     }
 
     /// <summary>
@@ -96,10 +99,10 @@ public class CameraMovement : MonoBehaviour
             return;
         }
 
-        Transform rig = cameraController.cameraParent.transform;
+        Transform eye = cameraController.transform;
         Vector3 target = cameraController.cameraOrbitTarget.transform.position;
-        Vector3 offset = rig.position - target;
+        Vector3 offset = eye.position - target;
         float distance = Mathf.Clamp(offset.magnitude - scroll * zoomSpeed, minZoomDistance, maxZoomDistance);
-        rig.position = target + offset.normalized * distance;
+        eye.position = target + offset.normalized * distance;
     }
 }
