@@ -908,7 +908,9 @@ namespace Example
             {
                 int speed = speeds[i];
                 UnityEngine.UI.Button button = Scenes.Add<UnityEngine.UI.Button>("SpeedButton" + i, pause.transform);
+                // Two persistent calls: the speed, then its highlight.
                 button.onClick.AddListener(() => pause.SetSpeed(speed));
+                button.onClick.AddListener(pause.CheckTimeHighlight);
                 Scenes.WiredButtons.Add(button.name);
             }
         }

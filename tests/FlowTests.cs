@@ -101,13 +101,17 @@ public class FlowTests
         Key(host, "Space");
         Assert.Equal(0f, Time.timeScale);
 
-        // A speed button of the pause menu: SetSpeed, then CheckTimeHighlight.
-        MenuControllerPause pause = SceneReferenceController.SR.menuController.menuControllerPause;
-        pause.SetSpeed(1);
-        pause.CheckTimeHighlight();
-        List<GameObject> highlights = Field<List<GameObject>>(pause, "buttonSelectedList");
+        // The pause menu's speed buttons: SetSpeed, then CheckTimeHighlight; one that is not there
+        // is refused.
+        Key(host, "Escape");
+        host.Handle("click SpeedButton1");
+        Assert.False(host.Busy, "the pause menu shows its speed buttons");
+        Assert.Equal(1, SceneReferenceController.SR.timeController.currentTimeSpeed);
+        List<GameObject> highlights = Field<List<GameObject>>(SceneReferenceController.SR.menuController.menuControllerPause, "buttonSelectedList");
         Assert.True(highlights[1].activeSelf);
         Assert.False(highlights[0].activeSelf);
+        host.Handle("click SpeedButton9");
+        Assert.True(host.Busy);
         EngineHost.Reset();
     }
 
@@ -226,68 +230,43 @@ public class FlowTests
     public void ChangedSettingsAreReadBackOnTheNextStart()
     {
         Host host = Start();
-        SettingsManager settings = Object.FindObjectOfType<PersistantController>().settingsManager;
-        settings.SetMusicVolume(0.25f);
-        settings.OnClickConfirmSettingsChanged();
-        string dataPath = Application.persistentDataPath;
-        Assert.True(File.Exists(dataPath + "/settings.gd"));
+        foreach (string line in new[] { "click Settings", "set musicVolumeSlider 0.25", "press SettingsManager.OnClickConfirmSettingsChanged", "click Back" })
+        {
+            host.Handle(line);
+        }
+        Assert.True(File.Exists(Application.persistentDataPath + "/settings.gd"));
+        Assert.True(Host.ButtonNames().Contains("NewGame"), "Back shows the menu again");
 
         host = new Host(new HostOptions());
         host.Start();
         host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300);
-        settings = Object.FindObjectOfType<PersistantController>().settingsManager;
+        SettingsManager settings = Object.FindObjectOfType<PersistantController>().settingsManager;
         Assert.Equal(0.25f, settings.settingsConfig.musicVolumeFloat);
         EngineHost.Reset();
-    }
-
-    /// <summary>
-    /// The persistent controller's rebind controller with the settings' key binding row for an
-    /// action, the row under the settings panel (shown or not), as a scene holds them before it wakes.
-    /// </summary>
-    private static RebindUIObject KeyBindingRow(string actionName, bool settingsShown)
-    {
-        GameObject persistent = new GameObject("PersistantController");
-        persistent.SetActive(false);
-        PersistantController persistantController = persistent.AddComponent<PersistantController>();
-        persistantController.settingsManager = persistent.AddComponent<SettingsManager>();
-        persistantController.settingsManager.persistantController = persistantController;
-        RebindController rebindController = persistent.AddComponent<RebindController>();
-        Wiring.ApplySerializerDefaults(rebindController);
-        rebindController.persistantController = persistantController;
-        persistantController.rebindController = rebindController;
-
-        GameObject rowObject = new GameObject(actionName + "Binding");
-        rowObject.SetActive(false);
-        RebindUIObject row = rowObject.AddComponent<RebindUIObject>();
-        row.actionName = actionName;
-        row.rebindController = rebindController;
-        row.bindingText = rowObject.AddComponent<TMPro.TextMeshProUGUI>();
-        rebindController.rebindObjects.Add(row);
-        persistent.SetActive(true);
-        rowObject.SetActive(settingsShown);
-        return row;
     }
 
     [Fact]
     public void AReboundKeyStillWorksAfterARestart()
     {
-        TestWorld.Reset();
-        RebindController.inputManager = null;
-        RebindUIObject row = KeyBindingRow("Pause", true);
-        row.DoRebind();
-        InputSystemHost.Tap("<Keyboard>/f1");
-        row.rebindController.persistantController.settingsManager.OnClickConfirmRebindingsChanged();
+        Host host = Start();
+        foreach (string line in new[] { "click Settings", "press SettingsManager.OnClickKeyBindingsTab 2", "press RebindUIObject[actionName=Pause].DoRebind", "key F1" })
+        {
+            host.Handle(line);
+            host.StepFrame();
+        }
+        host.Handle("press SettingsManager.OnClickConfirmRebindingsChanged");
 
-        // The next start: a new input manager and a new settings panel, the settings not yet opened.
-        EngineHost.Reset();
+        // The next start: a new input manager, the settings not opened; F1 pauses, Escape does not.
         RebindController.inputManager = null;
-        KeyBindingRow("Pause", false);
-        Assert.Equal("<Keyboard>/f1", RebindController.inputManager.PlayerControls.Pause.bindings[0].effectivePath);
-        int paused = 0;
-        RebindController.inputManager.PlayerControls.Pause.performed += context => paused++;
-        RebindController.inputManager.PlayerControls.Enable();
-        InputSystemHost.Tap("<Keyboard>/f1");
-        Assert.Equal(1, paused);
+        host = new Host(new HostOptions());
+        host.Start();
+        host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300);
+        NewGame(host);
+        MenuControllerGameStart menu = SceneReferenceController.SR.menuControllerGameStart;
+        Key(host, "Escape");
+        Assert.False(menu.gamePaused, "Escape no longer pauses");
+        Key(host, "F1");
+        Assert.True(menu.gamePaused, "F1 pauses");
         RebindController.inputManager = null;
         EngineHost.Reset();
     }
@@ -350,6 +329,34 @@ public class FlowTests
     }
 
     [Fact]
+    public void EveryConsoleCommandAndLuaModeRunFromTheConsole()
+    {
+        Host host = Start();
+        NewGame(host);
+        SceneReferenceController sr = SceneReferenceController.SR;
+        Key(host, "BackQuote");
+        int buildings = Object.FindObjectsOfType<BuildingModule>().Length;
+        bool events = sr.eventManager.emergentEventsActive;
+        bool uiPostProcessing = Field<GameObject>(sr.menuController, "uiPostProcessing").activeSelf;
+        int animals = sr.wildlifeManager.allAnimals.Count;
+        foreach (string line in new[] { "spawnnumberofbuildings 2", "toggleemergentevents", "toggleuipp", "unlockallbuildings", "spawnspecificfish anglerfish", "spawnexpedition resource 1", "flyaway 3", "lua", "print(6 * 7)", "lua off" })
+        {
+            host.Handle(line);
+            host.StepFrame();
+        }
+        Assert.Equal(buildings + 2, Object.FindObjectsOfType<BuildingModule>().Length);
+        Assert.NotEqual(events, sr.eventManager.emergentEventsActive);
+        Assert.NotEqual(uiPostProcessing, Field<GameObject>(sr.menuController, "uiPostProcessing").activeSelf);
+        Assert.All(sr.techTreeController.allTechTreeItems, item => Assert.Equal(ItemState.Unlocked, item.itemState));
+        Assert.True(sr.wildlifeManager.allAnimals.Count > animals, "a fish came");
+        List<string> shown = Field<List<PreviousConsoleCommandBehviour>>(DeveloperConsoleBehaviour.DC, "previousCommandBehaviours").ConvertAll(entry => entry.previousCommandText.text);
+        Assert.Contains("flyaway 3", shown);
+        Assert.Contains("42", shown);
+        Assert.Equal("Lua console off, now accepting standard console commands", shown[0]);
+        EngineHost.Reset();
+    }
+
+    [Fact]
     public void WithoutDeveloperModeTheConsoleStaysShut()
     {
         Host host = Start(new HostOptions { DeveloperMode = false });
@@ -365,39 +372,34 @@ public class FlowTests
         Host host = Start();
         NewGame(host);
         CameraController camera = SceneReferenceController.SR.cameraController;
-        CameraMovement movement = camera.cameraMovmentTemp;
-        // The rig's inspector values: 90 degrees a second, 10 to 80 degrees up, 5 to 100 away.
-        movement.orbitSpeed = 90f;
-        movement.minPitch = 10f;
-        movement.maxPitch = 80f;
-        movement.zoomSpeed = 1f;
-        movement.minZoomDistance = 5f;
-        movement.maxZoomDistance = 100f;
-        Transform rig = camera.cameraParent.transform;
         Vector3 target = camera.cameraOrbitTarget.transform.position;
-        rig.position = target + new Vector3(0f, 30f, -40f);
+        Transform eye = camera.transform;
+        float distance = Vector3.Distance(eye.position, target);
+        float height = eye.position.y - target.y;
+        Vector3 start = eye.position;
 
         Key(host, "Q");
-        Assert.Equal(30f, rig.position.y - target.y, 3);
-        Assert.NotEqual(0f, rig.position.x - target.x);
-        Assert.Equal(50f, Vector3.Distance(rig.position, target), 3);
-
+        Assert.Equal(height, eye.position.y - target.y, 2);
+        Assert.NotEqual(start.x, eye.position.x);
         Key(host, "PageUp");
-        Assert.True(rig.position.y - target.y > 30f, "pitched up");
-
-        InputSystemHost.SetValue("<Mouse>/scroll", new Vector2(0f, 10f));
+        Assert.True(eye.position.y - target.y > height, "pitched up");
+        Assert.Equal(distance, Vector3.Distance(eye.position, target), 2);
+        host.Handle("scroll 5");
         host.StepFrame();
-        InputSystemHost.Release("<Mouse>/scroll");
-        Assert.Equal(40f, Vector3.Distance(rig.position, target), 3);
+        Assert.Equal(distance - 50f, Vector3.Distance(eye.position, target), 2);
+        Key(host, "W");
+        Assert.NotEqual(target, camera.cameraOrbitTarget.transform.position);
 
-        // The photo-mode camera is off until photo mode starts.
-        SceneReferenceController.SR.photoModeController.photoModeCamera.SetActive(false);
+        PhotoModeController photoMode = SceneReferenceController.SR.photoModeController;
         Key(host, "F10");
-        Assert.True(SceneReferenceController.SR.photoModeController.photoModeCamera.activeSelf, "photo mode");
-        SceneReferenceController.SR.menuController.menuControllerPhotoMode.ToggleMusic();
+        Assert.True(photoMode.photoModeCamera.activeSelf, "photo mode");
+        host.Handle("press MenuControllerPhotoMode.ToggleMusic");
         Assert.True(SceneReferenceController.SR.gameAudioController.musicAudio.mute);
-        SceneReferenceController.SR.menuController.menuControllerPhotoMode.OrbitSpeed = 30f;
-        Assert.True(SceneReferenceController.SR.photoModeController.photoModeFreeCamera.isOrbiting);
+        host.Handle("press MenuControllerPhotoMode.set_OrbitSpeed 30");
+        Assert.True(photoMode.photoModeFreeCamera.isOrbiting);
+        host.Handle("press MenuControllerPhotoMode.ResetCamera");
+        Assert.False(photoMode.photoModeFreeCamera.isOrbiting);
+        Assert.Equal(photoMode.gameCamera.transform.position, photoMode.photoModeCamera.transform.position);
         EngineHost.Reset();
     }
 
@@ -413,7 +415,7 @@ public class FlowTests
 
         // The pause menu's UserReport button.
         UserReportingScript reporting = SceneReferenceController.SR.persistantController.userReportingScript;
-        reporting.CreateUserReport();
+        host.Handle("click UserReport");
 
         Assert.Equal(3, reporting.CurrentUserReport.Screenshots.Count);
         Assert.Contains("Log: before the bug report", reporting.CurrentUserReport.LogLines);
