@@ -915,6 +915,54 @@ namespace Example
             }
         }
 
+        /// <summary>Issue 20, the save menu: SaveMenu also lists the saves (the save inventory, 0); the list
+        /// (one content parent for the save and load inventories) of entries SavedGame (select it) and
+        /// DeleteSave; NewSave, Overwrite (the selected save), LoadSave and DeleteAllSaves; the
+        /// confirmation panel's buttons named Confirm and Cancel.</summary>
+        static void Issue20SaveMenu(GameObject root)
+        {
+            SaveGameController saves = root.GetComponentInChildren<SaveGameController>(true);
+            MenuControllerGameStart menu = root.GetComponentInChildren<MenuControllerGameStart>(true);
+            GameObject savePanel = menu.secondLevelMenuObjects[1];
+            GameObject list = new GameObject("SaveList");
+            list.transform.SetParent(savePanel.transform, false);
+            GameAssets.SetField(saves, "saveGameInventories", new[] { list, list });
+            GameAssets.SetField(saves, "scrollViewContentParents", new[] { list, list });
+            GameAssets.SetField(saves, "savedGameBehaviours", new List<SavedGameButtonBehaviour>());
+            GameAssets.SetField(saves, "noPreviousSavesPrefab", EngineHost.CreatePrefab("NoPreviousSaves"));
+            SavedGameButtonBehaviour entry = GameAssets.ViewPrefab<SavedGameButtonBehaviour>("PreviousSave");
+            entry.button = Scenes.Add<UnityEngine.UI.Button>("SavedGame", entry.transform);
+            entry.button.onClick.AddListener(entry.OnClickSaveGameButton);
+            Scenes.Add<UnityEngine.UI.Button>("DeleteSave", entry.transform).onClick.AddListener(entry.DeleteSaveFile);
+            GameAssets.SetField(saves, "previousSavePrefab", entry.gameObject);
+            menu.openSaveMenuButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
+            {
+                SaveGameController live = Object.FindObjectOfType<SaveGameController>();
+                live.InitialiseSaveLoadMenu(0);
+                live.OnClickDisplayPreviousSaves(false);
+            });
+
+            SaveGameButtonBehaviour newSave = Scenes.Add<SaveGameButtonBehaviour>("NewSave", savePanel.transform);
+            newSave.saveGameController = saves;
+            newSave.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(newSave.SaveGame);
+            Scenes.Add<UnityEngine.UI.Button>("Overwrite", savePanel.transform).onClick.AddListener(saves.OnClickSaveGame);
+            Scenes.Add<UnityEngine.UI.Button>("LoadSave", savePanel.transform).onClick.AddListener(saves.OnClickLoadGame);
+            Scenes.Add<UnityEngine.UI.Button>("DeleteAllSaves", savePanel.transform).onClick.AddListener(saves.DeleteAllSavesConfirmation);
+            GlobalConfirmationPanel confirmation = root.GetComponentInChildren<GlobalConfirmationPanel>(true);
+            confirmation.primaryConfirmationButton.gameObject.name = "Confirm";
+            confirmation.secondaryConfirmationButton.gameObject.name = "Cancel";
+            // Its own save-name field (the wiring's by-type step gave it the console's).
+            confirmation.primaryInputField = (UnityEngine.UI.InputField)Wiring.Placeholder(typeof(UnityEngine.UI.InputField), confirmation.transform, "SaveName");
+            if (confirmation.primaryInputField.placeholder == null)
+            {
+                confirmation.primaryInputField.placeholder = Scenes.Add<UnityEngine.UI.Text>("Placeholder", confirmation.primaryInputField.transform);
+            }
+            foreach (string name in new[] { "SavedGame", "DeleteSave", "NewSave", "Overwrite", "LoadSave", "DeleteAllSaves", "Confirm", "Cancel" })
+            {
+                Scenes.WiredButtons.Add(name);
+            }
+        }
+
         /// <summary>Issue 20, the persistent controller: the key bindings tab's row for the pause action
         /// (RebindUIObject, rebound with its DoRebind, kept with the tab's confirm) and a language button
         /// for each language of the localization sheet (English), and the settings' Back button.</summary>
@@ -937,6 +985,7 @@ namespace Example
             UnityEngine.UI.Button back = Scenes.Add<UnityEngine.UI.Button>("Back", settings.transform.parent);
             back.onClick.AddListener(() => Object.FindObjectOfType<MenuControllerGameStart>().CloseSecondaryMenus());
             Scenes.WiredButtons.Add(back.name);
+            Issue20SaveMenu(root);
         }
     }
 }
