@@ -949,6 +949,8 @@ namespace Example
             Scenes.Add<UnityEngine.UI.Button>("LoadSave", savePanel.transform).onClick.AddListener(saves.OnClickLoadGame);
             Scenes.Add<UnityEngine.UI.Button>("DeleteAllSaves", savePanel.transform).onClick.AddListener(saves.DeleteAllSavesConfirmation);
             GlobalConfirmationPanel confirmation = root.GetComponentInChildren<GlobalConfirmationPanel>(true);
+            // Off until a dialog opens it.
+            confirmation.gameObject.SetActive(false);
             confirmation.primaryConfirmationButton.gameObject.name = "Confirm";
             confirmation.secondaryConfirmationButton.gameObject.name = "Cancel";
             // Its own save-name field (the wiring's by-type step gave it the console's).

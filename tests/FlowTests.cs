@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -116,26 +117,49 @@ public class FlowTests
     }
 
     [Fact]
-    public void QuickSaveIsListedAndASaveOverwrittenUnderItsNameStays()
+    public void SavesMadeOverwrittenAndDeletedFromTheSaveMenu()
     {
         Host host = Start();
         NewGame(host);
         host.RunUntil(() => false, 30);
         Assert.True(Game.current.unscaledPlayTime > 0f, "play time counts");
-        SaveGameController saves = SceneReferenceController.SR.persistantController.saveGameController;
-
-        Key(host, "F5");
-        Assert.Single(saves.saveFileInfo);
-        Assert.StartsWith(SaveGameController.QUICKSAVENAME, saves.saveFileInfo[0].Name);
-
         string folder = Application.persistentDataPath + "/Saves";
-        saves.OnClickConfirmNewSaveFile("");
-        Assert.Single(Directory.GetFiles(folder));
-        saves.OnClickConfirmNewSaveFile("Colony");
-        saves.OnClickConfirmOverwriteSaveFile(new FileInfo(folder + "/Colony").FullName, "Colony");
-        Assert.True(File.Exists(folder + "/Colony"), "the overwritten save is still there");
+        Key(host, "F5");
+        Assert.StartsWith(SaveGameController.QUICKSAVENAME, Assert.Single(Directory.GetFiles(folder)).Substring(folder.Length + 1));
+        File.Delete(Directory.GetFiles(folder)[0]);
 
-        saves.DeleteAllSaves();
+        foreach (string line in new[] { "key Escape", "click SaveMenu", "click NewSave", "set SaveName", "click Confirm" })
+        {
+            host.Handle(line);
+            host.RunUntil(() => !host.Busy, 60);
+        }
+        Assert.Empty(Directory.GetFiles(folder));
+        foreach (string line in new[] { "click NewSave", "set SaveName Colony", "click Confirm", "click NewSave", "set SaveName Second", "click Confirm", "click Back", "click SaveMenu" })
+        {
+            host.Handle(line);
+            host.RunUntil(() => !host.Busy, 60);
+        }
+        Assert.Equal(new[] { "Colony", "Second" }, Array.ConvertAll(Directory.GetFiles(folder), Path.GetFileName).OrderBy(name => name));
+
+        // The newest save is the list's first: overwritten under its own name it stays, then it is deleted.
+        foreach (string line in new[] { "click SavedGame", "click Overwrite", "set SaveName Second", "click Confirm" })
+        {
+            host.Handle(line);
+            host.RunUntil(() => !host.Busy, 60);
+        }
+        Assert.True(File.Exists(folder + "/Second"), "the overwritten save is still there");
+        foreach (string line in new[] { "click SavedGame", "click DeleteSave", "click Confirm" })
+        {
+            host.Handle(line);
+            host.RunUntil(() => !host.Busy, 60);
+        }
+        Assert.Equal(new[] { "Colony" }, Array.ConvertAll(Directory.GetFiles(folder), Path.GetFileName));
+
+        foreach (string line in new[] { "click DeleteAllSaves", "click Confirm" })
+        {
+            host.Handle(line);
+            host.RunUntil(() => !host.Busy, 60);
+        }
         Assert.Empty(Directory.GetFiles(folder));
         EngineHost.Reset();
     }
