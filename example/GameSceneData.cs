@@ -915,13 +915,16 @@ namespace Example
             }
         }
 
-        /// <summary>Issue 20, the save menu: SaveMenu also lists the saves (the save inventory, 0); the list
+        /// <summary>Issue 20, the save menu: the autosave every five minutes; SaveMenu also lists the saves (the save inventory, 0); the list
         /// (one content parent for the save and load inventories) of entries SavedGame (select it) and
         /// DeleteSave; NewSave, Overwrite (the selected save), LoadSave and DeleteAllSaves; the
         /// confirmation panel's buttons named Confirm and Cancel.</summary>
         static void Issue20SaveMenu(GameObject root)
         {
             SaveGameController saves = root.GetComponentInChildren<SaveGameController>(true);
+            // A game saves itself every five minutes of play.
+            GameAssets.SetField(saves, "isAutoSave", true);
+            saves.autoSaveTimer = 300;
             MenuControllerGameStart menu = root.GetComponentInChildren<MenuControllerGameStart>(true);
             GameObject savePanel = menu.secondLevelMenuObjects[1];
             GameObject list = new GameObject("SaveList");
