@@ -196,6 +196,7 @@ namespace Example
             Issue19Data();
             Issue18Data();
             Issue17Data();
+            Issue20Data(scene);
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -455,8 +456,8 @@ namespace Example
         }
 
         /// <summary>A SavableEntity on each of the scene's managers that saves its data, under the
-        /// manager's name: the crew and event managers load after the objects they refer to, the
-        /// terrain generator with the terrain, the rest first.</summary>
+        /// manager's name: the crew and event managers load after the objects they refer to, the rest
+        /// (the terrain generator too: the Terrain pass loads only spawned objects) first.</summary>
         static void SavableManagers(Transform scene)
         {
             for (int i = 0; i < scene.childCount; i++)
@@ -471,7 +472,6 @@ namespace Example
                 entity.isReadyToSave = true;
                 entity.savableType = manager.GetComponent<CrewManager>() != null ? SavableType.CrewManager
                     : manager.GetComponent<EventManager>() != null ? SavableType.EventManager
-                    : manager.GetComponent<TerrainGenerator3>() != null ? SavableType.Terrain
                     : SavableType.Preinstantiated;
             }
         }
@@ -870,6 +870,136 @@ namespace Example
                 parents.Add(go.transform);
             }
             return parents;
+        }
+
+        /// <summary>Issue 20: the deposits, points of interest, habitats and biome markers a game places
+        /// are saved (their prefabs ready to save; the biome marker one prefab of the list, loaded with
+        /// the resources after the terrain); the camera's orbit, pitch and zoom; the pause menu's speed buttons (pause, 1x, 2x, 3x).</summary>
+        static void Issue20Data(Transform scene)
+        {
+            // The habitat prefab is made when the world's data first names it.
+            GameAssets.HabitatPrefab.GetComponent<SavableEntity>().isReadyToSave = true;
+            foreach (GameObject prefab in GameAssets.Prefabs.allPrefabs)
+            {
+                SavableEntity savable = prefab.GetComponent<SavableEntity>();
+                if (savable != null && savable.savableType == SavableType.Resource)
+                {
+                    savable.isReadyToSave = true;
+                }
+            }
+            BiomeController biomes = Object.FindObjectOfType<BiomeController>();
+            GameObject marker = (GameObject)GameAssets.GetField(biomes, "newBiomeExpeditionDestinationGameobject");
+            GameObject listed = GameAssets.Prefabs.allPrefabs.Find(p => p.name == marker.name);
+            if (listed == null)
+            {
+                SavableEntity savable = marker.GetComponent<SavableEntity>();
+                savable.isReadyToSave = true;
+                savable.savableType = SavableType.Resource;
+                GameAssets.SetField(savable, "prefabID", GameAssets.Prefabs.allPrefabs.Count.ToString());
+                GameAssets.Prefabs.allPrefabs.Add(marker);
+                listed = marker;
+            }
+            GameAssets.SetField(biomes, "newBiomeExpeditionDestinationGameobject", listed);
+
+            // The camera turns 90 degrees a second, between 10 and 80 degrees above the hub, and
+            // zooms 10 units a notch, 20 to 400 units from it.
+            CameraMovement cameraMovement = Object.FindObjectOfType<CameraMovement>();
+            cameraMovement.orbitSpeed = 90;
+            cameraMovement.minPitch = 10;
+            cameraMovement.maxPitch = 80;
+            cameraMovement.zoomSpeed = 10;
+            cameraMovement.minZoomDistance = 20;
+            cameraMovement.maxZoomDistance = 400;
+
+            MenuControllerPause pause = Object.FindObjectOfType<MenuControllerPause>();
+            int[] speeds = { 0, 1, 2, 4 };
+            for (int i = 0; i < speeds.Length; i++)
+            {
+                int speed = speeds[i];
+                UnityEngine.UI.Button button = Scenes.Add<UnityEngine.UI.Button>("SpeedButton" + i, pause.transform);
+                // Two persistent calls: the speed, then its highlight.
+                button.onClick.AddListener(() => pause.SetSpeed(speed));
+                button.onClick.AddListener(pause.CheckTimeHighlight);
+                Scenes.WiredButtons.Add(button.name);
+            }
+        }
+
+        /// <summary>Issue 20, the save menu: the autosave every five minutes; SaveMenu also lists the saves (the save inventory, 0); the list
+        /// (one content parent for the save and load inventories) of entries SavedGame (select it) and
+        /// DeleteSave; NewSave, Overwrite (the selected save), LoadSave and DeleteAllSaves; the
+        /// confirmation panel's buttons named Confirm and Cancel.</summary>
+        static void Issue20SaveMenu(GameObject root)
+        {
+            SaveGameController saves = root.GetComponentInChildren<SaveGameController>(true);
+            // A game saves itself every five minutes of play.
+            GameAssets.SetField(saves, "isAutoSave", true);
+            saves.autoSaveTimer = 300;
+            MenuControllerGameStart menu = root.GetComponentInChildren<MenuControllerGameStart>(true);
+            GameObject savePanel = menu.secondLevelMenuObjects[1];
+            GameObject list = new GameObject("SaveList");
+            list.transform.SetParent(savePanel.transform, false);
+            GameAssets.SetField(saves, "saveGameInventories", new[] { list, list });
+            GameAssets.SetField(saves, "scrollViewContentParents", new[] { list, list });
+            GameAssets.SetField(saves, "savedGameBehaviours", new List<SavedGameButtonBehaviour>());
+            GameAssets.SetField(saves, "noPreviousSavesPrefab", EngineHost.CreatePrefab("NoPreviousSaves"));
+            SavedGameButtonBehaviour entry = GameAssets.ViewPrefab<SavedGameButtonBehaviour>("PreviousSave");
+            entry.button = Scenes.Add<UnityEngine.UI.Button>("SavedGame", entry.transform);
+            entry.button.onClick.AddListener(entry.OnClickSaveGameButton);
+            Scenes.Add<UnityEngine.UI.Button>("DeleteSave", entry.transform).onClick.AddListener(entry.DeleteSaveFile);
+            GameAssets.SetField(saves, "previousSavePrefab", entry.gameObject);
+            menu.openSaveMenuButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
+            {
+                SaveGameController live = Object.FindObjectOfType<SaveGameController>();
+                live.InitialiseSaveLoadMenu(0);
+                live.OnClickDisplayPreviousSaves(false);
+            });
+
+            SaveGameButtonBehaviour newSave = Scenes.Add<SaveGameButtonBehaviour>("NewSave", savePanel.transform);
+            newSave.saveGameController = saves;
+            newSave.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(newSave.SaveGame);
+            Scenes.Add<UnityEngine.UI.Button>("Overwrite", savePanel.transform).onClick.AddListener(saves.OnClickSaveGame);
+            Scenes.Add<UnityEngine.UI.Button>("LoadSave", savePanel.transform).onClick.AddListener(saves.OnClickLoadGame);
+            Scenes.Add<UnityEngine.UI.Button>("DeleteAllSaves", savePanel.transform).onClick.AddListener(saves.DeleteAllSavesConfirmation);
+            GlobalConfirmationPanel confirmation = root.GetComponentInChildren<GlobalConfirmationPanel>(true);
+            // Off until a dialog opens it.
+            confirmation.gameObject.SetActive(false);
+            confirmation.primaryConfirmationButton.gameObject.name = "Confirm";
+            confirmation.secondaryConfirmationButton.gameObject.name = "Cancel";
+            // Its own save-name field (the wiring's by-type step gave it the console's).
+            confirmation.primaryInputField = (UnityEngine.UI.InputField)Wiring.Placeholder(typeof(UnityEngine.UI.InputField), confirmation.transform, "SaveName");
+            if (confirmation.primaryInputField.placeholder == null)
+            {
+                confirmation.primaryInputField.placeholder = Scenes.Add<UnityEngine.UI.Text>("Placeholder", confirmation.primaryInputField.transform);
+            }
+            foreach (string name in new[] { "SavedGame", "DeleteSave", "NewSave", "Overwrite", "LoadSave", "DeleteAllSaves", "Confirm", "Cancel" })
+            {
+                Scenes.WiredButtons.Add(name);
+            }
+        }
+
+        /// <summary>Issue 20, the persistent controller: the key bindings tab's row for the pause action
+        /// (RebindUIObject, rebound with its DoRebind, kept with the tab's confirm) and a language button
+        /// for each language of the localization sheet (English), and the settings' Back button.</summary>
+        public static void Issue20Persistent(GameObject root)
+        {
+            SettingsManager settings = root.GetComponentInChildren<SettingsManager>(true);
+            RebindController rebindController = root.GetComponentInChildren<RebindController>(true);
+            RebindUIObject row = Scenes.Add<RebindUIObject>("PauseBinding", settings.fullscreenSettingsMenus[2].transform);
+            row.actionName = "Pause";
+            row.rebindController = rebindController;
+            row.bindingText = row.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+            rebindController.rebindObjects = new List<RebindUIObject> { row };
+
+            // The buttons call the live objects (a closure over the prefab's would not follow
+            // Instantiate): SetLocalization (the texts, and the game's menus refreshed); Back closes
+            // the settings and shows the menu's buttons again.
+            UnityEngine.UI.Button english = Scenes.Add<UnityEngine.UI.Button>("English", settings.transform);
+            english.onClick.AddListener(() => Object.FindObjectOfType<Assets.SimpleLocalization.SetLocalizationLanguage>().SetLocalization("English"));
+            Scenes.WiredButtons.Add(english.name);
+            UnityEngine.UI.Button back = Scenes.Add<UnityEngine.UI.Button>("Back", settings.transform.parent);
+            back.onClick.AddListener(() => Object.FindObjectOfType<MenuControllerGameStart>().CloseSecondaryMenus());
+            Scenes.WiredButtons.Add(back.name);
+            Issue20SaveMenu(root);
         }
 
         /// <summary>Issue 19: the threat's tentacles (small and large), each an Animator whose one
