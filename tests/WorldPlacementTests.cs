@@ -149,13 +149,8 @@ public class WorldPlacementTests
     {
         try
         {
-            Host host = NewGame(() =>
-            {
-                // A mining relay reaching 30 units, and small iron deposits.
-                BuildingModule relayPrefab = GameAssets.AddBuilding(GameAssets.Prefabs, BuildingTypesEnum.MiningRelay, BuildingCategoryEnum.Infrastructure);
-                GameAssets.AddModule<MiningRelayModule>(relayPrefab).miningRange = 30;
-                GameAssets.AddResource(GameAssets.Prefabs, ResourceType.Iron, false);
-            });
+            // The scene's mining relay, reaching 30 units, and its small iron deposits.
+            Host host = NewGame(() => GameAssets.Prefabs.buildings.Single(x => x.buildingModule.buildingType == BuildingTypesEnum.MiningRelay).buildingModule.miningRelayModule.miningRange = 30);
             SceneReferenceController sr = SceneReferenceController.SR;
             ObjectPlacement placement = sr.objectPlacement;
             Vector3 hub = SYLALIAUtilities.GetCenterOfWorld();
@@ -493,7 +488,7 @@ public class WorldPlacementTests
             // steel left buy no second one, so no new preview.
             ClickOn(host, hub + new Vector3(0, 0, 24));
             BuildingModule placed = Assert.Single(UnityEngine.Object.FindObjectsOfType<BuildingModule>(), x => x.buildingType == BuildingTypesEnum.TowerFoundation);
-            Assert.Equal(new Vector2(516, 540), new Vector2(placed.transform.position.x, placed.transform.position.z));
+            Assert.Equal(new Vector2(hub.x + 4, hub.z + 28), new Vector2(placed.transform.position.x, placed.transform.position.z));
             Assert.Equal(5f, sr.resourceController.allResources[(int)ResourceType.Steel]);
             Assert.Equal(ObjectToPlaceState.NoPlacement, placement.ObjectToPlaceState);
         }
