@@ -99,4 +99,27 @@ public class HostInputTests : IDisposable
         Assert.Equal(frame + 1, host.Frame);
         Assert.True(UnityEngine.Object.FindObjectOfType<PersistantController>().settingsManager.gameObject.activeInHierarchy);
     }
+    [Fact]
+    public void APlayerPlacesABuildingWithTheMouseSelectsItAndPressesItsPanelsButton()
+    {
+        host.Handle("click NewGame");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
+        host.Handle("key Space");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR.gameIntro.introOver, 30), "Space skipped the intro");
+        Vector3 hub = SceneReferenceController.SR.buildingManager.centralHubModule.transform.position;
+
+        // The README's lines: the build menu's light, the pointer on the floor south of the hub, the
+        // left button; the right button ends placing; the left button on the light's side; Power off.
+        foreach (string line in new[] { "press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "mouse 960 420", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false" })
+        {
+            host.Handle(line);
+            host.RunUntil(() => false, 30);
+        }
+
+        BuildingModule light = Assert.Single(UnityEngine.Object.FindObjectsOfType<BuildingModule>(), x => x.buildingType == BuildingTypesEnum.IncandescentLight);
+        Assert.Equal(new Vector3(hub.x, hub.y, hub.z - 48), light.transform.position);
+        Assert.Same(light, SceneReferenceController.SR.menuController.menuControllerClickableObject.currentBuildingModule);
+        Assert.True(light.buildingManuallyPoweredDown, "Power off reached the selected light");
+        Assert.Equal(string.Empty, exceptions);
+    }
 }
