@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 16's jobs played from the start as a player plays them: the lines a scripted stdin gives
+/// the start's Host (the build menu's items, the pointer over the start's camera view, the mouse
+/// buttons and keys, the panels' buttons), then the state the game shows.
+/// </summary>
+[Collection("Engine")]
+public class WorldInputTests : IDisposable
+{
+    readonly Host host = new Host(new HostOptions());
+    readonly SceneReferenceController sr;
+    readonly Vector3 hub;
+
+    public WorldInputTests()
+    {
+        string dataPath = Path.Combine(Path.GetTempPath(), "world-input-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataPath);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+        host.Start();
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
+        host.Handle("click NewGame");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300), "the new game runs");
+        host.Handle("key Space");
+        sr = SceneReferenceController.SR;
+        Assert.True(host.RunUntil(() => sr.gameIntro.introOver, 30), "Space skipped the intro");
+        hub = sr.buildingManager.centralHubModule.transform.position;
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+    }
+
+    /// <summary>Gives the lines one at a time, 30 frames apart, as the start takes its stdin.</summary>
+    void Play(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            host.Handle(line);
+            host.RunUntil(() => false, 30);
+        }
+    }
+
+    float Stock(ResourceType type)
+    {
+        return sr.resourceController.allResources[(int)type];
+    }
+
+    BuildingModule[] Placed(BuildingTypesEnum type)
+    {
+        return UnityEngine.Object.FindObjectsOfType<BuildingModule>().Where(x => x.buildingType == type && x.gameObject != sr.objectPlacement.instantiatedObject).ToArray();
+    }
+
+    [Fact]
+    public void APreviewTurnsIsRefusedInTheDarkIsPlacedInTheLightAndTheDroneFetchesItsSheetCost()
+    {
+        float steel = Stock(ResourceType.Steel);
+        float glass = Stock(ResourceType.QuartzGlass);
+
+        // The oxygen generator's preview, turned right twice and left once, clicked 152 units out.
+        Play("press BuildingSelectionBehaviour[buildingType=OxygenGenerator].SetSpawnBuilding", "key F", "key F", "key R", "mouse 960 900", "key Mouse0");
+        Assert.Empty(Placed(BuildingTypesEnum.OxygenGenerator));
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<InventoryItem>(), x => x.gameObject.activeInHierarchy && x.textItemsTMP.Any(t => t != null && t.text.StartsWith("You cannot build in the darkness")));
+
+        // In the hub's light: placed on the grid, turned; the right button ends placing.
+        Play("mouse 1100 400", "key Mouse0", "key Mouse1");
+        BuildingModule generator = Assert.Single(Placed(BuildingTypesEnum.OxygenGenerator));
+        Assert.Equal(new Vector3(hub.x + 24, hub.y, hub.z - 48), generator.transform.position);
+        Assert.Equal(270f, generator.buildingAssets.transform.rotation.eulerAngles.y, 3);
+        Assert.Equal(ObjectToPlaceState.NoPlacement, sr.objectPlacement.ObjectToPlaceState);
+
+        // The construction drone fetches the sheet's 10 steel and 5 quartz glass and starts building.
+        Assert.True(host.RunUntil(() => generator.BuildingStage == BuildingModule.BuildingConstructionStage.UnderConstruction, 900), "the drone started building");
+        Assert.Equal(steel - 10, Stock(ResourceType.Steel));
+        Assert.Equal(glass - 5, Stock(ResourceType.QuartzGlass));
+    }
+    [Fact]
+    public void TheDroneBuildsTheLightAndItsPanelSetsPriorityRepairsAndDestroysIt()
+    {
+        // A light in front of the hub, selected, its construction put first; the developer speed.
+        Play("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "mouse 960 420", "key Mouse0", "press MenuControllerClickableObject.OnClickConstructionPrioirty 2", "key 9+0");
+        BuildingModule light = Assert.Single(Placed(BuildingTypesEnum.IncandescentLight));
+        Assert.Equal(BuildingModule.BuildingConstructionPrioirty.High, light.constructionPrioirty);
+        Assert.True(host.RunUntil(() => light.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 3000), "the drone built the light");
+
+        // Worn to half (the panel shows Repair only below 100): repair fetches a quarter of the
+        // sheet's cost and restores the hull.
+        light.BuildingIntegrity = 50;
+        float steel = Stock(ResourceType.Steel);
+        Play("press MenuControllerClickableObject.OnClickRepairBuilding");
+        Assert.NotEqual(BuildingModule.BuildingIntegrityState.Normal, light.currentBuildingIntegrityState);
+        Assert.True(host.RunUntil(() => light.BuildingIntegrity == 100, 3000), "the light was repaired");
+        Assert.Equal(steel - 1, Stock(ResourceType.Steel));
+
+        // Destroy: the light is gone and half its 5 steel comes back.
+        Play("press MenuControllerClickableObject.OnClickDestroyBuilding");
+        Assert.Empty(Placed(BuildingTypesEnum.IncandescentLight));
+        Assert.Equal(steel - 1 + 2, Stock(ResourceType.Steel));
+    }
+}
