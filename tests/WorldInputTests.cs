@@ -103,4 +103,43 @@ public class WorldInputTests : IDisposable
         Assert.Empty(Placed(BuildingTypesEnum.IncandescentLight));
         Assert.Equal(steel - 1 + 2, Stock(ResourceType.Steel));
     }
+    [Fact]
+    public void ABuiltMiningRelayIsMovedFromItsPanel()
+    {
+        Play("press BuildingSelectionBehaviour[buildingType=MiningRelay].SetSpawnBuilding", "mouse 1100 400", "key Mouse0", "key Mouse1", "mouse 1100 420", "key Mouse0");
+        BuildingModule relay = Assert.Single(Placed(BuildingTypesEnum.MiningRelay));
+
+        // Move: the relay's preview follows the pointer; the left button sets the relay down there.
+        Play("press MenuControllerClickableObject.OnClickMoveBuilding", "mouse 960 400");
+        Assert.Equal(ObjectToPlaceState.Preview, sr.objectPlacement.ObjectToPlaceState);
+        Play("key Mouse0");
+        Assert.Equal(new Vector3(hub.x, hub.y, hub.z - 48), relay.transform.position);
+        Assert.Equal(ObjectToPlaceState.NoPlacement, sr.objectPlacement.ObjectToPlaceState);
+        Assert.Same(relay, Assert.Single(Placed(BuildingTypesEnum.MiningRelay)));
+    }
+
+    [Fact]
+    public void AClickSelectsTheHubAndFillsItsPanelAClickOnTheFloorDeselectsAndTheLensButtonsColourIt()
+    {
+        MenuControllerClickableObject panel = sr.menuController.menuControllerClickableObject;
+        Play("mouse 1000 640", "key Mouse0");
+        Assert.Same(sr.buildingManager.centralHubModule, sr.clickController.clickedBuildingModule);
+        Assert.Same(sr.buildingManager.centralHubModule, panel.currentBuildingModule);
+        Play("mouse 700 400", "key Mouse0");
+        Assert.Null(sr.clickController.clickedObject);
+
+        // The HUD's steel reads the stock.
+        Assert.Equal(((int)Stock(ResourceType.Steel)).ToString(), sr.menuController.menuControllerHUD.steelStatUIItem.statText.text);
+
+        // The oxygen lens's button colours the hub (which needs air) by its air; off again, the hub
+        // has its own materials back. The power, resource and crew lens buttons turn theirs on.
+        Renderer hubMesh = sr.buildingManager.centralHubModule.childBuildingPrefab.exteriorMeshes[0];
+        Play("press MenuControllerLenses.ToggleO2Lens true");
+        Assert.True(sr.lensController.o2LensActive);
+        Assert.Contains(hubMesh.sharedMaterial, new[] { sr.lensController.o2GeneratorMaterial, sr.lensController.o2WarningMaterial });
+        Play("press MenuControllerLenses.ToggleO2Lens false");
+        Assert.Same(sr.buildingManager.centralHubModule.childBuildingPrefab.buildingOriginalMaterials[0], hubMesh.sharedMaterial);
+        Play("press MenuControllerLenses.TogglePowerLens true", "press MenuControllerLenses.ToggleResourceLens true", "press MenuControllerLenses.ToggleCrewLens true");
+        Assert.True(sr.lensController.powerLensActive && sr.lensController.resourceLensActive && sr.lensController.crewLensActive, "the lens buttons turned their lenses on");
+    }
 }
