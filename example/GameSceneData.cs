@@ -193,6 +193,7 @@ namespace Example
             Tutorials();
             Threat();
             Events();
+            Issue16Data();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -861,6 +862,22 @@ namespace Example
                 parents.Add(go.transform);
             }
             return parents;
+        }
+
+        /// <summary>Issue 16: a tunnel is drawn from a building, so its prefab snaps to buildings (the
+        /// preview finds the building's connection points); a power line's piece has the two material
+        /// slots the power line builder colours.</summary>
+        static void Issue16Data()
+        {
+            foreach (BuildingPrefab prefab in GameAssets.Prefabs.buildings)
+            {
+                if (prefab.buildingModule.buildingType == BuildingTypesEnum.ConnectingTunnel)
+                {
+                    prefab.buildingModule.snapToBuilding = true;
+                    GameAssets.SetModdableValues(prefab.buildingModule, false, false, 0, false, 0);
+                }
+            }
+            GameAssets.SplinePiece(SplineType.Powerline).GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material(new Shader()), new Material(new Shader()) };
         }
     }
 }

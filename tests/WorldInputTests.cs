@@ -142,4 +142,27 @@ public class WorldInputTests : IDisposable
         Play("press MenuControllerLenses.TogglePowerLens true", "press MenuControllerLenses.ToggleResourceLens true", "press MenuControllerLenses.ToggleCrewLens true");
         Assert.True(sr.lensController.powerLensActive && sr.lensController.resourceLensActive && sr.lensController.crewLensActive, "the lens buttons turned their lenses on");
     }
+    [Fact]
+    public void ATunnelAndAPowerLineAreDrawnFromTheHubToTheStockpileAndPaid()
+    {
+        float steel = Stock(ResourceType.Steel);
+        float concrete = Stock(ResourceType.Concrete);
+        float copper = Stock(ResourceType.Copper);
+
+        // T: the tunnel's preview snaps to the hub's side; a click starts the path, a click on the
+        // stockpile ends it: one tunnel, paid at the sheet's 1 steel and 2 concrete per junction.
+        Play("key T", "mouse 1000 640", "key Mouse0");
+        Assert.True(sr.pathController.isDrawingPath, "the tunnel's path is being drawn");
+        Play("mouse 1300 640", "key Mouse0");
+        Assert.Single(sr.buildingManager.tunnels);
+        Assert.Equal(steel - 5, Stock(ResourceType.Steel));
+        Assert.Equal(concrete - 10, Stock(ResourceType.Concrete));
+
+        // P: the power line starts on the floor by the hub and ends on the stockpile, paid at the
+        // sheet's 1 steel and 1 copper per four nodes.
+        Play("key P", "mouse 1000 600", "key Mouse0", "mouse 1300 600", "key Mouse0");
+        Assert.Single(sr.powerManager.powerLineBuildingModules);
+        Assert.Equal(steel - 5 - 2, Stock(ResourceType.Steel));
+        Assert.Equal(copper - 2, Stock(ResourceType.Copper));
+    }
 }
