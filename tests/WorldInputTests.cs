@@ -63,6 +63,11 @@ public class WorldInputTests : IDisposable
         float steel = Stock(ResourceType.Steel);
         float glass = Stock(ResourceType.QuartzGlass);
 
+        // The pointer on the build menu's oxygen generator: its cost from the sheet, 5 quartz glass
+        // and 10 steel.
+        Play("hover BuildingSelectionBehaviour[buildingType=OxygenGenerator]", "hover");
+        Assert.Equal(new[] { "5", "10" }, sr.menuController.menuControllerBuilding.buildingCostBehaviours.Where(x => x.gameObject.activeSelf).Select(x => x.resourceAmountText.text));
+
         // The oxygen generator's preview, turned right twice and left once, clicked 152 units out.
         Play("press BuildingSelectionBehaviour[buildingType=OxygenGenerator].SetSpawnBuilding", "key F", "key F", "key R", "mouse 960 900", "key Mouse0");
         Assert.Empty(Placed(BuildingTypesEnum.OxygenGenerator));
