@@ -453,7 +453,8 @@ namespace Example
 
         /// <summary>A SavableEntity on each of the scene's managers that saves its data, under the
         /// manager's name: the crew and event managers load after the objects they refer to, the
-        /// terrain generator with the terrain, the rest first.</summary>
+        /// rest first (the terrain generator too: the Terrain pass restores only spawned objects, and
+        /// its LoadData rebuilds the world before the objects on it load).</summary>
         static void SavableManagers(Transform scene)
         {
             for (int i = 0; i < scene.childCount; i++)
@@ -468,7 +469,6 @@ namespace Example
                 entity.isReadyToSave = true;
                 entity.savableType = manager.GetComponent<CrewManager>() != null ? SavableType.CrewManager
                     : manager.GetComponent<EventManager>() != null ? SavableType.EventManager
-                    : manager.GetComponent<TerrainGenerator3>() != null ? SavableType.Terrain
                     : SavableType.Preinstantiated;
             }
         }

@@ -170,4 +170,23 @@ public class WorldInputTests : IDisposable
         Assert.Equal(steel - 5 - 2, Stock(ResourceType.Steel));
         Assert.Equal(copper - 2, Stock(ResourceType.Copper));
     }
+    [Fact]
+    public void AQuickSavedWorldContinuedFromTheMenuHasTheSameTerrainBiomesAndHub()
+    {
+        // The new world: its biomes, the hub, the floor's height across the 4096-unit square.
+        Func<float[]> heights = () => Enumerable.Range(0, 64).Select(i => SceneReferenceController.SR.terrainUtilities.SampleTerrainHeight(new Vector3(32 + (i % 8) * 512, 0, 32 + (i / 8) * 512))).ToArray();
+        float[] floor = heights();
+        Vector3[] biomes = sr.biomeController.generatedBiomes.Select(x => x.bounds.center).ToArray();
+        Assert.Equal(4, biomes.Length);
+
+        // F5, then the pause menu's Exit to Menu and the main menu's Continue.
+        Play("key F5", "key Escape", "click ExitToMenu");
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("Continue"), 300), "the main menu came up again");
+        host.Handle("click Continue");
+        Assert.True(host.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameController>()?.loadedFromSaveFile == true && SceneReferenceController.SR.gameController.isGameLoopReady, 300), "the saved game was loaded");
+
+        Assert.Equal(floor, heights());
+        Assert.Equal(biomes, SceneReferenceController.SR.biomeController.generatedBiomes.Select(x => x.bounds.center).ToArray());
+        Assert.Equal(hub, SceneReferenceController.SR.buildingManager.centralHubModule.transform.position);
+    }
 }
