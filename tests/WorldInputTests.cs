@@ -154,9 +154,14 @@ public class WorldInputTests : IDisposable
         float concrete = Stock(ResourceType.Concrete);
         float copper = Stock(ResourceType.Copper);
 
-        // T: the tunnel's preview snaps to the hub's side; a click starts the path, a click on the
-        // stockpile ends it: one tunnel, paid at the sheet's 1 steel and 2 concrete per junction.
-        Play("key T", "mouse 1000 640", "key Mouse0");
+        // T, and a click on bare floor: a tunnel starts only from a building's side.
+        Play("key T", "mouse 700 400", "key Mouse0");
+        Assert.False(sr.pathController.isDrawingPath, "no tunnel starts on bare floor");
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<InventoryItem>(), x => x.gameObject.activeInHierarchy && x.textItemsTMP.Any(t => t != null && t.text.StartsWith("Invalid placement")));
+
+        // Its preview snaps to the hub's side; a click starts the path, a click on the stockpile
+        // ends it: one tunnel, paid at the sheet's 1 steel and 2 concrete per junction.
+        Play("mouse 1000 640", "key Mouse0");
         Assert.True(sr.pathController.isDrawingPath, "the tunnel's path is being drawn");
         Play("mouse 1300 640", "key Mouse0");
         Assert.Single(sr.buildingManager.tunnels);
