@@ -197,6 +197,7 @@ namespace Example
             Issue18Data();
             Issue17Data();
             Issue20Data(scene);
+            Issue16Data();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -1166,6 +1167,22 @@ namespace Example
             slot.rowNumber = 2;
             slot.columnNumber = 1;
             tier.slotPositions.Add(slot);
+        }
+
+        /// <summary>Issue 16: a tunnel is drawn from a building, so its prefab snaps to buildings (the
+        /// preview finds the building's connection points); a power line's piece has the two material
+        /// slots the power line builder colours.</summary>
+        static void Issue16Data()
+        {
+            foreach (BuildingPrefab prefab in GameAssets.Prefabs.buildings)
+            {
+                if (prefab.buildingModule.buildingType == BuildingTypesEnum.ConnectingTunnel)
+                {
+                    prefab.buildingModule.snapToBuilding = true;
+                    GameAssets.SetModdableValues(prefab.buildingModule, false, false, 0, false, 0);
+                }
+            }
+            GameAssets.SplinePiece(SplineType.Powerline).GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material(new Shader()), new Material(new Shader()) };
         }
     }
 }

@@ -149,13 +149,8 @@ public class WorldPlacementTests
     {
         try
         {
-            Host host = NewGame(() =>
-            {
-                // A mining relay reaching 30 units, and small iron deposits.
-                BuildingModule relayPrefab = GameAssets.AddBuilding(GameAssets.Prefabs, BuildingTypesEnum.MiningRelay, BuildingCategoryEnum.Infrastructure);
-                GameAssets.AddModule<MiningRelayModule>(relayPrefab).miningRange = 30;
-                GameAssets.AddResource(GameAssets.Prefabs, ResourceType.Iron, false);
-            });
+            // The scene's mining relay, reaching 30 units, and its small iron deposits.
+            Host host = NewGame(() => GameAssets.Prefabs.buildings.Single(x => x.buildingModule.buildingType == BuildingTypesEnum.MiningRelay).buildingModule.miningRelayModule.miningRange = 30);
             SceneReferenceController sr = SceneReferenceController.SR;
             ObjectPlacement placement = sr.objectPlacement;
             Vector3 hub = SYLALIAUtilities.GetCenterOfWorld();

@@ -1,0 +1,197 @@
+using System;
+using System.IO;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 16's jobs played from the start as a player plays them: the lines a scripted stdin gives
+/// the start's Host (the build menu's items, the pointer over the start's camera view, the mouse
+/// buttons and keys, the panels' buttons), then the state the game shows.
+/// </summary>
+[Collection("Engine")]
+public class WorldInputTests : IDisposable
+{
+    readonly Host host = new Host(new HostOptions());
+    readonly SceneReferenceController sr;
+    readonly Vector3 hub;
+
+    public WorldInputTests()
+    {
+        string dataPath = Path.Combine(Path.GetTempPath(), "world-input-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataPath);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+        host.Start();
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
+        host.Handle("click NewGame");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300), "the new game runs");
+        host.Handle("key Space");
+        sr = SceneReferenceController.SR;
+        Assert.True(host.RunUntil(() => sr.gameIntro.introOver, 30), "Space skipped the intro");
+        hub = sr.buildingManager.centralHubModule.transform.position;
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+    }
+
+    /// <summary>Gives the lines one at a time, 30 frames apart, as the start takes its stdin.</summary>
+    void Play(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            host.Handle(line);
+            host.RunUntil(() => false, 30);
+        }
+    }
+
+    float Stock(ResourceType type)
+    {
+        return sr.resourceController.allResources[(int)type];
+    }
+
+    BuildingModule[] Placed(BuildingTypesEnum type)
+    {
+        return UnityEngine.Object.FindObjectsOfType<BuildingModule>().Where(x => x.buildingType == type && x.gameObject != sr.objectPlacement.instantiatedObject).ToArray();
+    }
+
+    [Fact]
+    public void APreviewTurnsIsRefusedInTheDarkIsPlacedInTheLightAndTheDroneFetchesItsSheetCost()
+    {
+        float steel = Stock(ResourceType.Steel);
+        float glass = Stock(ResourceType.QuartzGlass);
+
+        // The pointer on the build menu's oxygen generator: its cost from the sheet, 5 quartz glass
+        // and 10 steel.
+        Play("hover BuildingSelectionBehaviour[buildingType=OxygenGenerator]", "hover");
+        Assert.Equal(new[] { "5", "10" }, sr.menuController.menuControllerBuilding.buildingCostBehaviours.Where(x => x.gameObject.activeSelf).Select(x => x.resourceAmountText.text));
+
+        // The oxygen generator's preview, turned right twice and left once, clicked 152 units out.
+        Play("press BuildingSelectionBehaviour[buildingType=OxygenGenerator].SetSpawnBuilding", "key F", "key F", "key R", "mouse 960 900", "key Mouse0");
+        Assert.Empty(Placed(BuildingTypesEnum.OxygenGenerator));
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<InventoryItem>(), x => x.gameObject.activeInHierarchy && x.textItemsTMP.Any(t => t != null && t.text.StartsWith("You cannot build in the darkness")));
+
+        // In the hub's light: placed on the grid, turned; the right button ends placing.
+        Play("mouse 1100 400", "key Mouse0", "key Mouse1");
+        BuildingModule generator = Assert.Single(Placed(BuildingTypesEnum.OxygenGenerator));
+        Assert.Equal(new Vector3(hub.x + 24, hub.y, hub.z - 48), generator.transform.position);
+        Assert.Equal(270f, generator.buildingAssets.transform.rotation.eulerAngles.y, 3);
+        Assert.Equal(ObjectToPlaceState.NoPlacement, sr.objectPlacement.ObjectToPlaceState);
+
+        // The construction drone fetches the sheet's 10 steel and 5 quartz glass and starts building.
+        Assert.True(host.RunUntil(() => generator.BuildingStage == BuildingModule.BuildingConstructionStage.UnderConstruction, 900), "the drone started building");
+        Assert.Equal(steel - 10, Stock(ResourceType.Steel));
+        Assert.Equal(glass - 5, Stock(ResourceType.QuartzGlass));
+    }
+    [Fact]
+    public void TheDroneBuildsTheLightAndItsPanelSetsPriorityRepairsAndDestroysIt()
+    {
+        // A light in front of the hub, selected, its construction put first; the developer speed.
+        Play("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "mouse 960 420", "key Mouse0", "press MenuControllerClickableObject.OnClickConstructionPrioirty 2", "key 9+0");
+        BuildingModule light = Assert.Single(Placed(BuildingTypesEnum.IncandescentLight));
+        Assert.Equal(BuildingModule.BuildingConstructionPrioirty.High, light.constructionPrioirty);
+        Assert.True(host.RunUntil(() => light.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 3000), "the drone built the light");
+
+        // Worn to half (the panel shows Repair only below 100): repair fetches a quarter of the
+        // sheet's cost and restores the hull.
+        light.BuildingIntegrity = 50;
+        float steel = Stock(ResourceType.Steel);
+        Play("press MenuControllerClickableObject.OnClickRepairBuilding");
+        Assert.NotEqual(BuildingModule.BuildingIntegrityState.Normal, light.currentBuildingIntegrityState);
+        Assert.True(host.RunUntil(() => light.BuildingIntegrity == 100, 3000), "the light was repaired");
+        Assert.Equal(steel - 1, Stock(ResourceType.Steel));
+
+        // Destroy: the light is gone and half its 5 steel comes back.
+        Play("press MenuControllerClickableObject.OnClickDestroyBuilding");
+        Assert.Empty(Placed(BuildingTypesEnum.IncandescentLight));
+        Assert.Equal(steel - 1 + 2, Stock(ResourceType.Steel));
+    }
+    [Fact]
+    public void ABuiltMiningRelayIsMovedFromItsPanel()
+    {
+        Play("press BuildingSelectionBehaviour[buildingType=MiningRelay].SetSpawnBuilding", "mouse 1100 400", "key Mouse0", "key Mouse1", "mouse 1100 420", "key Mouse0");
+        BuildingModule relay = Assert.Single(Placed(BuildingTypesEnum.MiningRelay));
+
+        // Move: the relay's preview follows the pointer; the left button sets the relay down there.
+        Play("press MenuControllerClickableObject.OnClickMoveBuilding", "mouse 960 400");
+        Assert.Equal(ObjectToPlaceState.Preview, sr.objectPlacement.ObjectToPlaceState);
+        Play("key Mouse0");
+        Assert.Equal(new Vector3(hub.x, hub.y, hub.z - 48), relay.transform.position);
+        Assert.Equal(ObjectToPlaceState.NoPlacement, sr.objectPlacement.ObjectToPlaceState);
+        Assert.Same(relay, Assert.Single(Placed(BuildingTypesEnum.MiningRelay)));
+    }
+
+    [Fact]
+    public void AClickSelectsTheHubAndFillsItsPanelAClickOnTheFloorDeselectsAndTheLensButtonsColourIt()
+    {
+        MenuControllerClickableObject panel = sr.menuController.menuControllerClickableObject;
+        Play("mouse 1000 640", "key Mouse0");
+        Assert.Same(sr.buildingManager.centralHubModule, sr.clickController.clickedBuildingModule);
+        Assert.Same(sr.buildingManager.centralHubModule, panel.currentBuildingModule);
+        Play("mouse 700 400", "key Mouse0");
+        Assert.Null(sr.clickController.clickedObject);
+
+        // The HUD's steel reads the stock.
+        Assert.Equal(((int)Stock(ResourceType.Steel)).ToString(), sr.menuController.menuControllerHUD.steelStatUIItem.statText.text);
+
+        // The oxygen lens's button colours the hub (which needs air) by its air; off again, the hub
+        // has its own materials back. The power, resource and crew lens buttons turn theirs on.
+        Renderer hubMesh = sr.buildingManager.centralHubModule.childBuildingPrefab.exteriorMeshes[0];
+        Play("press MenuControllerLenses.ToggleO2Lens true");
+        Assert.True(sr.lensController.o2LensActive);
+        Assert.Contains(hubMesh.sharedMaterial, new[] { sr.lensController.o2GeneratorMaterial, sr.lensController.o2WarningMaterial });
+        Play("press MenuControllerLenses.ToggleO2Lens false");
+        Assert.Same(sr.buildingManager.centralHubModule.childBuildingPrefab.buildingOriginalMaterials[0], hubMesh.sharedMaterial);
+        Play("press MenuControllerLenses.TogglePowerLens true", "press MenuControllerLenses.ToggleResourceLens true", "press MenuControllerLenses.ToggleCrewLens true");
+        Assert.True(sr.lensController.powerLensActive && sr.lensController.resourceLensActive && sr.lensController.crewLensActive, "the lens buttons turned their lenses on");
+    }
+    [Fact]
+    public void ATunnelAndAPowerLineAreDrawnFromTheHubToTheStockpileAndPaid()
+    {
+        float steel = Stock(ResourceType.Steel);
+        float concrete = Stock(ResourceType.Concrete);
+        float copper = Stock(ResourceType.Copper);
+
+        // T, and a click on bare floor: a tunnel starts only from a building's side.
+        Play("key T", "mouse 700 400", "key Mouse0");
+        Assert.False(sr.pathController.isDrawingPath, "no tunnel starts on bare floor");
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<InventoryItem>(), x => x.gameObject.activeInHierarchy && x.textItemsTMP.Any(t => t != null && t.text.StartsWith("Invalid placement")));
+
+        // Its preview snaps to the hub's side; a click starts the path, a click on the stockpile
+        // ends it: one tunnel, paid at the sheet's 1 steel and 2 concrete per junction.
+        Play("mouse 1000 640", "key Mouse0");
+        Assert.True(sr.pathController.isDrawingPath, "the tunnel's path is being drawn");
+        Play("mouse 1300 640", "key Mouse0");
+        Assert.Single(sr.buildingManager.tunnels);
+        Assert.Equal(steel - 5, Stock(ResourceType.Steel));
+        Assert.Equal(concrete - 10, Stock(ResourceType.Concrete));
+
+        // P: the power line starts on the floor by the hub and ends on the stockpile, paid at the
+        // sheet's 1 steel and 1 copper per four nodes.
+        Play("key P", "mouse 1000 600", "key Mouse0", "mouse 1300 600", "key Mouse0");
+        Assert.Single(sr.powerManager.powerLineBuildingModules);
+        Assert.Equal(steel - 5 - 2, Stock(ResourceType.Steel));
+        Assert.Equal(copper - 2, Stock(ResourceType.Copper));
+    }
+    [Fact]
+    public void AQuickSavedWorldContinuedFromTheMenuHasTheSameTerrainBiomesAndHub()
+    {
+        // The new world: its biomes, the hub, the floor's height across the 4096-unit square.
+        Func<float[]> heights = () => Enumerable.Range(0, 64).Select(i => SceneReferenceController.SR.terrainUtilities.SampleTerrainHeight(new Vector3(32 + (i % 8) * 512, 0, 32 + (i / 8) * 512))).ToArray();
+        float[] floor = heights();
+        Vector3[] biomes = sr.biomeController.generatedBiomes.Select(x => x.bounds.center).ToArray();
+        Assert.Equal(4, biomes.Length);
+
+        // F5, then the pause menu's Exit to Menu and the main menu's Continue.
+        Play("key F5", "key Escape", "click ExitToMenu");
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("Continue"), 300), "the main menu came up again");
+        host.Handle("click Continue");
+        Assert.True(host.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameController>()?.loadedFromSaveFile == true && SceneReferenceController.SR.gameController.isGameLoopReady, 300), "the saved game was loaded");
+
+        Assert.Equal(floor, heights());
+        Assert.Equal(biomes, SceneReferenceController.SR.biomeController.generatedBiomes.Select(x => x.bounds.center).ToArray());
+        Assert.Equal(hub, SceneReferenceController.SR.buildingManager.centralHubModule.transform.position);
+    }
+}
