@@ -198,6 +198,7 @@ namespace Example
             Issue17Data();
             Issue20Data(scene);
             Issue16Data();
+            ManufacturingPanel();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -1183,6 +1184,16 @@ namespace Example
                 }
             }
             GameAssets.SplinePiece(SplineType.Powerline).GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material(new Shader()), new Material(new Shader()) };
+        }
+
+        /// <summary>The manufacturing panel: the three slots (criss-cross, output, second
+        /// criss-cross) a food building's layout moves to, and the three (source, criss-cross,
+        /// output) of any other.</summary>
+        static void ManufacturingPanel()
+        {
+            MenuControllerManufacturing manufacturing = Object.FindObjectOfType<MenuControllerManufacturing>();
+            Wiring.Sized(manufacturing, "foodRects", 3);
+            Wiring.Sized(manufacturing, "nonFoodRects", 3);
         }
     }
 }

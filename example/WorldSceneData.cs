@@ -192,6 +192,8 @@ namespace Example
 
             PowerlineBuilder powerlines = Object.FindObjectOfType<PowerlineBuilder>();
             GameAssets.SetField(powerlines, "powerLineBuildingModuleLayerMask", (LayerMask)volume);
+            // A line drawn on the floor reaches the volumes of the buildings it passes (they stand 12 up).
+            powerlines.powerLineDetectionRange = new Vector3(2, 12, 2);
 
             Object.FindObjectOfType<BuildingManager>().tunnelConnectionBlockingLayer = volume;
 

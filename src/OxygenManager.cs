@@ -104,6 +104,11 @@ public class OxygenManager : MonoBehaviour, IInitialise
                 {
                     oxygenGenerators.Add(buildingManager.buildingModules[i]);
                 } 
+                else
+                {
+                    // A generator that is off gives its own building no air either.
+                    buildingManager.buildingModules[i].CurrentOxygen = 0;
+                }
 
             }
 

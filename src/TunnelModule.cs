@@ -73,6 +73,18 @@ public class TunnelModule : MonoBehaviour
         }
 
         building.AddToConnectedTunnelsList(this);
+
+        // The tunnel carries an oxygen grid from either side to the other (a finished building
+        // joins; the grid spreads on from it).
+        OxygenGrid oxygenGrid = buildingModule.oxygenGridRef ?? building.oxygenGridRef;
+        if (oxygenGrid != null)
+        {
+            SceneReferenceController.SR.oxygenGridManager.AddBuildingToGrid(oxygenGrid, buildingModule);
+            if (building.oxygenGridRef != oxygenGrid && building.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete)
+            {
+                SceneReferenceController.SR.oxygenGridManager.AddBuildingToGrid(oxygenGrid, building);
+            }
+        }
     }
 
     /// <summary>

@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+/// <summary>
+/// Issue 17's power, oxygen, production and daily-science jobs played from the start as a player
+/// plays them: a building placed from the build menu and built by the drone, a tunnel and a power
+/// line drawn to it from the hub, the crew going to work there, the panel's buttons.
+/// </summary>
+[Collection("Engine")]
+public class ProductionStartTests : IDisposable
+{
+    readonly Host host = new Host(new HostOptions());
+    readonly SceneReferenceController sr;
+    readonly ITestOutputHelper output;
+    string exceptions = string.Empty;
+
+    public ProductionStartTests(ITestOutputHelper output)
+    {
+        this.output = output;
+        string dataPath = Path.Combine(Path.GetTempPath(), "production-start-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataPath);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+        Application.logMessageReceived += OnLog;
+        host.Start();
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
+        host.Handle("click NewGame");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300), "the new game runs");
+        sr = SceneReferenceController.SR;
+        // The intro skipped; the developer speed.
+        Play("key Space", "key 9+0");
+    }
+
+    void OnLog(string message, string stack, LogType type)
+    {
+        if (type == LogType.Exception)
+        {
+            exceptions += message + "\n";
+        }
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= OnLog;
+        EngineHost.Reset();
+    }
+
+    /// <summary>Gives the lines one at a time, 30 frames apart, as the start takes its stdin.</summary>
+    void Play(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            host.Handle(line);
+            host.RunUntil(() => false, 30);
+        }
+    }
+
+    BuildingModule[] Placed(BuildingTypesEnum type)
+    {
+        return sr.buildingManager.buildingModules.Where(b => b.buildingType == type).ToArray();
+    }
+
+    bool Built(BuildingModule building)
+    {
+        return building.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete;
+    }
+
+    float Oxygen(Crew crew)
+    {
+        return crew.vitalValues[CrewManager.OXYGEN].currentValue;
+    }
+
+    /// <summary>The building of that type placed 48 units south of the hub and built by the drone,
+    /// joined to the hub by a tunnel (and a power line); the crew member goes to work there.</summary>
+    BuildingModule PlaceJoined(BuildingTypesEnum type, bool powerLine)
+    {
+        Play("press BuildingSelectionBehaviour[buildingType=" + type + "].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
+        BuildingModule building = Placed(type).Last();
+        Assert.True(host.RunUntil(() => Built(building), 6000), "the drone built it");
+        Play("key T", "mouse 1000 640", "key Mouse0", "mouse 960 420", "key Mouse0", "key Mouse1", "key Mouse1");
+        if (powerLine)
+        {
+            Play("key P", "mouse 1000 600", "key Mouse0", "mouse 960 420", "key Mouse0", "key Mouse1", "key Mouse1");
+        }
+        Crew crew = sr.crewManager.allCrew[0];
+        Assert.True(host.RunUntil(() => crew.workplaceBuildingModule == building && crew.currentBuildingModule == building, 6000), "the crew member went to work there");
+        return building;
+    }
+
+    [Fact]
+    public void ATunnelJoinsABuildingToTheHubsOxygenGridAnUnjoinedOneGetsNoneAndWithTheHubOffTheCrewLoseAir()
+    {
+        // Two cafeterias: one joined to the hub by a tunnel, one not.
+        Play("press BuildingSelectionBehaviour[buildingType=Cafeteria].SetSpawnBuilding", "mouse 1250 400", "key Mouse0", "key Mouse1");
+        BuildingModule unjoined = Assert.Single(Placed(BuildingTypesEnum.Cafeteria));
+        BuildingModule joined = PlaceJoined(BuildingTypesEnum.Cafeteria, false);
+        Assert.True(host.RunUntil(() => Built(unjoined) && joined.CurrentOxygen == joined.RequiredOxygen, 3000), "both built, the joined one has air");
+        BuildingModule hub = sr.buildingManager.centralHubModule;
+
+        // The hub's grid: the hub, the tunnel and the joined cafeteria, its air the hub's 100 less
+        // the cafeteria's 10.
+        OxygenGrid grid = hub.oxygenGridRef;
+        Assert.Equal(new[] { hub, sr.buildingManager.tunnels[0].buildingModule, joined }.OrderBy(b => b.GetInstanceID()), grid.BuildingModules.OrderBy(b => b.GetInstanceID()));
+        Assert.Equal((1f, 90), (joined.CurrentOxygen, joined.CurrentAirQuality));
+        Assert.Null(unjoined.oxygenGridRef);
+        Assert.Equal(0f, unjoined.CurrentOxygen);
+
+        // The hub powered down from its panel: no air in the grid, and the crew member's falls.
+        Crew crew = sr.crewManager.allCrew[0];
+        float air = Oxygen(crew);
+        Play("mouse 1000 640", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false");
+        Assert.True(host.RunUntil(() => Oxygen(crew) < air, 1200), "the crew member's oxygen fell");
+        Assert.Equal((0f, 0f), (hub.CurrentOxygen, joined.CurrentOxygen));
+        Assert.Same(joined, crew.currentBuildingModule);
+        Assert.Equal(string.Empty, exceptions);
+    }
+}
