@@ -118,4 +118,76 @@ public class ProductionStartTests : IDisposable
         Assert.Same(joined, crew.currentBuildingModule);
         Assert.Equal(string.Empty, exceptions);
     }
+    [Fact]
+    public void ACoalGeneratorsLinePowersABuildingBurningCoalAndSwitchedOffLeavesItUnpowered()
+    {
+        // A cafeteria east of the hub, then the coal generator south, joined by a tunnel (its crew
+        // member goes there), and a power line from the generator to the cafeteria.
+        Play("press BuildingSelectionBehaviour[buildingType=Cafeteria].SetSpawnBuilding", "mouse 1250 400", "key Mouse0", "key Mouse1");
+        BuildingModule cafeteria = Assert.Single(Placed(BuildingTypesEnum.Cafeteria));
+        BuildingModule generator = PlaceJoined(BuildingTypesEnum.FuelBurningGenerator, false);
+        Assert.True(host.RunUntil(() => Built(cafeteria), 3000), "the cafeteria is built");
+        Play("key P", "mouse 960 420", "key Mouse0", "mouse 1250 420", "key Mouse0", "key Mouse1", "key Mouse1");
+        output.WriteLine("gen grid " + generator.powerGridRef?.powerGridName + " cafe grid " + cafeteria.powerGridRef?.powerGridName + " hub grid " + sr.buildingManager.centralHubModule.powerGridRef?.powerGridName);
+
+        // One grid of the generator and the cafeteria, apart from the hub's; the cafeteria powered,
+        // the coal burnt.
+        PowerGrid grid = generator.powerGridRef;
+        Assert.Same(grid, cafeteria.powerGridRef);
+        Assert.NotSame(grid, sr.buildingManager.centralHubModule.powerGridRef);
+        float coal = sr.resourceController.allResources[(int)ResourceType.Coal];
+        Assert.True(host.RunUntil(() => cafeteria.CurrentPower == cafeteria.RequiredPower && sr.resourceController.allResources[(int)ResourceType.Coal] < coal, 3000), "the cafeteria powered, coal burnt");
+        output.WriteLine("grid out " + grid.totalGridPowerOutput + " demand " + grid.totalGridPowerDemand + " hud " + sr.menuController.menuControllerHUD.powerStatUIItem.statText.text);
+
+        // The generator switched off from its panel: the cafeteria has no power.
+        Play("mouse 980 460", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false");
+        Assert.Same(generator, sr.menuController.menuControllerClickableObject.currentBuildingModule);
+        Assert.True(host.RunUntil(() => cafeteria.CurrentPower == 0, 600), "the cafeteria lost its power");
+        output.WriteLine("grid out " + grid.totalGridPowerOutput + " demand " + grid.totalGridPowerDemand + " hud " + sr.menuController.menuControllerHUD.powerStatUIItem.statText.text);
+        Assert.Equal(string.Empty, exceptions);
+    }
+
+    [Fact]
+    public void TheCircuitMakersPanelStopsAndStartsItsProductionAndTheHudCountsTheCopper()
+    {
+        BuildingModule maker = PlaceJoined(BuildingTypesEnum.CircuitMaker, true);
+        ProductionModule production = maker.productionModule;
+        Func<float> copper = () => sr.resourceController.allResources[(int)ResourceType.Copper];
+        float start = copper();
+        Assert.True(host.RunUntil(() => copper() > start, 1200), "the circuit maker made copper");
+        output.WriteLine("copper " + start + " -> " + copper() + " hud " + sr.menuController.menuControllerHUD.copperStatUIItem.statText.text);
+
+        // Selected; its panel's stop: paused, no more copper.
+        Play("mouse 980 460", "key Mouse0", "press MenuControllerManufacturing.OnClickStopProduction");
+        float stopped = copper();
+        host.RunUntil(() => false, 900);
+        Assert.Equal((ProductionModuleState.Paused, stopped), (production.currentState, copper()));
+
+        // Start: copper again, two a cycle, and the HUD shows it.
+        Play("press MenuControllerManufacturing.OnClickStartProduction");
+        Assert.True(host.RunUntil(() => copper() > stopped, 1200), "the circuit maker made copper again");
+        Assert.Equal(stopped + 2, copper());
+        host.RunUntil(() => false, 30);
+        output.WriteLine("copper " + copper() + " hud " + sr.menuController.menuControllerHUD.copperStatUIItem.statText.text);
+        Assert.Equal(((int)copper()).ToString(), sr.menuController.menuControllerHUD.copperStatUIItem.statText.text);
+        Assert.Equal(string.Empty, exceptions);
+    }
+
+    [Fact]
+    public void AStaffedPoweredLabAddsItsScienceEachDay()
+    {
+        BuildingModule lab = PlaceJoined(BuildingTypesEnum.BasicResearchLab, true);
+        TechTreeController techTree = sr.techTreeController;
+        Assert.True(host.RunUntil(() => lab.researchModule.CurrentScienceOutput > 0, 600), "the lab works");
+        output.WriteLine("science " + lab.researchModule.CurrentScienceOutput + " total " + techTree.TotalResearchData + " day " + sr.dayCycleController.CurrentNumberedDay);
+
+        // Five a day at full staff; one of two places filled (efficiency 50) gives 0.6 of it.
+        Assert.Equal(3, lab.researchModule.CurrentScienceOutput);
+        float before = techTree.TotalResearchData;
+        int day = sr.dayCycleController.CurrentNumberedDay;
+        Assert.True(host.RunUntil(() => sr.dayCycleController.CurrentNumberedDay > day, 3000), "a day passed");
+        output.WriteLine("total " + techTree.TotalResearchData + " day " + sr.dayCycleController.CurrentNumberedDay + " hud " + sr.menuController.menuControllerHUD.sciencePointsUIItem.statText.text);
+        Assert.Equal(before + 3, techTree.TotalResearchData);
+        Assert.Equal(string.Empty, exceptions);
+    }
 }
