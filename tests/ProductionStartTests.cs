@@ -190,4 +190,20 @@ public class ProductionStartTests : IDisposable
         Assert.Equal(before + 3, techTree.TotalResearchData);
         Assert.Equal(string.Empty, exceptions);
     }
+    [Fact]
+    public void ACrewMemberPickedForALabStillUnderConstructionIsRefused()
+    {
+        // The lab placed and selected at once, before the drone has built it; its first slot's add
+        // button, then the crew member from the list.
+        Play("press BuildingSelectionBehaviour[buildingType=BasicResearchLab].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "mouse 980 460", "key Mouse0", "click AddCrew0");
+        BuildingModule lab = Assert.Single(Placed(BuildingTypesEnum.BasicResearchLab));
+        output.WriteLine("stage " + lab.BuildingStage + " busy " + host.Busy + " selected " + sr.menuController.menuControllerClickableObject.currentBuildingModule);
+        Play("click AssignCrewRow");
+        Assert.False(Built(lab));
+        Crew crew = Assert.Single(sr.crewManager.allCrew);
+        Assert.Null(crew.workplaceBuildingModule);
+        Assert.Null(lab.buildingRoles[0].crewMemberInRole);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<InventoryItem>(), x => x.gameObject.activeInHierarchy && x.textItemsTMP.Any(t => t != null && t.text == Assets.SimpleLocalization.LocalizationManager.Localize("_AlertCrewPlacedInBuildingUnderConstruction")));
+        Assert.Equal(string.Empty, exceptions);
+    }
 }
