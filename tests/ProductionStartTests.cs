@@ -4,7 +4,6 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>
 /// Issue 17's power, oxygen, production and daily-science jobs played from the start as a player
@@ -16,12 +15,10 @@ public class ProductionStartTests : IDisposable
 {
     readonly Host host = new Host(new HostOptions());
     readonly SceneReferenceController sr;
-    readonly ITestOutputHelper output;
     string exceptions = string.Empty;
 
-    public ProductionStartTests(ITestOutputHelper output)
+    public ProductionStartTests()
     {
-        this.output = output;
         string dataPath = Path.Combine(Path.GetTempPath(), "production-start-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dataPath);
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
@@ -118,6 +115,7 @@ public class ProductionStartTests : IDisposable
         Assert.Same(joined, crew.currentBuildingModule);
         Assert.Equal(string.Empty, exceptions);
     }
+
     [Fact]
     public void ACoalGeneratorsLinePowersABuildingBurningCoalAndSwitchedOffLeavesItUnpowered()
     {
@@ -128,7 +126,6 @@ public class ProductionStartTests : IDisposable
         BuildingModule generator = PlaceJoined(BuildingTypesEnum.FuelBurningGenerator, false);
         Assert.True(host.RunUntil(() => Built(cafeteria), 3000), "the cafeteria is built");
         Play("key P", "mouse 960 420", "key Mouse0", "mouse 1250 420", "key Mouse0", "key Mouse1", "key Mouse1");
-        output.WriteLine("gen grid " + generator.powerGridRef?.powerGridName + " cafe grid " + cafeteria.powerGridRef?.powerGridName + " hub grid " + sr.buildingManager.centralHubModule.powerGridRef?.powerGridName);
 
         // One grid of the generator and the cafeteria, apart from the hub's; the cafeteria powered,
         // the coal burnt.
@@ -137,13 +134,13 @@ public class ProductionStartTests : IDisposable
         Assert.NotSame(grid, sr.buildingManager.centralHubModule.powerGridRef);
         float coal = sr.resourceController.allResources[(int)ResourceType.Coal];
         Assert.True(host.RunUntil(() => cafeteria.CurrentPower == cafeteria.RequiredPower && sr.resourceController.allResources[(int)ResourceType.Coal] < coal, 3000), "the cafeteria powered, coal burnt");
-        output.WriteLine("grid out " + grid.totalGridPowerOutput + " demand " + grid.totalGridPowerDemand + " hud " + sr.menuController.menuControllerHUD.powerStatUIItem.statText.text);
+        Assert.Equal((20f, 2f), (grid.totalGridPowerOutput, grid.totalGridPowerDemand));
 
         // The generator switched off from its panel: the cafeteria has no power.
         Play("mouse 980 460", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false");
         Assert.Same(generator, sr.menuController.menuControllerClickableObject.currentBuildingModule);
         Assert.True(host.RunUntil(() => cafeteria.CurrentPower == 0, 600), "the cafeteria lost its power");
-        output.WriteLine("grid out " + grid.totalGridPowerOutput + " demand " + grid.totalGridPowerDemand + " hud " + sr.menuController.menuControllerHUD.powerStatUIItem.statText.text);
+        Assert.Equal((0f, 2f), (grid.totalGridPowerOutput, grid.totalGridPowerDemand));
         Assert.Equal(string.Empty, exceptions);
     }
 
@@ -155,7 +152,6 @@ public class ProductionStartTests : IDisposable
         Func<float> copper = () => sr.resourceController.allResources[(int)ResourceType.Copper];
         float start = copper();
         Assert.True(host.RunUntil(() => copper() > start, 1200), "the circuit maker made copper");
-        output.WriteLine("copper " + start + " -> " + copper() + " hud " + sr.menuController.menuControllerHUD.copperStatUIItem.statText.text);
 
         // Selected; its panel's stop: paused, no more copper.
         Play("mouse 980 460", "key Mouse0", "press MenuControllerManufacturing.OnClickStopProduction");
@@ -168,7 +164,6 @@ public class ProductionStartTests : IDisposable
         Assert.True(host.RunUntil(() => copper() > stopped, 1200), "the circuit maker made copper again");
         Assert.Equal(stopped + 2, copper());
         host.RunUntil(() => false, 30);
-        output.WriteLine("copper " + copper() + " hud " + sr.menuController.menuControllerHUD.copperStatUIItem.statText.text);
         Assert.Equal(((int)copper()).ToString(), sr.menuController.menuControllerHUD.copperStatUIItem.statText.text);
         Assert.Equal(string.Empty, exceptions);
     }
@@ -179,17 +174,16 @@ public class ProductionStartTests : IDisposable
         BuildingModule lab = PlaceJoined(BuildingTypesEnum.BasicResearchLab, true);
         TechTreeController techTree = sr.techTreeController;
         Assert.True(host.RunUntil(() => lab.researchModule.CurrentScienceOutput > 0, 600), "the lab works");
-        output.WriteLine("science " + lab.researchModule.CurrentScienceOutput + " total " + techTree.TotalResearchData + " day " + sr.dayCycleController.CurrentNumberedDay);
 
         // Five a day at full staff; one of two places filled (efficiency 50) gives 0.6 of it.
         Assert.Equal(3, lab.researchModule.CurrentScienceOutput);
         float before = techTree.TotalResearchData;
         int day = sr.dayCycleController.CurrentNumberedDay;
         Assert.True(host.RunUntil(() => sr.dayCycleController.CurrentNumberedDay > day, 3000), "a day passed");
-        output.WriteLine("total " + techTree.TotalResearchData + " day " + sr.dayCycleController.CurrentNumberedDay + " hud " + sr.menuController.menuControllerHUD.sciencePointsUIItem.statText.text);
         Assert.Equal(before + 3, techTree.TotalResearchData);
         Assert.Equal(string.Empty, exceptions);
     }
+
     [Fact]
     public void ACrewMemberPickedForALabStillUnderConstructionIsRefused()
     {
@@ -197,7 +191,6 @@ public class ProductionStartTests : IDisposable
         // button, then the crew member from the list.
         Play("press BuildingSelectionBehaviour[buildingType=BasicResearchLab].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "mouse 980 460", "key Mouse0", "click AddCrew0");
         BuildingModule lab = Assert.Single(Placed(BuildingTypesEnum.BasicResearchLab));
-        output.WriteLine("stage " + lab.BuildingStage + " busy " + host.Busy + " selected " + sr.menuController.menuControllerClickableObject.currentBuildingModule);
         Play("click AssignCrewRow");
         Assert.False(Built(lab));
         Crew crew = Assert.Single(sr.crewManager.allCrew);
