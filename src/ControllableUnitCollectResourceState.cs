@@ -46,8 +46,8 @@ public class ControllableUnitCollectResourceState : IControllable
 
     /// <summary>
     /// The building cost is taken from the global stockpile into the hold (god mode takes nothing
-    /// from the stockpile) and the unit heads for the building. If the stock has run short since
-    /// the unit set off, the job is dropped.
+    /// from the stockpile; a tunnel or power line, paid by its path, loads nothing) and the unit
+    /// heads for the building. If the stock has run short since the unit set off, the job is dropped.
     /// </summary>
     IControllable CollectConstructionResources(ControllableUnit controllableUnit)
     {
@@ -60,8 +60,10 @@ public class ControllableUnitCollectResourceState : IControllable
         }
 
         System.Collections.Generic.List<ResourceCapacity> cost = SceneReferenceController.SR.buildingManager.GetBuildingCostList(target.buildingType);
+        // A tunnel or power line was paid for by its path when it was drawn: nothing is loaded.
+        bool paidByPath = target.tunnelModule != null || target.powerLineModule != null;
 
-        if (!SceneReferenceController.SR.resourceController.HasRequiredResources(cost) && !DeveloperMode.DM.godMode)
+        if (!paidByPath && !SceneReferenceController.SR.resourceController.HasRequiredResources(cost) && !DeveloperMode.DM.godMode)
         {
             target.DeassignUnitFromConstruction(controllableUnit);
             controllableUnit.constructionSubmarineModule.constructionTarget = null;
@@ -69,7 +71,7 @@ public class ControllableUnitCollectResourceState : IControllable
         }
 
         controllableUnit.allHoldingResources.Clear();
-        for (int i = 0; i < cost.Count; i++)
+        for (int i = 0; !paidByPath && i < cost.Count; i++)
         {
             if (!DeveloperMode.DM.godMode)
             {

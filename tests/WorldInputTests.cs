@@ -164,7 +164,14 @@ public class WorldInputTests : IDisposable
         Play("mouse 1000 640", "key Mouse0");
         Assert.True(sr.pathController.isDrawingPath, "the tunnel's path is being drawn");
         Play("mouse 1300 640", "key Mouse0");
-        Assert.Single(sr.buildingManager.tunnels);
+        TunnelModule tunnel = Assert.Single(sr.buildingManager.tunnels);
+        Assert.Equal(steel - 5, Stock(ResourceType.Steel));
+        Assert.Equal(concrete - 10, Stock(ResourceType.Concrete));
+
+        // The construction drone builds the tunnel (the developer speed) without fetching its cost
+        // a second time.
+        Play("key 9+0");
+        Assert.True(host.RunUntil(() => tunnel.buildingModule.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 3000), "the drone built the tunnel");
         Assert.Equal(steel - 5, Stock(ResourceType.Steel));
         Assert.Equal(concrete - 10, Stock(ResourceType.Concrete));
 
