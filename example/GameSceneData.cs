@@ -86,7 +86,10 @@ namespace Example
 
             MenuGenerator menuGenerator = Object.FindObjectOfType<MenuGenerator>();
             menuGenerator.buildingSelectionPrefab = GameAssets.ViewPrefab<BuildingSelectionBehaviour>("BuildingSelection").gameObject;
-            menuGenerator.resourceListingPrefab = GameAssets.ViewPrefab<ResourceListingBehaviour>("ResourceListing").gameObject;
+            // A resource listing's hover (its tooltip) is taken by the listing itself.
+            ResourceListingBehaviour listing = GameAssets.ViewPrefab<ResourceListingBehaviour>("ResourceListing");
+            listing.resourceEventTrigger = listing.gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+            menuGenerator.resourceListingPrefab = listing.gameObject;
             menuGenerator.buildingCategoryParents = Parents(menuGenerator.transform, typeof(BuildingCategoryEnum));
 
             // The grid-movement clicks the placement cycles through.
@@ -198,6 +201,7 @@ namespace Example
             Issue17Data();
             Issue20Data(scene);
             Issue16Data();
+            ControllableUnitPrefabs();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -1183,6 +1187,21 @@ namespace Example
                 }
             }
             GameAssets.SplinePiece(SplineType.Powerline).GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material(new Shader()), new Material(new Shader()) };
+        }
+
+        /// <summary>The prefab manager's entry per drone prefab (its script and name key), by which the
+        /// selected unit's panel finds its picture.</summary>
+        static void ControllableUnitPrefabs()
+        {
+            GameAssets.Prefabs.controllableUnitPrefabs.Clear();
+            foreach (GameObject drone in GameAssets.Drones())
+            {
+                ControllableUnitPrefab entry = new ControllableUnitPrefab();
+                entry.gameObject = drone;
+                entry.controllableUnitScript = drone.GetComponent<ControllableUnit>();
+                entry.localizationKey = entry.controllableUnitScript.objectName;
+                GameAssets.Prefabs.controllableUnitPrefabs.Add(entry);
+            }
         }
     }
 }

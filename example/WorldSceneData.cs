@@ -192,6 +192,8 @@ namespace Example
 
             PowerlineBuilder powerlines = Object.FindObjectOfType<PowerlineBuilder>();
             GameAssets.SetField(powerlines, "powerLineBuildingModuleLayerMask", (LayerMask)volume);
+            // A building within 8 units of a line's span (16 above it, where the buildings stand) joins it.
+            powerlines.powerLineDetectionRange = new Vector3(8, 16, 8);
 
             Object.FindObjectOfType<BuildingManager>().tunnelConnectionBlockingLayer = volume;
 

@@ -103,7 +103,8 @@ public class MenuGenerator : MonoBehaviour
             }
             listing.resourceIcon.sprite = resourcePrefab.resourceSprite;
 
-            menuControllerResources.SetResourceListingButtonPointerEvents(listing, listing.resourceNameText.text);
+            // The tooltip localizes its text itself, so it is handed the key.
+            menuControllerResources.SetResourceListingButtonPointerEvents(listing, resourcePrefab.localizationKey);
         }
     }
 }

@@ -22,6 +22,8 @@ public class WorldInputTests : IDisposable
         string dataPath = Path.Combine(Path.GetTempPath(), "world-input-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dataPath);
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+        // The engine's seed, as a player's new game would draw it: it fixes where the deposits lie.
+        UnityEngine.Random.InitState(16);
         host.Start();
         Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
         host.Handle("click NewGame");
@@ -50,6 +52,14 @@ public class WorldInputTests : IDisposable
     float Stock(ResourceType type)
     {
         return sr.resourceController.allResources[(int)type];
+    }
+
+    /// <summary>The pointer over that spot of the floor, where the start's camera shows it.</summary>
+    string At(Vector3 floor)
+    {
+        floor.y = sr.terrainUtilities.SampleTerrainHeight(floor);
+        Vector3 screen = sr.cameraController.GetComponent<Camera>().WorldToScreenPoint(floor);
+        return FormattableString.Invariant($"mouse {screen.x:0} {screen.y:0}");
     }
 
     BuildingModule[] Placed(BuildingTypesEnum type)
@@ -200,5 +210,54 @@ public class WorldInputTests : IDisposable
         Assert.Equal(floor, heights());
         Assert.Equal(biomes, SceneReferenceController.SR.biomeController.generatedBiomes.Select(x => x.bounds.center).ToArray());
         Assert.Equal(hub, SceneReferenceController.SR.buildingManager.centralHubModule.transform.position);
+    }
+    [Fact]
+    public void AClickSelectsTheDroneAndALitDepositAndFillsTheirPanelAClickOnTheFloorDeselects()
+    {
+        SelectedObjectUI panel = UnityEngine.Object.FindObjectOfType<SelectedObjectUI>();
+
+        // The construction drone docked at the hub: its panel shows its name and what it does.
+        Play("mouse 939 637", "key Mouse0");
+        Assert.Equal(SubmarineType.ConstructionDrone, sr.clickController.clickedControllableUnit.submarineType);
+        Assert.Equal("Construction drone", panel.objectName.text);
+        Assert.Equal("Controllable unit idle state", panel.objectStatus.text);
+        Play("mouse 700 400", "key Mouse0");
+        Assert.Null(sr.clickController.clickedControllableUnit);
+
+        // The deposit nearest the hub lies in the dark. Zoomed out: a light on the spot of the grid
+        // nearest it in the hub's light, a power line from the hub's side to the light.
+        Resource deposit = UnityEngine.Object.FindObjectsOfType<Resource>().OrderBy(x => Vector3.Distance(x.transform.position, hub)).First();
+        Vector3 spot = Enumerable.Range(-9, 19).SelectMany(i => Enumerable.Range(-9, 19).Select(j => hub + new Vector3(8 * i, 0, 8 * j)))
+            .Where(x => Vector3.Distance(x, hub) < 78).OrderBy(x => Vector3.Distance(x, deposit.transform.position)).First();
+        Vector3 way = Vector3.ProjectOnPlane(spot - hub, Vector3.up).normalized;
+        Play("scroll -19");
+        Play("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", At(spot), "key Mouse0", "key Mouse1");
+        BuildingModule light = Assert.Single(Placed(BuildingTypesEnum.IncandescentLight));
+        Play("key P", At(hub + way * 14), "key Mouse0", At(light.transform.position - way * 2), "key Mouse0", "key Mouse1", "key Mouse1", "key 9+0");
+        Assert.True(host.RunUntil(() => deposit.Lit, 4000), "the light, built and powered, lit the deposit");
+
+        // The deposit clicked: its panel shows its name and amount.
+        Play(At(deposit.transform.position), "key Mouse0");
+        Assert.Same(deposit, sr.clickController.clickedResource);
+        Assert.Equal("Coal", panel.objectName.text);
+        Assert.Equal(deposit.ResourceAmount + "/" + deposit.resourceMaxAmount, panel.resourceAmount.text);
+    }
+
+    [Fact]
+    public void ThePointerOnTheHudsCoalAndOnTheBuildMenusLightShowsTheirTooltips()
+    {
+        MenuControllerToolTip tooltip = sr.menuController.menuControllerToolTip;
+        Play("hover ResourceListingBehaviour[resourceName=_CoalResource]");
+        Assert.True(tooltip.tooltip.activeSelf);
+        Assert.Equal("Coal", tooltip.tooltipHeaderText.text);
+        Play("hover");
+        Assert.False(tooltip.tooltip.activeSelf);
+
+        MenuControllerBuilding menu = sr.menuController.menuControllerBuilding;
+        Play("hover BuildingSelectionBehaviour[buildingType=IncandescentLight]");
+        Assert.Equal("Incandescent light", menu.buildingHeaderText.text);
+        Assert.Equal("Lights the area around it.", menu.buildingDescriptionText.text);
+        Play("hover");
+        Assert.False(menu.hoverPanel.activeSelf);
     }
 }
