@@ -802,7 +802,7 @@ namespace Example
         }
 
         /// <summary>The alert pop-up: its panel images and texts, one outcome panel and inventory per OutcomePanels.</summary>
-        static NotificationUIItem NotificationPrefab()
+        public static NotificationUIItem NotificationPrefab()
         {
             NotificationUIItem item = GameAssets.ViewPrefab<NotificationUIItem>("Notification");
             int outcomes = Enum.GetValues(typeof(OutcomePanels)).Length;

@@ -52,20 +52,9 @@ public static class TestScene
     {
         GameAssets.Reset();
         UIStyle style = GameAssets.UIStyle;
-        NotificationUIItem item = GameAssets.ViewPrefab<NotificationUIItem>("Notification");
-        int outcomes = Enum.GetValues(typeof(OutcomePanels)).Length;
-        Wiring.Sized(item, "outcomePanels", outcomes);
-        Wiring.Sized(item, "outcomePanelInventories", outcomes);
-        foreach (InventoryItem inventory in (InventoryItem[])GameAssets.GetField(item, "outcomePanelInventories"))
-        {
-            Wiring.Sized(inventory, "textItemsTMP", 4);
-            Wiring.Sized(inventory, "imagesItems", 8);
-        }
-        Wiring.Sized(item, "notificationPanelImages", 3);
-        Wiring.Sized(item, "notificationPanelTexts", 2);
         SimpleObjectPooler.Pool pool = new SimpleObjectPooler.Pool();
         pool.tag = "Notification";
-        pool.objectToPool = item.gameObject;
+        pool.objectToPool = GameSceneData.NotificationPrefab().gameObject;
         pool.amountToPool = 1;
         pool.shouldExpand = true;
         UnityEngine.Object.FindObjectOfType<SimpleObjectPooler>().itemsToPool.Add(pool);
