@@ -86,7 +86,10 @@ namespace Example
 
             MenuGenerator menuGenerator = Object.FindObjectOfType<MenuGenerator>();
             menuGenerator.buildingSelectionPrefab = GameAssets.ViewPrefab<BuildingSelectionBehaviour>("BuildingSelection").gameObject;
-            menuGenerator.resourceListingPrefab = GameAssets.ViewPrefab<ResourceListingBehaviour>("ResourceListing").gameObject;
+            // A resource listing's hover (its tooltip) is taken by the listing itself.
+            ResourceListingBehaviour listing = GameAssets.ViewPrefab<ResourceListingBehaviour>("ResourceListing");
+            listing.resourceEventTrigger = listing.gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+            menuGenerator.resourceListingPrefab = listing.gameObject;
             menuGenerator.buildingCategoryParents = Parents(menuGenerator.transform, typeof(BuildingCategoryEnum));
 
             // The grid-movement clicks the placement cycles through.
@@ -199,6 +202,7 @@ namespace Example
             Issue20Data(scene);
             Issue16Data();
             ManufacturingPanel();
+            ControllableUnitPrefabs();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -799,7 +803,7 @@ namespace Example
         }
 
         /// <summary>The alert pop-up: its panel images and texts, one outcome panel and inventory per OutcomePanels.</summary>
-        static NotificationUIItem NotificationPrefab()
+        public static NotificationUIItem NotificationPrefab()
         {
             NotificationUIItem item = GameAssets.ViewPrefab<NotificationUIItem>("Notification");
             int outcomes = Enum.GetValues(typeof(OutcomePanels)).Length;
@@ -1194,6 +1198,21 @@ namespace Example
             MenuControllerManufacturing manufacturing = Object.FindObjectOfType<MenuControllerManufacturing>();
             Wiring.Sized(manufacturing, "foodRects", 3);
             Wiring.Sized(manufacturing, "nonFoodRects", 3);
+        }
+
+        /// <summary>The prefab manager's entry per drone prefab (its script and name key), by which the
+        /// selected unit's panel finds its picture.</summary>
+        static void ControllableUnitPrefabs()
+        {
+            GameAssets.Prefabs.controllableUnitPrefabs.Clear();
+            foreach (GameObject drone in GameAssets.Drones())
+            {
+                ControllableUnitPrefab entry = new ControllableUnitPrefab();
+                entry.gameObject = drone;
+                entry.controllableUnitScript = drone.GetComponent<ControllableUnit>();
+                entry.localizationKey = entry.controllableUnitScript.objectName;
+                GameAssets.Prefabs.controllableUnitPrefabs.Add(entry);
+            }
         }
     }
 }

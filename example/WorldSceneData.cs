@@ -192,8 +192,8 @@ namespace Example
 
             PowerlineBuilder powerlines = Object.FindObjectOfType<PowerlineBuilder>();
             GameAssets.SetField(powerlines, "powerLineBuildingModuleLayerMask", (LayerMask)volume);
-            // A line drawn on the floor reaches the volumes of the buildings it passes (they stand 12 up).
-            powerlines.powerLineDetectionRange = new Vector3(2, 12, 2);
+            // A building within 8 units of a line's span (16 above it, where the buildings stand) joins it.
+            powerlines.powerLineDetectionRange = new Vector3(8, 16, 8);
 
             Object.FindObjectOfType<BuildingManager>().tunnelConnectionBlockingLayer = volume;
 
