@@ -198,6 +198,9 @@ namespace Example
             Issue17Data();
             Issue20Data(scene);
             Issue16Data();
+            SonarBeaconPing();
+            ExpeditionRows();
+            ExpeditionSetup();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -1183,6 +1186,95 @@ namespace Example
                 }
             }
             GameAssets.SplinePiece(SplineType.Powerline).GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material(new Shader()), new Material(new Shader()) };
+        }
+
+        /// <summary>The sonar beacon's ping: an Animator on the beacon whose one looping clip, 5 s long,
+        /// sends InitiateSonarScan at its start (the beacon scans once it is built and working).</summary>
+        static void SonarBeaconPing()
+        {
+            foreach (BuildingPrefab prefab in GameAssets.Prefabs.buildings)
+            {
+                if (prefab.buildingModule.buildingType == BuildingTypesEnum.SonarBeacon)
+                {
+                    AnimationClip ping = new AnimationClip();
+                    ping.name = "Ping";
+                    ping.length = 5;
+                    ping.isLooping = true;
+                    ping.events = new[] { new AnimationEvent { functionName = "InitiateSonarScan", time = 0 } };
+                    RuntimeAnimatorController controller = new RuntimeAnimatorController();
+                    controller.name = "SonarBeaconController";
+                    controller.animationClips = new[] { ping };
+                    prefab.gameObject.AddComponent<Animator>().runtimeAnimatorController = controller;
+                }
+            }
+        }
+
+        /// <summary>The expedition screen's target rows (the list's and the map's): the row itself is the
+        /// button that picks its target, with the texts, images and objects the lists fill in by index.</summary>
+        static void ExpeditionRows()
+        {
+            GameObject root = EngineHost.CreatePrefab("ExpeditionRow");
+            UnityEngine.UI.Button button = root.AddComponent<UnityEngine.UI.Button>();
+            SharedButtonBehaviour buttonBehaviour = root.AddComponent<SharedButtonBehaviour>();
+            InventoryItem row = root.AddComponent<InventoryItem>();
+            row.inventoryItemSelectionButton = button;
+            row.inventoryItemSelectionButtonBehavior = buttonBehaviour;
+            Wiring.ApplySerializerDefaults(buttonBehaviour);
+            Wiring.ApplySerializerDefaults(row);
+            Wiring.AddPlaceholders(row);
+            Wiring.Sized(row, "textItems", 4);
+            Wiring.Sized(row, "imagesItems", 4);
+            Wiring.Sized(row, "gameObjects", 2);
+            row.groupedUIItems = new List<InventoryItem.GroupedUIImages>();
+            for (int i = 0; i < 2; i++)
+            {
+                InventoryItem.GroupedUIImages group = new InventoryItem.GroupedUIImages();
+                group.groupedImages = new List<UnityEngine.UI.Image>();
+                for (int j = 0; j < 2; j++)
+                {
+                    group.groupedImages.Add((UnityEngine.UI.Image)Wiring.Placeholder(typeof(UnityEngine.UI.Image), row.transform, "Group" + i + "Image" + j));
+                }
+                row.groupedUIItems.Add(group);
+            }
+            MenuControllerExploration exploration = Object.FindObjectOfType<MenuControllerExploration>();
+            exploration.expeditionsItemInventory.inventoryBase.specificInventoryObject = root;
+            exploration.expeditionsMapIconInventory.inventoryBase.specificInventoryObject = root;
+        }
+
+        /// <summary>The expedition set-up panel: one crew slot per crew member a biome asks for (three),
+        /// its add and remove buttons named by slot, the crew list its add button opens (rows that assign
+        /// to the submarine, their button named), and the start button (a Button and its
+        /// SharedButtonBehaviour on one object, selected by the press); a submarine on an expedition
+        /// always gets through (its success chance inflated by 100).</summary>
+        static void ExpeditionSetup()
+        {
+            Object.FindObjectOfType<ExplorationManager>().successInflation = 100;
+            MenuControllerExpeditionSetup setup = Object.FindObjectOfType<MenuControllerExpeditionSetup>();
+            CrewSlots(setup, "internalCrewSlots", 3);
+            int slot = 0;
+            foreach (InternalCrewAssignment crewSlot in (System.Collections.IEnumerable)GameAssets.GetField(setup, "internalCrewSlots"))
+            {
+                GameAssets.SetField(crewSlot, "menuControllerClickableObject", null);
+                GameAssets.SetField(crewSlot, "menuControllerExpeditionSetup", setup);
+                crewSlot.buttons[0].gameObject.name = "AddExpeditionCrew" + slot;
+                crewSlot.buttons[1].gameObject.name = "RemoveExpeditionCrew" + slot;
+                slot++;
+            }
+            InventoryItem crewRow = GameAssets.ViewPrefab<InventoryItem>("ExpeditionCrewRow");
+            Wiring.Sized(crewRow, "textItems", 3);
+            Wiring.Sized(crewRow, "imagesItems", 8);
+            Wiring.Sized(crewRow, "textItemsTMP", 1);
+            Wiring.Sized(crewRow, "buttons", 1);
+            crewRow.buttons[0].gameObject.name = "AssignExpeditionCrewRow";
+            ExternalCrewListingInventory crewList = (ExternalCrewListingInventory)GameAssets.GetField(setup, "externalCrewListingInventory");
+            crewList.inventoryBase.specificInventoryObject = crewRow.gameObject;
+            GameAssets.SetField(crewList, "submarineAssignment", true);
+            UnityEngine.UI.Button start = Scenes.Add<UnityEngine.UI.Button>("StartExpedition", setup.transform);
+            SharedButtonBehaviour startBehaviour = start.gameObject.AddComponent<SharedButtonBehaviour>();
+            Wiring.ApplySerializerDefaults(startBehaviour);
+            startBehaviour.button = start;
+            GameAssets.SetField(setup, "startExpeditionButton", start);
+            GameAssets.SetField(setup, "startExpeditionButtonBehaviour", startBehaviour);
         }
     }
 }

@@ -220,8 +220,8 @@ namespace Example
                 Stock(ResourceType.LowQualityFood, 60), Stock(ResourceType.HighQualityFood, 20),
             };
             resources.foodResources = new List<ResourceType> { ResourceType.LowQualityFood, ResourceType.HighQualityFood };
-            resources.categoryColours = new[] { Color.white, new Color(0f, 1f, 1f, 1f), Color.yellow };
-            resources.categoryColoursDark = new[] { Color.grey, Color.blue, Color.red };
+            resources.categoryColours = new[] { Color.white, new Color(0f, 1f, 1f, 1f), Color.yellow, Color.green, Color.grey };
+            resources.categoryColoursDark = new[] { Color.grey, Color.blue, Color.red, Color.black, Color.black };
             MenuControllerResources resourceMenu = Object.FindObjectOfType<MenuControllerResources>();
             Wiring.Sized(resourceMenu, "resourceHUDStatItemBackgrounds", Enum.GetValues(typeof(ResourceType)).Length);
             // The resources placed around the hub at the start: iron and concrete deposits 100 to 300
@@ -289,14 +289,14 @@ namespace Example
             Object.FindObjectOfType<TunnelBuilder>().tunnelSplinePrefab = GameAssets.SplinePiece(SplineType.Tunnel);
             powerlines.powerSplinePrefab = GameAssets.SplinePiece(SplineType.Powerline);
 
-            // Units: a construction and a mining drone start docked at the hub; the prefabs the
+            // Units: a construction and a mining drone and an exploration submarine start docked at the hub; the prefabs the
             // factory builds, one per SubmarineType; their climb speed and clearance; refunds and
             // repairs cost half and a quarter of the build cost.
             ControllableUnitManager units = Object.FindObjectOfType<ControllableUnitManager>();
             units.yPositionMovementSpeed = 5;
             units.yHeight = 10;
             units.dronePrefabs = GameAssets.Drones();
-            GameAssets.SetField(units, "startingDrones", new List<SubmarineType> { SubmarineType.ConstructionDrone, SubmarineType.MiningDrone });
+            GameAssets.SetField(units, "startingDrones", new List<SubmarineType> { SubmarineType.ConstructionDrone, SubmarineType.MiningDrone, SubmarineType.Exploration });
             units.mineableResources = new List<ResourceType> { ResourceType.Coal, ResourceType.Iron, ResourceType.Concrete, ResourceType.Copper, ResourceType.QuartzGlass };
             BuildingManager buildings = Object.FindObjectOfType<BuildingManager>();
             buildings.resourceReturnDivision = 2;

@@ -138,15 +138,15 @@ public class EconomyStartTests
             ControllableUnitManager units = SceneReferenceController.SR.controllableUnitManager;
             Play(host, "key Space", "press BuildingSelectionBehaviour[buildingType=VehicleManufacturing].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1",
                 "mouse 960 420", "key Mouse0", "press VehicleSelectionBehaviour[vehicleID=0].SetSpawnVehicle");
-            // The factory is selected; the cap (2) is met by the two starting drones.
+            // The factory is selected; the cap (3) is met by the two starting drones and the exploration submarine.
             Assert.Equal(Placed(BuildingTypesEnum.VehicleManufacturing), SceneReferenceController.SR.menuController.menuControllerClickableObject.currentVehicleManufacturingBuilding);
-            Assert.Equal((2, 2), (units.controllableUnits.Count, units.CurrentMaxSubmarineAmount));
+            Assert.Equal((3, 3), (units.controllableUnits.Count, units.CurrentMaxSubmarineAmount));
             Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_SubCapacityMetAlertText"), Alerts());
 
             Play(host, "press BuildingSelectionBehaviour[buildingType=Docks].SetSpawnBuilding", "mouse 1100 450", "key Mouse0", "key Mouse1");
             BuildingModule docks = Placed(BuildingTypesEnum.Docks);
             Assert.True(host.RunUntil(() => docks.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 9000), "the docks are built");
-            Assert.Equal(4, units.CurrentMaxSubmarineAmount);
+            Assert.Equal(5, units.CurrentMaxSubmarineAmount);
             ResourceController stock = SceneReferenceController.SR.resourceController;
             float[] before = stock.allResources.ToArray();
             Play(host, "press VehicleSelectionBehaviour[vehicleID=0].SetSpawnVehicle");

@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 17's jobs 15 and 16 played from the start (example/'s host), as a player plays them: an
+/// expedition picked and crewed on the expedition screen, and a sonar beacon launched from a built
+/// tower.
+/// </summary>
+[Collection("Engine")]
+public class ExpeditionStartTests : IDisposable
+{
+    readonly Host host = new Host(new HostOptions());
+    readonly SceneReferenceController sr;
+
+    public ExpeditionStartTests()
+    {
+        string dataPath = Path.Combine(Path.GetTempPath(), "expedition-start-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataPath);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+        host.Start();
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
+        host.Handle("click NewGame");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300), "the new game runs");
+        sr = SceneReferenceController.SR;
+        Play("key Space");
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+    }
+
+    /// <summary>Gives the lines one at a time, 30 frames apart, as the start takes its stdin.</summary>
+    void Play(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            host.Handle(line);
+            host.RunUntil(() => false, 30);
+        }
+    }
+
+    /// <summary>The texts of the alerts shown.</summary>
+    static string Alerts()
+    {
+        string alerts = string.Empty;
+        foreach (NotificationUIItem alert in SceneReferenceController.SR.menuController.menuControllerAlerts.notificationContentParent.GetComponentsInChildren<NotificationUIItem>())
+        {
+            foreach (InventoryItem panel in (InventoryItem[])GameAssets.GetField(alert, "outcomePanelInventories"))
+            {
+                alerts += panel.textItemsTMP[1].text + "\n";
+            }
+        }
+        return alerts;
+    }
+
+    BuildingModule Placed(BuildingTypesEnum type)
+    {
+        return sr.buildingManager.buildingModules.FirstOrDefault(b => b.buildingType == type);
+    }
+
+    [Fact]
+    public void AnExpeditionPickedOnTheScreenIsRefusedWithoutCrewThenGoesExploresTheBiomeAndComesBack()
+    {
+        ControllableUnit sub = Assert.Single(sr.explorationManager.explorationSubs);
+        MenuControllerExpeditionSetup setup = sr.menuController.menuControllerExploration.expeditionSetup;
+        Play("press MenuControllerFullscreenMenus.OpenFullScreenPanels 2", "click InventoryItem[expeditionObjectReferance=BiomeExpeditionDestination(Clone)]");
+        Biome biome = setup.selectedExpeditionObject.destinationBiomeScriptableObject;
+        Assert.Same(sub, setup.selectedSubmarine);
+        int explored = biome.biomeUnlockAmount;
+
+        // Started with no crew on board: refused, the button says why.
+        Play("click SharedButtonBehaviour[button=StartExpedition]");
+        Assert.False(sub.explorationSubmarineModule.expeditionActive);
+        Assert.Equal(Assets.SimpleLocalization.LocalizationManager.Localize("_NoCrewAssignedText"), ((UnityEngine.UI.Text)GameAssets.GetField(setup, "startExpeditionButtonButtonText")).text);
+
+        // The crew member from the slot's list; started, 5 food for them and the fuel are taken.
+        float food = sr.resourceController.allResources[(int)ResourceType.LowQualityFood];
+        Play("click AddExpeditionCrew0", "click AssignExpeditionCrewRow", "click SharedButtonBehaviour[button=StartExpedition]");
+        Crew crew = Assert.Single(sr.crewManager.allCrew);
+        Assert.Same(crew, sub.explorationSubmarineModule.submarineRoles[0].crewMemberInRole);
+        Assert.True(sub.explorationSubmarineModule.expeditionActive);
+        Assert.Equal(food - 5, sr.resourceController.allResources[(int)ResourceType.LowQualityFood]);
+
+        // Screen closed, the developer speed: the sub gets there, drops its flare, charts the biome
+        // once more and comes home with its crew.
+        Play("press MenuControllerFullscreenMenus.CloseFullScreenPanels", "key 9+0");
+        Assert.True(host.RunUntil(() => !sub.explorationSubmarineModule.expeditionActive, 3000), "the sub came back");
+        Assert.Equal(explored + 1, biome.biomeUnlockAmount);
+        Assert.NotNull(Placed(BuildingTypesEnum.Beacon));
+        Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_ExplorationSubmarineReturnedText"), Alerts());
+        Assert.Contains(crew, sr.crewManager.allCrew);
+        Assert.True(Vector3.Distance(sr.buildingManager.centralHubModule.transform.position, sub.transform.position) < 50);
+    }
+
+    [Fact]
+    public void ABeaconFromABuiltSonarTowerIsRefusedOutOfRangeAndTagsTheFuelDepositInRange()
+    {
+        Play("press BuildingSelectionBehaviour[buildingType=SonarTower].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "key 9+0");
+        BuildingModule tower = Placed(BuildingTypesEnum.SonarTower);
+        Assert.True(host.RunUntil(() => tower.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 6000), "the tower is built");
+
+        // Selected, a fuel beacon launched and clicked down far beyond the tower's 300: refused with
+        // the invalid-placement alert.
+        Play("mouse 960 420", "key Mouse0", "press MenuControllerClickableObject.OnClickLaunchSonarBeacon 1", "mouse 1900 1070", "key Mouse0");
+        Assert.Null(Placed(BuildingTypesEnum.SonarBeacon));
+        Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_AlertInvalidPlacementLocationText"), Alerts());
+
+        // By the tower: placed and built, its pings tag the large coal deposit by the hub; with
+        // nothing more to find it reports and goes.
+        Play("mouse 1100 400", "key Mouse0", "key Mouse1");
+        BuildingModule beacon = Placed(BuildingTypesEnum.SonarBeacon);
+        Assert.NotNull(beacon);
+        Assert.True(host.RunUntil(() => beacon == null, 6000), "the beacon scanned and went");
+        Assert.Contains(sr.sonarTowerManager.scannedResources, r => r.resourceType == ResourceType.Coal && r.isLargeResourceDeposit && r.IsTaggedBySonar);
+    }
+}
