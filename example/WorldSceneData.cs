@@ -289,9 +289,9 @@ namespace Example
             Object.FindObjectOfType<TunnelBuilder>().tunnelSplinePrefab = GameAssets.SplinePiece(SplineType.Tunnel);
             powerlines.powerSplinePrefab = GameAssets.SplinePiece(SplineType.Powerline);
 
-            // Units: a construction and a mining drone and an exploration submarine start docked at the hub; the prefabs the
-            // factory builds, one per SubmarineType; their climb speed and clearance; refunds and
-            // repairs cost half and a quarter of the build cost.
+            // Units: a construction and a mining drone and an exploration submarine start docked at the
+            // hub; the prefabs the factory builds, one per SubmarineType; their climb speed and
+            // clearance; refunds and repairs cost half and a quarter of the build cost.
             ControllableUnitManager units = Object.FindObjectOfType<ControllableUnitManager>();
             units.yPositionMovementSpeed = 5;
             units.yHeight = 10;
