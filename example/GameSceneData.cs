@@ -1004,7 +1004,7 @@ namespace Example
         }
 
         /// <summary>Issue 19: the threat's tentacles (small and large), each an Animator whose one
-        /// clip, 3 s long, sends the hit event TentacleAnimationEventReceiver(1) at 1.5 s; the events
+        /// clip, 3 s long, sends the hit event TentacleAnimationEventReceiver(1) at 1.5 s to its ThreatTentacle; the events
         /// the console's `event` command queues by name (the strand's objectives, the emergent event);
         /// the events' cooldowns.</summary>
         static void Issue19Data()
@@ -1033,6 +1033,7 @@ namespace Example
             controller.name = name + "Controller";
             controller.animationClips = new[] { attack };
             tentacle.AddComponent<Animator>().runtimeAnimatorController = controller;
+            tentacle.AddComponent<ThreatTentacle>();
             return tentacle;
         }
 
