@@ -4,6 +4,7 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 /// <summary>Threat damage and repair, fauna traps and the stabiliser, and emergent events, each from
 /// the start through the start's Host as a player's input drives them.</summary>
@@ -72,6 +73,46 @@ public class ThreatEventStartTests : IDisposable
         Assert.Equal(BuildingModule.BuildingIntegrityState.MarkedForRepair, hub.currentBuildingIntegrityState);
         Assert.True(host.RunUntil(() => integrity.text == "100%", 3000), "the repair restores the hub");
         Assert.Equal(BuildingModule.BuildingIntegrityState.Normal, hub.currentBuildingIntegrityState);
+        Assert.Equal(string.Empty, exceptions);
+    }
+
+    [Fact]
+    public void TheScenariosTwelveCrewBringAnEmergentEventAfterItsCooldownUnlessEventsAreStopped()
+    {
+        // The scenario's default crew, twelve: emergent events need more than eight.
+        Lines("press PersistantController.OnClickOpenCustomiseScenarioPanel");
+        host.Handle("press PersistantController.OnClickSaveScenarioSettingsAndStartNewGame");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
+        Lines("key Space");
+        SceneReferenceController sr = SceneReferenceController.SR;
+        EventManager events = sr.eventManager;
+        Assert.Equal(12, sr.crewManager.allCrew.Count);
+
+        // Stopped, none comes in twice the 60 s cooldown; resumed, one does.
+        Lines("key BackQuote", "toggleemergentevent", "toggleemergentevents", "key BackQuote");
+        Assert.False(events.emergentEventsActive);
+        host.RunUntil(() => false, 3600);
+        Assert.Empty(events.currentEmergentEvents);
+        Lines("key BackQuote", "toggleemergentevents", "key BackQuote");
+        Assert.True(host.RunUntil(() => events.currentEmergentEvents.Count > 0, 1900), "the event comes after its cooldown");
+        EmergentEvent supplies = Assert.Single(events.currentEmergentEvents);
+        Assert.Equal(200, supplies.eventID);
+        Assert.Contains(events.eventObjectTags, t => t.associatedEventUID.Contains(supplies.uniqueID));
+
+        // The hub's tag holds the strand's first objective (and, once crew relations fall to 10,
+        // the last-ditch event) before it: each is opened in turn and its prompt closed.
+        float coal = sr.resourceController.allResources[(int)ResourceType.Coal];
+        Lines("click ObjectTag");
+        Assert.Equal(100, events.currentActiveEvents[0].eventID);
+        for (int i = 0; i < 2 && !events.currentActiveEvents.Contains(supplies); i++)
+        {
+            Lines("press MenuControllerCrewRelations.DeactivatePromptTextCanvas", "click ObjectTag");
+        }
+        // Its decision gives 10 coal.
+        Assert.Contains(supplies, events.currentActiveEvents);
+        Lines("press MenuControllerCrewRelations.OnClickDecision 0");
+        Assert.Equal(coal + 10, sr.resourceController.allResources[(int)ResourceType.Coal]);
+        Assert.Same(supplies, Assert.Single(events.completedEvents));
         Assert.Equal(string.Empty, exceptions);
     }
 }
