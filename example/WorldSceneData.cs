@@ -267,9 +267,11 @@ namespace Example
                 generator.habitatRarityMeshes.Add(new Mesh());
             }
 
-            // The fauna the tier biomes' habitats hold: the scene's species.
+            // The fauna the biomes' habitats hold: the scene's species. The starter biome's habitats
+            // stand in its rim, 160 units and more from the hub, where one light placed from the hub's
+            // reaches them.
             WildlifeManager wildlife = Object.FindObjectOfType<WildlifeManager>();
-            foreach (Biome biome in GameAssets.Biomes)
+            foreach (Biome biome in new List<Biome>(GameAssets.Biomes) { GameAssets.Biome })
             {
                 biome.animalSpecies = new List<AnimalDefinition>(wildlife.wildlifeSCManager.animalDefinitions);
             }
