@@ -198,6 +198,7 @@ namespace Example
             Issue17Data();
             Issue20Data(scene);
             Issue16Data();
+            PowerLineReach();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -1185,5 +1186,12 @@ namespace Example
             }
             GameAssets.SplinePiece(SplineType.Powerline).GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material(new Shader()), new Material(new Shader()) };
         }
-    }
+    
+        /// <summary>A power line joins the buildings its box, swept along the line from 2 units above
+        /// the floor, touches: up to 16 units above and 4 to the side.</summary>
+        static void PowerLineReach()
+        {
+            Object.FindObjectOfType<PowerlineBuilder>().powerLineDetectionRange = new Vector3(4, 16, 4);
+        }
+}
 }

@@ -267,11 +267,9 @@ namespace Example
                 generator.habitatRarityMeshes.Add(new Mesh());
             }
 
-            // The fauna the biomes' habitats hold: the scene's species. The starter biome's habitats
-            // stand in its rim, 160 units and more from the hub, where one light placed from the hub's
-            // reaches them.
+            // The fauna the tier biomes' habitats hold: the scene's species.
             WildlifeManager wildlife = Object.FindObjectOfType<WildlifeManager>();
-            foreach (Biome biome in new List<Biome>(GameAssets.Biomes) { GameAssets.Biome })
+            foreach (Biome biome in GameAssets.Biomes)
             {
                 biome.animalSpecies = new List<AnimalDefinition>(wildlife.wildlifeSCManager.animalDefinitions);
             }

@@ -62,8 +62,9 @@ public class ThreatEventStartTests : IDisposable
         SceneReferenceController sr = SceneReferenceController.SR;
         BuildingModule hub = sr.buildingManager.centralHubModule;
         UnityEngine.UI.Text integrity = (UnityEngine.UI.Text)GameAssets.GetField(sr.menuController.menuControllerClickableObject, "buildingIntegrityText");
-        // The hub's panel is open while the wave comes; the tentacle's hit, 10 a time, shows in it.
-        Lines("mouse 1000 640", "key Mouse0", "key BackQuote", "threatattack", "key BackQuote");
+        // UV mode spares the lit stockpile; the dark hub's panel is open while the wave comes, and
+        // the tentacle's hit, 10 a time, shows in it.
+        Lines("press MenuControllerThreat.SetUVMode", "mouse 1000 640", "key Mouse0", "key BackQuote", "threatattack", "key BackQuote");
         Assert.Equal("100%", integrity.text);
         Assert.True(host.RunUntil(() => integrity.text == "90%", 1800), "the tentacle's hit lowers the hub's integrity");
         Assert.True(host.RunUntil(() => sr.threatManager.buildingsToReceiveDOT.Count == 0, 3000), "the wave ends");
