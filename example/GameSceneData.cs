@@ -1005,9 +1005,9 @@ namespace Example
         }
 
         /// <summary>Issue 19: the threat's tentacles (small and large), each an Animator whose one
-        /// clip, 3 s long, sends the hit event TentacleAnimationEventReceiver(1) at 1.5 s to its ThreatTentacle; the events
+        /// clip, 3 s long, sends the hit event TentacleAnimationEventReceiver(1) at 1.5 s; the events
         /// the console's `event` command queues by name (the strand's objectives, the emergent event);
-        /// the events' cooldowns.</summary>
+        /// the events' cooldowns. The tentacle's ThreatTentacle hands the hit on to the ThreatManager.</summary>
         static void Issue19Data()
         {
             EventTriggerManager triggers = Object.FindObjectOfType<EventTriggerManager>();
@@ -1186,12 +1186,12 @@ namespace Example
             }
             GameAssets.SplinePiece(SplineType.Powerline).GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material(new Shader()), new Material(new Shader()) };
         }
-    
+
         /// <summary>A power line joins the buildings its box, swept along the line from 2 units above
         /// the floor, touches: up to 16 units above and 4 to the side.</summary>
         static void PowerLineReach()
         {
             Object.FindObjectOfType<PowerlineBuilder>().powerLineDetectionRange = new Vector3(4, 16, 4);
         }
-}
+    }
 }

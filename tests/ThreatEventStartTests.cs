@@ -89,7 +89,8 @@ public class ThreatEventStartTests : IDisposable
         EventManager events = sr.eventManager;
         Assert.Equal(12, sr.crewManager.allCrew.Count);
 
-        // Stopped, none comes in twice the 60 s cooldown; resumed, one does.
+        // A mistyped command does nothing. Stopped, none comes in twice the 60 s cooldown; resumed,
+        // one does.
         Lines("key BackQuote", "toggleemergentevent", "toggleemergentevents", "key BackQuote");
         Assert.False(events.emergentEventsActive);
         host.RunUntil(() => false, 3600);
