@@ -111,23 +111,27 @@ public class CrewStartTests : IDisposable
         Assert.Equal(string.Empty, exceptions);
     }
     [Fact]
-    public void CrewGetHungryEatAndSuffocateInTheUnpoweredHubAndTheGameIsLost()
+    public void CrewGetHungryEatAndStarveWhenTheFoodRunsOutAndTheGameIsLost()
     {
-        NewGame();
+        // A scenario of four crew (the hub's holding places) eats the starting food four times as fast.
+        Lines("press PersistantController.OnClickOpenCustomiseScenarioPanel", "press ScenarioManager.IncrementStartingCrew -8");
+        host.Handle("press PersistantController.OnClickSaveScenarioSettingsAndStartNewGame");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
+        Lines("key Space", "key 9+0");
         SceneReferenceController sr = SceneReferenceController.SR;
-        Crew member = Assert.Single(sr.crewManager.allCrew);
+        Assert.Equal(4, sr.crewManager.allCrew.Count);
+        Crew member = sr.crewManager.allCrew[0];
         float food = sr.resourceController.TotalFood;
 
-        // The hub selected and powered down, at the developer speed.
-        Lines("mouse 960 600", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false", "key 9+0");
-        Assert.True(sr.buildingManager.centralHubModule.buildingManuallyPoweredDown);
         Assert.True(host.RunUntil(() => sr.crewManager.CalculateAverageCrewHunger() > 0 && sr.crewManager.CalculateAverageCrewHunger() < sr.crewManager.hungryThreshold, 3000), "hunger fell");
         Assert.StartsWith("hunger ", LuaController.lua.GetLastLogEntry());
         Assert.True(host.RunUntil(() => sr.resourceController.TotalFood < food, 300), "the hungry crew ate");
 
-        Assert.True(host.RunUntil(() => sr.objectiveController.isFailedObjctive, 6000), "all dead ends the game: " + sr.crewManager.allCrew.Count);
+        // The hub's air keeps them breathing; the food runs out and they starve.
+        Assert.True(host.RunUntil(() => sr.objectiveController.isFailedObjctive, 9000), "all dead ends the game: " + sr.crewManager.allCrew.Count);
         Assert.Empty(sr.crewManager.allCrew);
-        Assert.Equal("_AlertHasDiedOxygenText", member.crewDeathTypeLocalizationKey);
+        Assert.Equal(0f, sr.resourceController.TotalFood);
+        Assert.Equal("_AlertHasDiedFoodText", member.crewDeathTypeLocalizationKey);
         Assert.Equal(string.Empty, exceptions);
     }
     [Fact]
