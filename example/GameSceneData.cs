@@ -1098,7 +1098,8 @@ namespace Example
             GameAssets.SetField(triggers, "lastDitchEvent", lastDitch);
 
             triggers.eventSCManager = GameAssets.Create<EventSCManager>("Events");
-            triggers.eventSCManager.allEvents = new List<EventBase> { triggers.allEmergentEvents[0], lastDitch };
+            // Every event a save can hold, found by id on load: the objectives, the emergent one, the last ditch.
+            triggers.eventSCManager.allEvents = new List<EventBase> { triggers.narrativeObjectiveEvents[0], triggers.narrativeObjectiveEvents[1], triggers.allEmergentEvents[0], lastDitch };
 
             // Crew relations start at their base value (50, above the low threshold) before the first tick.
             CrewRelationsManager relations = Object.FindObjectOfType<CrewRelationsManager>();
