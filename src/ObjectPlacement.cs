@@ -3126,7 +3126,11 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
 {
             sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.ConnectingTunnel),
             sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.PowerLine),
-            sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.DrillExtractor)
+            sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.DrillExtractor),
+            // These stand only on a habitat or by a selected sonar tower; placed in a row they throw.
+            sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.GenomeHunter),
+            sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.AdvancedFaunaTrap),
+            sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.SonarBeacon)
         };
 
         Vector3 startPosition = new Vector3(2600, 88.46365f, 1500);
