@@ -73,14 +73,16 @@ public class SceneStartTests : IDisposable
         Crew member = Assert.Single(sr.crewManager.allCrew);
         Assert.Equal(100f, sr.crewManager.CalculateAverageCrewOxygen());
 
-        // Saved, and continued from the menu: the deposits and points of interest are found again.
+        // Saved, and continued from the menu: the deposits, points of interest and drones are back.
         int expeditionObjects = sr.explorationManager.expeditionObjects.Count;
+        int drones = Object.FindObjectsOfType<ControllableUnit>().Length;
         Lines("key F5", "key Escape", "click ExitToMenu");
         host.Handle("click Continue");
         Assert.True(host.RunUntil(() => Object.FindObjectOfType<GameController>() is GameController game && game.isGameLoopReady && game != sr.gameController, 300), "the save loads");
         sr = SceneReferenceController.SR;
         Assert.Equal(expeditionObjects, sr.explorationManager.expeditionObjects.Count);
         Assert.DoesNotContain(null, sr.explorationManager.expeditionObjects);
+        Assert.Equal(drones, Object.FindObjectsOfType<ControllableUnit>().Length);
         Assert.Empty(errors);
     }
 
