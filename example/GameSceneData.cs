@@ -1275,11 +1275,9 @@ namespace Example
         /// <summary>The expedition set-up panel: one crew slot per crew member a biome asks for (three),
         /// its add and remove buttons named by slot, the crew list its add button opens (rows that assign
         /// to the submarine, their button named), and the start button (a Button and its
-        /// SharedButtonBehaviour on one object, selected by the press); a submarine on an expedition
-        /// always gets through (its success chance inflated by 100).</summary>
+        /// SharedButtonBehaviour on one object, selected by the press).</summary>
         static void ExpeditionSetup()
         {
-            Object.FindObjectOfType<ExplorationManager>().successInflation = 100;
             MenuControllerExpeditionSetup setup = Object.FindObjectOfType<MenuControllerExpeditionSetup>();
             CrewSlots(setup, "internalCrewSlots", 3);
             int slot = 0;

@@ -113,7 +113,7 @@ public class CrewStartTests : IDisposable
     [Fact]
     public void CrewGetHungryEatAndStarveWhenTheFoodRunsOutAndTheGameIsLost()
     {
-        // A scenario of four crew (the hub's holding places) eats the starting food four times as fast.
+        // A scenario of four crew eats the starting food four times as fast.
         Lines("press PersistantController.OnClickOpenCustomiseScenarioPanel", "press ScenarioManager.IncrementStartingCrew -8");
         host.Handle("press PersistantController.OnClickSaveScenarioSettingsAndStartNewGame");
         Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));

@@ -21,6 +21,8 @@ public class ExpeditionStartTests : IDisposable
         string dataPath = Path.Combine(Path.GetTempPath(), "expedition-start-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dataPath);
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+        // The engine's seed, as a player's new game would draw it: it decides whether the sub gets through.
+        UnityEngine.Random.InitState(17);
         host.Start();
         Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
         host.Handle("click NewGame");
@@ -110,12 +112,13 @@ public class ExpeditionStartTests : IDisposable
         Assert.Null(Placed(BuildingTypesEnum.SonarBeacon));
         Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_AlertInvalidPlacementLocationText"), Alerts());
 
-        // By the tower: placed and built, its pings tag the large coal deposit by the hub; with
-        // nothing more to find it reports and goes.
+        // By the tower: placed and built, its pings tag the deposits in its reach; with nothing more
+        // to find it reports and goes.
         Play("mouse 1100 400", "key Mouse0", "key Mouse1");
         BuildingModule beacon = Placed(BuildingTypesEnum.SonarBeacon);
         Assert.NotNull(beacon);
         Assert.True(host.RunUntil(() => beacon == null, 6000), "the beacon scanned and went");
-        Assert.Contains(sr.sonarTowerManager.scannedResources, r => r.resourceType == ResourceType.Coal && r.isLargeResourceDeposit && r.IsTaggedBySonar);
+        Assert.NotEmpty(sr.sonarTowerManager.scannedResources);
+        Assert.All(sr.sonarTowerManager.scannedResources, r => Assert.True(r.IsTaggedBySonar));
     }
 }

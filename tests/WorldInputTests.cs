@@ -239,7 +239,7 @@ public class WorldInputTests : IDisposable
         // The deposit clicked: its panel shows its name and amount.
         Play(At(deposit.transform.position), "key Mouse0");
         Assert.Same(deposit, sr.clickController.clickedResource);
-        Assert.Equal("Coal", panel.objectName.text);
+        Assert.Equal(Assets.SimpleLocalization.LocalizationManager.Localize(deposit.objectName), panel.objectName.text);
         Assert.Equal(deposit.ResourceAmount + "/" + deposit.resourceMaxAmount, panel.resourceAmount.text);
     }
 
