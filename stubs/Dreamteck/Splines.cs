@@ -36,17 +36,6 @@ namespace Dreamteck.Splines
             size = 1f;
         }
 
-        public SplinePoint(Vector3 position, Vector3 tangent, Vector3 normal, float size, Color color)
-        {
-            type = Type.SmoothMirrored;
-            this.position = position;
-            this.tangent = tangent;
-            tangent2 = position + (position - tangent);
-            this.normal = normal;
-            this.size = size;
-            this.color = color;
-        }
-
         /// <summary>The point with position, handles and normal taken from the transform's local space to world space or back.</summary>
         internal SplinePoint Transformed(Transform t, bool toWorld)
         {
@@ -80,30 +69,8 @@ namespace Dreamteck.Splines
         public float size = 1f;
         public double percent;
 
-        public Vector3 right { get { return Vector3.Cross(up, forward).normalized; } }
-
-        public Quaternion rotation
-        {
-            get { return forward.sqrMagnitude > 0f ? Quaternion.LookRotation(forward, up) : Quaternion.identity; }
-        }
-
         public SplineSample()
         {
-        }
-
-        public SplineSample(SplineSample input)
-        {
-            CopyFrom(input);
-        }
-
-        public void CopyFrom(SplineSample input)
-        {
-            position = input.position;
-            up = input.up;
-            forward = input.forward;
-            color = input.color;
-            size = input.size;
-            percent = input.percent;
         }
     }
 
@@ -117,12 +84,6 @@ namespace Dreamteck.Splines
             BSpline,
             Bezier,
             Linear
-        }
-
-        public enum Direction
-        {
-            Forward = 1,
-            Backward = -1
         }
 
         public SplinePoint[] points = new SplinePoint[0];
@@ -266,25 +227,6 @@ namespace Dreamteck.Splines
             return d.sqrMagnitude > 0f ? d.normalized : Vector3.zero;
         }
 
-        /// <summary>Length between two percents, summed over sampleRate steps per segment.</summary>
-        public float CalculateLength(double from, double to, int sampleRate)
-        {
-            if (points.Length < 2 || to <= from)
-            {
-                return 0f;
-            }
-            int steps = Math.Max(1, (int)Math.Ceiling(SegmentCount * Math.Max(sampleRate, 1) * (to - from)) * 4);
-            float length = 0f;
-            Vector3 prev = EvaluatePosition(from);
-            for (int i = 1; i <= steps; i++)
-            {
-                Vector3 p = EvaluatePosition(from + (to - from) * i / steps);
-                length += Vector3.Distance(prev, p);
-                prev = p;
-            }
-            return length;
-        }
-
         /// <summary>Percent of the point between from and to that is closest to point.</summary>
         public double Project(Vector3 point, double from, double to, int sampleRate)
         {
@@ -361,53 +303,7 @@ namespace Dreamteck.Splines
 
         public event Action onRebuild;
 
-        public Space space
-        {
-            get { return _space; }
-            set
-            {
-                if (value == _space)
-                {
-                    return;
-                }
-                SplinePoint[] world = GetPoints(Space.World);
-                _space = value;
-                SetPoints(world, Space.World);
-            }
-        }
-
-        public Spline.Type type
-        {
-            get { return spline.type; }
-            set { spline.type = value; Rebuild(); }
-        }
-
-        public int sampleRate
-        {
-            get { return _sampleRate; }
-            set { _sampleRate = Mathf.Max(2, value); }
-        }
-
         public int pointCount { get { return spline.points.Length; } }
-
-        public bool isClosed { get { return spline.isClosed; } }
-
-        public void Close()
-        {
-            spline.closed = true;
-            Rebuild();
-        }
-
-        public void Break()
-        {
-            spline.closed = false;
-            Rebuild();
-        }
-
-        private SplinePoint ToWorld(SplinePoint p)
-        {
-            return _space == Space.Local ? p.Transformed(transform, true) : p;
-        }
 
         private SplinePoint FromSpace(SplinePoint p, Space givenIn)
         {
@@ -466,33 +362,6 @@ namespace Dreamteck.Splines
             return GetPoint(index, getSpace).position;
         }
 
-        /// <summary>Sets a point; an index past the end grows the point list.</summary>
-        public void SetPoint(int index, SplinePoint point, Space setSpace = Space.World)
-        {
-            if (index >= spline.points.Length)
-            {
-                var grown = new SplinePoint[index + 1];
-                Array.Copy(spline.points, grown, spline.points.Length);
-                for (int i = spline.points.Length; i < index; i++)
-                {
-                    grown[i] = new SplinePoint(Vector3.zero);
-                }
-                spline.points = grown;
-            }
-            spline.points[index] = FromSpace(point, setSpace);
-            Rebuild();
-        }
-
-        public void SetPointPosition(int index, Vector3 pos, Space setSpace = Space.World)
-        {
-            SplinePoint p = GetPoint(index, setSpace);
-            Vector3 delta = pos - p.position;
-            p.position = pos;
-            p.tangent += delta;
-            p.tangent2 += delta;
-            SetPoint(index, p, setSpace);
-        }
-
         private Spline WorldSpline()
         {
             if (_space == Space.World)
@@ -502,23 +371,6 @@ namespace Dreamteck.Splines
             var world = new Spline(spline.type) { closed = spline.closed };
             world.points = GetPoints(Space.World);
             return world;
-        }
-
-        public SplineSample Evaluate(double percent)
-        {
-            var result = new SplineSample();
-            Evaluate(percent, result);
-            return result;
-        }
-
-        public void Evaluate(double percent, SplineSample result)
-        {
-            WorldSpline().Evaluate(percent, result);
-        }
-
-        public Vector3 EvaluatePosition(double percent)
-        {
-            return WorldSpline().EvaluatePosition(percent);
         }
 
         /// <summary>The sample closest to a world point, searched between the percents from and to.</summary>
@@ -533,44 +385,6 @@ namespace Dreamteck.Splines
         {
             Spline world = WorldSpline();
             world.Evaluate(world.Project(position, from, to, _sampleRate), result);
-        }
-
-        public float CalculateLength(double from = 0.0, double to = 1.0)
-        {
-            return WorldSpline().CalculateLength(from, to, _sampleRate);
-        }
-
-        /// <summary>The percent reached by moving distance world units from start along the spline.</summary>
-        public double Travel(double start, float distance, Spline.Direction direction = Spline.Direction.Forward)
-        {
-            Spline world = WorldSpline();
-            if (world.points.Length < 2)
-            {
-                return start;
-            }
-            int steps = Math.Max(10, world.points.Length * _sampleRate * 4);
-            double step = 1.0 / steps * (int)direction;
-            double percent = start;
-            float moved = 0f;
-            Vector3 prev = world.EvaluatePosition(percent);
-            while (moved < distance)
-            {
-                double next = percent + step;
-                if (next <= 0.0 || next >= 1.0)
-                {
-                    return next <= 0.0 ? 0.0 : 1.0;
-                }
-                Vector3 p = world.EvaluatePosition(next);
-                float d = Vector3.Distance(prev, p);
-                if (moved + d >= distance)
-                {
-                    return percent + step * ((distance - moved) / Mathf.Max(d, 1e-6f));
-                }
-                moved += d;
-                prev = p;
-                percent = next;
-            }
-            return percent;
         }
 
         /// <summary>Tells the users (meshes, renderers) to rebuild.</summary>
@@ -588,32 +402,7 @@ namespace Dreamteck.Splines
     /// <summary>Base of the components that build something from a SplineComputer.</summary>
     public class SplineUser : MonoBehaviour
     {
-        [SerializeField]
-        private SplineComputer _spline;
         public bool autoUpdate = true;
-        public double clipFrom;
-        public double clipTo = 1.0;
-
-        public SplineComputer spline
-        {
-            get
-            {
-                if (_spline == null)
-                {
-                    _spline = GetComponent<SplineComputer>();
-                }
-                return _spline;
-            }
-            set { _spline = value; }
-        }
-
-        public virtual void Rebuild()
-        {
-        }
-
-        public virtual void RebuildImmediate()
-        {
-        }
     }
 
     /// <summary>Extrudes meshes along a spline (state only: channels and UV settings, no mesh is built).</summary>
@@ -625,31 +414,16 @@ namespace Dreamteck.Splines
             public string name = "Channel";
             /// <summary>How many times the channel's meshes repeat along the spline.</summary>
             public int count = 1;
-            public bool autoCount;
-            public double clipFrom;
-            public double clipTo = 1.0;
-            public List<Mesh> meshes = new List<Mesh>();
 
             public Channel(string name)
             {
                 this.name = name;
-            }
-
-            public void AddMesh(Mesh mesh)
-            {
-                meshes.Add(mesh);
             }
         }
 
         [SerializeField]
         private List<Channel> channels = new List<Channel> { new Channel("Channel 1") };
         public Vector2 uvScale = Vector2.one;
-        public Vector2 uvOffset = Vector2.zero;
-
-        public int GetChannelCount()
-        {
-            return channels.Count;
-        }
 
         public Channel GetChannel(int index)
         {
@@ -661,11 +435,6 @@ namespace Dreamteck.Splines
             var channel = new Channel(name);
             channels.Add(channel);
             return channel;
-        }
-
-        public void RemoveChannel(int index)
-        {
-            channels.RemoveAt(index);
         }
     }
 }
