@@ -30,11 +30,6 @@ namespace UnityEngine.Rendering.HighDefinition
         /// <summary>Which quality level's LOD bias the camera takes.</summary>
         public int lodBiasQualityLevel;
 
-        public bool IsEnabled(FrameSettingsField field)
-        {
-            return field != FrameSettingsField.None && bitDatas[(uint)field];
-        }
-
         public void SetEnabled(FrameSettingsField field, bool value)
         {
             if (field != FrameSettingsField.None)
@@ -44,26 +39,10 @@ namespace UnityEngine.Rendering.HighDefinition
         }
     }
 
-    [Serializable]
-    public struct FrameSettingsOverrideMask
-    {
-        public BitArray128 mask;
-    }
-
     public class HDAdditionalCameraData : MonoBehaviour
     {
-        public enum AntialiasingMode
-        {
-            None,
-            FastApproximateAntialiasing,
-            TemporalAntialiasing,
-            SubpixelMorphologicalAntiAliasing
-        }
-
         public bool customRenderingSettings;
         public FrameSettings renderingPathCustomFrameSettings;
-        public FrameSettingsOverrideMask renderingPathCustomFrameSettingsOverrideMask;
-        public AntialiasingMode antialiasing = AntialiasingMode.None;
     }
 
     public class HDAdditionalLightData : MonoBehaviour
@@ -77,19 +56,7 @@ namespace UnityEngine.Rendering.HighDefinition
         public float innerSpotPercent = 0f;
         public bool shadowsEnabled = true;
         public int shadowResolutionLevel;
-        public bool affectsVolumetric = true;
-        public float volumetricDimmer = 1f;
         public int shadowMapRenderRequests;
-
-        public void SetIntensity(float intensity)
-        {
-            this.intensity = intensity;
-        }
-
-        public void SetRange(float range)
-        {
-            this.range = range;
-        }
 
         public void SetColor(Color color)
         {
@@ -155,50 +122,21 @@ namespace UnityEngine.Rendering.HighDefinition
 
     public sealed class Fog : VolumeComponentWithQuality
     {
-        public BoolParameter enabled = new BoolParameter(false);
-        public MinFloatParameter meanFreePath = new MinFloatParameter(400f, 1f);
-        public BoolParameter enableVolumetricFog = new BoolParameter(false);
-        public ColorParameter albedo = new ColorParameter(Color.white);
     }
 
     public sealed class Bloom : VolumeComponentWithQuality
     {
-        public ClampedFloatParameter intensity = new ClampedFloatParameter(0f, 0f, 1f);
-        public ClampedFloatParameter scatter = new ClampedFloatParameter(0.7f, 0f, 1f);
-        public ColorParameter tint = new ColorParameter(Color.white);
-    }
-
-    public enum DepthOfFieldMode
-    {
-        Off,
-        UsePhysicalCamera,
-        Manual
-    }
-
-    [Serializable]
-    public sealed class DepthOfFieldModeParameter : VolumeParameter<DepthOfFieldMode>
-    {
-        public DepthOfFieldModeParameter(DepthOfFieldMode value, bool overrideState = false) : base(value, overrideState) { }
     }
 
     public sealed class DepthOfField : VolumeComponentWithQuality
     {
-        public DepthOfFieldModeParameter focusMode = new DepthOfFieldModeParameter(DepthOfFieldMode.Off);
-        public MinFloatParameter focusDistance = new MinFloatParameter(10f, 0.1f);
-        public MinFloatParameter nearFocusStart = new MinFloatParameter(0f, 0f);
-        public MinFloatParameter nearFocusEnd = new MinFloatParameter(4f, 0f);
-        public MinFloatParameter farFocusStart = new MinFloatParameter(10f, 0f);
-        public MinFloatParameter farFocusEnd = new MinFloatParameter(20f, 0f);
     }
 
     public sealed class MotionBlur : VolumeComponentWithQuality
     {
-        public MinFloatParameter intensity = new MinFloatParameter(0f, 0f);
     }
 
     public sealed class AmbientOcclusion : VolumeComponentWithQuality
     {
-        public ClampedFloatParameter intensity = new ClampedFloatParameter(0f, 0f, 4f);
-        public ClampedFloatParameter radius = new ClampedFloatParameter(2f, 0.25f, 5f);
     }
 }
