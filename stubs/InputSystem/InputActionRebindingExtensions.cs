@@ -141,7 +141,6 @@ namespace UnityEngine.InputSystem
             private InputControl m_Candidate;
             private double m_CandidateTime;
 
-            public InputAction action { get { return m_Action; } }
             public InputControl selectedControl { get; private set; }
             public bool started { get; private set; }
             public bool completed { get; private set; }

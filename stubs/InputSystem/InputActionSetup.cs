@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.InputSystem setup: InputActionSetupExtensions (AddActionMap/AddAction/AddBinding/AddCompositeBinding) and the .inputactions JSON reader behind InputActionAsset.FromJson.
+// Stand-in for UnityEngine.InputSystem setup: InputActionSetupExtensions (AddActionMap/AddAction/AddBinding/AddCompositeBinding).
 using System;
 using Newtonsoft.Json.Linq;
 
@@ -78,22 +78,6 @@ namespace UnityEngine.InputSystem
                 m_Action = action;
                 m_BindingIndex = bindingIndex;
             }
-
-            public BindingSyntax WithName(string name)
-            {
-                InputBinding binding = m_Action.bindingList[m_BindingIndex];
-                binding.name = name;
-                m_Action.bindingList[m_BindingIndex] = binding;
-                return this;
-            }
-
-            public BindingSyntax WithGroup(string group)
-            {
-                InputBinding binding = m_Action.bindingList[m_BindingIndex];
-                binding.groups = string.IsNullOrEmpty(binding.groups) ? group : binding.groups + ";" + group;
-                m_Action.bindingList[m_BindingIndex] = binding;
-                return this;
-            }
         }
 
         public struct CompositeSyntax
@@ -106,8 +90,6 @@ namespace UnityEngine.InputSystem
                 m_Action = action;
                 m_BindingIndex = bindingIndex;
             }
-
-            public int bindingIndex { get { return m_BindingIndex; } }
 
             /// <summary>Adds a part (e.g. "Up", "&lt;Keyboard&gt;/w") after the composite's other parts.</summary>
             public CompositeSyntax With(string name, string binding, string groups = null, string processors = null)
@@ -122,86 +104,6 @@ namespace UnityEngine.InputSystem
                 m_Action.bindingList.Insert(insertAt, part);
                 return this;
             }
-        }
-    }
-
-    /// <summary>Reads the JSON layout of an .inputactions file: { name, maps: [ { name, id, actions: [...],
-    /// bindings: [...] } ] }, bindings naming their action.</summary>
-    internal static class InputActionJson
-    {
-        public static void Load(InputActionAsset asset, string json)
-        {
-            JObject root = JObject.Parse(json);
-            string assetName = (string)root["name"];
-            if (!string.IsNullOrEmpty(assetName))
-            {
-                asset.name = assetName;
-            }
-            JArray maps = root["maps"] as JArray;
-            if (maps == null)
-            {
-                return;
-            }
-            foreach (JToken mapToken in maps)
-            {
-                InputActionMap map = asset.AddActionMap((string)mapToken["name"]);
-                Guid mapId;
-                if (Guid.TryParse((string)mapToken["id"], out mapId))
-                {
-                    map.id = mapId;
-                }
-
-                JArray actions = mapToken["actions"] as JArray;
-                if (actions != null)
-                {
-                    foreach (JToken actionToken in actions)
-                    {
-                        InputActionType type;
-                        if (!Enum.TryParse((string)actionToken["type"] ?? "Value", true, out type))
-                        {
-                            type = InputActionType.Value;
-                        }
-                        InputAction action = map.AddAction((string)actionToken["name"], type,
-                            interactions: NullIfEmpty((string)actionToken["interactions"]),
-                            processors: NullIfEmpty((string)actionToken["processors"]),
-                            expectedControlLayout: NullIfEmpty((string)actionToken["expectedControlType"]));
-                        Guid actionId;
-                        if (Guid.TryParse((string)actionToken["id"], out actionId))
-                        {
-                            action.id = actionId;
-                        }
-                    }
-                }
-
-                JArray bindings = mapToken["bindings"] as JArray;
-                if (bindings == null)
-                {
-                    continue;
-                }
-                foreach (JToken bindingToken in bindings)
-                {
-                    InputAction action = map.FindAction((string)bindingToken["action"] ?? string.Empty);
-                    if (action == null)
-                    {
-                        continue;
-                    }
-                    InputBinding binding = new InputBinding(
-                        (string)bindingToken["path"],
-                        action.name,
-                        NullIfEmpty((string)bindingToken["groups"]),
-                        NullIfEmpty((string)bindingToken["processors"]),
-                        NullIfEmpty((string)bindingToken["interactions"]),
-                        NullIfEmpty((string)bindingToken["name"]));
-                    binding.isComposite = (bool?)bindingToken["isComposite"] ?? false;
-                    binding.isPartOfComposite = (bool?)bindingToken["isPartOfComposite"] ?? false;
-                    action.AddBindingInternal(binding);
-                }
-            }
-        }
-
-        private static string NullIfEmpty(string text)
-        {
-            return string.IsNullOrEmpty(text) ? null : text;
         }
     }
 }

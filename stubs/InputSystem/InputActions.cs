@@ -34,25 +34,9 @@ namespace UnityEngine.InputSystem
 
         public string path { get; }
 
-        public string name
-        {
-            get
-            {
-                int slash = path.LastIndexOf('/');
-                return slash >= 0 ? path.Substring(slash + 1) : path;
-            }
-        }
-
         public override string ToString()
         {
             return path;
-        }
-    }
-
-    public class InputDevice : InputControl
-    {
-        internal InputDevice(string path) : base(path)
-        {
         }
     }
 
@@ -134,9 +118,6 @@ namespace UnityEngine.InputSystem
                 m_Value = value;
             }
 
-            public InputAction action { get { return m_Action; } }
-            public InputActionPhase phase { get { return m_Phase; } }
-            public InputControl control { get { return m_Control; } }
             public bool started { get { return m_Phase == InputActionPhase.Started; } }
             public bool performed { get { return m_Phase == InputActionPhase.Performed; } }
             public bool canceled { get { return m_Phase == InputActionPhase.Canceled; } }
@@ -144,11 +125,6 @@ namespace UnityEngine.InputSystem
             public TValue ReadValue<TValue>() where TValue : struct
             {
                 return InputValues.Convert<TValue>(m_Value, m_Action);
-            }
-
-            public object ReadValueAsObject()
-            {
-                return m_Value;
             }
 
             public override string ToString()
@@ -194,8 +170,6 @@ namespace UnityEngine.InputSystem
         }
 
         public bool enabled { get { return m_Enabled; } }
-        public InputActionPhase phase { get { return m_Phase; } }
-        public InputControl activeControl { get { return m_ActiveControl; } }
 
         public event Action<CallbackContext> started;
         public event Action<CallbackContext> performed;
@@ -235,36 +209,10 @@ namespace UnityEngine.InputSystem
             InputSystemHost.UnregisterEnabled(this);
         }
 
-        public TValue ReadValue<TValue>() where TValue : struct
-        {
-            return InputValues.Convert<TValue>(m_Enabled && m_Value != null ? m_Value : DefaultValue(), this);
-        }
-
         public override string ToString()
         {
             string actionName = name ?? "<Unnamed>";
             return actionMap != null ? actionMap.name + "/" + actionName : actionName;
-        }
-
-        // ---- host side ----
-
-        /// <summary>Host: press the action directly (as if a button bound to it went down).</summary>
-        public void HostPress()
-        {
-            HostSetValue(1f);
-        }
-
-        /// <summary>Host: release what <see cref="HostPress"/> or <see cref="HostSetValue"/> actuated.</summary>
-        public void HostRelease()
-        {
-            HostSetValue(null);
-        }
-
-        /// <summary>Host: actuate the action directly with a value (float, Vector2...); null or zero releases.</summary>
-        public void HostSetValue(object value)
-        {
-            m_HostValue = value;
-            Evaluate();
         }
 
         // ---- setup (used by InputActionMap / the setup extensions / overrides) ----
@@ -281,18 +229,6 @@ namespace UnityEngine.InputSystem
                 binding.action = name;
             }
             m_Bindings.Add(binding);
-        }
-
-        internal bool HasBindingTo(string normalizedPath)
-        {
-            foreach (InputBinding binding in m_Bindings)
-            {
-                if (!binding.isComposite && InputSystemHost.Normalize(binding.effectivePath) == normalizedPath)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         // ---- evaluation ----
@@ -546,24 +482,6 @@ namespace UnityEngine.InputSystem
         public Guid id { get; internal set; }
         public InputActionAsset asset { get; internal set; }
 
-        public ReadOnlyArray<InputAction> actions
-        {
-            get { return new ReadOnlyArray<InputAction>(m_Actions.ToArray()); }
-        }
-
-        public ReadOnlyArray<InputBinding> bindings
-        {
-            get
-            {
-                List<InputBinding> all = new List<InputBinding>();
-                foreach (InputAction action in m_Actions)
-                {
-                    all.AddRange(action.bindingList);
-                }
-                return new ReadOnlyArray<InputBinding>(all.ToArray());
-            }
-        }
-
         /// <summary>True while any action of the map is enabled.</summary>
         public bool enabled
         {
@@ -622,11 +540,6 @@ namespace UnityEngine.InputSystem
             return null;
         }
 
-        public bool Contains(InputAction action)
-        {
-            return action != null && action.actionMap == this;
-        }
-
         public IEnumerator<InputAction> GetEnumerator()
         {
             return m_Actions.GetEnumerator();
@@ -666,26 +579,6 @@ namespace UnityEngine.InputSystem
     public class InputActionAsset : ScriptableObject, IEnumerable<InputAction>
     {
         private readonly List<InputActionMap> m_ActionMaps = new List<InputActionMap>();
-
-        public ReadOnlyArray<InputActionMap> actionMaps
-        {
-            get { return new ReadOnlyArray<InputActionMap>(m_ActionMaps.ToArray()); }
-        }
-
-        public bool enabled
-        {
-            get
-            {
-                foreach (InputActionMap map in m_ActionMaps)
-                {
-                    if (map.enabled)
-                    {
-                        return true;
-                    }
-                }
-                return false;
-            }
-        }
 
         public void Enable()
         {
@@ -759,11 +652,6 @@ namespace UnityEngine.InputSystem
             return null;
         }
 
-        public bool Contains(InputAction action)
-        {
-            return action != null && action.actionMap != null && action.actionMap.asset == this;
-        }
-
         public IEnumerator<InputAction> GetEnumerator()
         {
             foreach (InputActionMap map in m_ActionMaps)
@@ -793,55 +681,10 @@ namespace UnityEngine.InputSystem
             map.asset = this;
             m_ActionMaps.Add(map);
         }
-
-        /// <summary>Builds an asset from the JSON of an .inputactions file (name, maps with actions and bindings).</summary>
-        public static InputActionAsset FromJson(string json)
-        {
-            InputActionAsset asset = CreateInstance<InputActionAsset>();
-            InputActionJson.Load(asset, json);
-            return asset;
-        }
     }
 
     public class InputActionReference : ScriptableObject
     {
-        [SerializeField] private InputActionAsset m_Asset;
-        [SerializeField] private string m_ActionId;
-
-        private InputAction m_Action;
-
-        public InputActionAsset asset { get { return m_Asset; } }
-
-        public InputAction action
-        {
-            get
-            {
-                if (m_Action == null && m_Asset != null && m_ActionId != null)
-                {
-                    m_Action = m_Asset.FindAction(m_ActionId);
-                }
-                return m_Action;
-            }
-        }
-
-        public void Set(InputAction action)
-        {
-            m_Action = action;
-            m_Asset = action != null && action.actionMap != null ? action.actionMap.asset : null;
-            m_ActionId = action != null ? action.ToString() : null;
-        }
-
-        public static InputActionReference Create(InputAction action)
-        {
-            InputActionReference reference = CreateInstance<InputActionReference>();
-            reference.Set(action);
-            return reference;
-        }
-
-        public static implicit operator InputAction(InputActionReference reference)
-        {
-            return reference != null ? reference.action : null;
-        }
     }
 
     /// <summary>Value reading and composite evaluation shared by actions and contexts.</summary>
@@ -1078,11 +921,6 @@ namespace UnityEngine.InputSystem.Utilities
                 }
                 return m_Array[index];
             }
-        }
-
-        public TValue[] ToArray()
-        {
-            return m_Array != null ? (TValue[])m_Array.Clone() : new TValue[0];
         }
 
         public IEnumerator<TValue> GetEnumerator()

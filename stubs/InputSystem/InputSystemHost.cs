@@ -38,13 +38,6 @@ namespace UnityEngine.InputSystem
             SetValue(bindingPath, null);
         }
 
-        /// <summary>Press then release, e.g. one key stroke.</summary>
-        public static void Tap(string bindingPath)
-        {
-            Press(bindingPath);
-            Release(bindingPath);
-        }
-
         /// <summary>Sets a control's value: a float for buttons and axes, a Vector2 for sticks,
         /// pointer position, delta and scroll. Null or zero returns it to rest.</summary>
         public static void SetValue(string bindingPath, object value)
@@ -82,49 +75,6 @@ namespace UnityEngine.InputSystem
         {
             object value;
             return bindingPath != null && s_Controls.TryGetValue(Normalize(bindingPath), out value) ? value : null;
-        }
-
-        /// <summary>The enabled actions with this name ("Map/Action" or "Action").</summary>
-        public static List<InputAction> FindEnabledActions(string actionName)
-        {
-            List<InputAction> found = new List<InputAction>();
-            foreach (InputAction action in s_EnabledActions)
-            {
-                if (string.Equals(action.name, actionName, StringComparison.OrdinalIgnoreCase)
-                    || string.Equals(action.ToString(), actionName, StringComparison.OrdinalIgnoreCase))
-                {
-                    found.Add(action);
-                }
-            }
-            return found;
-        }
-
-        /// <summary>Presses every enabled action of that name directly; returns how many there were.</summary>
-        public static int PressAction(string actionName)
-        {
-            List<InputAction> actions = FindEnabledActions(actionName);
-            foreach (InputAction action in actions)
-            {
-                action.HostPress();
-            }
-            return actions.Count;
-        }
-
-        /// <summary>Releases every enabled action of that name that the host pressed directly.</summary>
-        public static int ReleaseAction(string actionName)
-        {
-            List<InputAction> actions = FindEnabledActions(actionName);
-            foreach (InputAction action in actions)
-            {
-                action.HostRelease();
-            }
-            return actions.Count;
-        }
-
-        /// <summary>Whether a rebinding operation is waiting for a control.</summary>
-        public static bool IsRebinding
-        {
-            get { return s_Rebinds.Count > 0; }
         }
 
         /// <summary>Returns every control to rest and forgets enabled actions and rebinding operations (for tests).</summary>

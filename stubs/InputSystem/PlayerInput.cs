@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.InputSystem components and namespaces named by src: PlayerInput, UI.InputSystemUIInputModule, Interactions.HoldInteraction, HID.HID.
+// Stand-in for UnityEngine.InputSystem components and namespaces named by src: PlayerInput, UI.InputSystemUIInputModule, Interactions.HoldInteraction, the HID namespace (named only in a using directive).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.InputSystem
@@ -52,11 +52,7 @@ namespace UnityEngine.InputSystem.Interactions
 
 namespace UnityEngine.InputSystem.HID
 {
-    /// <summary>A HID device (src only names the namespace).</summary>
-    public class HID : InputDevice
+    internal static class NamespaceAnchor
     {
-        internal HID(string path) : base(path)
-        {
-        }
     }
 }
