@@ -65,7 +65,6 @@ namespace Pathfinding
         public float period = 2f;
         public float sensitivity = 10f;
         public float maximumPeriod = 2f;
-        public bool visualizeSensitivity;
 
         private Vector3 lastDestination = new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
         private float lastRepathTime = float.NegativeInfinity;
@@ -370,26 +369,17 @@ namespace Pathfinding
                 tr.position = nextPosition;
             }
         }
-
-        public void Move(Vector3 deltaPosition)
-        {
-            transform.position = transform.position + deltaPosition;
-        }
     }
 
     /// <summary>Follows its path at up to maxSpeed, steering at a point pickNextWaypointDist ahead on the path.</summary>
     public class AIPath : AIBase, IAstarAI
     {
-        public float maxAcceleration = -2.5f;
         /// <summary>Degrees per second.</summary>
         public float rotationSpeed = 360f;
         public float slowdownDistance = 0.6f;
         public float pickNextWaypointDist = 2f;
         public float endReachedDistance = 0.2f;
-        public bool alwaysDrawGizmos;
-        public bool slowWhenNotFacingTarget = true;
         public CloseToDestinationMode whenCloseToDestination = CloseToDestinationMode.Stop;
-        public bool constrainInsideGraph;
 
         protected Path path;
         protected PathInterpolator interpolator = new PathInterpolator();

@@ -1,4 +1,4 @@
-// Stand-in for the A* Pathfinding Project's AstarPath and AstarData: graph holder, scanning, nearest-node queries, work items, graph updates and the path queue.
+// Stand-in for the A* Pathfinding Project's AstarPath and AstarData: graph holder, scanning, nearest-node queries, work items and the path queue.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -23,9 +23,6 @@ public class AstarPath : MonoBehaviour
     private readonly Queue<Path> pathQueue = new Queue<Path>();
     private readonly Queue<AstarWorkItem> workItems = new Queue<AstarWorkItem>();
     private bool workItemsRunning;
-
-    public AstarData astarData { get { return data; } }
-    public NavGraph[] graphs { get { return data.graphs; } }
 
     protected virtual void Awake()
     {
@@ -62,11 +59,6 @@ public class AstarPath : MonoBehaviour
     public void Scan()
     {
         Scan(data.graphs);
-    }
-
-    public void Scan(NavGraph graphToScan)
-    {
-        Scan(new[] { graphToScan });
     }
 
     public void Scan(NavGraph[] graphsToScan)
@@ -128,16 +120,6 @@ public class AstarPath : MonoBehaviour
         FlushWorkItems();
     }
 
-    public void AddWorkItem(Action callback)
-    {
-        AddWorkItem(new AstarWorkItem(callback));
-    }
-
-    public void AddWorkItem(Action<IWorkItemContext> callback)
-    {
-        AddWorkItem(new AstarWorkItem(callback));
-    }
-
     public void FlushWorkItems()
     {
         if (workItemsRunning)
@@ -190,38 +172,6 @@ public class AstarPath : MonoBehaviour
         }
     }
 
-    public void FlushGraphUpdates()
-    {
-        FlushWorkItems();
-    }
-
-    public void UpdateGraphs(Bounds bounds)
-    {
-        UpdateGraphs(new GraphUpdateObject(bounds));
-    }
-
-    public void UpdateGraphs(Bounds bounds, float delay)
-    {
-        UpdateGraphs(new GraphUpdateObject(bounds));
-    }
-
-    public void UpdateGraphs(GraphUpdateObject ob)
-    {
-        foreach (NavGraph g in data.graphs)
-        {
-            var gg = g as GridGraph;
-            if (gg != null && ob.nnConstraint.SuitableGraph((int)gg.graphIndex, gg))
-            {
-                ob.ApplyTo(gg);
-            }
-        }
-    }
-
-    public void UpdateGraphs(GraphUpdateObject ob, float delay)
-    {
-        UpdateGraphs(ob);
-    }
-
     /// <summary>Queues a path; it is calculated and its callback called on the next Update.</summary>
     public static void StartPath(Path path, bool pushToFront = false)
     {
@@ -235,16 +185,6 @@ public class AstarPath : MonoBehaviour
         }
         path.PipelineState = PathState.PathQueue;
         astar.pathQueue.Enqueue(path);
-    }
-
-    /// <summary>Calculates the path (and everything queued before it) now.</summary>
-    public static void BlockUntilCalculated(Path path)
-    {
-        if (active == null || path.PipelineState == PathState.Returned)
-        {
-            return;
-        }
-        active.ProcessPathQueue(path);
     }
 
     private void ProcessPathQueue(Path until = null)
@@ -279,21 +219,6 @@ namespace Pathfinding
         internal AstarPath owner;
         public NavGraph[] graphs = new NavGraph[0];
 
-        public GridGraph gridGraph
-        {
-            get
-            {
-                foreach (NavGraph g in graphs)
-                {
-                    if (g is GridGraph gg)
-                    {
-                        return gg;
-                    }
-                }
-                return null;
-            }
-        }
-
         public NavGraph AddGraph(Type type)
         {
             var graph = (NavGraph)Activator.CreateInstance(type);
@@ -308,35 +233,6 @@ namespace Pathfinding
         public T AddGraph<T>() where T : NavGraph
         {
             return (T)AddGraph(typeof(T));
-        }
-
-        public bool RemoveGraph(NavGraph graph)
-        {
-            var list = new List<NavGraph>(graphs);
-            bool removed = list.Remove(graph);
-            for (int i = 0; i < list.Count; i++)
-            {
-                list[i].graphIndex = (uint)i;
-            }
-            graphs = list.ToArray();
-            return removed;
-        }
-
-        public NavGraph FindGraphOfType(Type type)
-        {
-            foreach (NavGraph g in graphs)
-            {
-                if (g != null && type.IsInstanceOfType(g))
-                {
-                    return g;
-                }
-            }
-            return null;
-        }
-
-        public int GetGraphIndex(NavGraph graph)
-        {
-            return Array.IndexOf(graphs, graph);
         }
 
         internal void RenumberNodes()
@@ -365,12 +261,6 @@ namespace Pathfinding
             this.node = node;
             this.position = position;
         }
-
-        [Obsolete("Use position")]
-        public Vector3 clampedPosition { get { return position; } }
-
-        public static explicit operator Vector3(NNInfo ob) { return ob.position; }
-        public static explicit operator GraphNode(NNInfo ob) { return ob.node; }
     }
 
     /// <summary>Filter for nearest-node queries.</summary>
@@ -379,7 +269,6 @@ namespace Pathfinding
         public GraphMask graphMask = GraphMask.everything;
         public bool constrainArea;
         public int area = -1;
-        public bool distanceXZ;
         public bool constrainWalkability = true;
         public bool walkable = true;
         public bool constrainTags = true;
@@ -410,8 +299,6 @@ namespace Pathfinding
         }
 
         public static NNConstraint Default { get { return new NNConstraint(); } }
-
-        public static NNConstraint Walkable { get { return new NNConstraint(); } }
 
         /// <summary>A new constraint that accepts every node of every graph, at any distance.</summary>
         public static NNConstraint None
@@ -453,44 +340,16 @@ namespace Pathfinding
             return ((value >> graphIndex) & 1) != 0;
         }
 
-        public static implicit operator int(GraphMask mask) { return mask.value; }
-        public static implicit operator GraphMask(int mask) { return new GraphMask(mask); }
-        public static GraphMask operator &(GraphMask a, GraphMask b) { return new GraphMask(a.value & b.value); }
-        public static GraphMask operator |(GraphMask a, GraphMask b) { return new GraphMask(a.value | b.value); }
-
-        public static GraphMask FromGraph(NavGraph graph) { return 1 << (int)graph.graphIndex; }
-
-        public static GraphMask FromGraphName(string graphName)
-        {
-            if (AstarPath.active != null)
-            {
-                foreach (NavGraph g in AstarPath.active.data.graphs)
-                {
-                    if (g != null && g.name == graphName)
-                    {
-                        return FromGraph(g);
-                    }
-                }
-            }
-            return new GraphMask(0);
-        }
-
         public override string ToString() { return value.ToString(); }
     }
 
     public interface IWorkItemContext
     {
-        void QueueFloodFill();
-        void EnsureValidFloodFill();
-        void SetGraphDirty(NavGraph graph);
     }
 
     internal sealed class WorkItemContext : IWorkItemContext
     {
         internal static readonly WorkItemContext Instance = new WorkItemContext();
-        public void QueueFloodFill() { }
-        public void EnsureValidFloodFill() { }
-        public void SetGraphDirty(NavGraph graph) { }
     }
 
     /// <summary>A piece of work that may edit the graphs safely.</summary>
@@ -511,117 +370,6 @@ namespace Pathfinding
             update = null;
             updateWithContext = null;
             callbackWithContext = null;
-        }
-
-        public AstarWorkItem(Action<IWorkItemContext> callback)
-        {
-            callbackWithContext = callback;
-            this.callback = null;
-            init = null;
-            initWithContext = null;
-            update = null;
-            updateWithContext = null;
-        }
-
-        public AstarWorkItem(Func<bool, bool> update)
-        {
-            this.update = update;
-            init = null;
-            initWithContext = null;
-            updateWithContext = null;
-            callback = null;
-            callbackWithContext = null;
-        }
-
-        public AstarWorkItem(Action init, Func<bool, bool> update)
-        {
-            this.init = init;
-            this.update = update;
-            initWithContext = null;
-            updateWithContext = null;
-            callback = null;
-            callbackWithContext = null;
-        }
-    }
-
-    /// <summary>Changes walkability, tag and penalty of the grid nodes inside bounds.</summary>
-    public class GraphUpdateObject
-    {
-        public Bounds bounds;
-        /// <summary>Re-samples the nodes (height, walkability reset) before applying the changes.</summary>
-        public bool updatePhysics = true;
-        public bool resetPenaltyOnPhysics = true;
-        public bool modifyWalkability;
-        public bool setWalkability;
-        public int addPenalty;
-        public bool modifyTag;
-        public int setTag;
-        public bool requiresFloodFill = true;
-        public NNConstraint nnConstraint = NNConstraint.None;
-        public List<GraphNode> changedNodes;
-        public bool trackChangedNodes;
-
-        public GraphUpdateObject()
-        {
-        }
-
-        public GraphUpdateObject(Bounds b)
-        {
-            bounds = b;
-        }
-
-        public virtual void Apply(GraphNode node)
-        {
-            if (trackChangedNodes)
-            {
-                if (changedNodes == null)
-                {
-                    changedNodes = new List<GraphNode>();
-                }
-                changedNodes.Add(node);
-            }
-            node.Penalty = (uint)(node.Penalty + addPenalty);
-            if (modifyWalkability)
-            {
-                node.Walkable = setWalkability;
-            }
-            if (modifyTag)
-            {
-                node.Tag = (uint)setTag;
-            }
-        }
-
-        internal void ApplyTo(GridGraph gg)
-        {
-            if (gg.nodes == null)
-            {
-                return;
-            }
-            gg.GetCellRange(bounds, out int x0, out int z0, out int x1, out int z1);
-            Terrain[] terrains = updatePhysics ? Terrain.activeTerrains : null;
-            for (int z = z0; z <= z1; z++)
-            {
-                for (int x = x0; x <= x1; x++)
-                {
-                    GridNode node = gg.nodes[z * gg.width + x];
-                    if (updatePhysics)
-                    {
-                        gg.UpdateNodePositionCollision(node, x, z, terrains);
-                        if (resetPenaltyOnPhysics)
-                        {
-                            node.Penalty = gg.initialPenalty;
-                        }
-                    }
-                    Apply(node);
-                }
-            }
-            for (int z = z0 - 1; z <= z1 + 1; z++)
-            {
-                for (int x = x0 - 1; x <= x1 + 1; x++)
-                {
-                    gg.CalculateConnections(x, z);
-                }
-            }
         }
     }
 }

@@ -12,10 +12,6 @@ namespace Pathfinding.Drawing
         public static void CircleXZ(Vector3 center, float radius, Color color)
         {
         }
-
-        public static void Line(Vector3 a, Vector3 b, Color color)
-        {
-        }
     }
 
     public abstract class MonoBehaviourGizmos : MonoBehaviour

@@ -21,9 +21,7 @@ namespace Pathfinding
         }
 
         public NavGraph Graph { get { return graph; } }
-        public uint GraphIndex { get { return graph != null ? graph.graphIndex : 0u; } }
         public int NodeIndex { get { return nodeIndex; } internal set { nodeIndex = value; } }
-        public bool Destroyed { get; internal set; }
         public bool Walkable { get { return walkable; } set { walkable = value; } }
         /// <summary>Tag 0..31; the Seeker's traversableTags bit n allows tag n.</summary>
         public uint Tag { get { return tag; } set { tag = value & 31u; } }
@@ -34,11 +32,6 @@ namespace Pathfinding
         public abstract void GetConnections(Action<GraphNode> action);
 
         public virtual Vector3 ClosestPointOnNode(Vector3 p)
-        {
-            return (Vector3)position;
-        }
-
-        public virtual Vector3 RandomPointOnSurface()
         {
             return (Vector3)position;
         }
@@ -60,7 +53,6 @@ namespace Pathfinding
 
         public int XCoordinateInGrid { get { return NodeInGridIndex % GridGraph().width; } }
         public int ZCoordinateInGrid { get { return NodeInGridIndex / GridGraph().width; } }
-        public Vector2Int CoordinatesInGrid { get { return new Vector2Int(XCoordinateInGrid, ZCoordinateInGrid); } }
 
         internal GridGraph GridGraph()
         {
@@ -92,20 +84,9 @@ namespace Pathfinding
         {
         }
 
-        /// <summary>Bit mask of the grid connections (bit n = direction n).</summary>
-        public int InternalGridConnections { get { return gridConnections; } set { gridConnections = value & 0xFF; } }
-
-        public bool HasAnyGridConnections { get { return gridConnections != 0; } }
-
         public override bool HasConnectionInDirection(int dir)
         {
             return (gridConnections >> dir & 1) != 0;
-        }
-
-        [Obsolete("Use HasConnectionInDirection")]
-        public bool GetConnectionInternal(int dir)
-        {
-            return HasConnectionInDirection(dir);
         }
 
         /// <summary>Sets one grid connection; the neighbour's reverse connection is not touched.</summary>
@@ -119,11 +100,6 @@ namespace Pathfinding
             {
                 gridConnections &= ~(1 << dir);
             }
-        }
-
-        public void SetAllConnectionInternal(int connections)
-        {
-            gridConnections = connections & 0xFF;
         }
 
         public void ResetConnectionsInternal()
@@ -154,16 +130,6 @@ namespace Pathfinding
                     }
                 }
             }
-        }
-
-        public string ConnectionsToString()
-        {
-            var sb = new System.Text.StringBuilder();
-            for (int i = 0; i < 8; i++)
-            {
-                sb.Append(HasConnectionInDirection(i) ? '1' : '0');
-            }
-            return sb.ToString();
         }
     }
 }

@@ -15,19 +15,10 @@ namespace Pathfinding
     public abstract class NavGraph
     {
         public uint graphIndex;
-        public string name;
-        public bool drawGizmos = true;
         public AstarPath active;
 
         /// <summary>Calls action for every node of the graph.</summary>
         public abstract void GetNodes(Action<GraphNode> action);
-
-        public int CountNodes()
-        {
-            int count = 0;
-            GetNodes(node => count++);
-            return count;
-        }
 
         public virtual NNInfo GetNearest(Vector3 position, NNConstraint constraint = null)
         {
@@ -48,23 +39,6 @@ namespace Pathfinding
                 }
             });
             return best == null ? NNInfo.Empty : new NNInfo(best, best.ClosestPointOnNode(position));
-        }
-
-        public NNInfo GetNearestForce(Vector3 position, NNConstraint constraint)
-        {
-            return GetNearest(position, constraint);
-        }
-
-        public void Scan()
-        {
-            if (active != null)
-            {
-                active.Scan(this);
-            }
-            else
-            {
-                ScanInternal();
-            }
         }
 
         protected internal abstract void ScanInternal();
@@ -108,17 +82,9 @@ namespace Pathfinding
         public readonly int[] neighbourOffsets = new int[8];
         public readonly uint[] neighbourCosts = new uint[8];
 
-        public int Width { get { return width; } }
-        public int Depth { get { return depth; } }
-
         public Vector3 Origin
         {
             get { return center - new Vector3(width * nodeSize * 0.5f, 0f, depth * nodeSize * 0.5f); }
-        }
-
-        public Bounds bounds
-        {
-            get { return new Bounds(center, new Vector3(width * nodeSize, 0f, depth * nodeSize)); }
         }
 
         public void SetDimensions(int width, int depth, float nodeSize)
@@ -214,12 +180,6 @@ namespace Pathfinding
             }
         }
 
-        /// <summary>Puts the node on the terrain under its cell (center.y where there is none) and makes it walkable.</summary>
-        public void UpdateNodePositionCollision(GridNode node, int x, int z)
-        {
-            UpdateNodePositionCollision(node, x, z, Terrain.activeTerrains);
-        }
-
         internal void UpdateNodePositionCollision(GridNode node, int x, int z, Terrain[] terrains)
         {
             Vector3 p = GraphPointToWorld(x, z, center.y);
@@ -296,17 +256,6 @@ namespace Pathfinding
             }
         }
 
-        public void CalculateConnectionsForCellAndNeighbours(int x, int z)
-        {
-            for (int dz = -1; dz <= 1; dz++)
-            {
-                for (int dx = -1; dx <= 1; dx++)
-                {
-                    CalculateConnections(x + dx, z + dz);
-                }
-            }
-        }
-
         private bool IsValidConnection(GridNode a, GridNode b)
         {
             if (a == null || b == null || !a.Walkable || !b.Walkable)
@@ -318,34 +267,6 @@ namespace Pathfinding
                 return true;
             }
             return Math.Abs(a.position.y - b.position.y) <= maxClimb * Int3.Precision;
-        }
-
-        /// <summary>All nodes whose centre lies inside the bounds on the XZ plane.</summary>
-        public List<GraphNode> GetNodesInRegion(Bounds b)
-        {
-            var result = new List<GraphNode>();
-            if (nodes == null)
-            {
-                return result;
-            }
-            GetCellRange(b, out int x0, out int z0, out int x1, out int z1);
-            for (int z = z0; z <= z1; z++)
-            {
-                for (int x = x0; x <= x1; x++)
-                {
-                    result.Add(nodes[z * width + x]);
-                }
-            }
-            return result;
-        }
-
-        internal void GetCellRange(Bounds b, out int x0, out int z0, out int x1, out int z1)
-        {
-            Vector3 o = Origin;
-            x0 = Math.Max(0, Mathf.CeilToInt((b.min.x - o.x) / nodeSize - 0.5f));
-            z0 = Math.Max(0, Mathf.CeilToInt((b.min.z - o.z) / nodeSize - 0.5f));
-            x1 = Math.Min(width - 1, Mathf.FloorToInt((b.max.x - o.x) / nodeSize - 0.5f));
-            z1 = Math.Min(depth - 1, Mathf.FloorToInt((b.max.z - o.z) / nodeSize - 0.5f));
         }
 
         public override NNInfo GetNearest(Vector3 position, NNConstraint constraint = null)

@@ -15,8 +15,6 @@ namespace Pathfinding
         public int y;
         public int z;
 
-        public static Int3 zero { get { return new Int3(); } }
-
         public Int3(int x, int y, int z)
         {
             this.x = x;
@@ -41,20 +39,9 @@ namespace Pathfinding
             return new Vector3(ob.x * PrecisionFactor, ob.y * PrecisionFactor, ob.z * PrecisionFactor);
         }
 
-        public static Int3 operator +(Int3 a, Int3 b) { return new Int3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Int3 operator -(Int3 a, Int3 b) { return new Int3(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public static Int3 operator -(Int3 a) { return new Int3(-a.x, -a.y, -a.z); }
-        public static Int3 operator *(Int3 a, int s) { return new Int3(a.x * s, a.y * s, a.z * s); }
-        public static Int3 operator *(Int3 a, float s) { return new Int3((int)Math.Round(a.x * s), (int)Math.Round(a.y * s), (int)Math.Round(a.z * s)); }
-        public static Int3 operator /(Int3 a, float s) { return new Int3((int)Math.Round(a.x / s), (int)Math.Round(a.y / s), (int)Math.Round(a.z / s)); }
         public static bool operator ==(Int3 a, Int3 b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
         public static bool operator !=(Int3 a, Int3 b) { return !(a == b); }
-
-        public int this[int i]
-        {
-            get { return i == 0 ? x : (i == 1 ? y : z); }
-            set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; }
-        }
 
         public long sqrMagnitudeLong { get { return (long)x * x + (long)y * y + (long)z * z; } }
         public float magnitude { get { return (float)Math.Sqrt((double)sqrMagnitudeLong); } }

@@ -5,7 +5,6 @@ namespace Pathfinding.Jobs
 {
     public interface IJobParallelForBatched
     {
-        bool allowBoundsChecks { get; }
         void Execute(int startIndex, int count);
     }
 

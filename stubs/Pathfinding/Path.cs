@@ -99,15 +99,6 @@ namespace Pathfinding
             return internalTagPenalties != null ? (uint)internalTagPenalties[tag] : 0u;
         }
 
-        public bool CanTraverse(GraphNode node)
-        {
-            if (traversalProvider != null)
-            {
-                return traversalProvider.CanTraverse(this, node);
-            }
-            return DefaultITraversalProvider.CanTraverse(this, node);
-        }
-
         public bool CanTraverse(GraphNode from, GraphNode to)
         {
             if (traversalProvider != null)
@@ -126,20 +117,9 @@ namespace Pathfinding
             return DefaultITraversalProvider.GetTraversalCost(this, node);
         }
 
-        public bool IsDone()
-        {
-            return PipelineState > PathState.Processing;
-        }
-
         public void FailWithError(string msg)
         {
             errorLog += msg;
-            CompleteState = PathCompleteState.Error;
-        }
-
-        [Obsolete("Use FailWithError")]
-        public void Error()
-        {
             CompleteState = PathCompleteState.Error;
         }
 
@@ -167,26 +147,6 @@ namespace Pathfinding
                 throw new ArgumentException("You are releasing a path which is not claimed at all (most likely it has been pooled already). Are you releasing the path with the same object (" + o + ") twice?");
             }
             releasedNotSilent |= !silent;
-        }
-
-        public float GetTotalLength()
-        {
-            if (vectorPath == null)
-            {
-                return float.PositiveInfinity;
-            }
-            float total = 0;
-            for (int i = 0; i < vectorPath.Count - 1; i++)
-            {
-                total += Vector3.Distance(vectorPath[i], vectorPath[i + 1]);
-            }
-            return total;
-        }
-
-        /// <summary>Blocks until the path is calculated.</summary>
-        public void BlockUntilCalculated()
-        {
-            AstarPath.BlockUntilCalculated(this);
         }
 
         internal abstract void Calculate(AstarPath astar);
@@ -277,7 +237,6 @@ namespace Pathfinding
         public Vector3 endPoint;
         public GraphNode startNode;
         public GraphNode endNode;
-        public bool calculatePartial;
 
         public static ABPath Construct(Vector3 start, Vector3 end, OnPathDelegate callback = null)
         {

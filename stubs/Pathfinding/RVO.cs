@@ -8,8 +8,6 @@ namespace Pathfinding.RVO
     public interface IAgent
     {
         int AgentIndex { get; }
-        Vector3 Position { get; set; }
-        bool Locked { get; set; }
     }
 
     internal sealed class Agent : IAgent
@@ -42,15 +40,7 @@ namespace Pathfinding.RVO
 
     public class RVOController : VersionedMonoBehaviour
     {
-        public float radius = 0.5f;
-        public float height = 2f;
-        public float center;
         public bool locked;
-        public bool lockWhenNotMoving;
-        public float agentTimeHorizon = 2f;
-        public float obstacleTimeHorizon = 2f;
-        public int maxNeighbours = 10;
-        public float priority = 0.5f;
 
         private Agent agent;
 
@@ -71,18 +61,6 @@ namespace Pathfinding.RVO
                 agent.Locked = locked;
                 return agent;
             }
-        }
-
-        public Vector3 position { get { return transform.position; } }
-        public Vector3 velocity { get; set; }
-
-        public void Move(Vector3 vel)
-        {
-            velocity = vel;
-        }
-
-        public void SetTarget(Vector3 pos, float speed, float maxSpeed)
-        {
         }
     }
 
@@ -111,8 +89,6 @@ namespace Pathfinding.RVO
             progressAverage = jobResult.progressAverage[index];
             wasStopped = enabled && crowded;
         }
-
-        public bool IsStopped { get { return wasStopped; } }
 
         /// <summary>Per-agent density check over the agents set with Set.</summary>
         public struct JobDensityCheck : IJobParallelForBatched
@@ -143,8 +119,6 @@ namespace Pathfinding.RVO
                 this.densityThreshold[index] = densityThreshold;
                 this.progressAverage[index] = progressAverage;
             }
-
-            public bool allowBoundsChecks { get { return true; } }
 
             public void Execute(int startIndex, int count)
             {

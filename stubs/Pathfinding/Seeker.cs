@@ -38,21 +38,6 @@ namespace Pathfinding
             }
         }
 
-        public Path StartPath(Vector3 start, Vector3 end)
-        {
-            return StartPath(start, end, null);
-        }
-
-        public Path StartPath(Vector3 start, Vector3 end, OnPathDelegate callback)
-        {
-            return StartPath(ABPath.Construct(start, end, null), callback);
-        }
-
-        public Path StartPath(Vector3 start, Vector3 end, OnPathDelegate callback, GraphMask graphMask)
-        {
-            return StartPath(ABPath.Construct(start, end, null), callback, graphMask);
-        }
-
         public Path StartPath(Path p, OnPathDelegate callback = null)
         {
             return StartPath(p, callback, graphMask);

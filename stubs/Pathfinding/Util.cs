@@ -25,16 +25,6 @@ namespace Pathfinding.Util
             return new List<T>();
         }
 
-        public static List<T> Claim(int capacity)
-        {
-            List<T> list = Claim();
-            if (list.Capacity < capacity)
-            {
-                list.Capacity = capacity;
-            }
-            return list;
-        }
-
         /// <summary>Clears the list and returns it to the pool.</summary>
         public static void Release(List<T> list)
         {
@@ -46,21 +36,6 @@ namespace Pathfinding.Util
                     throw new InvalidOperationException("You are trying to pool a list twice. Please make sure that you only pool it once.");
                 }
                 pool.Push(list);
-            }
-        }
-
-        public static void Release(ref List<T> list)
-        {
-            Release(list);
-            list = null;
-        }
-
-        public static void Clear()
-        {
-            lock (pool)
-            {
-                pool.Clear();
-                inPool.Clear();
             }
         }
     }
@@ -107,10 +82,6 @@ namespace Pathfinding.Util
         }
 
         public Vector3 endPoint { get { return valid ? path[path.Count - 1] : new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity); } }
-
-        public Vector3 tangent { get { return valid ? path[segmentIndex + 1] - path[segmentIndex] : Vector3.zero; } }
-
-        public float totalLength { get { return totalDistance; } }
 
         public float distance
         {
@@ -235,23 +206,6 @@ namespace Pathfinding.Util
                 segmentIndex++;
             }
             currentDistance = bestAlong;
-        }
-
-        public void MoveToSegment(int index, float fractionAlongSegment)
-        {
-            if (!valid)
-            {
-                return;
-            }
-            index = Mathf.Clamp(index, 0, path.Count - 2);
-            float d = 0f;
-            for (int i = 0; i < index; i++)
-            {
-                d += SegmentLength(i);
-            }
-            segmentIndex = index;
-            distanceToSegmentStart = d;
-            currentDistance = SegmentLength(index) * Mathf.Clamp01(fractionAlongSegment);
         }
 
         private float SegmentLength(int i)
