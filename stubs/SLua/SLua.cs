@@ -1,4 +1,4 @@
-// Stand-in for SLua (namespace SLua): LuaState, LuaVar, LuaFunction, LuaTable, CustomLuaClass/DoNotToLua attributes, running the scripts on the MoonSharp interpreter.
+// Stand-in for SLua (namespace SLua): LuaState, LuaVar, LuaFunction, LuaTable, the CustomLuaClass attribute, running the scripts on the MoonSharp interpreter.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,11 +13,6 @@ namespace SLua
     /// <summary>Marks a class whose members scripts may use (every class handed to a LuaState is exposed).</summary>
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum | AttributeTargets.Interface)]
     public class CustomLuaClassAttribute : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Class | AttributeTargets.Event)]
-    public class DoNotToLuaAttribute : Attribute
     {
     }
 
@@ -37,8 +32,6 @@ namespace SLua
 
         private readonly Script script;
         private bool disposed;
-
-        public static LuaState main { get { return mainState; } }
 
         static LuaState()
         {
@@ -67,10 +60,6 @@ namespace SLua
                 mainState = this;
             }
         }
-
-        public Script Script { get { return script; } }
-
-        public bool isMainThread() { return true; }
 
         internal static void Log(string message)
         {
@@ -158,33 +147,10 @@ namespace SLua
             }
         }
 
-        public object doFile(string fn)
-        {
-            try
-            {
-                return ToObject(script.DoFile(fn));
-            }
-            catch (InterpreterException e)
-            {
-                LogError(e.DecoratedMessage ?? e.Message);
-                return null;
-            }
-        }
-
         /// <summary>The function at the path, or null when there is none.</summary>
         public LuaFunction getFunction(string key)
         {
             return getObject(key) as LuaFunction;
-        }
-
-        public LuaTable getTable(string key)
-        {
-            return getObject(key) as LuaTable;
-        }
-
-        public LuaTable newTable()
-        {
-            return new LuaTable(this, new Table(script));
         }
 
         public void Dispose()
@@ -358,26 +324,10 @@ namespace SLua
             this.table = table;
         }
 
-        public LuaTable(LuaState state) : this(state, new Table(state.Script))
-        {
-        }
-
-        public object this[string key]
-        {
-            get { return state.ToObject(table.Get(key)); }
-            set { table.Set(key, state.ToDynValue(value)); }
-        }
-
         public object this[int index]
         {
             get { return state.ToObject(table.Get(index)); }
             set { table.Set(index, state.ToDynValue(value)); }
-        }
-
-        public object this[object key]
-        {
-            get { return state.ToObject(table.Get(state.ToDynValue(key))); }
-            set { table.Set(state.ToDynValue(key), state.ToDynValue(value)); }
         }
 
         /// <summary>The border of the array part (Lua's # operator).</summary>
@@ -396,12 +346,6 @@ namespace SLua
                 }
                 return true;
             }
-        }
-
-        public object invoke(string func, params object[] args)
-        {
-            DynValue f = table.Get(func);
-            return state.Call(f, args);
         }
 
         public IEnumerator<TablePair> GetEnumerator()
