@@ -191,7 +191,5 @@ namespace Assets.SimpleLocalization
     [Serializable]
     public class Sheet
     {
-        public string Name;
-        public long Id;
     }
 }
