@@ -3,19 +3,8 @@ namespace Unity.Jobs
 {
     public struct JobHandle
     {
-        public bool IsCompleted { get { return true; } }
-
         public void Complete()
         {
-        }
-
-        public static void ScheduleBatchedJobs()
-        {
-        }
-
-        public static JobHandle CombineDependencies(JobHandle a, JobHandle b)
-        {
-            return new JobHandle();
         }
     }
 }
