@@ -53,8 +53,6 @@ namespace Unity.Cloud.UserReporting
             logDispatcher?.GetMethod("Register").Invoke(null, new object[] { this });
         }
 
-        public IReadOnlyList<UserReportScreenshot> Screenshots { get { return screenshots; } }
-
         public void ReceiveLogMessage(string logString, string stackTrace, LogType logType)
         {
             lock (logLines)
