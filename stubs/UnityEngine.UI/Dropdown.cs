@@ -12,12 +12,10 @@ namespace UnityEngine.UI
         {
             [SerializeField] private Text m_Text;
             [SerializeField] private Image m_Image;
-            [SerializeField] private RectTransform m_RectTransform;
             [SerializeField] private Toggle m_Toggle;
 
             public Text text { get { return m_Text; } set { m_Text = value; } }
             public Image image { get { return m_Image; } set { m_Image = value; } }
-            public RectTransform rectTransform { get { return m_RectTransform; } set { m_RectTransform = value; } }
             public Toggle toggle { get { return m_Toggle; } set { m_Toggle = value; } }
         }
 
@@ -55,7 +53,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private RectTransform m_Template;
         [SerializeField] private Text m_CaptionText;
-        [SerializeField] private Text m_ItemText;
         [SerializeField] private int m_Value;
         [SerializeField] private OptionDataList m_Options = new OptionDataList();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
@@ -63,9 +60,7 @@ namespace UnityEngine.UI
         private GameObject m_Dropdown;
         private readonly List<DropdownItem> m_Items = new List<DropdownItem>();
 
-        public RectTransform template { get { return m_Template; } set { m_Template = value; } }
         public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; } }
-        public Text itemText { get { return m_ItemText; } set { m_ItemText = value; } }
 
         public List<OptionData> options
         {

@@ -8,7 +8,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected Material m_Material;
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
 
         public virtual Color color
         {
@@ -20,12 +19,6 @@ namespace UnityEngine.UI
         {
             get { return m_Material; }
             set { m_Material = value; }
-        }
-
-        public virtual bool raycastTarget
-        {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
         }
 
         public RectTransform rectTransform

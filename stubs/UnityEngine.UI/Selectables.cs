@@ -16,12 +16,6 @@ namespace UnityEngine.UI
             set { m_Interactable = value; }
         }
 
-        public Graphic targetGraphic
-        {
-            get { return m_TargetGraphic; }
-            set { m_TargetGraphic = value; }
-        }
-
         public Image image
         {
             get { return m_TargetGraphic as Image; }
@@ -186,19 +180,6 @@ namespace UnityEngine.UI
                 if (m_MaxValue != value)
                 {
                     m_MaxValue = value;
-                    Set(m_Value, true);
-                }
-            }
-        }
-
-        public bool wholeNumbers
-        {
-            get { return m_WholeNumbers; }
-            set
-            {
-                if (m_WholeNumbers != value)
-                {
-                    m_WholeNumbers = value;
                     Set(m_Value, true);
                 }
             }
