@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AI: NavMeshAgent, NavMeshPath, NavMesh queries, NavMeshSurface, NavMeshObstacle (no baked mesh: paths are straight lines; agents walk them at their speed each frame).
+// Stand-in for UnityEngine.AI: NavMeshAgent, NavMeshPath, NavMesh queries, NavMeshSurface (no baked mesh: paths are straight lines; agents walk them at their speed each frame).
 using System;
 using System.Collections.Generic;
 
@@ -9,21 +9,6 @@ namespace UnityEngine.AI
         PathComplete = 0,
         PathPartial = 1,
         PathInvalid = 2
-    }
-
-    public enum ObstacleAvoidanceType
-    {
-        NoObstacleAvoidance = 0,
-        LowQualityObstacleAvoidance = 1,
-        MedQualityObstacleAvoidance = 2,
-        GoodQualityObstacleAvoidance = 3,
-        HighQualityObstacleAvoidance = 4
-    }
-
-    public enum NavMeshObstacleShape
-    {
-        Capsule = 0,
-        Box = 1
     }
 
     public struct NavMeshHit
@@ -42,13 +27,6 @@ namespace UnityEngine.AI
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
 
         public Vector3[] corners { get { return (Vector3[])pathCorners.Clone(); } }
-
-        public int GetCornersNonAlloc(Vector3[] results)
-        {
-            int n = Math.Min(results.Length, pathCorners.Length);
-            Array.Copy(pathCorners, results, n);
-            return n;
-        }
 
         public void ClearCorners()
         {
@@ -85,7 +63,6 @@ namespace UnityEngine.AI
     {
         public Vector3 position;
         public Quaternion rotation = Quaternion.identity;
-        public Bounds sourceBounds;
     }
 
     /// <summary>
@@ -113,40 +90,13 @@ namespace UnityEngine.AI
         }
 
         public float speed = 3.5f;
-        public float angularSpeed = 120f;
-        public float acceleration = 8f;
         public float stoppingDistance;
-        public bool autoBraking = true;
-        public bool autoRepath = true;
-        public float radius = 0.5f;
-        public float height = 2f;
-        public float baseOffset;
-        public int areaMask = NavMesh.AllAreas;
-        public int agentTypeID;
-        public int avoidancePriority = 50;
-        public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
         public bool isStopped;
         public bool updatePosition = true;
-        public bool updateRotation = true;
         public Vector3 velocity;
 
-        public bool hasPath { get { return currentPath.pathCorners.Length > 0; } }
         public bool pathPending { get { return pending; } }
         public bool isOnNavMesh { get { return enabled && gameObject.activeInHierarchy; } }
-        public NavMeshPathStatus pathStatus { get { return currentPath.status; } }
-
-        public Vector3 nextPosition
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
-        }
-
-        /// <summary>The set target, or the agent's own position when it has no path.</summary>
-        public Vector3 destination
-        {
-            get { return hasPath ? target : transform.position; }
-            set { SetDestination(value); }
-        }
 
         /// <summary>Along the rest of the path; unknown (infinity) while the path is pending.</summary>
         public float remainingDistance
@@ -168,20 +118,6 @@ namespace UnityEngine.AI
             }
         }
 
-        public Vector3 steeringTarget { get { return nextCorner < currentPath.pathCorners.Length ? currentPath.pathCorners[nextCorner] : transform.position; } }
-
-        public NavMeshPath path
-        {
-            get
-            {
-                NavMeshPath copy = new NavMeshPath();
-                copy.pathCorners = (Vector3[])currentPath.pathCorners.Clone();
-                copy.status = currentPath.status;
-                return copy;
-            }
-            set { SetPath(value); }
-        }
-
         public bool SetDestination(Vector3 target)
         {
             if (!isOnNavMesh)
@@ -191,27 +127,6 @@ namespace UnityEngine.AI
             }
             this.target = target;
             pending = true;
-            return true;
-        }
-
-        public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
-        {
-            path.SetStraight(transform.position, targetPosition);
-            return true;
-        }
-
-        public bool SetPath(NavMeshPath path)
-        {
-            if (path == null || path.pathCorners.Length == 0)
-            {
-                ResetPath();
-                return false;
-            }
-            currentPath.pathCorners = (Vector3[])path.pathCorners.Clone();
-            currentPath.status = path.status;
-            target = path.pathCorners[path.pathCorners.Length - 1];
-            nextCorner = 1;
-            pending = false;
             return true;
         }
 
@@ -228,11 +143,6 @@ namespace UnityEngine.AI
             transform.position = newPosition;
             ResetPath();
             return true;
-        }
-
-        public void Move(Vector3 offset)
-        {
-            transform.position += offset;
         }
 
         static void MoveAgents()
@@ -280,51 +190,11 @@ namespace UnityEngine.AI
         }
     }
 
-    public class NavMeshObstacle : Behaviour
-    {
-        public NavMeshObstacleShape shape = NavMeshObstacleShape.Capsule;
-        public Vector3 center;
-        public Vector3 size = new Vector3(1f, 1f, 1f);
-        public float radius = 0.5f;
-        public float height = 2f;
-        public bool carving;
-        public Vector3 velocity;
-    }
-
-    public enum CollectObjects
-    {
-        All = 0,
-        Volume = 1,
-        Children = 2
-    }
-
     /// <summary>Baking is only recorded: a build gives the surface fresh NavMeshData.</summary>
     public class NavMeshSurface : MonoBehaviour
     {
-        public int agentTypeID;
-        public CollectObjects collectObjects = CollectObjects.All;
-        public Vector3 size = new Vector3(10f, 10f, 10f);
-        public Vector3 center = new Vector3(0f, 2f, 0f);
-        public LayerMask layerMask = -1;
-        public int defaultArea;
         public NavMeshData navMeshData;
         public int buildCount;
-
-        public static List<NavMeshSurface> activeSurfaces
-        {
-            get
-            {
-                List<NavMeshSurface> list = new List<NavMeshSurface>();
-                foreach (NavMeshSurface s in Object.FindObjectsOfType<NavMeshSurface>())
-                {
-                    if (s.isActiveAndEnabled)
-                    {
-                        list.Add(s);
-                    }
-                }
-                return list;
-            }
-        }
 
         public void BuildNavMesh()
         {
@@ -345,15 +215,6 @@ namespace UnityEngine.AI
             }
             buildCount++;
             return AsyncOperation.CreateCompleted();
-        }
-
-        public void RemoveData()
-        {
-            navMeshData = null;
-        }
-
-        public void AddData()
-        {
         }
     }
 }

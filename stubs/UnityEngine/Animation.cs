@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine animation: Animator (parameter and state values; the playing clip's time and its animation events), RuntimeAnimatorController, AnimationClip, AnimationEvent, AnimatorStateInfo.
+// Stand-in for UnityEngine animation: Animator (parameter and state values; the playing clip's time and its animation events), RuntimeAnimatorController, AnimationClip, AnimationEvent.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -6,21 +6,10 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum AnimatorControllerParameterType
-    {
-        Float = 1,
-        Int = 3,
-        Bool = 4,
-        Trigger = 9
-    }
-
     public class AnimatorControllerParameter
     {
         public string name = "";
-        public AnimatorControllerParameterType type = AnimatorControllerParameterType.Float;
         public float defaultFloat;
-        public int defaultInt;
-        public bool defaultBool;
 
         public int nameHash { get { return Animator.StringToHash(name); } }
     }
@@ -28,7 +17,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length;
-        public float frameRate = 60f;
         public bool isLooping;
         public AnimationEvent[] events = new AnimationEvent[0];
     }
@@ -55,39 +43,15 @@ namespace UnityEngine
         public List<List<string>> layerStateNames = new List<List<string>>();
     }
 
-    public struct AnimatorStateInfo
-    {
-        internal int nameHash;
-        internal float normalized;
-        internal float stateLength;
-        internal float stateSpeed;
-        internal bool looping;
-
-        public int shortNameHash { get { return nameHash; } }
-        public int fullPathHash { get { return nameHash; } }
-        public float normalizedTime { get { return normalized; } }
-        public float length { get { return stateLength; } }
-        public float speed { get { return stateSpeed; } }
-        public bool loop { get { return looping; } }
-
-        public bool IsName(string name)
-        {
-            return Animator.StringToHash(name) == nameHash;
-        }
-    }
-
     public class Animator : Behaviour
     {
         private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
-        private readonly Dictionary<int, int> ints = new Dictionary<int, int>();
         private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         private readonly Dictionary<int, int> currentState = new Dictionary<int, int>();
         private readonly Dictionary<int, float> stateNormalizedTime = new Dictionary<int, float>();
 
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
-        public bool applyRootMotion;
-        public bool keepAnimatorStateOnDisable;
 
         private static uint[] crcTable;
 
@@ -262,13 +226,6 @@ namespace UnityEngine
             get { return runtimeAnimatorController != null ? runtimeAnimatorController.parameters.ToArray() : new AnimatorControllerParameter[0]; }
         }
 
-        public int parameterCount { get { return parameters.Length; } }
-
-        public int layerCount
-        {
-            get { return runtimeAnimatorController != null ? Math.Max(1, runtimeAnimatorController.layerStateNames.Count) : 0; }
-        }
-
         private AnimatorControllerParameter FindParameter(int id)
         {
             if (runtimeAnimatorController == null)
@@ -295,31 +252,12 @@ namespace UnityEngine
             return p != null ? p.defaultFloat : 0f;
         }
 
-        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
-        public void SetInteger(int id, int value) { ints[id] = value; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-        public int GetInteger(int id)
-        {
-            if (ints.TryGetValue(id, out int v)) return v;
-            AnimatorControllerParameter p = FindParameter(id);
-            return p != null ? p.defaultInt : 0;
-        }
-
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public void SetBool(int id, bool value) { bools[id] = value; }
-        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-        public bool GetBool(int id)
-        {
-            if (bools.TryGetValue(id, out bool v)) return v;
-            AnimatorControllerParameter p = FindParameter(id);
-            return p != null && p.defaultBool;
-        }
 
         /// <summary>A trigger stays set until reset (no state machine consumes it here).</summary>
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void SetTrigger(int id) { bools[id] = true; }
-        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-        public void ResetTrigger(int id) { bools[id] = false; }
 
         public bool HasState(int layerIndex, int stateID)
         {
@@ -352,35 +290,6 @@ namespace UnityEngine
                 AnimationClip clip = PlayingClip();
                 clipTime = clip != null ? stateNormalizedTime[0] * clip.length : 0f;
             }
-        }
-
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
-        {
-            Play(stateName, layer, normalizedTimeOffset);
-        }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            AnimatorStateInfo info = new AnimatorStateInfo();
-            currentState.TryGetValue(layerIndex, out info.nameHash);
-            stateNormalizedTime.TryGetValue(layerIndex, out info.normalized);
-            info.stateSpeed = speed;
-            return info;
-        }
-
-        public bool IsInTransition(int layerIndex)
-        {
-            return false;
-        }
-
-        public void Rebind()
-        {
-            floats.Clear();
-            ints.Clear();
-            bools.Clear();
-            currentState.Clear();
-            stateNormalizedTime.Clear();
-            clipTime = 0f;
         }
     }
 }

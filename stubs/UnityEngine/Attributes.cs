@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine inspector and script attributes (SerializeField, Header, Range, RequireComponent, ...) and UnityEngine.Serialization.
+// Stand-in for UnityEngine inspector and script attributes (SerializeField, Header, Range, RequireComponent, ...) and the UnityEngine.Serialization namespace (named only in a using directive).
 using System;
 
 namespace UnityEngine
@@ -119,14 +119,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Serialization
 {
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
-    public class FormerlySerializedAsAttribute : Attribute
+    internal static class NamespaceAnchor
     {
-        public string oldName { get; }
-
-        public FormerlySerializedAsAttribute(string oldName)
-        {
-            this.oldName = oldName;
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine audio: AudioSource, AudioClip, AudioListener, AudioType and UnityEngine.Audio mixers (state only, no sound).
+// Stand-in for UnityEngine audio: AudioSource, AudioClip, AudioType and UnityEngine.Audio mixers (state only, no sound).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Audio;
@@ -42,12 +42,6 @@ namespace UnityEngine
         }
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
-    }
-
     /// <summary>
     /// Holds playback state. Playing time follows Time.unscaledTime (audio is not slowed by
     /// timeScale), so a non-looping clip stops "playing" once its length has passed.
@@ -64,12 +58,6 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool loop;
         public bool mute;
-        public bool playOnAwake = true;
-        public float spatialBlend;
-        public int priority = 128;
-        public float minDistance = 1f;
-        public float maxDistance = 500f;
-        public AudioMixerGroup outputAudioMixerGroup;
 
         public bool isPlaying
         {
@@ -145,50 +133,11 @@ namespace UnityEngine
             startedAt = when;
         }
 
-        public void PlayDelayed(float delay)
-        {
-            offsetAtStart = 0f;
-            StartAt(Time.unscaledTime + Math.Max(0f, delay));
-        }
-
-        /// <summary>The DSP clock is taken to be Time.unscaledTime.</summary>
-        public void PlayScheduled(double time)
-        {
-            offsetAtStart = 0f;
-            StartAt((float)time);
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-        }
-
         public void Stop()
         {
             playing = false;
             paused = false;
             offsetAtStart = 0f;
-        }
-
-        public void Pause()
-        {
-            if (isPlaying)
-            {
-                offsetAtStart = time;
-                paused = true;
-            }
-        }
-
-        public void UnPause()
-        {
-            if (paused)
-            {
-                paused = false;
-                startedAt = Time.unscaledTime;
-            }
         }
     }
 }
@@ -198,11 +147,6 @@ namespace UnityEngine.Audio
     public class AudioMixer : Object
     {
         private readonly Dictionary<string, float> exposed = new Dictionary<string, float>();
-
-        public AudioMixerGroup[] FindMatchingGroups(string subPath)
-        {
-            return new AudioMixerGroup[0];
-        }
 
         public bool SetFloat(string name, float value)
         {
@@ -214,11 +158,6 @@ namespace UnityEngine.Audio
         public bool GetFloat(string name, out float value)
         {
             return exposed.TryGetValue(name, out value);
-        }
-
-        public bool ClearFloat(string name)
-        {
-            return exposed.Remove(name);
         }
     }
 

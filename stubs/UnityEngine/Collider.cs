@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine colliders: Collider, BoxCollider, SphereCollider, CapsuleCollider, MeshCollider, TerrainCollider (shapes for the physics queries).
+// Stand-in for UnityEngine colliders: Collider, BoxCollider, CapsuleCollider, MeshCollider, TerrainCollider (shapes for the physics queries).
 using System;
 
 namespace UnityEngine
@@ -40,20 +40,6 @@ namespace UnityEngine
             Vector3 local = inv * (position - c);
             local = new Vector3(Mathf.Clamp(local.x, -h.x, h.x), Mathf.Clamp(local.y, -h.y, h.y), Mathf.Clamp(local.z, -h.z, h.z));
             return c + r * local;
-        }
-
-        /// <summary>Casts a ray against this collider only.</summary>
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = new RaycastHit();
-            float distance;
-            Vector3 normal;
-            if (!RaycastShape(ray.origin, ray.direction, maxDistance, out distance, out normal))
-            {
-                return false;
-            }
-            hitInfo = new RaycastHit(this, ray.origin + ray.direction * distance, normal, distance);
-            return true;
         }
 
         /// <summary>The collider as an oriented box: world centre, rotation and half size.</summary>
@@ -214,84 +200,6 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-
-        private float WorldRadius
-        {
-            get
-            {
-                Vector3 s = AbsScale(transform.lossyScale);
-                return Math.Abs(radius) * Math.Max(s.x, Math.Max(s.y, s.z));
-            }
-        }
-
-        internal override void GetBox(out Vector3 worldCenter, out Quaternion rotation, out Vector3 halfExtents)
-        {
-            worldCenter = transform.TransformPoint(center);
-            rotation = Quaternion.identity;
-            float r = WorldRadius;
-            halfExtents = new Vector3(r, r, r);
-        }
-
-        public override Vector3 ClosestPoint(Vector3 position)
-        {
-            Vector3 c = transform.TransformPoint(center);
-            Vector3 d = position - c;
-            float r = WorldRadius;
-            if (d.sqrMagnitude <= r * r)
-            {
-                return position;
-            }
-            return c + d.normalized * r;
-        }
-
-        internal override bool RaycastShape(Vector3 origin, Vector3 direction, float maxDistance, out float distance, out Vector3 normal)
-        {
-            distance = 0f;
-            normal = Vector3.zero;
-            Vector3 c = transform.TransformPoint(center);
-            float r = WorldRadius;
-            Vector3 m = origin - c;
-            float b = Vector3.Dot(m, direction);
-            float cc = Vector3.Dot(m, m) - r * r;
-            if (cc <= 0f)
-            {
-                // Starts inside: no hit, as Unity.
-                return false;
-            }
-            if (b > 0f)
-            {
-                return false;
-            }
-            float disc = b * b - cc;
-            if (disc < 0f)
-            {
-                return false;
-            }
-            float t = -b - (float)Math.Sqrt(disc);
-            if (t > maxDistance)
-            {
-                return false;
-            }
-            distance = t;
-            normal = (origin + direction * t - c).normalized;
-            return true;
-        }
-
-        internal override bool OverlapsBox(Vector3 boxCenter, Quaternion rotation, Vector3 halfExtents)
-        {
-            Vector3 c = transform.TransformPoint(center);
-            Vector3 local = Quaternion.Inverse(rotation) * (c - boxCenter);
-            Vector3 clamped = new Vector3(Mathf.Clamp(local.x, -halfExtents.x, halfExtents.x),
-                Mathf.Clamp(local.y, -halfExtents.y, halfExtents.y), Mathf.Clamp(local.z, -halfExtents.z, halfExtents.z));
-            float r = WorldRadius;
-            return (local - clamped).sqrMagnitude <= r * r;
-        }
-    }
-
     /// <summary>Capsule; queries use its enclosing box along the chosen axis.</summary>
     public class CapsuleCollider : Collider
     {
@@ -316,7 +224,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh;
-        public bool convex;
 
         internal override void GetBox(out Vector3 worldCenter, out Quaternion rotation, out Vector3 halfExtents)
         {

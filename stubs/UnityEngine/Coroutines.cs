@@ -70,13 +70,6 @@ namespace UnityEngine
             get { return m_Done; }
         }
 
-        public float progress
-        {
-            get { return m_Done ? 1f : m_Progress; }
-        }
-
-        public int priority { get; set; }
-
         public bool allowSceneActivation { get; set; } = true;
 
         public event Action<AsyncOperation> completed

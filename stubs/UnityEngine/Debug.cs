@@ -33,11 +33,6 @@ namespace UnityEngine
             Write(LogType.Warning, ToText(message), null);
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            Write(LogType.Warning, ToText(message), null);
-        }
-
         public static void LogError(object message)
         {
             Write(LogType.Error, ToText(message), new System.Diagnostics.StackTrace(1, false).ToString());

@@ -230,11 +230,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool HasMessage(Object target, string name)
-        {
-            return FindMethod(target.GetType(), name) != null;
-        }
-
         // ---------------------------------------------------------------- lifecycle
 
         internal static Component CreateComponentInstance(Type type)
@@ -530,13 +525,6 @@ namespace UnityEngine
                 if (!go.m_Destroyed && (object)go.m_Transform.m_Parent == null && sceneHandle(go.m_Scene))
                     DestroyNow(go);
             }
-        }
-
-        // ---------------------------------------------------------------- frame loop
-
-        internal static bool InStep
-        {
-            get { return s_InStep; }
         }
 
         /// <summary>Hook for other stand-ins: raised each frame after Time and Input advance, before Start/Update.</summary>

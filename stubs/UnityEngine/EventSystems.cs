@@ -38,17 +38,6 @@ namespace UnityEngine.EventSystems
         {
             m_EventSystem = eventSystem;
         }
-
-        public BaseInputModule currentInputModule
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentInputModule : null; }
-        }
-
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set { m_EventSystem?.SetSelectedGameObject(value, this); }
-        }
     }
 
     public class PointerEventData : BaseEventData
@@ -300,14 +289,6 @@ namespace UnityEngine.EventSystems
             EventDispatch.ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data));
             EventDispatch.ExecuteHierarchy<IPointerUpHandler>(target, h => h.OnPointerUp(data));
             EventDispatch.ExecuteHierarchy<IPointerClickHandler>(target, h => h.OnPointerClick(data));
-        }
-
-        /// <summary>Host: the scroll wheel turns by <paramref name="delta"/> over <paramref name="target"/>.</summary>
-        public void HostScroll(GameObject target, Vector2 delta)
-        {
-            PointerEventData data = HostPointerMove(target, Vector2.zero);
-            data.scrollDelta = delta;
-            EventDispatch.ExecuteHierarchy<IScrollHandler>(target, h => h.OnScroll(data));
         }
 
         private static GameObject FindCommonRoot(GameObject a, GameObject b)

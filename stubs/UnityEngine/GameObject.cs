@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GameObject: active state, tag, layer, scene, components, find by tag, CreatePrimitive.
+// Stand-in for UnityEngine.GameObject: active state, tag, layer, components, find by tag, CreatePrimitive.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
@@ -131,17 +131,6 @@ namespace UnityEngine
         {
             get { return m_Layer; }
             set { m_Layer = value; }
-        }
-
-        internal Scene scene
-        {
-            get
-            {
-                Transform t = m_Transform;
-                while ((object)t.m_Parent != null)
-                    t = t.m_Parent;
-                return new Scene(t.m_GameObject.m_Scene);
-            }
         }
 
         // ---------------------------------------------------------------- components

@@ -59,12 +59,6 @@ namespace UnityEngine
             s_MousePosition = position;
         }
 
-        /// <summary>Host: sets the value GetAxis returns for a named axis.</summary>
-        public static void SetAxis(string axisName, float value)
-        {
-            s_Axes[axisName] = value;
-        }
-
         /// <summary>Frame boundary: presses and releases since the last frame become this frame's Down/Up.</summary>
         internal static void BeginFrame()
         {

@@ -19,14 +19,6 @@ namespace UnityEngine
             inTangent = 0f;
             outTangent = 0f;
         }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
-        }
     }
 
     /// <summary>Keys sorted by time; Evaluate clamps outside the first and last key.</summary>
@@ -53,10 +45,6 @@ namespace UnityEngine
                 m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
             }
         }
-
-        public int length { get { return m_Keys.Count; } }
-
-        public Keyframe this[int index] { get { return m_Keys[index]; } }
 
         /// <summary>Adds a key with smooth tangents; returns its index, or -1 when a key already sits at that time.</summary>
         public int AddKey(float time, float value)

@@ -43,15 +43,6 @@ namespace UnityEngine
             LayerNames[layer] = layerName ?? string.Empty;
         }
 
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer > 31)
-            {
-                return string.Empty;
-            }
-            return LayerNames[layer];
-        }
-
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName))

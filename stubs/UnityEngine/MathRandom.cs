@@ -114,35 +114,5 @@ namespace UnityEngine
                 return new Vector2(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius);
             }
         }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float zc = Range(-1f, 1f);
-                float angle = value * Mathf.PI * 2f;
-                float r = Mathf.Sqrt(1f - zc * zc);
-                return new Vector3(r * Mathf.Cos(angle), r * Mathf.Sin(angle), zc);
-            }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); }
-        }
-
-        public static Quaternion rotation
-        {
-            get
-            {
-                // Uniform random rotation (Shoemake).
-                float u1 = value;
-                float u2 = value * Mathf.PI * 2f;
-                float u3 = value * Mathf.PI * 2f;
-                float a = Mathf.Sqrt(1f - u1);
-                float b = Mathf.Sqrt(u1);
-                return new Quaternion(a * Mathf.Sin(u2), a * Mathf.Cos(u2), b * Mathf.Sin(u3), b * Mathf.Cos(u3));
-            }
-        }
     }
 }

@@ -13,6 +13,5 @@ namespace UnityEngine
 
     public class AssetBundleCreateRequest : AsyncOperation
     {
-        public AssetBundle assetBundle { get; internal set; }
     }
 }

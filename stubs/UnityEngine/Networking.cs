@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Networking: UnityWebRequest really sent through HttpClient, download/upload handlers, multimedia and asset-bundle requests.
+// Stand-in for UnityEngine.Networking: UnityWebRequest really sent through HttpClient, download handlers, multimedia and asset-bundle requests.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -25,24 +25,12 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UploadHandlerRaw : UploadHandler
-    {
-        public UploadHandlerRaw(byte[] data)
-        {
-            payload = data;
-        }
-    }
-
     public class DownloadHandler : IDisposable
     {
         private byte[] received;
 
         public bool isDone { get; private set; }
         public string error { get; internal set; }
-
-        public byte[] data { get { return received; } }
-
-        public string text { get { return received != null ? Encoding.UTF8.GetString(received) : null; } }
 
         /// <summary>Takes the whole body once it has arrived; returns false if it cannot be used.</summary>
         internal bool Complete(byte[] body, string url)
@@ -63,14 +51,6 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class DownloadHandlerBuffer : DownloadHandler
-    {
-        public static string GetContent(UnityWebRequest www)
-        {
-            return www.downloadHandler != null ? www.downloadHandler.text : null;
-        }
-    }
-
     /// <summary>Builds a clip from the body: WAV headers give its length; other formats are not decoded (length 0).</summary>
     public class DownloadHandlerAudioClip : DownloadHandler
     {
@@ -78,15 +58,10 @@ namespace UnityEngine.Networking
 
         public AudioClip audioClip { get; private set; }
         public bool streamAudio;
-        public bool compressed;
 
         public DownloadHandlerAudioClip(string url, AudioType audioType)
         {
             this.audioType = audioType;
-        }
-
-        public DownloadHandlerAudioClip(Uri uri, AudioType audioType) : this(uri.ToString(), audioType)
-        {
         }
 
         protected override bool ProcessData(byte[] body, string url)
@@ -184,10 +159,6 @@ namespace UnityEngine.Networking
         }
 
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbHEAD = "HEAD";
-        public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbDELETE = "DELETE";
 
         private static readonly HttpClient client = new HttpClient();
 
@@ -212,14 +183,9 @@ namespace UnityEngine.Networking
         public long responseCode { get; private set; } = -1;
         public bool isDone { get { return done; } }
         public float downloadProgress { get { return done ? 1f : (sent ? 0f : -1f); } }
-        public float uploadProgress { get { return done ? 1f : (sent ? 0f : -1f); } }
         public ulong downloadedBytes { get; private set; }
 
         public UnityWebRequest()
-        {
-        }
-
-        public UnityWebRequest(string url) : this(url, kHttpVerbGET)
         {
         }
 
@@ -234,71 +200,6 @@ namespace UnityEngine.Networking
         {
             this.downloadHandler = downloadHandler;
             this.uploadHandler = uploadHandler;
-        }
-
-        public static UnityWebRequest Get(string uri)
-        {
-            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        }
-
-        /// <summary>As Unity does, the string is URL-escaped and sent as a form body.</summary>
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            UploadHandlerRaw upload = new UploadHandlerRaw(Encoding.UTF8.GetBytes(Uri.EscapeDataString(postData ?? "")));
-            upload.contentType = "application/x-www-form-urlencoded";
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), upload);
-        }
-
-        public static UnityWebRequest Post(string uri, string postData, string contentType)
-        {
-            UploadHandlerRaw upload = new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? ""));
-            upload.contentType = contentType;
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), upload);
-        }
-
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-        {
-            StringBuilder sb = new StringBuilder();
-            foreach (KeyValuePair<string, string> kv in formFields)
-            {
-                if (sb.Length > 0) sb.Append('&');
-                sb.Append(Uri.EscapeDataString(kv.Key)).Append('=').Append(Uri.EscapeDataString(kv.Value ?? ""));
-            }
-            UploadHandlerRaw upload = new UploadHandlerRaw(Encoding.UTF8.GetBytes(sb.ToString()));
-            upload.contentType = "application/x-www-form-urlencoded";
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), upload);
-        }
-
-        public void SetRequestHeader(string name, string value)
-        {
-            requestHeaders[name] = value;
-        }
-
-        public string GetRequestHeader(string name)
-        {
-            requestHeaders.TryGetValue(name, out string v);
-            return v;
-        }
-
-        public string GetResponseHeader(string name)
-        {
-            if (responseHeaders == null)
-            {
-                return null;
-            }
-            foreach (KeyValuePair<string, string> kv in responseHeaders)
-            {
-                if (string.Equals(kv.Key, name, StringComparison.OrdinalIgnoreCase))
-                {
-                    return kv.Value;
-                }
-            }
-            return null;
-        }
-
-        public Dictionary<string, string> GetResponseHeaders()
-        {
-            return responseHeaders;
         }
 
         /// <summary>Starts the request on a worker; isDone and the operation turn true when it has finished.</summary>

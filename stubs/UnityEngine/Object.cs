@@ -40,12 +40,6 @@ namespace UnityEngine
             m_Name = value;
         }
 
-        /// <summary>True while the object has not been destroyed.</summary>
-        internal bool IsAlive
-        {
-            get { return !m_Destroyed; }
-        }
-
         /// <summary>Hook for stand-ins of other modules: called once when the object is destroyed.</summary>
         internal virtual void OnInternalDestroy()
         {

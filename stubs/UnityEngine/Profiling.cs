@@ -1,20 +1,7 @@
-// Stand-in for UnityEngine.Profiling.Profiler: samples are accepted and dropped.
+// Stand-in for UnityEngine.Profiling: src only names the namespace in a using directive, so it holds no public types.
 namespace UnityEngine.Profiling
 {
-    public static class Profiler
+    internal static class NamespaceAnchor
     {
-        public static bool enabled;
-
-        public static void BeginSample(string name)
-        {
-        }
-
-        public static void BeginSample(string name, Object targetObject)
-        {
-        }
-
-        public static void EndSample()
-        {
-        }
     }
 }

@@ -5,15 +5,6 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     public class Camera : Behaviour
     {
         private float? customAspect;
@@ -23,12 +14,8 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
-        public int cullingMask = -1;
-        public float depth;
         public RenderTexture targetTexture;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
         public static Camera main
@@ -45,10 +32,6 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        public static Camera[] allCameras { get { return Enabled().ToArray(); } }
-
-        public static int allCamerasCount { get { return Enabled().Count; } }
 
         private static List<Camera> Enabled()
         {
@@ -87,11 +70,6 @@ namespace UnityEngine
         {
             get { return customAspect ?? (float)pixelWidth / pixelHeight; }
             set { customAspect = value; }
-        }
-
-        public void ResetAspect()
-        {
-            customAspect = null;
         }
 
         private float HalfHeightAt(float distance)
@@ -147,11 +125,6 @@ namespace UnityEngine
             return ViewportToScreenPoint(WorldToViewportPoint(position));
         }
 
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return ViewportToWorldPoint(ScreenToViewportPoint(position));
-        }
-
         /// <summary>From the near plane through the point (perspective) or along the view (orthographic).</summary>
         public Ray ViewportPointToRay(Vector3 position)
         {
@@ -168,18 +141,6 @@ namespace UnityEngine
         {
             return ViewportPointToRay(ScreenToViewportPoint(position));
         }
-
-        /// <summary>Nothing is drawn.</summary>
-        public void Render()
-        {
-        }
-    }
-
-    public enum LightShadows
-    {
-        None = 0,
-        Hard = 1,
-        Soft = 2
     }
 
     public class Light : Behaviour
@@ -189,10 +150,7 @@ namespace UnityEngine
         public float range = 10f;
         public float spotAngle = 30f;
         public float innerSpotAngle = 21.80208f;
-        public LightShadows shadows = LightShadows.None;
-        public float shadowStrength = 1f;
         public LightShadowResolution shadowResolution = LightShadowResolution.FromQualitySettings;
         public Texture cookie;
-        public int cullingMask = -1;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine meshes and renderers: Mesh (real arrays, bounds, normals), MeshFilter, Renderer family, LineRenderer, LOD/LODGroup.
+// Stand-in for UnityEngine meshes and renderers: Mesh (real arrays, bounds), MeshFilter, Renderer family, LineRenderer, LOD/LODGroup.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Rendering;
@@ -8,9 +8,6 @@ namespace UnityEngine
     public class Mesh : Object
     {
         private Vector3[] meshVertices = new Vector3[0];
-        private Vector3[] meshNormals = new Vector3[0];
-        private Vector2[] meshUv = new Vector2[0];
-        private Color[] meshColors = new Color[0];
         private int[] meshTriangles = new int[0];
 
         public Bounds bounds;
@@ -25,9 +22,6 @@ namespace UnityEngine
             Mesh m = new Mesh();
             m.name = name + " Instance";
             m.meshVertices = (Vector3[])meshVertices.Clone();
-            m.meshNormals = (Vector3[])meshNormals.Clone();
-            m.meshUv = (Vector2[])meshUv.Clone();
-            m.meshColors = (Color[])meshColors.Clone();
             m.meshTriangles = (int[])meshTriangles.Clone();
             m.bounds = bounds;
             return m;
@@ -42,24 +36,6 @@ namespace UnityEngine
                 meshVertices = value != null ? (Vector3[])value.Clone() : new Vector3[0];
                 RecalculateBounds();
             }
-        }
-
-        public Vector3[] normals
-        {
-            get { return (Vector3[])meshNormals.Clone(); }
-            set { meshNormals = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
-        }
-
-        public Vector2[] uv
-        {
-            get { return (Vector2[])meshUv.Clone(); }
-            set { meshUv = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
-        }
-
-        public Color[] colors
-        {
-            get { return (Color[])meshColors.Clone(); }
-            set { meshColors = value != null ? (Color[])value.Clone() : new Color[0]; }
         }
 
         public int[] triangles
@@ -80,24 +56,6 @@ namespace UnityEngine
             }
         }
 
-        public int vertexCount { get { return meshVertices.Length; } }
-
-        public void SetVertices(List<Vector3> inVertices) { vertices = inVertices.ToArray(); }
-        public void SetNormals(List<Vector3> inNormals) { normals = inNormals.ToArray(); }
-        public void SetUVs(int channel, List<Vector2> uvs) { if (channel == 0) uv = uvs.ToArray(); }
-        public void SetTriangles(int[] inTriangles, int submesh) { triangles = inTriangles; }
-        public void SetTriangles(List<int> inTriangles, int submesh) { triangles = inTriangles.ToArray(); }
-
-        public void Clear()
-        {
-            meshVertices = new Vector3[0];
-            meshNormals = new Vector3[0];
-            meshUv = new Vector2[0];
-            meshColors = new Color[0];
-            meshTriangles = new int[0];
-            bounds = new Bounds(Vector3.zero, Vector3.zero);
-        }
-
         public void RecalculateBounds()
         {
             if (meshVertices.Length == 0)
@@ -113,25 +71,6 @@ namespace UnityEngine
                 max = Vector3.Max(max, meshVertices[i]);
             }
             bounds = new Bounds((min + max) * 0.5f, max - min);
-        }
-
-        /// <summary>Area-weighted face normals summed per vertex.</summary>
-        public void RecalculateNormals()
-        {
-            Vector3[] n = new Vector3[meshVertices.Length];
-            for (int i = 0; i + 2 < meshTriangles.Length; i += 3)
-            {
-                int a = meshTriangles[i], b = meshTriangles[i + 1], c = meshTriangles[i + 2];
-                Vector3 face = Vector3.Cross(meshVertices[b] - meshVertices[a], meshVertices[c] - meshVertices[a]);
-                n[a] += face;
-                n[b] += face;
-                n[c] += face;
-            }
-            for (int i = 0; i < n.Length; i++)
-            {
-                n[i] = n[i].normalized;
-            }
-            meshNormals = n;
         }
     }
 
@@ -169,12 +108,6 @@ namespace UnityEngine
 
         public bool enabled = true;
         public bool staticShadowCaster;
-        public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
-        public bool receiveShadows = true;
-        public int sortingOrder;
-        public uint renderingLayerMask = 1;
-
-        public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
 
         private void SyncFlags()
         {
@@ -277,16 +210,6 @@ namespace UnityEngine
             }
         }
 
-        public Bounds localBounds
-        {
-            get
-            {
-                MeshFilter filter = GetComponent<MeshFilter>();
-                Mesh m = filter != null ? filter.sharedMesh : null;
-                return m != null ? m.bounds : new Bounds(Vector3.zero, Vector3.zero);
-            }
-        }
-
         internal static Bounds TransformBounds(Transform t, Bounds local)
         {
             Vector3 c = local.center;
@@ -312,8 +235,6 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh;
-        public Transform rootBone;
-        public Transform[] bones = new Transform[0];
 
         public override Bounds bounds
         {
@@ -327,11 +248,7 @@ namespace UnityEngine
 
         public float startWidth = 1f;
         public float endWidth = 1f;
-        public float widthMultiplier = 1f;
-        public Color startColor = Color.white;
-        public Color endColor = Color.white;
         public bool useWorldSpace = true;
-        public bool loop;
 
         public int positionCount
         {
@@ -353,22 +270,10 @@ namespace UnityEngine
             points[index] = position;
         }
 
-        public Vector3 GetPosition(int index)
-        {
-            return points[index];
-        }
-
         /// <summary>Sets the first positionCount points (Unity does not resize here).</summary>
         public void SetPositions(Vector3[] positions)
         {
             Array.Copy(positions, points, Math.Min(positions.Length, points.Length));
-        }
-
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Math.Min(positions.Length, points.Length);
-            Array.Copy(points, positions, n);
-            return n;
         }
 
         public override Bounds bounds
@@ -409,21 +314,12 @@ namespace UnityEngine
     {
         [SerializeField] private LOD[] lods = new LOD[0];
 
-        public bool enabled = true;
         public Vector3 localReferencePoint;
         public float size = 1f;
-        public bool animateCrossFading;
-
-        public int lodCount { get { return lods.Length; } }
 
         public void SetLODs(LOD[] scriptingLODs)
         {
             lods = scriptingLODs != null ? (LOD[])scriptingLODs.Clone() : new LOD[0];
-        }
-
-        public LOD[] GetLODs()
-        {
-            return (LOD[])lods.Clone();
         }
 
         /// <summary>Reference point and size from the world bounds of all LOD renderers, in local space.</summary>

@@ -1,17 +1,9 @@
-// Stand-in for UnityEngine.Rendering: volumes, volume profiles/components/parameters, pipeline assets and render enums (state only).
+// Stand-in for UnityEngine.Rendering: volumes, volume profiles/components/parameters, pipeline assets and render enums (state only); LookDev is named only in a using directive.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode
-    {
-        Off = 0,
-        On = 1,
-        TwoSided = 2,
-        ShadowsOnly = 3
-    }
-
     public enum LightShadowResolution
     {
         FromQualitySettings = -1,
@@ -23,16 +15,6 @@ namespace UnityEngine.Rendering
 
     public abstract class RenderPipelineAsset : ScriptableObject
     {
-    }
-
-    public static class GraphicsSettings
-    {
-        public static RenderPipelineAsset renderPipelineAsset;
-        public static RenderPipelineAsset defaultRenderPipeline
-        {
-            get { return renderPipelineAsset; }
-            set { renderPipelineAsset = value; }
-        }
     }
 
     /// <summary>128 flags, a value type like Unity's.</summary>
@@ -89,48 +71,12 @@ namespace UnityEngine.Rendering
             get { return m_Value; }
             set { m_Value = value; }
         }
-
-        public void Override(T x)
-        {
-            overrideState = true;
-            value = x;
-        }
-
-        public static implicit operator T(VolumeParameter<T> prop)
-        {
-            return prop.m_Value;
-        }
-    }
-
-    [Serializable]
-    public class BoolParameter : VolumeParameter<bool>
-    {
-        public BoolParameter(bool value, bool overrideState = false) : base(value, overrideState) { }
     }
 
     [Serializable]
     public class IntParameter : VolumeParameter<int>
     {
         public IntParameter(int value, bool overrideState = false) : base(value, overrideState) { }
-    }
-
-    [Serializable]
-    public class ClampedIntParameter : IntParameter
-    {
-        public int min;
-        public int max;
-
-        public ClampedIntParameter(int value, int min, int max, bool overrideState = false) : base(value, overrideState)
-        {
-            this.min = min;
-            this.max = max;
-        }
-
-        public override int value
-        {
-            get { return m_Value; }
-            set { m_Value = Math.Clamp(value, min, max); }
-        }
     }
 
     [Serializable]
@@ -158,45 +104,9 @@ namespace UnityEngine.Rendering
         }
     }
 
-    [Serializable]
-    public class MinFloatParameter : FloatParameter
-    {
-        public float min;
-
-        public MinFloatParameter(float value, float min, bool overrideState = false) : base(value, overrideState)
-        {
-            this.min = min;
-        }
-
-        public override float value
-        {
-            get { return m_Value; }
-            set { m_Value = Math.Max(value, min); }
-        }
-    }
-
-    [Serializable]
-    public class ColorParameter : VolumeParameter<Color>
-    {
-        public ColorParameter(Color value, bool overrideState = false) : base(value, overrideState) { }
-    }
-
-    [Serializable]
-    public class Vector2Parameter : VolumeParameter<Vector2>
-    {
-        public Vector2Parameter(Vector2 value, bool overrideState = false) : base(value, overrideState) { }
-    }
-
-    [Serializable]
-    public class TextureParameter : VolumeParameter<Texture>
-    {
-        public TextureParameter(Texture value, bool overrideState = false) : base(value, overrideState) { }
-    }
-
     public class VolumeComponent : ScriptableObject
     {
         public bool active = true;
-        public string displayName = "";
 
         /// <summary>Every VolumeParameter field of the component, as Unity collects them.</summary>
         public IReadOnlyList<VolumeParameter> parameters
@@ -245,11 +155,6 @@ namespace UnityEngine.Rendering
         public List<VolumeComponent> components = new List<VolumeComponent>();
         public bool isDirty;
 
-        public T Add<T>(bool overrides = false) where T : VolumeComponent
-        {
-            return (T)Add(typeof(T), overrides);
-        }
-
         public VolumeComponent Add(Type type, bool overrides = false)
         {
             if (Has(type))
@@ -261,17 +166,6 @@ namespace UnityEngine.Rendering
             components.Add(component);
             isDirty = true;
             return component;
-        }
-
-        public void Remove<T>() where T : VolumeComponent
-        {
-            components.RemoveAll(c => c is T);
-            isDirty = true;
-        }
-
-        public bool Has<T>() where T : VolumeComponent
-        {
-            return Has(typeof(T));
         }
 
         public bool Has(Type type)
@@ -301,20 +195,6 @@ namespace UnityEngine.Rendering
             return false;
         }
 
-        public bool TryGet<T>(Type type, out T component) where T : VolumeComponent
-        {
-            foreach (VolumeComponent c in components)
-            {
-                if (c != null && c.GetType() == type)
-                {
-                    component = (T)c;
-                    return true;
-                }
-            }
-            component = null;
-            return false;
-        }
-
         internal VolumeProfile Copy()
         {
             VolumeProfile copy = ScriptableObject.CreateInstance<VolumeProfile>();
@@ -331,10 +211,6 @@ namespace UnityEngine.Rendering
     {
         private VolumeProfile instancedProfile;
 
-        public bool isGlobal = true;
-        public float priority;
-        public float weight = 1f;
-        public float blendDistance;
         public VolumeProfile sharedProfile;
 
         /// <summary>First read gives this volume its own copy of the shared profile, as in Unity.</summary>
@@ -350,18 +226,12 @@ namespace UnityEngine.Rendering
             }
             set { instancedProfile = value; }
         }
-
-        public bool HasInstantiatedProfile()
-        {
-            return instancedProfile != null;
-        }
     }
 }
 
 namespace UnityEngine.Rendering.LookDev
 {
-    /// <summary>Look-development data provider; named here only so the namespace exists.</summary>
-    public interface IDataProvider
+    internal static class NamespaceAnchor
     {
     }
 }

@@ -18,11 +18,6 @@ namespace UnityEngine.SceneManagement
             m_Handle = handle;
         }
 
-        internal int handle
-        {
-            get { return m_Handle; }
-        }
-
         public string name
         {
             get
@@ -113,37 +108,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex)
         {
             Enqueue(sceneBuildIndex, null);
-        }
-
-        public static void LoadScene(string sceneName)
-        {
-            Enqueue(IndexOf(sceneName), null);
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-        {
-            AsyncOperation op = new AsyncOperation();
-            if (!Enqueue(sceneBuildIndex, op))
-                return null;
-            return op;
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            AsyncOperation op = new AsyncOperation();
-            if (!Enqueue(IndexOf(sceneName), op))
-                return null;
-            return op;
-        }
-
-        static int IndexOf(string sceneName)
-        {
-            foreach (Registration r in s_Registered.Values)
-            {
-                if (string.Equals(r.name, sceneName, StringComparison.Ordinal))
-                    return r.buildIndex;
-            }
-            return int.MinValue;
         }
 
         static bool Enqueue(int buildIndex, AsyncOperation op)

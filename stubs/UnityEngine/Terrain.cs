@@ -111,11 +111,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetHeightsDelayLOD(int xBase, int yBase, float[,] heights)
-        {
-            SetHeights(xBase, yBase, heights);
-        }
-
         private bool[,] m_Holes;
 
         /// <summary>Cells per side of the hole map: one less than the height map, as Unity.</summary>
@@ -168,14 +163,6 @@ namespace UnityEngine
         /// <summary>Level-of-detail sync after delayed writes; the heights are already in place here.</summary>
         public void SyncHeightmap()
         {
-        }
-
-        /// <summary>World height (above the terrain's base) at sample (x, y).</summary>
-        public float GetHeight(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, m_HeightmapResolution - 1);
-            y = Mathf.Clamp(y, 0, m_HeightmapResolution - 1);
-            return m_Heights[y, x] * m_Size.y;
         }
 
         /// <summary>Bilinear world height at normalised coordinates (x across, y along z).</summary>
@@ -324,16 +311,6 @@ namespace UnityEngine
             }
         }
 
-        // ---- Trees ----
-
-        public TreeInstance[] treeInstances
-        {
-            get { return m_TreeInstances.ToArray(); }
-            set { m_TreeInstances = new List<TreeInstance>(value ?? new TreeInstance[0]); }
-        }
-
-        public int treeInstanceCount { get { return m_TreeInstances.Count; } }
-
         /// <summary>Replaces the trees; with snapToHeightmap each tree's y is set to the surface height there.</summary>
         public void SetTreeInstances(TreeInstance[] instances, bool snapToHeightmap)
         {
@@ -362,16 +339,6 @@ namespace UnityEngine
         public TerrainData terrainData;
         public float heightmapPixelError = 5f;
         public float basemapDistance = 1000f;
-
-        /// <summary>The first enabled terrain on an active object.</summary>
-        public static Terrain activeTerrain
-        {
-            get
-            {
-                Terrain[] all = activeTerrains;
-                return all.Length > 0 ? all[0] : null;
-            }
-        }
 
         public static Terrain[] activeTerrains
         {

@@ -83,17 +83,6 @@ namespace UnityEngine
             return t.m_GameObject.m_Scene;
         }
 
-        internal Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while ((object)t.m_Parent != null)
-                    t = t.m_Parent;
-                return t;
-            }
-        }
-
         public int childCount
         {
             get { return m_Children.Count; }
@@ -140,12 +129,6 @@ namespace UnityEngine
             set { m_LocalRotation = (object)m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         internal Vector3 lossyScale
         {
             get
@@ -165,11 +148,6 @@ namespace UnityEngine
         public Vector3 right
         {
             get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
         }
 
         // ---------------------------------------------------------------- conversions
@@ -301,7 +279,6 @@ namespace UnityEngine
             }
         }
     }
-
 
     public static class RectTransformUtility
     {

@@ -1,7 +1,7 @@
-// Stand-in for UnityEngine.UIElements: only named in a using directive by src; VisualElement keeps the namespace present.
+// Stand-in for UnityEngine.UIElements: src only names the namespace in a using directive, so it holds no public types.
 namespace UnityEngine.UIElements
 {
-    public class VisualElement
+    internal static class NamespaceAnchor
     {
     }
 }
