@@ -272,8 +272,6 @@ public class InputManager
             Get().Disable();
         }
 
-        public bool enabled => Get().enabled;
-
         public static implicit operator InputActionMap(PlayerControlsActions set)
         {
             return set.Get();
@@ -519,8 +517,6 @@ public class InputManager
             Get().Disable();
         }
 
-        public bool enabled => Get().enabled;
-
         public static implicit operator InputActionMap(UIEventsActions set)
         {
             return set.Get();
@@ -630,8 +626,6 @@ public class InputManager
             Get().Disable();
         }
 
-        public bool enabled => Get().enabled;
-
         public static implicit operator InputActionMap(IntroActions set)
         {
             return set.Get();
@@ -691,13 +685,6 @@ public class InputManager
         public void Disable()
         {
             Get().Disable();
-        }
-
-        public bool enabled => Get().enabled;
-
-        public static implicit operator InputActionMap(CinematicCameraActions set)
-        {
-            return set.Get();
         }
 
         /// <summary>
@@ -762,8 +749,6 @@ public class InputManager
             Get().Disable();
         }
 
-        public bool enabled => Get().enabled;
-
         public static implicit operator InputActionMap(PhotomodeActions set)
         {
             return set.Get();
@@ -814,7 +799,6 @@ public class InputManager
 
     // ConsoleSelectionWheelControls
     private readonly InputActionMap m_ConsoleSelectionWheelControls;
-    private IConsoleSelectionWheelControlsActions m_ConsoleSelectionWheelControlsActionsCallbackInterface;
     private readonly InputAction m_ConsoleSelectionWheelControls_SelctionWheelAxis;
     private readonly InputAction m_ConsoleSelectionWheelControls_SelectSelectionWheel;
     private readonly InputAction m_ConsoleSelectionWheelControls_ToggleSelectionPanel;
@@ -830,78 +814,14 @@ public class InputManager
             m_Wrapper = wrapper;
         }
 
-        public InputAction SelctionWheelAxis => m_Wrapper.m_ConsoleSelectionWheelControls_SelctionWheelAxis;
-        public InputAction SelectSelectionWheel => m_Wrapper.m_ConsoleSelectionWheelControls_SelectSelectionWheel;
-        public InputAction ToggleSelectionPanel => m_Wrapper.m_ConsoleSelectionWheelControls_ToggleSelectionPanel;
-        public InputAction PreviousSelectionWheelCategory => m_Wrapper.m_ConsoleSelectionWheelControls_PreviousSelectionWheelCategory;
-        public InputAction NextSelectionWheelCategory => m_Wrapper.m_ConsoleSelectionWheelControls_NextSelectionWheelCategory;
-
         public InputActionMap Get()
         {
             return m_Wrapper.m_ConsoleSelectionWheelControls;
         }
 
-        public void Enable()
-        {
-            Get().Enable();
-        }
-
-        public void Disable()
-        {
-            Get().Disable();
-        }
-
-        public bool enabled => Get().enabled;
-
         public static implicit operator InputActionMap(ConsoleSelectionWheelControlsActions set)
         {
             return set.Get();
-        }
-
-        /// <summary>
-        /// Unsubscribes the previous callback target from started, performed and canceled of every
-        /// action in the map, then subscribes the new one; null only unsubscribes.
-        /// </summary>
-        public void SetCallbacks(IConsoleSelectionWheelControlsActions instance)
-        {
-            if (m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface != null)
-            {
-                SelctionWheelAxis.started -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnSelctionWheelAxis;
-                SelctionWheelAxis.performed -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnSelctionWheelAxis;
-                SelctionWheelAxis.canceled -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnSelctionWheelAxis;
-                SelectSelectionWheel.started -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnSelectSelectionWheel;
-                SelectSelectionWheel.performed -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnSelectSelectionWheel;
-                SelectSelectionWheel.canceled -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnSelectSelectionWheel;
-                ToggleSelectionPanel.started -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnToggleSelectionPanel;
-                ToggleSelectionPanel.performed -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnToggleSelectionPanel;
-                ToggleSelectionPanel.canceled -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnToggleSelectionPanel;
-                PreviousSelectionWheelCategory.started -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnPreviousSelectionWheelCategory;
-                PreviousSelectionWheelCategory.performed -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnPreviousSelectionWheelCategory;
-                PreviousSelectionWheelCategory.canceled -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnPreviousSelectionWheelCategory;
-                NextSelectionWheelCategory.started -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnNextSelectionWheelCategory;
-                NextSelectionWheelCategory.performed -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnNextSelectionWheelCategory;
-                NextSelectionWheelCategory.canceled -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnNextSelectionWheelCategory;
-            }
-
-            m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface = instance;
-            if (instance != null)
-            {
-                SelctionWheelAxis.started += instance.OnSelctionWheelAxis;
-                SelctionWheelAxis.performed += instance.OnSelctionWheelAxis;
-                SelctionWheelAxis.canceled += instance.OnSelctionWheelAxis;
-                SelectSelectionWheel.started += instance.OnSelectSelectionWheel;
-                SelectSelectionWheel.performed += instance.OnSelectSelectionWheel;
-                SelectSelectionWheel.canceled += instance.OnSelectSelectionWheel;
-                ToggleSelectionPanel.started += instance.OnToggleSelectionPanel;
-                ToggleSelectionPanel.performed += instance.OnToggleSelectionPanel;
-                ToggleSelectionPanel.canceled += instance.OnToggleSelectionPanel;
-                PreviousSelectionWheelCategory.started += instance.OnPreviousSelectionWheelCategory;
-                PreviousSelectionWheelCategory.performed += instance.OnPreviousSelectionWheelCategory;
-                PreviousSelectionWheelCategory.canceled += instance.OnPreviousSelectionWheelCategory;
-                NextSelectionWheelCategory.started += instance.OnNextSelectionWheelCategory;
-                NextSelectionWheelCategory.performed += instance.OnNextSelectionWheelCategory;
-                NextSelectionWheelCategory.canceled += instance.OnNextSelectionWheelCategory;
-            }
         }
     }
 
@@ -909,7 +829,6 @@ public class InputManager
 
     // InGameMenuControls
     private readonly InputActionMap m_InGameMenuControls;
-    private IInGameMenuControlsActions m_InGameMenuControlsActionsCallbackInterface;
     private readonly InputAction m_InGameMenuControls_Navigate;
     private readonly InputAction m_InGameMenuControls_Submit;
     private readonly InputAction m_InGameMenuControls_ResumeGame;
@@ -923,64 +842,14 @@ public class InputManager
             m_Wrapper = wrapper;
         }
 
-        public InputAction Navigate => m_Wrapper.m_InGameMenuControls_Navigate;
-        public InputAction Submit => m_Wrapper.m_InGameMenuControls_Submit;
-        public InputAction ResumeGame => m_Wrapper.m_InGameMenuControls_ResumeGame;
-
         public InputActionMap Get()
         {
             return m_Wrapper.m_InGameMenuControls;
         }
 
-        public void Enable()
-        {
-            Get().Enable();
-        }
-
-        public void Disable()
-        {
-            Get().Disable();
-        }
-
-        public bool enabled => Get().enabled;
-
         public static implicit operator InputActionMap(InGameMenuControlsActions set)
         {
             return set.Get();
-        }
-
-        /// <summary>
-        /// Unsubscribes the previous callback target from started, performed and canceled of every
-        /// action in the map, then subscribes the new one; null only unsubscribes.
-        /// </summary>
-        public void SetCallbacks(IInGameMenuControlsActions instance)
-        {
-            if (m_Wrapper.m_InGameMenuControlsActionsCallbackInterface != null)
-            {
-                Navigate.started -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnNavigate;
-                Navigate.performed -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnNavigate;
-                Navigate.canceled -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnNavigate;
-                Submit.started -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnSubmit;
-                Submit.performed -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnSubmit;
-                Submit.canceled -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnSubmit;
-                ResumeGame.started -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnResumeGame;
-                ResumeGame.performed -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnResumeGame;
-                ResumeGame.canceled -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnResumeGame;
-            }
-
-            m_Wrapper.m_InGameMenuControlsActionsCallbackInterface = instance;
-            if (instance != null)
-            {
-                Navigate.started += instance.OnNavigate;
-                Navigate.performed += instance.OnNavigate;
-                Navigate.canceled += instance.OnNavigate;
-                Submit.started += instance.OnSubmit;
-                Submit.performed += instance.OnSubmit;
-                Submit.canceled += instance.OnSubmit;
-                ResumeGame.started += instance.OnResumeGame;
-                ResumeGame.performed += instance.OnResumeGame;
-                ResumeGame.canceled += instance.OnResumeGame;
-            }
         }
     }
 

@@ -14,8 +14,6 @@ using UnityEngine.UI;
 public class MenuControllerBuildingPlacement : MonoBehaviour
 {
 #region Variables
-    // REFERENCE: MenuController.cs
-    public MenuController menuController;
 
     [Header("Placement Panel")]
     public GameObject buildingPlacementPanel;

@@ -17,8 +17,6 @@ using UnityEngine.UI;
 public class MenuControllerLenses : MonoBehaviour
 {
 #region Variables
-    // REFERENCE: MenuController.cs
-    public MenuController menuController;
     public LensController lensController;
 
     [Header("Oxygen Lens")]

@@ -8,8 +8,6 @@ using UnityEngine.Events;
 /// </summary>
 public class ObservationModule : MonoBehaviour, IBuildingFunctions
 {
-    public BuildingModule buildingModule;
-
     [Header("Observation")]
     public float observationRange;
 

@@ -5,8 +5,6 @@ using UnityEngine;
 /// </summary>
 public class TransportationSubmarineModule : MonoBehaviour
 {
-    public ControllableUnit controllableUnit;
-
     public TransportationRoute currentTransportationRoute = new TransportationRoute();
 
     /// <summary>
