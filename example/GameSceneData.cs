@@ -483,7 +483,7 @@ namespace Example
         {
             // Hunger (0 to 100) drops 1 a tick; a crew member is hungry below 50 and eats 10 hunger
             // a food unit; no food costs 10 health, low-quality food 2, high-quality food gives 2
-            // back; below 20 health a crew member is incapacitated.
+            // back; below 30 health a crew member is incapacitated.
             CrewManager crew = Object.FindObjectOfType<CrewManager>();
             crew.hungryThreshold = 50;
             crew.hungerDepleteBaseAmount = 1;
@@ -491,7 +491,7 @@ namespace Example
             crew.noFoodHealthDecrease = 10;
             crew.lowQualityFoodHealthDecrease = 2;
             crew.lowQualityFoodHealthIncrease = 2;
-            crew.crewIncapacitatedHealthThreshold = 20;
+            crew.crewIncapacitatedHealthThreshold = 30;
             Object.FindObjectOfType<CrewDeathManager>().maxAllowedDeaths = 1;
 
             // Crew relations: from 50, recalculated every 5 s, its display following at 10 a second;

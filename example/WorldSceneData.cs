@@ -192,6 +192,8 @@ namespace Example
 
             PowerlineBuilder powerlines = Object.FindObjectOfType<PowerlineBuilder>();
             GameAssets.SetField(powerlines, "powerLineBuildingModuleLayerMask", (LayerMask)volume);
+            // A line reaches the buildings beside its path (the path keeps a cell clear of them).
+            powerlines.powerLineDetectionRange = new Vector3(8, 12, 8);
 
             Object.FindObjectOfType<BuildingManager>().tunnelConnectionBlockingLayer = volume;
 

@@ -229,8 +229,8 @@ public class CrewAssignmentManager : MonoBehaviour
 
         var freeBuildingRoles = new List<BuildingRole>(0);
         // Free roles are collected once at the start. Roles filled during the loops below are not
-        // collected again.
-        currentBuilding.buildingRoles.Where(ref freeBuildingRoles, role => role.crewMemberInRole == null);
+        // collected again. The hub's holding roles are left to AssignCrewToCentralHub.
+        currentBuilding.buildingRoles.Where(ref freeBuildingRoles, role => role.crewMemberInRole == null && role.roleType != RoleType.HoldingArea);
 
         var matchingCrew = new List<Crew>(0);
 

@@ -125,9 +125,11 @@ public class CrewStartTests : IDisposable
         Assert.StartsWith("hunger ", LuaController.lua.GetLastLogEntry());
         Assert.True(host.RunUntil(() => sr.resourceController.TotalFood < food, 300), "the hungry crew ate");
 
-        Assert.True(host.RunUntil(() => sr.objectiveController.isFailedObjctive, 6000), "all dead ends the game: " + sr.crewManager.allCrew.Count);
+        // The hub's air goes on (it ignores efficiency); the low-quality food wears the crew
+        // member's health away.
+        Assert.True(host.RunUntil(() => sr.objectiveController.isFailedObjctive, 12000), "all dead ends the game: " + sr.crewManager.allCrew.Count);
         Assert.Empty(sr.crewManager.allCrew);
-        Assert.Equal("_AlertHasDiedOxygenText", member.crewDeathTypeLocalizationKey);
+        Assert.Equal("_AlertHasDiedFoodText", member.crewDeathTypeLocalizationKey);
         Assert.Equal(string.Empty, exceptions);
     }
     [Fact]
