@@ -198,6 +198,7 @@ namespace Example
             Issue17Data();
             Issue20Data(scene);
             Issue16Data();
+            Genomes();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -1183,6 +1184,37 @@ namespace Example
                 }
             }
             GameAssets.SplinePiece(SplineType.Powerline).GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material(new Shader()), new Material(new Shader()) };
+        }
+
+        /// <summary>The genomes: a new game starts with one sample of each specialist type the fish
+        /// carry (the scientist's and engineer's potent); the cloning menu's panel and its genome rows, which carry their add and remove handlers
+        /// (GenomeHoverInfo).</summary>
+        static void Genomes()
+        {
+            GameAssets.SetField(Object.FindObjectOfType<CloningManager>(), "debugNumberOfEachSpecialistOnStart", 1);
+            // The scientist's and engineer's genomes are potent; the scientist's is mutated by 25.
+            List<AnimalDefinition> fishes = Object.FindObjectOfType<WildlifeManager>().wildlifeSCManager.animalDefinitions;
+            fishes[1].genomeData.genomePotency = 100;
+            fishes[1].genomeData.mutation = 25;
+            fishes[2].genomeData.genomePotency = 100;
+            InventoryItem row = GameAssets.ViewPrefab<InventoryItem>("GenomeRow");
+            Wiring.Sized(row, "textItemsTMP", 8);
+            Wiring.Sized(row, "textItems", 5);
+            Wiring.Sized(row, "imagesItems", 13);
+            Wiring.Sized(row, "buttons", 2);
+            Wiring.Sized(row, "gameObjects", 4);
+            GameAssets.SetField(row.gameObject.AddComponent<GenomeHoverInfo>(), "inventoryItem", row);
+            MenuControllerCloning cloning = Object.FindObjectOfType<MenuControllerCloning>();
+            cloning.fishInventoryBase.specificInventoryObject = row.gameObject;
+            // The list's FishInventory fills the rows; its pool is made again from this row when the
+            // list first fills (Awake made it, and found no FishInventory, before this).
+            FishInventory fish = cloning.fishInventoryBase.gameObject.AddComponent<FishInventory>();
+            fish.inventoryBase = cloning.fishInventoryBase;
+            fish.controllerFullScreenResearchPanel = cloning;
+            cloning.fishInventoryBase.currentInventory = fish;
+            GameAssets.SetField(cloning.fishInventoryBase, "pooler", null);
+            // The panel the full-screen menu opens is the lab panel it closes (and lists the genomes in).
+            GameAssets.SetField(cloning, "cloningPanel", cloning.cloningLabPanel);
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 using Object = UnityEngine.Object;
 
 /// <summary>The crew jobs that need buildings, run from the start through the Host as a player's
@@ -13,12 +12,10 @@ using Object = UnityEngine.Object;
 public class CrewJobStartTests : IDisposable
 {
     readonly Host host = new Host(new HostOptions());
-    readonly ITestOutputHelper output;
     string exceptions = string.Empty;
 
-    public CrewJobStartTests(ITestOutputHelper output)
+    public CrewJobStartTests()
     {
-        this.output = output;
         string dataPath = Path.Combine(Path.GetTempPath(), "crew-job-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dataPath);
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
@@ -64,25 +61,6 @@ public class CrewJobStartTests : IDisposable
         return SceneReferenceController.SR;
     }
 
-    void Dump(SceneReferenceController sr, string stage)
-    {
-        output.WriteLine("== " + stage + " t=" + Time.time);
-        foreach (BuildingModule b in sr.buildingManager.buildingModules)
-        {
-            output.WriteLine(b.buildingType + " stage=" + b.BuildingStage + " ff=" + b.FullyFunctional + " power=" + b.CurrentPower + "/" + b.RequiredPower + " o2=" + b.CurrentOxygen + "/" + b.RequiredOxygen
-                + " roles=" + string.Join(",", b.buildingRoles.Select(r => r.roleType + ":" + (r.crewMemberInRole == null ? "-" : r.crewMemberInRole.crewFirstName)))
-                + " sec=" + (b.secondaryBuildingRoles == null ? "null" : string.Join(",", b.secondaryBuildingRoles.Select(r => r.roleType + ":" + (r.crewMemberInRole == null ? "-" : r.crewMemberInRole.crewFirstName))))
-                + " tunnels=" + b.tunnelConnections.Count(c => c.occupied) + " grid=" + (b.powerGridRef == null ? "null" : b.powerGridRef.GetHashCode().ToString()) + " eff=" + b.buildingEfficiencyScore + " gen=" + b.powerGeneratorModule?.PowerOutput + " o2grid=" + (b.oxygenGridRef == null ? "null" : b.oxygenGridRef.GetHashCode().ToString()));
-        }
-        foreach (Crew c in sr.crewManager.allCrew)
-        {
-            output.WriteLine(c.crewFirstName + " work=" + c.workplaceBuildingModule?.buildingType + " home=" + c.livingQuartersBuildingModule?.buildingType + " at=" + c.currentBuildingModule?.buildingType
-                + " state=" + c.iCurrentState?.GetType().Name + " health=" + c.vitalValues[CrewManager.HEALTH].currentValue + " patient=" + c.isPatient + " inc=" + c.IsCrewMemberIncapacitated + " pos=" + c.crewObject?.transform.position);
-        }
-        output.WriteLine("grids=" + sr.powerGridManager.allPowerGrids.Count + " " + string.Join(";", sr.powerGridManager.allPowerGrids.Select(g => g.GetHashCode() + ":" + g.totalGridPowerOutput + ":" + string.Join(",", g.buildingModules.Select(b => b.buildingType)))));
-        output.WriteLine(exceptions);
-    }
-
     [Fact]
     public void CrewAreAssignedToABuiltHospitalByHandWalkThereAndAPatientIsHealed()
     {
@@ -103,17 +81,14 @@ public class CrewJobStartTests : IDisposable
         Func<bool> arrived = () => job.crewMemberInRole != null && job.crewMemberInRole.currentBuildingModule == hospital && job.crewMemberInRole.iCurrentState != sr.crewManager.crewStateManager.crewMovingToBuilding;
         Assert.True(host.RunUntil(arrived, 3000), "the worker arrived");
         Crew worker = job.crewMemberInRole;
-        Dump(sr, "arrived");
 
         // Its panel: the worker removed by hand goes back to the hub's holding area; the crew
         // list's first crew member takes the job and walks there.
         Lines("mouse 980 460", "key Mouse0", "click RemoveCrew0");
-        Dump(sr, "removed");
         Assert.Null(job.crewMemberInRole);
         Assert.Null(worker.workplaceBuildingModule);
         Assert.Equal(RoleType.HoldingArea, worker.crewHoldingRole.roleType);
         Lines("click AddCrew0", "click AssignCrewRow");
-        Dump(sr, "added");
         Assert.NotNull(job.crewMemberInRole);
         Assert.Same(hospital, job.crewMemberInRole.workplaceBuildingModule);
         Assert.True(host.RunUntil(arrived, 3000), "the new worker arrived");
@@ -121,15 +96,52 @@ public class CrewJobStartTests : IDisposable
         // Low-quality food wears health down; under the threshold a crew member is incapacitated,
         // given a bed and treated back to full health.
         Assert.True(host.RunUntil(() => sr.crewManager.allCrew.Any(c => c.isPatient), 6000), "a crew member became a patient");
-        Crew patient = sr.crewManager.allCrew.Single(c => c.isPatient);
-        Dump(sr, "patient");
+        Crew patient = sr.crewManager.allCrew.First(c => c.isPatient);
         Assert.Contains(hospital.secondaryBuildingRoles, r => r.crewMemberInRole == patient);
         Assert.True(host.RunUntil(() => !patient.isPatient, 3000), "the patient was discharged");
-        Dump(sr, "healed");
         Assert.Contains(patient, sr.crewManager.allCrew);
         Assert.False(patient.IsCrewMemberIncapacitated);
         Assert.Equal(100f, patient.vitalValues[CrewManager.HEALTH].currentValue);
         Assert.Equal(3, sr.crewManager.allCrew.Count);
+        Assert.Equal(string.Empty, exceptions);
+    }
+
+    [Fact]
+    public void AStaffedCloningLabClonesCrewOfTheGenomesTypesAndABatchIsCancelled()
+    {
+        // A cloning lab in the hub's light, joined by a tunnel and, once built, a power line; the
+        // one crew member works there.
+        SceneReferenceController sr = NewGame(1);
+        Assert.Equal(3, sr.cloningManager.capturedAnimalList.Count);
+        Lines("press BuildingSelectionBehaviour[buildingType=CloningLab].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1",
+            "key T", "mouse 1000 640", "key Mouse0", "mouse 960 420", "key Mouse0", "key Mouse1", "key Mouse1", "key 9+0");
+        BuildingModule lab = sr.buildingManager.buildingModules.Single(b => b.buildingType == BuildingTypesEnum.CloningLab);
+        BuildingModule tunnel = sr.buildingManager.buildingModules.Single(b => b.buildingType == BuildingTypesEnum.ConnectingTunnel);
+        Assert.True(host.RunUntil(() => lab.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 6000), "the lab was built");
+        Lines("key P", "mouse 1000 640", "key Mouse0", "mouse 960 400", "key Mouse0", "key Mouse1", "key Mouse1");
+        Assert.True(host.RunUntil(() => tunnel.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 9000), "the tunnel was built");
+        Assert.True(host.RunUntil(() => lab.FullyFunctional, 3000), "the lab is staffed");
+
+        // The cloning panel: no genomes in the sequence is refused; one genome's batch started and
+        // cancelled; two more genomes' batch makes their clones.
+        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 0", "press MenuControllerCloning.OnClickStartCloning");
+        Assert.True(sr.menuController.menuControllerCloning.cloningLabPanel.activeInHierarchy);
+        Assert.False(sr.cloningManager.creatingBatch);
+        Lines("press GenomeHoverInfo.AddAnimal", "press MenuControllerCloning.OnClickStartCloning");
+        Assert.True(sr.cloningManager.creatingBatch);
+        Lines("press MenuControllerCloning.CancelCloning");
+        Assert.False(sr.cloningManager.creatingBatch);
+        Assert.Empty(sr.cloningManager.selectedGenomesList);
+
+        // The scientist's genome (mutated by 25) and the engineer's: two clones, each of one of their
+        // types, living 60 * (1 - 25 / 100) = 45 days.
+        Lines("press GenomeHoverInfo.AddAnimal", "press GenomeHoverInfo.AddAnimal", "press MenuControllerCloning.OnClickStartCloning");
+        Assert.Equal(new[] { CrewSpecialistType.Scientist, CrewSpecialistType.Engineer }, sr.cloningManager.selectedGenomesList.Select(g => g.genomeSpecialistType));
+        Assert.True(host.RunUntil(() => sr.crewManager.allCrew.Count == 3, 6000), "two clones were made");
+        Crew[] clones = sr.crewManager.allCrew.Skip(1).ToArray();
+        Assert.All(clones, c => Assert.Contains(c.crewSpecialistType, new[] { CrewSpecialistType.Scientist, CrewSpecialistType.Engineer }));
+        Assert.All(clones, c => Assert.True(c.hasLifespan));
+        Assert.Equal(45, clones[1].crewLifespan);
         Assert.Equal(string.Empty, exceptions);
     }
 }
