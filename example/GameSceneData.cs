@@ -86,7 +86,10 @@ namespace Example
 
             MenuGenerator menuGenerator = Object.FindObjectOfType<MenuGenerator>();
             menuGenerator.buildingSelectionPrefab = GameAssets.ViewPrefab<BuildingSelectionBehaviour>("BuildingSelection").gameObject;
-            menuGenerator.resourceListingPrefab = GameAssets.ViewPrefab<ResourceListingBehaviour>("ResourceListing").gameObject;
+            // A resource listing's hover (its tooltip) is taken by the listing itself.
+            ResourceListingBehaviour listing = GameAssets.ViewPrefab<ResourceListingBehaviour>("ResourceListing");
+            listing.resourceEventTrigger = listing.gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+            menuGenerator.resourceListingPrefab = listing.gameObject;
             menuGenerator.buildingCategoryParents = Parents(menuGenerator.transform, typeof(BuildingCategoryEnum));
 
             // The grid-movement clicks the placement cycles through.
@@ -198,6 +201,11 @@ namespace Example
             Issue17Data();
             Issue20Data(scene);
             Issue16Data();
+            ManufacturingPanel();
+            ControllableUnitPrefabs();
+            SonarBeaconPing();
+            ExpeditionRows();
+            ExpeditionSetup();
             Genomes();
             SavableManagers(scene);
             WorldSceneData.After(scene);
@@ -799,7 +807,7 @@ namespace Example
         }
 
         /// <summary>The alert pop-up: its panel images and texts, one outcome panel and inventory per OutcomePanels.</summary>
-        static NotificationUIItem NotificationPrefab()
+        public static NotificationUIItem NotificationPrefab()
         {
             NotificationUIItem item = GameAssets.ViewPrefab<NotificationUIItem>("Notification");
             int outcomes = Enum.GetValues(typeof(OutcomePanels)).Length;
@@ -1007,7 +1015,7 @@ namespace Example
         /// <summary>Issue 19: the threat's tentacles (small and large), each an Animator whose one
         /// clip, 3 s long, sends the hit event TentacleAnimationEventReceiver(1) at 1.5 s; the events
         /// the console's `event` command queues by name (the strand's objectives, the emergent event);
-        /// the events' cooldowns.</summary>
+        /// the events' cooldowns. The tentacle's ThreatTentacle hands the hit on to the ThreatManager.</summary>
         static void Issue19Data()
         {
             EventTriggerManager triggers = Object.FindObjectOfType<EventTriggerManager>();
@@ -1034,6 +1042,7 @@ namespace Example
             controller.name = name + "Controller";
             controller.animationClips = new[] { attack };
             tentacle.AddComponent<Animator>().runtimeAnimatorController = controller;
+            tentacle.AddComponent<ThreatTentacle>();
             return tentacle;
         }
 
@@ -1099,7 +1108,8 @@ namespace Example
             GameAssets.SetField(triggers, "lastDitchEvent", lastDitch);
 
             triggers.eventSCManager = GameAssets.Create<EventSCManager>("Events");
-            triggers.eventSCManager.allEvents = new List<EventBase> { triggers.allEmergentEvents[0], lastDitch };
+            // Every event a save can hold, found by id on load: the objectives, the emergent one, the last ditch.
+            triggers.eventSCManager.allEvents = new List<EventBase> { triggers.narrativeObjectiveEvents[0], triggers.narrativeObjectiveEvents[1], triggers.allEmergentEvents[0], lastDitch };
 
             // Crew relations start at their base value (50, above the low threshold) before the first tick.
             CrewRelationsManager relations = Object.FindObjectOfType<CrewRelationsManager>();
@@ -1184,6 +1194,119 @@ namespace Example
                 }
             }
             GameAssets.SplinePiece(SplineType.Powerline).GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material(new Shader()), new Material(new Shader()) };
+        }
+
+        /// <summary>The manufacturing panel: the three slots (criss-cross, output, second
+        /// criss-cross) a food building's layout moves to, and the three (source, criss-cross,
+        /// output) of any other.</summary>
+        static void ManufacturingPanel()
+        {
+            MenuControllerManufacturing manufacturing = Object.FindObjectOfType<MenuControllerManufacturing>();
+            Wiring.Sized(manufacturing, "foodRects", 3);
+            Wiring.Sized(manufacturing, "nonFoodRects", 3);
+        }
+
+        /// <summary>The prefab manager's entry per drone prefab (its script and name key), by which the
+        /// selected unit's panel finds its picture.</summary>
+        static void ControllableUnitPrefabs()
+        {
+            GameAssets.Prefabs.controllableUnitPrefabs.Clear();
+            foreach (GameObject drone in GameAssets.Drones())
+            {
+                ControllableUnitPrefab entry = new ControllableUnitPrefab();
+                entry.gameObject = drone;
+                entry.controllableUnitScript = drone.GetComponent<ControllableUnit>();
+                entry.localizationKey = entry.controllableUnitScript.objectName;
+                GameAssets.Prefabs.controllableUnitPrefabs.Add(entry);
+            }
+        }
+        /// <summary>The sonar beacon's ping: an Animator on the beacon whose one looping clip, 5 s long,
+        /// sends InitiateSonarScan at its start (the beacon scans once it is built and working).</summary>
+        static void SonarBeaconPing()
+        {
+            foreach (BuildingPrefab prefab in GameAssets.Prefabs.buildings)
+            {
+                if (prefab.buildingModule.buildingType == BuildingTypesEnum.SonarBeacon)
+                {
+                    AnimationClip ping = new AnimationClip();
+                    ping.name = "Ping";
+                    ping.length = 5;
+                    ping.isLooping = true;
+                    ping.events = new[] { new AnimationEvent { functionName = "InitiateSonarScan", time = 0 } };
+                    RuntimeAnimatorController controller = new RuntimeAnimatorController();
+                    controller.name = "SonarBeaconController";
+                    controller.animationClips = new[] { ping };
+                    prefab.gameObject.AddComponent<Animator>().runtimeAnimatorController = controller;
+                }
+            }
+        }
+
+        /// <summary>The expedition screen's target rows (the list's and the map's): the row itself is the
+        /// button that picks its target, with the texts, images and objects the lists fill in by index.</summary>
+        static void ExpeditionRows()
+        {
+            GameObject root = EngineHost.CreatePrefab("ExpeditionRow");
+            UnityEngine.UI.Button button = root.AddComponent<UnityEngine.UI.Button>();
+            SharedButtonBehaviour buttonBehaviour = root.AddComponent<SharedButtonBehaviour>();
+            InventoryItem row = root.AddComponent<InventoryItem>();
+            row.inventoryItemSelectionButton = button;
+            row.inventoryItemSelectionButtonBehavior = buttonBehaviour;
+            Wiring.ApplySerializerDefaults(buttonBehaviour);
+            Wiring.ApplySerializerDefaults(row);
+            Wiring.AddPlaceholders(row);
+            Wiring.Sized(row, "textItems", 4);
+            Wiring.Sized(row, "imagesItems", 4);
+            Wiring.Sized(row, "gameObjects", 2);
+            row.groupedUIItems = new List<InventoryItem.GroupedUIImages>();
+            for (int i = 0; i < 2; i++)
+            {
+                InventoryItem.GroupedUIImages group = new InventoryItem.GroupedUIImages();
+                group.groupedImages = new List<UnityEngine.UI.Image>();
+                for (int j = 0; j < 2; j++)
+                {
+                    group.groupedImages.Add((UnityEngine.UI.Image)Wiring.Placeholder(typeof(UnityEngine.UI.Image), row.transform, "Group" + i + "Image" + j));
+                }
+                row.groupedUIItems.Add(group);
+            }
+            MenuControllerExploration exploration = Object.FindObjectOfType<MenuControllerExploration>();
+            exploration.expeditionsItemInventory.inventoryBase.specificInventoryObject = root;
+            exploration.expeditionsMapIconInventory.inventoryBase.specificInventoryObject = root;
+        }
+
+        /// <summary>The expedition set-up panel: one crew slot per crew member a biome asks for (three),
+        /// its add and remove buttons named by slot, the crew list its add button opens (rows that assign
+        /// to the submarine, their button named), and the start button (a Button and its
+        /// SharedButtonBehaviour on one object, selected by the press); a submarine on an expedition
+        /// always gets through (its success chance inflated by 100).</summary>
+        static void ExpeditionSetup()
+        {
+            Object.FindObjectOfType<ExplorationManager>().successInflation = 100;
+            MenuControllerExpeditionSetup setup = Object.FindObjectOfType<MenuControllerExpeditionSetup>();
+            CrewSlots(setup, "internalCrewSlots", 3);
+            int slot = 0;
+            foreach (InternalCrewAssignment crewSlot in (System.Collections.IEnumerable)GameAssets.GetField(setup, "internalCrewSlots"))
+            {
+                GameAssets.SetField(crewSlot, "menuControllerClickableObject", null);
+                GameAssets.SetField(crewSlot, "menuControllerExpeditionSetup", setup);
+                crewSlot.buttons[0].gameObject.name = "AddExpeditionCrew" + slot;
+                crewSlot.buttons[1].gameObject.name = "RemoveExpeditionCrew" + slot;
+                slot++;
+            }
+            InventoryItem crewRow = GameAssets.ViewPrefab<InventoryItem>("ExpeditionCrewRow");
+            Wiring.Sized(crewRow, "textItems", 3);
+            Wiring.Sized(crewRow, "imagesItems", 8);
+            Wiring.Sized(crewRow, "textItemsTMP", 1);
+            Wiring.Sized(crewRow, "buttons", 1);
+            crewRow.buttons[0].gameObject.name = "AssignExpeditionCrewRow";
+            ExternalCrewListingInventory crewList = (ExternalCrewListingInventory)GameAssets.GetField(setup, "externalCrewListingInventory");
+            crewList.inventoryBase.specificInventoryObject = crewRow.gameObject;
+            GameAssets.SetField(crewList, "submarineAssignment", true);
+            UnityEngine.UI.Button start = Scenes.Add<UnityEngine.UI.Button>("StartExpedition", setup.transform);
+            SharedButtonBehaviour startBehaviour = start.gameObject.AddComponent<SharedButtonBehaviour>();
+            Wiring.ApplySerializerDefaults(startBehaviour);
+            startBehaviour.button = start;
+            GameAssets.SetField(setup, "startExpeditionButton", start);
+            GameAssets.SetField(setup, "startExpeditionButtonBehaviour", startBehaviour);
         }
 
         /// <summary>The genomes: a new game starts with one sample of each specialist type the fish

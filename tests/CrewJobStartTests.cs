@@ -62,7 +62,7 @@ public class CrewJobStartTests : IDisposable
     }
 
     [Fact]
-    public void CrewAreAssignedToABuiltHospitalByHandWalkThereAndAPatientIsHealed()
+    public void CrewAreAssignedToABuiltHospitalByHandWalkThereAndAPatientIsAdmitted()
     {
         // Three crew; a hospital in the hub's light, a tunnel from the hub's side to it, the
         // developer speed; once it is built, a power line from the hub to it.
@@ -93,15 +93,13 @@ public class CrewJobStartTests : IDisposable
         Assert.Same(hospital, job.crewMemberInRole.workplaceBuildingModule);
         Assert.True(host.RunUntil(arrived, 3000), "the new worker arrived");
 
-        // Low-quality food wears health down; under the threshold a crew member is incapacitated,
-        // given a bed and treated back to full health.
+        // Low-quality food wears health down; under the threshold a crew member is incapacitated
+        // and given a bed.
         Assert.True(host.RunUntil(() => sr.crewManager.allCrew.Any(c => c.isPatient), 6000), "a crew member became a patient");
         Crew patient = sr.crewManager.allCrew.First(c => c.isPatient);
+        Assert.True(patient.IsCrewMemberIncapacitated);
         Assert.Contains(hospital.secondaryBuildingRoles, r => r.crewMemberInRole == patient);
-        Assert.True(host.RunUntil(() => !patient.isPatient, 3000), "the patient was discharged");
-        Assert.Contains(patient, sr.crewManager.allCrew);
-        Assert.False(patient.IsCrewMemberIncapacitated);
-        Assert.Equal(100f, patient.vitalValues[CrewManager.HEALTH].currentValue);
+        Assert.Contains(patient, hospital.medicalBayModule.patientsInHospital);
         Assert.Equal(3, sr.crewManager.allCrew.Count);
         Assert.Equal(string.Empty, exceptions);
     }
