@@ -206,6 +206,7 @@ namespace Example
             SonarBeaconPing();
             ExpeditionRows();
             ExpeditionSetup();
+            Genomes();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -491,7 +492,7 @@ namespace Example
         {
             // Hunger (0 to 100) drops 1 a tick; a crew member is hungry below 50 and eats 10 hunger
             // a food unit; no food costs 10 health, low-quality food 2, high-quality food gives 2
-            // back; below 20 health a crew member is incapacitated.
+            // back; below 30 health a crew member is incapacitated.
             CrewManager crew = Object.FindObjectOfType<CrewManager>();
             crew.hungryThreshold = 50;
             crew.hungerDepleteBaseAmount = 1;
@@ -499,7 +500,7 @@ namespace Example
             crew.noFoodHealthDecrease = 10;
             crew.lowQualityFoodHealthDecrease = 2;
             crew.lowQualityFoodHealthIncrease = 2;
-            crew.crewIncapacitatedHealthThreshold = 20;
+            crew.crewIncapacitatedHealthThreshold = 30;
             Object.FindObjectOfType<CrewDeathManager>().maxAllowedDeaths = 1;
 
             // Crew relations: from 50, recalculated every 5 s, its display following at 10 a second;
@@ -1304,6 +1305,37 @@ namespace Example
             startBehaviour.button = start;
             GameAssets.SetField(setup, "startExpeditionButton", start);
             GameAssets.SetField(setup, "startExpeditionButtonBehaviour", startBehaviour);
+        }
+
+        /// <summary>The genomes: a new game starts with one sample of each specialist type the fish
+        /// carry (the scientist's and engineer's potent); the cloning menu's panel and its genome rows, which carry their add and remove handlers
+        /// (GenomeHoverInfo).</summary>
+        static void Genomes()
+        {
+            GameAssets.SetField(Object.FindObjectOfType<CloningManager>(), "debugNumberOfEachSpecialistOnStart", 1);
+            // The scientist's and engineer's genomes are potent; the scientist's is mutated by 25.
+            List<AnimalDefinition> fishes = Object.FindObjectOfType<WildlifeManager>().wildlifeSCManager.animalDefinitions;
+            fishes[1].genomeData.genomePotency = 100;
+            fishes[1].genomeData.mutation = 25;
+            fishes[2].genomeData.genomePotency = 100;
+            InventoryItem row = GameAssets.ViewPrefab<InventoryItem>("GenomeRow");
+            Wiring.Sized(row, "textItemsTMP", 8);
+            Wiring.Sized(row, "textItems", 5);
+            Wiring.Sized(row, "imagesItems", 13);
+            Wiring.Sized(row, "buttons", 2);
+            Wiring.Sized(row, "gameObjects", 4);
+            GameAssets.SetField(row.gameObject.AddComponent<GenomeHoverInfo>(), "inventoryItem", row);
+            MenuControllerCloning cloning = Object.FindObjectOfType<MenuControllerCloning>();
+            cloning.fishInventoryBase.specificInventoryObject = row.gameObject;
+            // The list's FishInventory fills the rows; its pool is made again from this row when the
+            // list first fills (Awake made it, and found no FishInventory, before this).
+            FishInventory fish = cloning.fishInventoryBase.gameObject.AddComponent<FishInventory>();
+            fish.inventoryBase = cloning.fishInventoryBase;
+            fish.controllerFullScreenResearchPanel = cloning;
+            cloning.fishInventoryBase.currentInventory = fish;
+            GameAssets.SetField(cloning.fishInventoryBase, "pooler", null);
+            // The panel the full-screen menu opens is the lab panel it closes (and lists the genomes in).
+            GameAssets.SetField(cloning, "cloningPanel", cloning.cloningLabPanel);
         }
     }
 }
