@@ -260,4 +260,42 @@ public class WorldInputTests : IDisposable
         Play("hover");
         Assert.False(menu.hoverPanel.activeSelf);
     }
+
+    /// <summary>Presses a gamepad control for a frame (the lenses' only keys are the d-pad's).</summary>
+    void Gamepad(string control)
+    {
+        UnityEngine.InputSystem.InputSystemHost.Press("<Gamepad>/" + control);
+        host.StepFrame();
+        UnityEngine.InputSystem.InputSystemHost.Release("<Gamepad>/" + control);
+        host.RunUntil(() => false, 30);
+    }
+
+    [Fact]
+    public void TheDpadAndTheLensButtonsColourTheHubAndAnUnpoweredLightByTheirAirAndPower()
+    {
+        // A light in the hub's light, joined to no power line.
+        Play("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
+        Renderer lightMesh = Assert.Single(Placed(BuildingTypesEnum.IncandescentLight)).childBuildingPrefab.exteriorMeshes[0];
+        Renderer hubMesh = sr.buildingManager.centralHubModule.childBuildingPrefab.exteriorMeshes[0];
+        LensController lens = sr.lensController;
+
+        // D-pad left: the oxygen lens colours the hub by its air; the panel counts the hub.
+        Gamepad("dpad/left");
+        Assert.True(lens.o2LensActive);
+        Assert.Contains(hubMesh.sharedMaterial, new[] { lens.o2GeneratorMaterial, lens.o2WarningMaterial });
+        Assert.Equal("1", sr.menuController.menuControllerLenses.oxygenatedBuildingsText.text);
+        Gamepad("dpad/left");
+        Assert.False(lens.o2LensActive);
+
+        // D-pad right: the power lens colours the hub as a generator and the light, short of its
+        // power, in warning; its button turns it off and both have their own materials back.
+        Gamepad("dpad/right");
+        Assert.True(lens.powerLensActive);
+        Assert.Same(lens.powerGeneratorMaterial, hubMesh.sharedMaterial);
+        Assert.Same(lens.powerWarningMaterial, lightMesh.sharedMaterial);
+        Play("press MenuControllerLenses.TogglePowerLens false");
+        Assert.False(lens.powerLensActive);
+        Assert.DoesNotContain(hubMesh.sharedMaterial, new[] { lens.powerGeneratorMaterial, lens.powerWarningMaterial });
+        Assert.DoesNotContain(lightMesh.sharedMaterial, new[] { lens.powerGeneratorMaterial, lens.powerWarningMaterial });
+    }
 }
