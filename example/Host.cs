@@ -230,7 +230,7 @@ namespace Example
         }
 
         /// <summary>Presses a key or mouse button (Mouse0-2) for the next frame: the legacy Input key or
-        /// button and the Input System keyboard or mouse control.</summary>
+        /// button and the Input System keyboard or mouse control; or an Input System control by its path.</summary>
         public void PressKey(string keyName)
         {
             if (keyName.Length == 1 && char.IsDigit(keyName[0]))
@@ -243,7 +243,8 @@ namespace Example
                 Input.SetKey(key, true);
                 legacyKeysToRelease.Add(key);
             }
-            string path = "<Keyboard>/" + KeyboardControl(keyName);
+            // A control path (<Gamepad>/dpad/left) is pressed as it is.
+            string path = keyName.StartsWith("<") ? keyName : "<Keyboard>/" + KeyboardControl(keyName);
             int button = Array.IndexOf(new[] { "mouse0", "mouse1", "mouse2" }, keyName.ToLowerInvariant());
             if (button >= 0)
             {

@@ -95,48 +95,4 @@ public class LensLightTests
         Assert.DoesNotContain(labs[1], light.buildingsInRange);
         Assert.Equal(0f, labs[1].CurrentPower);
     }
-
-    /// <summary>Presses a gamepad control for one frame of the running game.</summary>
-    static void PressGamepad(Host host, string control)
-    {
-        UnityEngine.InputSystem.InputSystemHost.Press("<Gamepad>/" + control);
-        host.StepFrame();
-        UnityEngine.InputSystem.InputSystemHost.Release("<Gamepad>/" + control);
-        host.StepFrame();
-    }
-
-    [Fact]
-    public void GamepadDpadTogglesTheOxygenAndPowerLenses()
-    {
-        string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lens-test-" + Guid.NewGuid().ToString("N"));
-        System.IO.Directory.CreateDirectory(dataPath);
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
-        try
-        {
-            Host host = new Host(new HostOptions());
-            host.Start();
-            Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
-            host.Handle("click NewGame");
-            Assert.True(host.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameController>()?.isGameLoopReady == true, 300), "the new game runs");
-            host.Handle("key Space");
-            Assert.True(host.RunUntil(() => SceneReferenceController.SR.gameIntro.introOver, 30), "Space skipped the intro");
-            SceneReferenceController sr = SceneReferenceController.SR;
-
-            // D-pad left: the oxygen lens and its panel; again: off.
-            PressGamepad(host, "dpad/left");
-            Assert.True(sr.lensController.o2LensActive);
-            Assert.True(sr.menuController.menuControllerLenses.o2LensPanel.activeSelf);
-            PressGamepad(host, "dpad/left");
-            Assert.False(sr.lensController.o2LensActive);
-
-            // D-pad right: the power lens, and no building is picked up for placing.
-            PressGamepad(host, "dpad/right");
-            Assert.True(sr.lensController.powerLensActive);
-            Assert.Equal(ObjectToPlaceState.NoPlacement, sr.objectPlacement.ObjectToPlaceState);
-        }
-        finally
-        {
-            EngineHost.Reset();
-        }
-    }
 }

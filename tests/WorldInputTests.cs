@@ -261,15 +261,6 @@ public class WorldInputTests : IDisposable
         Assert.False(menu.hoverPanel.activeSelf);
     }
 
-    /// <summary>Presses a gamepad control for a frame (the lenses' only keys are the d-pad's).</summary>
-    void Gamepad(string control)
-    {
-        UnityEngine.InputSystem.InputSystemHost.Press("<Gamepad>/" + control);
-        host.StepFrame();
-        UnityEngine.InputSystem.InputSystemHost.Release("<Gamepad>/" + control);
-        host.RunUntil(() => false, 30);
-    }
-
     [Fact]
     public void TheDpadAndTheLensButtonsColourTheHubAndAnUnpoweredLightByTheirAirAndPower()
     {
@@ -280,16 +271,16 @@ public class WorldInputTests : IDisposable
         LensController lens = sr.lensController;
 
         // D-pad left: the oxygen lens colours the hub by its air; the panel counts the hub.
-        Gamepad("dpad/left");
+        Play("key <Gamepad>/dpad/left");
         Assert.True(lens.o2LensActive);
         Assert.Contains(hubMesh.sharedMaterial, new[] { lens.o2GeneratorMaterial, lens.o2WarningMaterial });
         Assert.Equal("1", sr.menuController.menuControllerLenses.oxygenatedBuildingsText.text);
-        Gamepad("dpad/left");
+        Play("key <Gamepad>/dpad/left");
         Assert.False(lens.o2LensActive);
 
         // D-pad right: the power lens colours the hub as a generator and the light, short of its
         // power, in warning; its button turns it off and both have their own materials back.
-        Gamepad("dpad/right");
+        Play("key <Gamepad>/dpad/right");
         Assert.True(lens.powerLensActive);
         Assert.Same(lens.powerGeneratorMaterial, hubMesh.sharedMaterial);
         Assert.Same(lens.powerWarningMaterial, lightMesh.sharedMaterial);
