@@ -93,8 +93,9 @@ public class CrewJobStartTests : IDisposable
         Assert.Same(hospital, job.crewMemberInRole.workplaceBuildingModule);
         Assert.True(host.RunUntil(arrived, 3000), "the new worker arrived");
 
-        // Low-quality food wears health down; under the threshold a crew member is incapacitated
-        // and given a bed.
+        // Once the starting food is eaten, hunger wears health down; under the threshold a crew
+        // member is incapacitated and given a bed (the hub's clean air leaves no other damage that
+        // deep, and with no food left a patient cannot be healed).
         Assert.True(host.RunUntil(() => sr.crewManager.allCrew.Any(c => c.isPatient), 6000), "a crew member became a patient");
         Crew patient = sr.crewManager.allCrew.First(c => c.isPatient);
         Assert.True(patient.IsCrewMemberIncapacitated);
