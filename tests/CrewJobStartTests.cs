@@ -9,48 +9,8 @@ using Object = UnityEngine.Object;
 /// <summary>The crew jobs that need buildings, run from the start through the Host as a player's
 /// scripted input drives them: assignment, housing, recreation and hospital; cloning.</summary>
 [Collection("Engine")]
-public class CrewJobStartTests : IDisposable
+public class CrewJobStartTests : StartTest
 {
-    readonly Host host = new Host(new HostOptions());
-    string exceptions = string.Empty;
-
-    public CrewJobStartTests()
-    {
-        string dataPath = Path.Combine(Path.GetTempPath(), "crew-job-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dataPath);
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
-        Application.logMessageReceived += OnLog;
-        host.Start();
-        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
-    }
-
-    void OnLog(string message, string stack, LogType type)
-    {
-        if (type == LogType.Exception)
-        {
-            exceptions += message + "\n";
-        }
-    }
-
-    public void Dispose()
-    {
-        Application.logMessageReceived -= OnLog;
-        EngineHost.Reset();
-    }
-
-    /// <summary>Each line as the start takes it, 30 frames apart.</summary>
-    void Lines(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            host.Handle(line);
-            for (int i = 0; i < 30; i++)
-            {
-                host.StepFrame();
-            }
-        }
-    }
-
     /// <summary>The scenario panel's new game with that many crew.</summary>
     SceneReferenceController NewGame(int crew)
     {

@@ -9,58 +9,17 @@ using Object = UnityEngine.Object;
 /// <summary>The crew jobs run from the start through the Host, as a player's scripted input drives
 /// them: relations, the scenario's crew, crew life, assignment and cloning.</summary>
 [Collection("Engine")]
-public class CrewStartTests : IDisposable
+public class CrewStartTests : StartTest
 {
-    readonly Host host = new Host(new HostOptions());
-    string exceptions = string.Empty;
-
-    public CrewStartTests()
+    // A mod's vitals hook prints the crew's average hunger and oxygen on each vitals tick.
+    public CrewStartTests() : base(dataPath =>
     {
-        string dataPath = Path.Combine(Path.GetTempPath(), "crew-start-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dataPath);
-        // A mod's vitals hook prints the crew's average hunger and oxygen on each vitals tick.
         Directory.CreateDirectory(dataPath + "/mods/CrewWatch/Scripts");
         File.WriteAllText(dataPath + "/mods/CrewWatch/BuildingData.json", "{\"modID\":\"1\"}");
         File.WriteAllText(dataPath + "/mods/CrewWatch/Scripts/hooks.lua",
             "function PopulationConsumeFoodExit() print('hunger ' .. crewManager:CalculateAverageCrewHunger() .. ', oxygen ' .. crewManager:CalculateAverageCrewOxygen()) end");
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
-        Application.logMessageReceived += OnLog;
-        host.Start();
-        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
-    }
-
-    void OnLog(string message, string stack, LogType type)
+    })
     {
-        if (type == LogType.Exception)
-        {
-            exceptions += message + "\n";
-        }
-    }
-
-    public void Dispose()
-    {
-        Application.logMessageReceived -= OnLog;
-        EngineHost.Reset();
-    }
-
-    /// <summary>Each line as the start takes it, 30 frames apart.</summary>
-    void Lines(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            host.Handle(line);
-            for (int i = 0; i < 30; i++)
-            {
-                host.StepFrame();
-            }
-        }
-    }
-
-    void NewGame()
-    {
-        host.Handle("click NewGame");
-        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
-        Lines("key Space");
     }
 
     [Fact]

@@ -9,52 +9,8 @@ using Object = UnityEngine.Object;
 /// <summary>Threat damage and repair, fauna traps and the stabiliser, and emergent events, each from
 /// the start through the start's Host as a player's input drives them.</summary>
 [Collection("Engine")]
-public class ThreatEventStartTests : IDisposable
+public class ThreatEventStartTests : StartTest
 {
-    readonly Host host = new Host(new HostOptions());
-    string exceptions = string.Empty;
-
-    public ThreatEventStartTests()
-    {
-        string dataPath = Path.Combine(Path.GetTempPath(), "threat-event-start-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dataPath);
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
-        Application.logMessageReceived += OnLog;
-        host.Start();
-        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
-    }
-
-    void OnLog(string message, string stack, LogType type)
-    {
-        if (type == LogType.Exception)
-        {
-            exceptions += message + "\n";
-        }
-    }
-
-    public void Dispose()
-    {
-        Application.logMessageReceived -= OnLog;
-        EngineHost.Reset();
-    }
-
-    /// <summary>Each line as the start takes it, 30 frames apart.</summary>
-    void Lines(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            host.Handle(line);
-            host.RunUntil(() => false, host.Options.FramesPerLine);
-        }
-    }
-
-    void NewGame()
-    {
-        host.Handle("click NewGame");
-        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
-        Lines("key Space");
-    }
-
     [Fact]
     public void ATentacleHitLowersTheHubsIntegrityAndItsRepairRestoresIt()
     {

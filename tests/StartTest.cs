@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A test played from the start through its Host: a save folder of its own, the main menu up,
+/// the exceptions the game logs collected, the engine reset after.</summary>
+public abstract class StartTest : IDisposable
+{
+    protected readonly Host host = new Host(new HostOptions());
+    protected string exceptions = string.Empty;
+
+    /// <param name="prepare">Fills the save folder before the game starts (a mod, say).</param>
+    protected StartTest(Action<string> prepare = null)
+    {
+        string dataPath = Path.Combine(Path.GetTempPath(), GetType().Name + "-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataPath);
+        prepare?.Invoke(dataPath);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+        Application.logMessageReceived += OnLog;
+        host.Start();
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
+    }
+
+    void OnLog(string message, string stack, LogType type)
+    {
+        if (type == LogType.Exception)
+        {
+            exceptions += message + "\n";
+        }
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= OnLog;
+        EngineHost.Reset();
+    }
+
+    /// <summary>The main menu's New Game, the intro skipped.</summary>
+    protected void NewGame()
+    {
+        host.Handle("click NewGame");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
+        Lines("key Space");
+    }
+
+    /// <summary>Each line as the start takes it, 30 frames apart.</summary>
+    protected void Lines(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            host.Handle(line);
+            for (int i = 0; i < 30; i++)
+            {
+                host.StepFrame();
+            }
+        }
+    }
+}
