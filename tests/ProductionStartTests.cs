@@ -11,49 +11,16 @@ using Xunit;
 /// line drawn to it from the hub, the crew going to work there, the panel's buttons.
 /// </summary>
 [Collection("Engine")]
-public class ProductionStartTests : IDisposable
+public class ProductionStartTests : StartTest
 {
-    readonly Host host = new Host(new HostOptions());
     readonly SceneReferenceController sr;
-    string exceptions = string.Empty;
 
     public ProductionStartTests()
     {
-        string dataPath = Path.Combine(Path.GetTempPath(), "production-start-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dataPath);
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
-        Application.logMessageReceived += OnLog;
-        host.Start();
-        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
-        host.Handle("click NewGame");
-        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300), "the new game runs");
+        NewGame();
         sr = SceneReferenceController.SR;
-        // The intro skipped; the developer speed.
-        Play("key Space", "key 9+0");
-    }
-
-    void OnLog(string message, string stack, LogType type)
-    {
-        if (type == LogType.Exception)
-        {
-            exceptions += message + "\n";
-        }
-    }
-
-    public void Dispose()
-    {
-        Application.logMessageReceived -= OnLog;
-        EngineHost.Reset();
-    }
-
-    /// <summary>Gives the lines one at a time, 30 frames apart, as the start takes its stdin.</summary>
-    void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            host.Handle(line);
-            host.RunUntil(() => false, 30);
-        }
+        // The developer speed.
+        Lines("key 9+0");
     }
 
     BuildingModule[] Placed(BuildingTypesEnum type)
@@ -75,13 +42,13 @@ public class ProductionStartTests : IDisposable
     /// joined to the hub by a tunnel (and a power line); the crew member goes to work there.</summary>
     BuildingModule PlaceJoined(BuildingTypesEnum type, bool powerLine)
     {
-        Play("press BuildingSelectionBehaviour[buildingType=" + type + "].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
+        Lines("press BuildingSelectionBehaviour[buildingType=" + type + "].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
         BuildingModule building = Placed(type).Last();
         Assert.True(host.RunUntil(() => Built(building), 6000), "the drone built it");
-        Play("key T", "mouse 1000 640", "key Mouse0", "mouse 960 420", "key Mouse0", "key Mouse1", "key Mouse1");
+        Lines("key T", "mouse 1000 640", "key Mouse0", "mouse 960 420", "key Mouse0", "key Mouse1", "key Mouse1");
         if (powerLine)
         {
-            Play("key P", "mouse 1000 600", "key Mouse0", "mouse 960 420", "key Mouse0", "key Mouse1", "key Mouse1");
+            Lines("key P", "mouse 1000 600", "key Mouse0", "mouse 960 420", "key Mouse0", "key Mouse1", "key Mouse1");
         }
         Crew crew = sr.crewManager.allCrew[0];
         Assert.True(host.RunUntil(() => crew.workplaceBuildingModule == building && crew.currentBuildingModule == building, 6000), "the crew member went to work there");
@@ -92,7 +59,7 @@ public class ProductionStartTests : IDisposable
     public void ATunnelJoinsABuildingToTheHubsOxygenGridAnUnjoinedOneGetsNoneAndWithTheHubOffTheCrewLoseAir()
     {
         // Two cafeterias: one joined to the hub by a tunnel, one not.
-        Play("press BuildingSelectionBehaviour[buildingType=Cafeteria].SetSpawnBuilding", "mouse 1250 400", "key Mouse0", "key Mouse1");
+        Lines("press BuildingSelectionBehaviour[buildingType=Cafeteria].SetSpawnBuilding", "mouse 1250 400", "key Mouse0", "key Mouse1");
         BuildingModule unjoined = Assert.Single(Placed(BuildingTypesEnum.Cafeteria));
         BuildingModule joined = PlaceJoined(BuildingTypesEnum.Cafeteria, false);
         Assert.True(host.RunUntil(() => Built(unjoined) && joined.CurrentOxygen == joined.RequiredOxygen, 3000), "both built, the joined one has air");
@@ -109,7 +76,7 @@ public class ProductionStartTests : IDisposable
         // The hub powered down from its panel: no air in the grid, and the crew member's falls.
         Crew crew = sr.crewManager.allCrew[0];
         float air = Oxygen(crew);
-        Play("mouse 1000 640", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false");
+        Lines("mouse 1000 640", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false");
         Assert.True(host.RunUntil(() => Oxygen(crew) < air, 1200), "the crew member's oxygen fell");
         Assert.Equal((0f, 0f), (hub.CurrentOxygen, joined.CurrentOxygen));
         Assert.Same(joined, crew.currentBuildingModule);
@@ -121,11 +88,11 @@ public class ProductionStartTests : IDisposable
     {
         // A cafeteria east of the hub, then the coal generator south, joined by a tunnel (its crew
         // member goes there), and a power line from the generator to the cafeteria.
-        Play("press BuildingSelectionBehaviour[buildingType=Cafeteria].SetSpawnBuilding", "mouse 1250 400", "key Mouse0", "key Mouse1");
+        Lines("press BuildingSelectionBehaviour[buildingType=Cafeteria].SetSpawnBuilding", "mouse 1250 400", "key Mouse0", "key Mouse1");
         BuildingModule cafeteria = Assert.Single(Placed(BuildingTypesEnum.Cafeteria));
         BuildingModule generator = PlaceJoined(BuildingTypesEnum.FuelBurningGenerator, false);
         Assert.True(host.RunUntil(() => Built(cafeteria), 3000), "the cafeteria is built");
-        Play("key P", "mouse 960 420", "key Mouse0", "mouse 1250 420", "key Mouse0", "key Mouse1", "key Mouse1");
+        Lines("key P", "mouse 960 420", "key Mouse0", "mouse 1250 420", "key Mouse0", "key Mouse1", "key Mouse1");
 
         // One grid of the generator and the cafeteria, apart from the hub's; the cafeteria powered,
         // the coal burnt.
@@ -137,7 +104,7 @@ public class ProductionStartTests : IDisposable
         Assert.Equal((20f, 2f), (grid.totalGridPowerOutput, grid.totalGridPowerDemand));
 
         // The generator switched off from its panel: the cafeteria has no power.
-        Play("mouse 980 460", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false");
+        Lines("mouse 980 460", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false");
         Assert.Same(generator, sr.menuController.menuControllerClickableObject.currentBuildingModule);
         Assert.True(host.RunUntil(() => cafeteria.CurrentPower == 0, 600), "the cafeteria lost its power");
         Assert.Equal((0f, 2f), (grid.totalGridPowerOutput, grid.totalGridPowerDemand));
@@ -154,13 +121,13 @@ public class ProductionStartTests : IDisposable
         Assert.True(host.RunUntil(() => copper() > start, 1200), "the circuit maker made copper");
 
         // Selected; its panel's stop: paused, no more copper.
-        Play("mouse 980 460", "key Mouse0", "press MenuControllerManufacturing.OnClickStopProduction");
+        Lines("mouse 980 460", "key Mouse0", "press MenuControllerManufacturing.OnClickStopProduction");
         float stopped = copper();
         host.RunUntil(() => false, 900);
         Assert.Equal((ProductionModuleState.Paused, stopped), (production.currentState, copper()));
 
         // Start: copper again, two a cycle, and the HUD shows it.
-        Play("press MenuControllerManufacturing.OnClickStartProduction");
+        Lines("press MenuControllerManufacturing.OnClickStartProduction");
         Assert.True(host.RunUntil(() => copper() > stopped, 1200), "the circuit maker made copper again");
         Assert.Equal(stopped + 2, copper());
         host.RunUntil(() => false, 30);
@@ -189,9 +156,9 @@ public class ProductionStartTests : IDisposable
     {
         // The lab placed and selected at once, before the drone has built it; its first slot's add
         // button, then the crew member from the list.
-        Play("press BuildingSelectionBehaviour[buildingType=BasicResearchLab].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "mouse 980 460", "key Mouse0", "click AddCrew0");
+        Lines("press BuildingSelectionBehaviour[buildingType=BasicResearchLab].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "mouse 980 460", "key Mouse0", "click AddCrew0");
         BuildingModule lab = Assert.Single(Placed(BuildingTypesEnum.BasicResearchLab));
-        Play("click AssignCrewRow");
+        Lines("click AssignCrewRow");
         Assert.False(Built(lab));
         Crew crew = Assert.Single(sr.crewManager.allCrew);
         Assert.Null(crew.workplaceBuildingModule);

@@ -8,54 +8,22 @@ using Xunit;
 /// <summary>Issue 19's jobs from the start, driven by a player's input through the start's Host:
 /// wildlife, threat waves and UV mode, emergent events and decisions, objectives and tutorials.</summary>
 [Collection("Engine")]
-public class WildlifeEventStartTests : IDisposable
+public class WildlifeEventStartTests : StartTest
 {
-    readonly Host host = new Host(new HostOptions());
-    string exceptions = string.Empty;
-
     public WildlifeEventStartTests()
     {
-        string dataPath = Path.Combine(Path.GetTempPath(), "wildlife-event-start-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dataPath);
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
-        Application.logMessageReceived += OnLog;
-        host.Start();
-        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
-        host.Handle("click NewGame");
-        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
-        Input("key Space");
-    }
-
-    void OnLog(string message, string stack, LogType type)
-    {
-        if (type == LogType.Exception)
-        {
-            exceptions += message + "\n";
-        }
-    }
-
-    public void Dispose()
-    {
-        Application.logMessageReceived -= OnLog;
-        EngineHost.Reset();
-    }
-
-    /// <summary>One input line, then the frames until the next, as the start takes them.</summary>
-    void Input(string line)
-    {
-        host.Handle(line);
-        host.RunUntil(() => false, host.Options.FramesPerLine);
+        NewGame();
     }
 
     [Fact]
     public void ConsoleFishEntersWandersAndLeavesAndAnUnknownOneIsRefused()
     {
         WildlifeManager wildlife = SceneReferenceController.SR.wildlifeManager;
-        Input("key BackQuote");
-        Input("spawnspecificfish nemo");
+        Lines("key BackQuote");
+        Lines("spawnspecificfish nemo");
         Assert.Empty(wildlife.allAnimals);
-        Input("spawnspecificfish anglerfish");
-        Input("key BackQuote");
+        Lines("spawnspecificfish anglerfish");
+        Lines("key BackQuote");
         AnimalInstance fish = Assert.Single(wildlife.allAnimals);
         Assert.Equal("Anglerfish", fish.animalDefinition.name);
 
@@ -80,11 +48,11 @@ public class WildlifeEventStartTests : IDisposable
         SceneReferenceController sr = SceneReferenceController.SR;
         BuildingModule hub = sr.buildingManager.centralHubModule;
         BuildingModule stockpile = sr.buildingManager.buildingModules.First(b => b.buildingType == BuildingTypesEnum.BuildingMaterialStockpile);
-        Input("press MenuControllerThreat.SetUVMode");
+        Lines("press MenuControllerThreat.SetUVMode");
         Assert.True(sr.threatManager.UVMode);
-        Input("key BackQuote");
-        Input("threatattack");
-        Input("key BackQuote");
+        Lines("key BackQuote");
+        Lines("threatattack");
+        Lines("key BackQuote");
 
         Assert.True(host.RunUntil(() => hub.UnderAttackFromThreat, 600), "the wave attacks the hub");
         Assert.False(hub.Lit);
@@ -103,34 +71,34 @@ public class WildlifeEventStartTests : IDisposable
         MenuControllerTutorialPrompt prompt = sr.menuController.menuControllerTutorialPrompt;
 
         // A tutorial's button raises it once; an unknown id raises none.
-        Input("press MenuControllerTutorialPrompt.OnClickActivateTutorial 7");
+        Lines("press MenuControllerTutorialPrompt.OnClickActivateTutorial 7");
         Assert.Null(tutorials.currentTutorial);
-        Input("press MenuControllerTutorialPrompt.OnClickActivateTutorial 1");
+        Lines("press MenuControllerTutorialPrompt.OnClickActivateTutorial 1");
         Assert.Equal("SecondTutorial(Clone)", tutorials.currentTutorial.name);
         // The tutorial log from the full-screen menus opens on it; another is selected; it closes.
-        Input("press MenuControllerFullscreenMenus.OpenFullScreenPanels 4");
+        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 4");
         Assert.True(prompt.tutorialPromptCanvas.gameObject.activeSelf);
-        Input("press MenuControllerTutorialPrompt.OnClickTutorialSelection 0");
+        Lines("press MenuControllerTutorialPrompt.OnClickTutorialSelection 0");
         Assert.Equal(Assets.SimpleLocalization.LocalizationManager.Localize("_TutorialMainHeader", Assets.SimpleLocalization.LocalizationManager.Localize("_FirstTutorialHeader")), prompt.tutorialHeaderText.text);
-        Input("press MenuControllerFullscreenMenus.CloseFullScreenPanels");
-        Input("press MenuControllerTutorialPrompt.CloseTutorialLogScreen");
+        Lines("press MenuControllerFullscreenMenus.CloseFullScreenPanels");
+        Lines("press MenuControllerTutorialPrompt.CloseTutorialLogScreen");
         Assert.False(prompt.tutorialPromptCanvas.gameObject.activeSelf);
 
         // The strand's first objective comes with its tag; opened from it, it is pinned.
         Assert.True(host.RunUntil(() => events.eventObjectTags.Count > 0, 900), "the first objective is tagged");
-        Input("click ObjectTag");
+        Lines("click ObjectTag");
         EventBase first = Assert.Single(events.currentActiveEvents);
         Assert.Equal(100, first.eventID);
         Assert.Contains(first, events.currentPinnedUIEvents);
         // Its message prompt, which holds the game, is closed.
-        Input("press MenuControllerCrewRelations.DeactivatePromptTextCanvas");
+        Lines("press MenuControllerCrewRelations.DeactivatePromptTextCanvas");
 
         // Its 30 s timer completes it; the second is tagged, opened and completed in turn.
         Assert.True(host.RunUntil(() => events.completedEvents.Count == 1 && events.eventObjectTags.Count > 0, 2400), "the second objective follows");
         Assert.Equal(100, events.completedEvents[0].eventID);
-        Input("click ObjectTag");
+        Lines("click ObjectTag");
         Assert.Equal(101, Assert.Single(events.currentActiveEvents).eventID);
-        Input("press MenuControllerCrewRelations.DeactivatePromptTextCanvas");
+        Lines("press MenuControllerCrewRelations.DeactivatePromptTextCanvas");
         Assert.True(host.RunUntil(() => events.completedEvents.Count == 2, 1200), "the second objective completes");
         Assert.Equal(101, events.completedEvents[1].eventID);
         Assert.Equal(string.Empty, exceptions);
@@ -141,30 +109,30 @@ public class WildlifeEventStartTests : IDisposable
     {
         SceneReferenceController sr = SceneReferenceController.SR;
         EventManager events = sr.eventManager;
-        Input("key BackQuote");
-        Input("toggleemergentevents");
+        Lines("key BackQuote");
+        Lines("toggleemergentevents");
         Assert.False(events.emergentEventsActive);
-        Input("event nosuchevent");
+        Lines("event nosuchevent");
         Assert.Empty(events.currentQueuedEvents);
-        Input("event supplycrateevent");
-        Input("toggleemergentevents");
+        Lines("event supplycrateevent");
+        Lines("toggleemergentevents");
         Assert.True(events.emergentEventsActive);
-        Input("key BackQuote");
+        Lines("key BackQuote");
         EventBase supplies = Assert.Single(events.currentQueuedEvents);
         Assert.Equal(200, supplies.eventID);
         Assert.Contains(events.eventObjectTags, t => t.associatedEventUID.Contains(supplies.uniqueID));
 
         // The player opens it from its tag and takes its one decision: 10 coal.
         float coal = sr.resourceController.allResources[(int)ResourceType.Coal];
-        Input("click ObjectTag");
+        Lines("click ObjectTag");
         Assert.Same(supplies, Assert.Single(events.currentActiveEvents));
-        Input("press MenuControllerCrewRelations.OnClickDecision 0");
+        Lines("press MenuControllerCrewRelations.OnClickDecision 0");
         Assert.Equal(coal + 10, sr.resourceController.allResources[(int)ResourceType.Coal]);
         Assert.Same(supplies, Assert.Single(events.completedEvents));
         Assert.DoesNotContain(events.eventObjectTags, t => t.associatedEventUID.Contains(supplies.uniqueID));
 
         // The message log opens.
-        Input("press MenuControllerFullscreenMenus.OpenFullScreenPanels 3");
+        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 3");
         Assert.True(sr.menuController.menuControllerMessagingSystem.messagingSystemCanvasGameObject.activeSelf);
         Assert.Equal(string.Empty, exceptions);
     }
