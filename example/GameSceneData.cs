@@ -732,6 +732,22 @@ namespace Example
                 new List<UnityEngine.UI.Dropdown.OptionData> { new UnityEngine.UI.Dropdown.OptionData("_GenomeSortPotencyLowestText") };
         }
 
+        /// <summary>A row's groups of two placeholder images each.</summary>
+        static void GroupedImages(InventoryItem row, int groups)
+        {
+            row.groupedUIItems = new List<InventoryItem.GroupedUIImages>();
+            for (int i = 0; i < groups; i++)
+            {
+                InventoryItem.GroupedUIImages group = new InventoryItem.GroupedUIImages();
+                group.groupedImages = new List<UnityEngine.UI.Image>();
+                for (int j = 0; j < 2; j++)
+                {
+                    group.groupedImages.Add((UnityEngine.UI.Image)Wiring.Placeholder(typeof(UnityEngine.UI.Image), row.transform, "Group" + i + "Image" + j));
+                }
+                row.groupedUIItems.Add(group);
+            }
+        }
+
         /// <summary>The inventory lists' row prefab: an InventoryItem with the texts, images, buttons and
         /// objects the lists fill in by index.</summary>
         static void InventoryRows(Transform scene)
@@ -742,17 +758,7 @@ namespace Example
             Wiring.Sized(row, "imagesItems", 13);
             Wiring.Sized(row, "buttons", 2);
             Wiring.Sized(row, "gameObjects", 4);
-            row.groupedUIItems = new List<InventoryItem.GroupedUIImages>();
-            for (int i = 0; i < 3; i++)
-            {
-                InventoryItem.GroupedUIImages group = new InventoryItem.GroupedUIImages();
-                group.groupedImages = new List<UnityEngine.UI.Image>();
-                for (int j = 0; j < 2; j++)
-                {
-                    group.groupedImages.Add((UnityEngine.UI.Image)Wiring.Placeholder(typeof(UnityEngine.UI.Image), row.transform, "Group" + i + "Image" + j));
-                }
-                row.groupedUIItems.Add(group);
-            }
+            GroupedImages(row, 3);
             foreach (GameObject go in Wiring.Hierarchy(new[] { scene.gameObject }))
             {
                 foreach (InventoryBase inventory in go.GetComponents<InventoryBase>())
@@ -1257,17 +1263,7 @@ namespace Example
             Wiring.Sized(row, "textItems", 4);
             Wiring.Sized(row, "imagesItems", 4);
             Wiring.Sized(row, "gameObjects", 2);
-            row.groupedUIItems = new List<InventoryItem.GroupedUIImages>();
-            for (int i = 0; i < 2; i++)
-            {
-                InventoryItem.GroupedUIImages group = new InventoryItem.GroupedUIImages();
-                group.groupedImages = new List<UnityEngine.UI.Image>();
-                for (int j = 0; j < 2; j++)
-                {
-                    group.groupedImages.Add((UnityEngine.UI.Image)Wiring.Placeholder(typeof(UnityEngine.UI.Image), row.transform, "Group" + i + "Image" + j));
-                }
-                row.groupedUIItems.Add(group);
-            }
+            GroupedImages(row, 2);
             MenuControllerExploration exploration = Object.FindObjectOfType<MenuControllerExploration>();
             exploration.expeditionsItemInventory.inventoryBase.specificInventoryObject = root;
             exploration.expeditionsMapIconInventory.inventoryBase.specificInventoryObject = root;
