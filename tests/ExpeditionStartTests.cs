@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -11,39 +9,15 @@ using Xunit;
 /// tower.
 /// </summary>
 [Collection("Engine")]
-public class ExpeditionStartTests : IDisposable
+public class ExpeditionStartTests : StartTest
 {
-    readonly Host host = new Host(new HostOptions());
     readonly SceneReferenceController sr;
 
-    public ExpeditionStartTests()
+    // The engine's seed, as a player's new game would draw it: it decides whether the sub gets through.
+    public ExpeditionStartTests() : base(dataPath => UnityEngine.Random.InitState(17))
     {
-        string dataPath = Path.Combine(Path.GetTempPath(), "expedition-start-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dataPath);
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
-        // The engine's seed, as a player's new game would draw it: it decides whether the sub gets through.
-        UnityEngine.Random.InitState(17);
-        host.Start();
-        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
-        host.Handle("click NewGame");
-        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300), "the new game runs");
+        NewGame();
         sr = SceneReferenceController.SR;
-        Play("key Space");
-    }
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-    }
-
-    /// <summary>Gives the lines one at a time, 30 frames apart, as the start takes its stdin.</summary>
-    void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            host.Handle(line);
-            host.RunUntil(() => false, 30);
-        }
     }
 
     /// <summary>The texts of the alerts shown.</summary>
@@ -70,19 +44,19 @@ public class ExpeditionStartTests : IDisposable
     {
         ControllableUnit sub = Assert.Single(sr.explorationManager.explorationSubs);
         MenuControllerExpeditionSetup setup = sr.menuController.menuControllerExploration.expeditionSetup;
-        Play("press MenuControllerFullscreenMenus.OpenFullScreenPanels 2", "click InventoryItem[expeditionObjectReferance=BiomeExpeditionDestination(Clone)]");
+        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 2", "click InventoryItem[expeditionObjectReferance=BiomeExpeditionDestination(Clone)]");
         Biome biome = setup.selectedExpeditionObject.destinationBiomeScriptableObject;
         Assert.Same(sub, setup.selectedSubmarine);
         int explored = biome.biomeUnlockAmount;
 
         // Started with no crew on board: refused, the button says why.
-        Play("click SharedButtonBehaviour[button=StartExpedition]");
+        Lines("click SharedButtonBehaviour[button=StartExpedition]");
         Assert.False(sub.explorationSubmarineModule.expeditionActive);
         Assert.Equal(Assets.SimpleLocalization.LocalizationManager.Localize("_NoCrewAssignedText"), ((UnityEngine.UI.Text)GameAssets.GetField(setup, "startExpeditionButtonButtonText")).text);
 
         // The crew member from the slot's list; started, 5 food for them and the fuel are taken.
         float food = sr.resourceController.allResources[(int)ResourceType.LowQualityFood];
-        Play("click AddExpeditionCrew0", "click AssignExpeditionCrewRow", "click SharedButtonBehaviour[button=StartExpedition]");
+        Lines("click AddExpeditionCrew0", "click AssignExpeditionCrewRow", "click SharedButtonBehaviour[button=StartExpedition]");
         Crew crew = Assert.Single(sr.crewManager.allCrew);
         Assert.Same(crew, sub.explorationSubmarineModule.submarineRoles[0].crewMemberInRole);
         Assert.True(sub.explorationSubmarineModule.expeditionActive);
@@ -90,7 +64,7 @@ public class ExpeditionStartTests : IDisposable
 
         // Screen closed, the developer speed: the sub gets there, drops its flare, charts the biome
         // once more and comes home with its crew.
-        Play("press MenuControllerFullscreenMenus.CloseFullScreenPanels", "key 9+0");
+        Lines("press MenuControllerFullscreenMenus.CloseFullScreenPanels", "key 9+0");
         Assert.True(host.RunUntil(() => !sub.explorationSubmarineModule.expeditionActive, 3000), "the sub came back");
         Assert.Equal(explored + 1, biome.biomeUnlockAmount);
         Assert.NotNull(Placed(BuildingTypesEnum.Beacon));
@@ -102,19 +76,19 @@ public class ExpeditionStartTests : IDisposable
     [Fact]
     public void ABeaconFromABuiltSonarTowerIsRefusedOutOfRangeAndTagsTheFuelDepositInRange()
     {
-        Play("press BuildingSelectionBehaviour[buildingType=SonarTower].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "key 9+0");
+        Lines("press BuildingSelectionBehaviour[buildingType=SonarTower].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "key 9+0");
         BuildingModule tower = Placed(BuildingTypesEnum.SonarTower);
         Assert.True(host.RunUntil(() => tower.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 6000), "the tower is built");
 
         // Selected, a fuel beacon launched and clicked down far beyond the tower's 300: refused with
         // the invalid-placement alert.
-        Play("mouse 960 420", "key Mouse0", "press MenuControllerClickableObject.OnClickLaunchSonarBeacon 1", "mouse 1900 1070", "key Mouse0");
+        Lines("mouse 960 420", "key Mouse0", "press MenuControllerClickableObject.OnClickLaunchSonarBeacon 1", "mouse 1900 1070", "key Mouse0");
         Assert.Null(Placed(BuildingTypesEnum.SonarBeacon));
         Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_AlertInvalidPlacementLocationText"), Alerts());
 
         // By the tower: placed and built, its pings tag the deposits in its reach; with nothing more
         // to find it reports and goes.
-        Play("mouse 1100 400", "key Mouse0", "key Mouse1");
+        Lines("mouse 1100 400", "key Mouse0", "key Mouse1");
         BuildingModule beacon = Placed(BuildingTypesEnum.SonarBeacon);
         Assert.NotNull(beacon);
         Assert.True(host.RunUntil(() => beacon == null, 6000), "the beacon scanned and went");

@@ -12,7 +12,8 @@ public abstract class StartTest : IDisposable
     protected readonly Host host = new Host(new HostOptions());
     protected string exceptions = string.Empty;
 
-    /// <param name="prepare">Fills the save folder before the game starts (a mod, say).</param>
+    /// <param name="prepare">Runs before the game starts: fills the save folder (a mod, say) or fixes
+    /// Random's seed.</param>
     protected StartTest(Action<string> prepare = null)
     {
         string dataPath = Path.Combine(Path.GetTempPath(), GetType().Name + "-" + Guid.NewGuid().ToString("N"));
