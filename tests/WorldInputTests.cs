@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -11,42 +10,18 @@ using Xunit;
 /// buttons and keys, the panels' buttons), then the state the game shows.
 /// </summary>
 [Collection("Engine")]
-public class WorldInputTests : IDisposable
+public class WorldInputTests : StartTest
 {
-    readonly Host host = new Host(new HostOptions());
     readonly SceneReferenceController sr;
     readonly Vector3 hub;
 
-    public WorldInputTests()
+    // The engine's seed, as a player's new game would draw it: it fixes where the deposits lie.
+    public WorldInputTests() : base(dataPath => UnityEngine.Random.InitState(16))
     {
-        string dataPath = Path.Combine(Path.GetTempPath(), "world-input-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dataPath);
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
-        // The engine's seed, as a player's new game would draw it: it fixes where the deposits lie.
-        UnityEngine.Random.InitState(16);
-        host.Start();
-        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
-        host.Handle("click NewGame");
-        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300), "the new game runs");
-        host.Handle("key Space");
+        NewGame();
         sr = SceneReferenceController.SR;
-        Assert.True(host.RunUntil(() => sr.gameIntro.introOver, 30), "Space skipped the intro");
+        Assert.True(sr.gameIntro.introOver, "Space skipped the intro");
         hub = sr.buildingManager.centralHubModule.transform.position;
-    }
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-    }
-
-    /// <summary>Gives the lines one at a time, 30 frames apart, as the start takes its stdin.</summary>
-    void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            host.Handle(line);
-            host.RunUntil(() => false, 30);
-        }
     }
 
     float Stock(ResourceType type)
@@ -75,16 +50,16 @@ public class WorldInputTests : IDisposable
 
         // The pointer on the build menu's oxygen generator: its cost from the sheet, 5 quartz glass
         // and 10 steel.
-        Play("hover BuildingSelectionBehaviour[buildingType=OxygenGenerator]", "hover");
+        Lines("hover BuildingSelectionBehaviour[buildingType=OxygenGenerator]", "hover");
         Assert.Equal(new[] { "5", "10" }, sr.menuController.menuControllerBuilding.buildingCostBehaviours.Where(x => x.gameObject.activeSelf).Select(x => x.resourceAmountText.text));
 
         // The oxygen generator's preview, turned right twice and left once, clicked 152 units out.
-        Play("press BuildingSelectionBehaviour[buildingType=OxygenGenerator].SetSpawnBuilding", "key F", "key F", "key R", "mouse 960 900", "key Mouse0");
+        Lines("press BuildingSelectionBehaviour[buildingType=OxygenGenerator].SetSpawnBuilding", "key F", "key F", "key R", "mouse 960 900", "key Mouse0");
         Assert.Empty(Placed(BuildingTypesEnum.OxygenGenerator));
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<InventoryItem>(), x => x.gameObject.activeInHierarchy && x.textItemsTMP.Any(t => t != null && t.text.StartsWith("You cannot build in the darkness")));
 
         // In the hub's light: placed on the grid, turned; the right button ends placing.
-        Play("mouse 1100 400", "key Mouse0", "key Mouse1");
+        Lines("mouse 1100 400", "key Mouse0", "key Mouse1");
         BuildingModule generator = Assert.Single(Placed(BuildingTypesEnum.OxygenGenerator));
         Assert.Equal(new Vector3(hub.x + 24, hub.y, hub.z - 48), generator.transform.position);
         Assert.Equal(270f, generator.buildingAssets.transform.rotation.eulerAngles.y, 3);
@@ -99,7 +74,7 @@ public class WorldInputTests : IDisposable
     public void TheDroneBuildsTheLightAndItsPanelSetsPriorityRepairsAndDestroysIt()
     {
         // A light in front of the hub, selected, its construction put first; the developer speed.
-        Play("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "mouse 960 420", "key Mouse0", "press MenuControllerClickableObject.OnClickConstructionPrioirty 2", "key 9+0");
+        Lines("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "mouse 960 420", "key Mouse0", "press MenuControllerClickableObject.OnClickConstructionPrioirty 2", "key 9+0");
         BuildingModule light = Assert.Single(Placed(BuildingTypesEnum.IncandescentLight));
         Assert.Equal(BuildingModule.BuildingConstructionPrioirty.High, light.constructionPrioirty);
         Assert.True(host.RunUntil(() => light.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 3000), "the drone built the light");
@@ -108,26 +83,26 @@ public class WorldInputTests : IDisposable
         // sheet's cost and restores the hull.
         light.BuildingIntegrity = 50;
         float steel = Stock(ResourceType.Steel);
-        Play("press MenuControllerClickableObject.OnClickRepairBuilding");
+        Lines("press MenuControllerClickableObject.OnClickRepairBuilding");
         Assert.NotEqual(BuildingModule.BuildingIntegrityState.Normal, light.currentBuildingIntegrityState);
         Assert.True(host.RunUntil(() => light.BuildingIntegrity == 100, 3000), "the light was repaired");
         Assert.Equal(steel - 1, Stock(ResourceType.Steel));
 
         // Destroy: the light is gone and half its 5 steel comes back.
-        Play("press MenuControllerClickableObject.OnClickDestroyBuilding");
+        Lines("press MenuControllerClickableObject.OnClickDestroyBuilding");
         Assert.Empty(Placed(BuildingTypesEnum.IncandescentLight));
         Assert.Equal(steel - 1 + 2, Stock(ResourceType.Steel));
     }
     [Fact]
     public void ABuiltMiningRelayIsMovedFromItsPanel()
     {
-        Play("press BuildingSelectionBehaviour[buildingType=MiningRelay].SetSpawnBuilding", "mouse 1100 400", "key Mouse0", "key Mouse1", "mouse 1100 420", "key Mouse0");
+        Lines("press BuildingSelectionBehaviour[buildingType=MiningRelay].SetSpawnBuilding", "mouse 1100 400", "key Mouse0", "key Mouse1", "mouse 1100 420", "key Mouse0");
         BuildingModule relay = Assert.Single(Placed(BuildingTypesEnum.MiningRelay));
 
         // Move: the relay's preview follows the pointer; the left button sets the relay down there.
-        Play("press MenuControllerClickableObject.OnClickMoveBuilding", "mouse 960 400");
+        Lines("press MenuControllerClickableObject.OnClickMoveBuilding", "mouse 960 400");
         Assert.Equal(ObjectToPlaceState.Preview, sr.objectPlacement.ObjectToPlaceState);
-        Play("key Mouse0");
+        Lines("key Mouse0");
         Assert.Equal(new Vector3(hub.x, hub.y, hub.z - 48), relay.transform.position);
         Assert.Equal(ObjectToPlaceState.NoPlacement, sr.objectPlacement.ObjectToPlaceState);
         Assert.Same(relay, Assert.Single(Placed(BuildingTypesEnum.MiningRelay)));
@@ -137,10 +112,10 @@ public class WorldInputTests : IDisposable
     public void AClickSelectsTheHubAndFillsItsPanelAClickOnTheFloorDeselectsAndTheLensButtonsColourIt()
     {
         MenuControllerClickableObject panel = sr.menuController.menuControllerClickableObject;
-        Play("mouse 1000 640", "key Mouse0");
+        Lines("mouse 1000 640", "key Mouse0");
         Assert.Same(sr.buildingManager.centralHubModule, sr.clickController.clickedBuildingModule);
         Assert.Same(sr.buildingManager.centralHubModule, panel.currentBuildingModule);
-        Play("mouse 700 400", "key Mouse0");
+        Lines("mouse 700 400", "key Mouse0");
         Assert.Null(sr.clickController.clickedObject);
 
         // The HUD's steel reads the stock.
@@ -149,12 +124,12 @@ public class WorldInputTests : IDisposable
         // The oxygen lens's button colours the hub (which needs air) by its air; off again, the hub
         // has its own materials back. The power, resource and crew lens buttons turn theirs on.
         Renderer hubMesh = sr.buildingManager.centralHubModule.childBuildingPrefab.exteriorMeshes[0];
-        Play("press MenuControllerLenses.ToggleO2Lens true");
+        Lines("press MenuControllerLenses.ToggleO2Lens true");
         Assert.True(sr.lensController.o2LensActive);
         Assert.Contains(hubMesh.sharedMaterial, new[] { sr.lensController.o2GeneratorMaterial, sr.lensController.o2WarningMaterial });
-        Play("press MenuControllerLenses.ToggleO2Lens false");
+        Lines("press MenuControllerLenses.ToggleO2Lens false");
         Assert.Same(sr.buildingManager.centralHubModule.childBuildingPrefab.buildingOriginalMaterials[0], hubMesh.sharedMaterial);
-        Play("press MenuControllerLenses.TogglePowerLens true", "press MenuControllerLenses.ToggleResourceLens true", "press MenuControllerLenses.ToggleCrewLens true");
+        Lines("press MenuControllerLenses.TogglePowerLens true", "press MenuControllerLenses.ToggleResourceLens true", "press MenuControllerLenses.ToggleCrewLens true");
         Assert.True(sr.lensController.powerLensActive && sr.lensController.resourceLensActive && sr.lensController.crewLensActive, "the lens buttons turned their lenses on");
     }
     [Fact]
@@ -165,29 +140,29 @@ public class WorldInputTests : IDisposable
         float copper = Stock(ResourceType.Copper);
 
         // T, and a click on bare floor: a tunnel starts only from a building's side.
-        Play("key T", "mouse 700 400", "key Mouse0");
+        Lines("key T", "mouse 700 400", "key Mouse0");
         Assert.False(sr.pathController.isDrawingPath, "no tunnel starts on bare floor");
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<InventoryItem>(), x => x.gameObject.activeInHierarchy && x.textItemsTMP.Any(t => t != null && t.text.StartsWith("Invalid placement")));
 
         // Its preview snaps to the hub's side; a click starts the path, a click on the stockpile
         // ends it: one tunnel, paid at the sheet's 1 steel and 2 concrete per junction.
-        Play("mouse 1000 640", "key Mouse0");
+        Lines("mouse 1000 640", "key Mouse0");
         Assert.True(sr.pathController.isDrawingPath, "the tunnel's path is being drawn");
-        Play("mouse 1300 640", "key Mouse0");
+        Lines("mouse 1300 640", "key Mouse0");
         TunnelModule tunnel = Assert.Single(sr.buildingManager.tunnels);
         Assert.Equal(steel - 5, Stock(ResourceType.Steel));
         Assert.Equal(concrete - 10, Stock(ResourceType.Concrete));
 
         // The construction drone builds the tunnel (the developer speed) without fetching its cost
         // a second time.
-        Play("key 9+0");
+        Lines("key 9+0");
         Assert.True(host.RunUntil(() => tunnel.buildingModule.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 3000), "the drone built the tunnel");
         Assert.Equal(steel - 5, Stock(ResourceType.Steel));
         Assert.Equal(concrete - 10, Stock(ResourceType.Concrete));
 
         // P: the power line starts on the floor by the hub and ends on the stockpile, paid at the
         // sheet's 1 steel and 1 copper per four nodes.
-        Play("key P", "mouse 1000 600", "key Mouse0", "mouse 1300 600", "key Mouse0");
+        Lines("key P", "mouse 1000 600", "key Mouse0", "mouse 1300 600", "key Mouse0");
         Assert.Single(sr.powerManager.powerLineBuildingModules);
         Assert.Equal(steel - 5 - 2, Stock(ResourceType.Steel));
         Assert.Equal(copper - 2, Stock(ResourceType.Copper));
@@ -202,7 +177,7 @@ public class WorldInputTests : IDisposable
         Assert.Equal(4, biomes.Length);
 
         // F5, then the pause menu's Exit to Menu and the main menu's Continue.
-        Play("key F5", "key Escape", "click ExitToMenu");
+        Lines("key F5", "key Escape", "click ExitToMenu");
         Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("Continue"), 300), "the main menu came up again");
         host.Handle("click Continue");
         Assert.True(host.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameController>()?.loadedFromSaveFile == true && SceneReferenceController.SR.gameController.isGameLoopReady, 300), "the saved game was loaded");
@@ -217,11 +192,11 @@ public class WorldInputTests : IDisposable
         SelectedObjectUI panel = UnityEngine.Object.FindObjectOfType<SelectedObjectUI>();
 
         // The construction drone docked at the hub: its panel shows its name and what it does.
-        Play("mouse 939 637", "key Mouse0");
+        Lines("mouse 939 637", "key Mouse0");
         Assert.Equal(SubmarineType.ConstructionDrone, sr.clickController.clickedControllableUnit.submarineType);
         Assert.Equal("Construction drone", panel.objectName.text);
         Assert.Equal("Controllable unit idle state", panel.objectStatus.text);
-        Play("mouse 700 400", "key Mouse0");
+        Lines("mouse 700 400", "key Mouse0");
         Assert.Null(sr.clickController.clickedControllableUnit);
 
         // The deposit nearest the hub lies in the dark. Zoomed out: a light on the spot of the grid
@@ -230,14 +205,14 @@ public class WorldInputTests : IDisposable
         Vector3 spot = Enumerable.Range(-9, 19).SelectMany(i => Enumerable.Range(-9, 19).Select(j => hub + new Vector3(8 * i, 0, 8 * j)))
             .Where(x => Vector3.Distance(x, hub) < 78).OrderBy(x => Vector3.Distance(x, deposit.transform.position)).First();
         Vector3 way = Vector3.ProjectOnPlane(spot - hub, Vector3.up).normalized;
-        Play("scroll -19");
-        Play("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", At(spot), "key Mouse0", "key Mouse1");
+        Lines("scroll -19");
+        Lines("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", At(spot), "key Mouse0", "key Mouse1");
         BuildingModule light = Assert.Single(Placed(BuildingTypesEnum.IncandescentLight));
-        Play("key P", At(hub + way * 14), "key Mouse0", At(light.transform.position - way * 2), "key Mouse0", "key Mouse1", "key Mouse1", "key 9+0");
+        Lines("key P", At(hub + way * 14), "key Mouse0", At(light.transform.position - way * 2), "key Mouse0", "key Mouse1", "key Mouse1", "key 9+0");
         Assert.True(host.RunUntil(() => deposit.Lit, 4000), "the light, built and powered, lit the deposit");
 
         // The deposit clicked: its panel shows its name and amount.
-        Play(At(deposit.transform.position), "key Mouse0");
+        Lines(At(deposit.transform.position), "key Mouse0");
         Assert.Same(deposit, sr.clickController.clickedResource);
         Assert.Equal(Assets.SimpleLocalization.LocalizationManager.Localize(deposit.objectName), panel.objectName.text);
         Assert.Equal(deposit.ResourceAmount + "/" + deposit.resourceMaxAmount, panel.resourceAmount.text);
@@ -247,17 +222,17 @@ public class WorldInputTests : IDisposable
     public void ThePointerOnTheHudsCoalAndOnTheBuildMenusLightShowsTheirTooltips()
     {
         MenuControllerToolTip tooltip = sr.menuController.menuControllerToolTip;
-        Play("hover ResourceListingBehaviour[resourceName=_CoalResource]");
+        Lines("hover ResourceListingBehaviour[resourceName=_CoalResource]");
         Assert.True(tooltip.tooltip.activeSelf);
         Assert.Equal("Coal", tooltip.tooltipHeaderText.text);
-        Play("hover");
+        Lines("hover");
         Assert.False(tooltip.tooltip.activeSelf);
 
         MenuControllerBuilding menu = sr.menuController.menuControllerBuilding;
-        Play("hover BuildingSelectionBehaviour[buildingType=IncandescentLight]");
+        Lines("hover BuildingSelectionBehaviour[buildingType=IncandescentLight]");
         Assert.Equal("Incandescent light", menu.buildingHeaderText.text);
         Assert.Equal("Lights the area around it.", menu.buildingDescriptionText.text);
-        Play("hover");
+        Lines("hover");
         Assert.False(menu.hoverPanel.activeSelf);
     }
 
@@ -265,26 +240,26 @@ public class WorldInputTests : IDisposable
     public void TheDpadAndTheLensButtonsColourTheHubAndAnUnpoweredLightByTheirAirAndPower()
     {
         // A light in the hub's light, joined to no power line.
-        Play("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
+        Lines("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
         Renderer lightMesh = Assert.Single(Placed(BuildingTypesEnum.IncandescentLight)).childBuildingPrefab.exteriorMeshes[0];
         Renderer hubMesh = sr.buildingManager.centralHubModule.childBuildingPrefab.exteriorMeshes[0];
         LensController lens = sr.lensController;
 
         // D-pad left: the oxygen lens colours the hub by its air; the panel counts the hub.
-        Play("key <Gamepad>/dpad/left");
+        Lines("key <Gamepad>/dpad/left");
         Assert.True(lens.o2LensActive);
         Assert.Contains(hubMesh.sharedMaterial, new[] { lens.o2GeneratorMaterial, lens.o2WarningMaterial });
         Assert.Equal("1", sr.menuController.menuControllerLenses.oxygenatedBuildingsText.text);
-        Play("key <Gamepad>/dpad/left");
+        Lines("key <Gamepad>/dpad/left");
         Assert.False(lens.o2LensActive);
 
         // D-pad right: the power lens colours the hub as a generator and the light, short of its
         // power, in warning; its button turns it off and both have their own materials back.
-        Play("key <Gamepad>/dpad/right");
+        Lines("key <Gamepad>/dpad/right");
         Assert.True(lens.powerLensActive);
         Assert.Same(lens.powerGeneratorMaterial, hubMesh.sharedMaterial);
         Assert.Same(lens.powerWarningMaterial, lightMesh.sharedMaterial);
-        Play("press MenuControllerLenses.TogglePowerLens false");
+        Lines("press MenuControllerLenses.TogglePowerLens false");
         Assert.False(lens.powerLensActive);
         Assert.DoesNotContain(hubMesh.sharedMaterial, new[] { lens.powerGeneratorMaterial, lens.powerWarningMaterial });
         Assert.DoesNotContain(lightMesh.sharedMaterial, new[] { lens.powerGeneratorMaterial, lens.powerWarningMaterial });
