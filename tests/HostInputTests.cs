@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Example;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -9,42 +8,13 @@ using Xunit;
 /// <summary>A player's input given to the start's Host reaches the game: the mouse, key chords,
 /// handlers pressed, hover, the menu's buttons and controls; a handler that throws is logged.</summary>
 [Collection("Engine")]
-public class HostInputTests : IDisposable
+public class HostInputTests : StartTest
 {
-    readonly Host host = new Host(new HostOptions());
-    string exceptions = string.Empty;
-
-    public HostInputTests()
-    {
-        string dataPath = Path.Combine(Path.GetTempPath(), "host-input-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dataPath);
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
-        Application.logMessageReceived += OnLog;
-        host.Start();
-        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("Settings"), 300), "the main menu came up");
-    }
-
-    void OnLog(string message, string stack, LogType type)
-    {
-        if (type == LogType.Exception)
-        {
-            exceptions += message + "\n";
-        }
-    }
-
-    public void Dispose()
-    {
-        Application.logMessageReceived -= OnLog;
-        EngineHost.Reset();
-    }
-
     [Fact]
     public void InputInTheGameReachesIt()
     {
-        host.Handle("click NewGame");
-        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
-        host.Handle("key Space");
-        Assert.True(host.RunUntil(() => SceneReferenceController.SR.gameIntro.introOver, 30), "Space skipped the intro");
+        NewGame();
+        Assert.True(SceneReferenceController.SR.gameIntro.introOver, "Space skipped the intro");
 
         host.Handle("mouse 100 200");
         host.StepFrame();
@@ -102,19 +72,13 @@ public class HostInputTests : IDisposable
     [Fact]
     public void APlayerPlacesABuildingWithTheMouseSelectsItAndPressesItsPanelsButton()
     {
-        host.Handle("click NewGame");
-        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
-        host.Handle("key Space");
-        Assert.True(host.RunUntil(() => SceneReferenceController.SR.gameIntro.introOver, 30), "Space skipped the intro");
+        NewGame();
+        Assert.True(SceneReferenceController.SR.gameIntro.introOver, "Space skipped the intro");
         Vector3 hub = SceneReferenceController.SR.buildingManager.centralHubModule.transform.position;
 
         // The README's lines: the build menu's light, the pointer on the floor south of the hub, the
         // left button; the right button ends placing; the left button on the light's side; Power off.
-        foreach (string line in new[] { "press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "mouse 960 420", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false" })
-        {
-            host.Handle(line);
-            host.RunUntil(() => false, 30);
-        }
+        Lines("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "mouse 960 420", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false");
 
         BuildingModule light = Assert.Single(UnityEngine.Object.FindObjectsOfType<BuildingModule>(), x => x.buildingType == BuildingTypesEnum.IncandescentLight);
         Assert.Equal(new Vector3(hub.x, hub.y, hub.z - 48), light.transform.position);
