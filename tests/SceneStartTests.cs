@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -10,22 +8,11 @@ using Object = UnityEngine.Object;
 /// <summary>The scene's content from the start through the Host: the hub's air, the guaranteed
 /// coal, a save loaded back, and the console's spawned buildings, with nothing logged as an error.</summary>
 [Collection("Engine")]
-public class SceneStartTests : IDisposable
+public class SceneStartTests : StartTest
 {
-    readonly Host host = new Host(new HostOptions());
     readonly List<string> errors = new List<string>();
 
-    public SceneStartTests()
-    {
-        string dataPath = Path.Combine(Path.GetTempPath(), "scene-start-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dataPath);
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
-        Application.logMessageReceived += OnLog;
-        host.Start();
-        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
-    }
-
-    void OnLog(string message, string stack, LogType type)
+    protected override void OnLog(string message, string stack, LogType type)
     {
         if (type == LogType.Error || type == LogType.Exception)
         {
@@ -33,30 +20,10 @@ public class SceneStartTests : IDisposable
         }
     }
 
-    public void Dispose()
-    {
-        Application.logMessageReceived -= OnLog;
-        EngineHost.Reset();
-    }
-
-    /// <summary>Each line as the start takes it, 30 frames apart.</summary>
-    void Lines(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            host.Handle(line);
-            for (int i = 0; i < 30; i++)
-            {
-                host.StepFrame();
-            }
-        }
-    }
-
     [Fact]
     public void ANewGameKeepsTheCrewBreathingForADayAndItsSaveLoadsBack()
     {
-        host.Handle("click NewGame");
-        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
+        NewGame();
         SceneReferenceController sr = SceneReferenceController.SR;
 
         // The guaranteed coal: a large deposit at least 190 units out (the large-deposit rule), within
@@ -67,7 +34,7 @@ public class SceneStartTests : IDisposable
         Assert.True(coal.Any(d => d >= 190 && d < 80 + 120 + 120), "large coal at " + string.Join(", ", coal));
 
         // A day at the developer speed: the hub's air keeps the crew breathing.
-        Lines("key Space", "key 9+0");
+        Lines("key 9+0");
         int day = sr.dayCycleController.CurrentNumberedDay;
         Assert.True(host.RunUntil(() => sr.dayCycleController.CurrentNumberedDay > day + 1, 600), "a day passed");
         Crew member = Assert.Single(sr.crewManager.allCrew);
@@ -89,12 +56,11 @@ public class SceneStartTests : IDisposable
     [Fact]
     public void TheConsoleSpawnsItsBuildingsButNotThoseThatStandOnAHabitatOrByASonarTower()
     {
-        host.Handle("click NewGame");
-        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
+        NewGame();
         int before = Object.FindObjectsOfType<BuildingModule>().Length;
 
         // A count that is not a number is refused; forty are placed in rows.
-        Lines("key Space", "key BackQuote", "spawnnumberofbuildings lots", "spawnnumberofbuildings 40", "key BackQuote");
+        Lines("key BackQuote", "spawnnumberofbuildings lots", "spawnnumberofbuildings 40", "key BackQuote");
         BuildingModule[] buildings = Object.FindObjectsOfType<BuildingModule>();
         Assert.Equal(before + 40, buildings.Length);
         Assert.DoesNotContain(buildings, b => b.buildingType == BuildingTypesEnum.GenomeHunter || b.buildingType == BuildingTypesEnum.AdvancedFaunaTrap

@@ -25,7 +25,8 @@ public abstract class StartTest : IDisposable
         Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
     }
 
-    void OnLog(string message, string stack, LogType type)
+    /// <summary>Collects the exceptions the game logs (a test may collect more).</summary>
+    protected virtual void OnLog(string message, string stack, LogType type)
     {
         if (type == LogType.Exception)
         {
