@@ -1,56 +1,23 @@
-using System;
 using System.Linq;
-using System.IO;
 using Example;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The jobs of issue 17 played from the start (example/'s host), as a player would.</summary>
 [Collection("Engine")]
-public class EconomyStartTests
+public class EconomyStartTests : StartTest
 {
-    static Host NewGame()
-    {
-        string dataPath = Path.Combine(Path.GetTempPath(), "economy-start-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dataPath);
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
-        Host host = new Host(new HostOptions());
-        host.Start();
-        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up");
-        host.Handle("click NewGame");
-        Assert.True(host.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameController>() != null
-            && UnityEngine.Object.FindObjectOfType<GameController>().isGameLoopReady, 300), "the game loop runs");
-        return host;
-    }
-
     [Fact]
     public void ClosingAFullScreenPanelLeavesTheFullScreenMenusOn()
     {
-        try
-        {
-            Host host = NewGame();
-            MenuControllerFullscreenMenus menus = SceneReferenceController.SR.menuController.menuControllerFullscreenMenus;
-            // The full-screen panel's close button.
-            menus.CloseFullScreenPanels();
-            host.RunUntil(() => false, 40);
+        NewGame();
+        MenuControllerFullscreenMenus menus = SceneReferenceController.SR.menuController.menuControllerFullscreenMenus;
+        // The full-screen panel's close button.
+        menus.CloseFullScreenPanels();
+        host.RunUntil(() => false, 40);
 
-            Assert.False(menus.fullScreenPanelOpen);
-            Assert.True(menus.gameObject.activeSelf);
-        }
-        finally
-        {
-            EngineHost.Reset();
-        }
-    }
-
-    /// <summary>Plays the lines as the start's stdin does: one line, then 30 frames.</summary>
-    static void Play(Host host, params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            host.Handle(line);
-            host.RunUntil(() => false, 30);
-        }
+        Assert.False(menus.fullScreenPanelOpen);
+        Assert.True(menus.gameObject.activeSelf);
     }
 
     /// <summary>The texts of the alerts shown.</summary>
@@ -75,132 +42,97 @@ public class EconomyStartTests
     [Fact]
     public void TheTechTreeFromTheHudResearchesTheLabUpgradeRefusesWhatItCannotPayAndALabPlacedAfterHoldsTheUpgrade()
     {
-        try
-        {
-            Host host = NewGame();
-            TechTreeController techTree = SceneReferenceController.SR.techTreeController;
-            Assert.Equal(30f, techTree.TotalResearchData);
-            Play(host, "key Space", "press MenuControllerFullscreenMenus.OpenFullScreenPanels 1", "press MenuControllerTechTree.OnClickCategoryTab 4",
-                "press TechTreeUIObject[ItemNameString=_TechTreeLabUpgradeName].ActivateSelected true", "press MenuControllerTechTree.OnClickCategoryTab 2",
-                "press TechTreeUIObject[ItemNameString=_TechTreeFirstItemName].ActivateSelected true", "press TechTreeUIObject[ItemNameString=_TechTreeSecondItemName].ActivateSelected true");
+        NewGame();
+        TechTreeController techTree = SceneReferenceController.SR.techTreeController;
+        Assert.Equal(30f, techTree.TotalResearchData);
+        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 1", "press MenuControllerTechTree.OnClickCategoryTab 4",
+            "press TechTreeUIObject[ItemNameString=_TechTreeLabUpgradeName].ActivateSelected true", "press MenuControllerTechTree.OnClickCategoryTab 2",
+            "press TechTreeUIObject[ItemNameString=_TechTreeFirstItemName].ActivateSelected true", "press TechTreeUIObject[ItemNameString=_TechTreeSecondItemName].ActivateSelected true");
 
-            Assert.True(SceneReferenceController.SR.menuController.menuControllerTechTree.techTreeCanvas.activeSelf);
-            Assert.True(techTree.isUpgradeUnlocked(42));
-            Assert.Equal(ItemState.Unlocked, techTree.allTechTreeItems.First(i => i.itemID == 0).itemState);
-            Assert.Equal(0f, techTree.TotalResearchData);
-            // The second item (50 points) is refused with the alert.
-            Assert.Equal(ItemState.Available, techTree.allTechTreeItems.First(i => i.itemID == 1).itemState);
-            Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_NotEnoughSciencePointsText"), Alerts());
+        Assert.True(SceneReferenceController.SR.menuController.menuControllerTechTree.techTreeCanvas.activeSelf);
+        Assert.True(techTree.isUpgradeUnlocked(42));
+        Assert.Equal(ItemState.Unlocked, techTree.allTechTreeItems.First(i => i.itemID == 0).itemState);
+        Assert.Equal(0f, techTree.TotalResearchData);
+        // The second item (50 points) is refused with the alert.
+        Assert.Equal(ItemState.Available, techTree.allTechTreeItems.First(i => i.itemID == 1).itemState);
+        Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_NotEnoughSciencePointsText"), Alerts());
 
-            Play(host, "press MenuControllerFullscreenMenus.CloseFullScreenPanels", "press BuildingSelectionBehaviour[buildingType=BasicResearchLab].SetSpawnBuilding",
-                "mouse 960 400", "key Mouse0", "key Mouse1");
+        Lines("press MenuControllerFullscreenMenus.CloseFullScreenPanels", "press BuildingSelectionBehaviour[buildingType=BasicResearchLab].SetSpawnBuilding",
+            "mouse 960 400", "key Mouse0", "key Mouse1");
 
-            // The lab placed after the upgrade holds it: its maximum (1 before any calculation) doubled.
-            Assert.Equal(2f, Placed(BuildingTypesEnum.BasicResearchLab).researchModule.maxSciencePerDay);
-        }
-        finally
-        {
-            EngineHost.Reset();
-        }
+        // The lab placed after the upgrade holds it: its maximum (1 before any calculation) doubled.
+        Assert.Equal(2f, Placed(BuildingTypesEnum.BasicResearchLab).researchModule.maxSciencePerDay);
     }
 
     [Fact]
     public void AFuelStockpileBuiltFromTheBuildMenuIsPaidForAndRaisesTheFuelLimits()
     {
-        try
-        {
-            Host host = NewGame();
-            ResourceController stock = SceneReferenceController.SR.resourceController;
-            Play(host, "key Space", "press BuildingSelectionBehaviour[buildingType=FuelStockpile].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
-            BuildingModule stockpile = Placed(BuildingTypesEnum.FuelStockpile);
-            Assert.Equal((300f, 300f, 350f), (stock.allResourcesMaxStorage[(int)ResourceType.Coal], stock.allResourcesMaxStorage[(int)ResourceType.Oil],
-                stock.allResourcesMaxStorage[(int)ResourceType.Iron]));
+        NewGame();
+        ResourceController stock = SceneReferenceController.SR.resourceController;
+        Lines("press BuildingSelectionBehaviour[buildingType=FuelStockpile].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
+        BuildingModule stockpile = Placed(BuildingTypesEnum.FuelStockpile);
+        Assert.Equal((300f, 300f, 350f), (stock.allResourcesMaxStorage[(int)ResourceType.Coal], stock.allResourcesMaxStorage[(int)ResourceType.Oil],
+            stock.allResourcesMaxStorage[(int)ResourceType.Iron]));
 
-            // The construction drone builds it.
-            Assert.True(host.RunUntil(() => stockpile.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 6000), "the stockpile is built");
+        // The construction drone builds it.
+        Assert.True(host.RunUntil(() => stockpile.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 6000), "the stockpile is built");
 
-            Assert.Equal((90f, 75f), (stock.allResources[(int)ResourceType.Concrete], stock.allResources[(int)ResourceType.Steel]));
-            Assert.Equal((350f, 350f, 350f), (stock.allResourcesMaxStorage[(int)ResourceType.Coal], stock.allResourcesMaxStorage[(int)ResourceType.Oil],
-                stock.allResourcesMaxStorage[(int)ResourceType.Iron]));
-        }
-        finally
-        {
-            EngineHost.Reset();
-        }
+        Assert.Equal((90f, 75f), (stock.allResources[(int)ResourceType.Concrete], stock.allResources[(int)ResourceType.Steel]));
+        Assert.Equal((350f, 350f, 350f), (stock.allResourcesMaxStorage[(int)ResourceType.Coal], stock.allResourcesMaxStorage[(int)ResourceType.Oil],
+            stock.allResourcesMaxStorage[(int)ResourceType.Iron]));
     }
 
     [Fact]
     public void ASubmarineAskedOfTheFactoryIsRefusedAtTheCapAndPaidForOnceTheDocksRaiseIt()
     {
-        try
-        {
-            Host host = NewGame();
-            ControllableUnitManager units = SceneReferenceController.SR.controllableUnitManager;
-            Play(host, "key Space", "press BuildingSelectionBehaviour[buildingType=VehicleManufacturing].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1",
-                "mouse 960 420", "key Mouse0", "press VehicleSelectionBehaviour[vehicleID=0].SetSpawnVehicle");
-            // The factory is selected; the cap (3) is met by the two starting drones and the exploration submarine.
-            Assert.Equal(Placed(BuildingTypesEnum.VehicleManufacturing), SceneReferenceController.SR.menuController.menuControllerClickableObject.currentVehicleManufacturingBuilding);
-            Assert.Equal((3, 3), (units.controllableUnits.Count, units.CurrentMaxSubmarineAmount));
-            Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_SubCapacityMetAlertText"), Alerts());
+        NewGame();
+        ControllableUnitManager units = SceneReferenceController.SR.controllableUnitManager;
+        Lines("press BuildingSelectionBehaviour[buildingType=VehicleManufacturing].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1",
+            "mouse 960 420", "key Mouse0", "press VehicleSelectionBehaviour[vehicleID=0].SetSpawnVehicle");
+        // The factory is selected; the cap (3) is met by the two starting drones and the exploration submarine.
+        Assert.Equal(Placed(BuildingTypesEnum.VehicleManufacturing), SceneReferenceController.SR.menuController.menuControllerClickableObject.currentVehicleManufacturingBuilding);
+        Assert.Equal((3, 3), (units.controllableUnits.Count, units.CurrentMaxSubmarineAmount));
+        Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_SubCapacityMetAlertText"), Alerts());
 
-            Play(host, "press BuildingSelectionBehaviour[buildingType=Docks].SetSpawnBuilding", "mouse 1100 450", "key Mouse0", "key Mouse1");
-            BuildingModule docks = Placed(BuildingTypesEnum.Docks);
-            Assert.True(host.RunUntil(() => docks.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 9000), "the docks are built");
-            Assert.Equal(5, units.CurrentMaxSubmarineAmount);
-            ResourceController stock = SceneReferenceController.SR.resourceController;
-            float[] before = stock.allResources.ToArray();
-            Play(host, "press VehicleSelectionBehaviour[vehicleID=0].SetSpawnVehicle");
+        Lines("press BuildingSelectionBehaviour[buildingType=Docks].SetSpawnBuilding", "mouse 1100 450", "key Mouse0", "key Mouse1");
+        BuildingModule docks = Placed(BuildingTypesEnum.Docks);
+        Assert.True(host.RunUntil(() => docks.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 9000), "the docks are built");
+        Assert.Equal(5, units.CurrentMaxSubmarineAmount);
+        ResourceController stock = SceneReferenceController.SR.resourceController;
+        float[] before = stock.allResources.ToArray();
+        Lines("press VehicleSelectionBehaviour[vehicleID=0].SetSpawnVehicle");
 
-            // Below the cap now: the mining submarine's 5 copper and 20 steel are paid and the factory
-            // starts it (it builds while the factory works: powered and crewed).
-            Assert.Equal((before[(int)ResourceType.Copper] - 5, before[(int)ResourceType.Steel] - 20), (stock.allResources[(int)ResourceType.Copper], stock.allResources[(int)ResourceType.Steel]));
-            Assert.True(Placed(BuildingTypesEnum.VehicleManufacturing).vehicleManufacturingModule.isProducing);
-        }
-        finally
-        {
-            EngineHost.Reset();
-        }
+        // Below the cap now: the mining submarine's 5 copper and 20 steel are paid and the factory
+        // starts it (it builds while the factory works: powered and crewed).
+        Assert.Equal((before[(int)ResourceType.Copper] - 5, before[(int)ResourceType.Steel] - 20), (stock.allResources[(int)ResourceType.Copper], stock.allResources[(int)ResourceType.Steel]));
+        Assert.True(Placed(BuildingTypesEnum.VehicleManufacturing).vehicleManufacturingModule.isProducing);
     }
 
     [Fact]
     public void ABeaconAskedOfASonarTowerUnderConstructionIsRefused()
     {
-        try
-        {
-            Host host = NewGame();
-            Play(host, "key Space", "press BuildingSelectionBehaviour[buildingType=SonarTower].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1",
-                "mouse 960 420", "key Mouse0", "press MenuControllerClickableObject.OnClickLaunchSonarBeacon 0");
-            // The tower (selected, still waiting for its construction) launches nothing.
-            Assert.NotEqual(BuildingModule.BuildingConstructionStage.ConstructionComplete, Placed(BuildingTypesEnum.SonarTower).BuildingStage);
-            Assert.Null(Placed(BuildingTypesEnum.SonarBeacon));
-            Assert.Equal(ObjectToPlaceState.NoPlacement, SceneReferenceController.SR.objectPlacement.ObjectToPlaceState);
-            Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_AlertSonarTowerNotFullyFunctional"), Alerts());
-        }
-        finally
-        {
-            EngineHost.Reset();
-        }
+        NewGame();
+        Lines("press BuildingSelectionBehaviour[buildingType=SonarTower].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1",
+            "mouse 960 420", "key Mouse0", "press MenuControllerClickableObject.OnClickLaunchSonarBeacon 0");
+        // The tower (selected, still waiting for its construction) launches nothing.
+        Assert.NotEqual(BuildingModule.BuildingConstructionStage.ConstructionComplete, Placed(BuildingTypesEnum.SonarTower).BuildingStage);
+        Assert.Null(Placed(BuildingTypesEnum.SonarBeacon));
+        Assert.Equal(ObjectToPlaceState.NoPlacement, SceneReferenceController.SR.objectPlacement.ObjectToPlaceState);
+        Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_AlertSonarTowerNotFullyFunctional"), Alerts());
     }
 
     [Fact]
     public void TheHubsPanelPowerToggleTurnsItOffAndOn()
     {
-        try
-        {
-            Host host = NewGame();
-            BuildingModule hub = SceneReferenceController.SR.buildingManager.centralHubModule;
-            Play(host, "key Space", "mouse 1000 640", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false");
-            Assert.Same(hub, SceneReferenceController.SR.menuController.menuControllerClickableObject.currentBuildingModule);
-            Assert.True(hub.buildingManuallyPoweredDown);
-            Assert.False(hub.FullyFunctional);
+        NewGame();
+        BuildingModule hub = SceneReferenceController.SR.buildingManager.centralHubModule;
+        Lines("mouse 1000 640", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false");
+        Assert.Same(hub, SceneReferenceController.SR.menuController.menuControllerClickableObject.currentBuildingModule);
+        Assert.True(hub.buildingManuallyPoweredDown);
+        Assert.False(hub.FullyFunctional);
 
-            Play(host, "press MenuControllerClickableObject.OnClickPowerToggle true");
-            Assert.False(hub.buildingManuallyPoweredDown);
-            Assert.True(hub.FullyFunctional);
-        }
-        finally
-        {
-            EngineHost.Reset();
-        }
+        Lines("press MenuControllerClickableObject.OnClickPowerToggle true");
+        Assert.False(hub.buildingManuallyPoweredDown);
+        Assert.True(hub.FullyFunctional);
     }
 }
