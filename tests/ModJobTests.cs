@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using Example;
@@ -8,14 +7,15 @@ using Xunit;
 /// <summary>The mod job from the start: a mod made in the editor is listed in the main menu, applied to
 /// the building placed in a new game with its Lua hook running, and no longer once switched off.</summary>
 [Collection("Engine")]
-public class ModJobTests : IDisposable
+public class ModJobTests : StartTest
 {
-    readonly Host host = new Host(new HostOptions());
-    readonly string dataPath = Path.Combine(Path.GetTempPath(), "mod-job-test-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
+    // The modder's hook script waits in the mod's folder; without BuildingData.json it is no mod yet.
+    public ModJobTests() : base(dataPath =>
     {
-        EngineHost.Reset();
+        Directory.CreateDirectory(dataPath + "/mods/DeepMod/Scripts");
+        File.WriteAllText(dataPath + "/mods/DeepMod/Scripts/hooks.lua", "function PopulationConsumeFoodStart() print('DeepMod hook') end");
+    })
+    {
     }
 
     void Do(params string[] lines)
@@ -30,9 +30,8 @@ public class ModJobTests : IDisposable
 
     float PlaceLightAndReadItsPower()
     {
-        Do("click NewGame");
-        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
-        Do("key Space", "press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
+        NewGame();
+        Do("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
         host.RunUntil(() => false, 300);
         return SceneReferenceController.SR.buildingManager.buildingModules.Last(b => b.buildingType == BuildingTypesEnum.IncandescentLight).RequiredPower;
     }
@@ -40,17 +39,12 @@ public class ModJobTests : IDisposable
     [Fact]
     public void AModMadeInTheEditorIsAppliedWithItsHookUntilSwitchedOff()
     {
-        // The modder's hook script waits in the mod's folder; without BuildingData.json it is no mod yet.
-        Directory.CreateDirectory(dataPath + "/mods/DeepMod/Scripts");
-        File.WriteAllText(dataPath + "/mods/DeepMod/Scripts/hooks.lua", "function PopulationConsumeFoodStart() print('DeepMod hook') end");
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
-        host.Start();
         Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("ModEditor"), 300));
         Assert.Empty(UnityEngine.Object.FindObjectOfType<ModLoader>().mods);
 
         // The incandescent light (prefab 4) made to need 7 power, not its 1.
         Do("click ModEditor", "set buildingTypeDropdown 4", "set Value#6 7", "set modNameInputField DeepMod", "click SaveMod", "click BackToMenu");
-        Assert.True(File.Exists(dataPath + "/mods/DeepMod/BuildingData.json"));
+        Assert.True(File.Exists(Application.persistentDataPath + "/mods/DeepMod/BuildingData.json"));
         Assert.Equal(7f, PlaceLightAndReadItsPower());
         Assert.Equal("DeepMod hook", LuaController.lua.GetLastLogEntry());
 
