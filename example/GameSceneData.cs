@@ -1269,14 +1269,15 @@ namespace Example
             exploration.expeditionsMapIconInventory.inventoryBase.specificInventoryObject = root;
         }
 
-        /// <summary>The expedition set-up panel: one crew slot per crew member a biome asks for (three),
+        /// <summary>The expedition set-up panel: one crew slot per crew member a destination can ask for (five:
+        /// ExpeditionObject's difficulty, up to 5; with fewer, a far destination's panel throws on opening),
         /// its add and remove buttons named by slot, the crew list its add button opens (rows that assign
         /// to the submarine, their button named), and the start button (a Button and its
         /// SharedButtonBehaviour on one object, selected by the press).</summary>
         static void ExpeditionSetup()
         {
             MenuControllerExpeditionSetup setup = Object.FindObjectOfType<MenuControllerExpeditionSetup>();
-            CrewSlots(setup, "internalCrewSlots", 3);
+            CrewSlots(setup, "internalCrewSlots", 5);
             int slot = 0;
             foreach (InternalCrewAssignment crewSlot in (System.Collections.IEnumerable)GameAssets.GetField(setup, "internalCrewSlots"))
             {
