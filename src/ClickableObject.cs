@@ -68,8 +68,8 @@ public class ClickableObject : MonoBehaviour
         set
         {
             lit = value;
-            // An object once lit is known to the player: a placed building in light joins the
-            // power system (PowerPriorityManager) and sonar scans skip it.
+            // An object once lit is known to the player: sonar scans skip it. (A building the
+            // player places is known from its prefab, so one out in the dark gets power too.)
             if (value)
             {
                 isDiscovered = true;
