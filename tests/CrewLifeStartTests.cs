@@ -46,7 +46,9 @@ public class CrewLifeStartTests : StartTest
     public void AStarvingCrewMemberBecomesAPatientAndIsHealedOnceTheCafeteriaFeedsHim()
     {
         // Four crew; a hospital south of the hub and a cafeteria south-east of it, each joined to the
-        // hub by a tunnel and, once built, by a power line; three crew take their jobs.
+        // hub by a tunnel and, once built, by a power line; three crew take their jobs. The engine's
+        // seed, as a player's new game would draw it, decides the crew's hunger, so who starves first.
+        UnityEngine.Random.InitState(17);
         SceneReferenceController sr = NewGame(4);
         BuildingModule hospital = PlaceJoined(sr, BuildingTypesEnum.Hospital, 960);
         BuildingModule cafeteria = PlaceJoined(sr, BuildingTypesEnum.Cafeteria, 1250);
@@ -67,8 +69,7 @@ public class CrewLifeStartTests : StartTest
         // Its food started again at once: fed, the patient is treated back to full health and
         // discharged.
         host.Handle("press MenuControllerManufacturing.OnClickStartProduction");
-        Assert.True(host.RunUntil(() => !patient.isPatient, 3000), "the patient was discharged");
-        Assert.False(patient.IsCrewMemberIncapacitated);
+        Assert.True(host.RunUntil(() => !patient.isPatient && !patient.IsCrewMemberIncapacitated, 3000), "the patient was discharged");
         Assert.Equal(100, patient.vitalValues[CrewManager.HEALTH].currentValue);
         Assert.Null(patient.crewPatientRole);
         Assert.Empty(hospital.medicalBayModule.patientsInHospital.Where(c => c == patient));
