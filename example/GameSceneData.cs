@@ -207,6 +207,7 @@ namespace Example
             ExpeditionRows();
             ExpeditionSetup();
             Genomes();
+            OilChainAndResourceSink();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -1332,6 +1333,87 @@ namespace Example
             GameAssets.SetField(cloning.fishInventoryBase, "pooler", null);
             // The panel the full-screen menu opens is the lab panel it closes (and lists the genomes in).
             GameAssets.SetField(cloning, "cloningPanel", cloning.cloningLabPanel);
+        }
+
+        /// <summary>The oil chain and the resource sink: the oil drill's well slot and the well's refinery
+        /// slot (beside them, east), the well and the refinery snapped on (the well pumps without crew, the
+        /// refinery is an OilRefineryModule attachment), the oil field 190 to 199 units round its deposit;
+        /// the coal research module, a resource sink snapped onto a research lab's one slot (east), which
+        /// spends a coal every 5 s for 2 science.</summary>
+        static void OilChainAndResourceSink()
+        {
+            foreach (BuildingPrefab prefab in GameAssets.Prefabs.buildings)
+            {
+                BuildingModule building = prefab.buildingModule;
+                if (building.oilThumperModule != null)
+                {
+                    building.oilThumperModule.oilWellSnapGameObjects = new[] { Slot(building, "OilWellSlot") };
+                }
+                else if (building.oilWellModule != null)
+                {
+                    OilWellModule well = building.oilWellModule;
+                    well.oilRefinerySnapGameObjects = new[] { Slot(building, "OilRefinerySlot") };
+                    GameAssets.SetField(well, "highGatherRateKey", "_HighGatherRateText");
+                    GameAssets.SetField(well, "mediumGatherRateKey", "_MediumGatherRateText");
+                    GameAssets.SetField(well, "lowGatherRateKey", "_LowGatherRateText");
+                    GameAssets.SetField(well, "noGatherRateKey", "_NoGatherRateText");
+                    building.buildingRoles.Clear();
+                    Snapped(building, false, 1, 2);
+                }
+                else if (building.buildingType == BuildingTypesEnum.OilRefinery)
+                {
+                    Attachment(GameAssets.AddModule<OilRefineryModule>(building));
+                    Snapped(building, true, 1, 2);
+                }
+                else if (building.researchModule != null)
+                {
+                    building.researchModule.researchModuleSnapGameObjects = new List<GameObject> { Slot(building, "ResearchSlot") };
+                }
+            }
+            foreach (ResourcePrefab resource in GameAssets.Prefabs.resourcePrefabs)
+            {
+                if (resource.resourceScript.oilField != null)
+                {
+                    GameAssets.SetField(resource.resourceScript.oilField, "minRadius", 190);
+                    GameAssets.SetField(resource.resourceScript.oilField, "maxRadius", 200);
+                }
+            }
+
+            BuildingModule sinkBuilding = GameAssets.AddBuilding(GameAssets.Prefabs, BuildingTypesEnum.CoalResearchModule, BuildingCategoryEnum.Exploration);
+            ResourceSinkModule sink = GameAssets.AddModule<ResourceSinkModule>(sinkBuilding);
+            Attachment(sink);
+            sink.applicableBiomeTypes = new List<BiomeTypes> { BiomeTypes.KelpForest };
+            sink.inputResource = new List<ResourceCapacity> { new ResourceCapacity { resourceType = ResourceType.Coal, amount = 1 } };
+            sink.maxProgressTime = 5;
+            sink.flatRate = 2;
+            Snapped(sinkBuilding, false, 0, 0);
+            Object.FindObjectOfType<ObjectPlacement>().researchModuleTypes = new List<BuildingTypesEnum> { BuildingTypesEnum.CoalResearchModule };
+        }
+
+        /// <summary>The building's attachment: its own building, joined to another only when it is placed.</summary>
+        static void Attachment(AttachmentBase attachment)
+        {
+            BuildingModule building = attachment.GetComponent<BuildingModule>();
+            building.attachmentModuleBuilding = attachment;
+            attachment.attachmentBuildingModule = building;
+            attachment.connectedToBuildingModule = null;
+        }
+
+        /// <summary>A snap slot: a blank transform 24 units east of the building (beside it).</summary>
+        static GameObject Slot(BuildingModule building, string name)
+        {
+            GameObject slot = new GameObject(name);
+            slot.transform.SetParent(building.transform, false);
+            slot.transform.localPosition = new Vector3(24, 0, 0);
+            return slot;
+        }
+
+        /// <summary>A building placed only snapped onto another, with its crew, oxygen and power needs.</summary>
+        static void Snapped(BuildingModule building, bool crew, float oxygen, float power)
+        {
+            building.snapToBuilding = true;
+            building.mustBeSnappedToBuilding = true;
+            GameAssets.SetModdableValues(building, crew, oxygen > 0, oxygen, power > 0, power);
         }
     }
 }

@@ -257,6 +257,15 @@ namespace Example
                 details.useFixedRadius = true;
                 details.fixedRadius = 600;
                 details.fixedRadiusVariation = 100;
+                if (biome.biomeType == BiomeTypes.Volcanic)
+                {
+                    // The volcanic biome, with the oil, lies by the starter one: 200 units across, 290
+                    // from the hub, so its oil field comes within a light or two of the hub.
+                    details.overrideXDiameter = 200;
+                    details.overrideZDiameter = 200;
+                    details.fixedRadius = 290;
+                    details.fixedRadiusVariation = 0;
+                }
                 tier.biomeDetails.Add(details);
             }
             generator.tiers = new List<Tier> { tier };

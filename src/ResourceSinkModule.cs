@@ -39,6 +39,10 @@ public class ResourceSinkModule : ResearchAttachmentModule, ISaveable
     /// </summary>
     public override void AttachmentActivate()
     {
+        // only active if complete
+        if (attachmentBuildingModule.BuildingStage !=
+            BuildingModule.BuildingConstructionStage.ConstructionComplete) return;
+
         attachmentActive = true;
 
         //Attachment Module Logic
