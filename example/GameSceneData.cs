@@ -1339,7 +1339,7 @@ namespace Example
         /// slot (beside them, east), the well and the refinery snapped on (the well pumps without crew, the
         /// refinery is an OilRefineryModule attachment), the oil field 190 to 199 units round its deposit;
         /// the coal research module, a resource sink snapped onto a research lab's one slot (east), which
-        /// spends a coal every 5 s for 2 science.</summary>
+        /// spends a coal every 5 s for 2 science; the selected deposit's amount text.</summary>
         static void OilChainAndResourceSink()
         {
             foreach (BuildingPrefab prefab in GameAssets.Prefabs.buildings)
@@ -1388,6 +1388,11 @@ namespace Example
             sink.flatRate = 2;
             Snapped(sinkBuilding, false, 0, 0);
             Object.FindObjectOfType<ObjectPlacement>().researchModuleTypes = new List<BuildingTypesEnum> { BuildingTypesEnum.CoalResearchModule };
+
+            // The selected deposit's amount has a text of its own (filled by type, it was the building
+            // panel's construction progress, which a building under construction writes into).
+            SelectedObjectUI selected = Object.FindObjectOfType<SelectedObjectUI>();
+            selected.resourceAmount = (TMPro.TextMeshProUGUI)Wiring.Placeholder(typeof(TMPro.TextMeshProUGUI), selected.transform, "ResourceAmount");
         }
 
         /// <summary>The building's attachment: its own building, joined to another only when it is placed.</summary>

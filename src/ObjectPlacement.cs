@@ -3127,10 +3127,14 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
             sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.ConnectingTunnel),
             sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.PowerLine),
             sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.DrillExtractor),
-            // These stand only on a habitat or by a selected sonar tower; placed in a row they throw.
+            // These stand only on a habitat, by a selected sonar tower or snapped onto another
+            // building; placed in a row they throw.
             sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.GenomeHunter),
             sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.AdvancedFaunaTrap),
-            sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.SonarBeacon)
+            sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.SonarBeacon),
+            sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.OilWell),
+            sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.OilRefinery),
+            sceneReferenceController.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.CoalResearchModule)
         };
 
         Vector3 startPosition = new Vector3(2600, 88.46365f, 1500);
