@@ -26,11 +26,12 @@ public class SceneStartTests : StartTest
         NewGame();
         SceneReferenceController sr = SceneReferenceController.SR;
 
-        // The guaranteed coal: a large deposit at least 190 units out (the large-deposit rule), within
-        // the reach of one light (120) placed at the rim of the hub's (80).
-        Vector3 hub = sr.buildingManager.centralHubModule.transform.position;
+        // The guaranteed coal: a large deposit at least 190 units from the world's centre, where the
+        // large-deposit rule measures (the hub stands a few units off it), within the reach of one
+        // light (120) placed at the rim of the hub's (80).
+        Vector3 centre = SYLALIAUtilities.GetCenterOfWorld();
         float[] coal = Object.FindObjectsOfType<Resource>().Where(r => r.resourceType == ResourceType.Coal && r.isLargeResourceDeposit)
-            .Select(r => Vector3.Distance(new Vector3(r.transform.position.x, hub.y, r.transform.position.z), hub)).ToArray();
+            .Select(r => Vector3.Distance(new Vector3(r.transform.position.x, centre.y, r.transform.position.z), centre)).ToArray();
         Assert.True(coal.Any(d => d >= 190 && d < 80 + 120 + 120), "large coal at " + string.Join(", ", coal));
 
         // A day at the developer speed: the hub's air keeps the crew breathing.
