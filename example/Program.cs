@@ -14,7 +14,7 @@ namespace Example
     /// `press MenuControllerClickableObject.OnClickPowerToggle false`.
     /// Options: --frames N, --step SECONDS, --lines-every FRAMES, --no-dev (developer mode off), --realtime,
     /// --patch-server URL (the address the main menu's patch manager and audio modder fetch from;
-    /// nothing is fetched without it).
+    /// nothing is fetched without it), --seed N (the engine's random seed: the same world each new game).
     /// </summary>
     public static class Program
     {
@@ -46,6 +46,9 @@ namespace Example
                         break;
                     case "--patch-server":
                         PatchServer = args[++i];
+                        break;
+                    case "--seed":
+                        UnityEngine.Random.InitState(int.Parse(args[++i]));
                         break;
                     default:
                         Console.Error.WriteLine("unknown option " + args[i]);

@@ -269,9 +269,10 @@ namespace Example
                 generator.habitatRarityMeshes.Add(new Mesh());
             }
 
-            // The fauna the tier biomes' habitats hold: the scene's species.
+            // The fauna the starter and tier biomes' habitats hold: the scene's species (the starter
+            // biome's habitats lie just past the hub's light, within reach of one more light).
             WildlifeManager wildlife = Object.FindObjectOfType<WildlifeManager>();
-            foreach (Biome biome in GameAssets.Biomes)
+            foreach (Biome biome in new List<Biome>(GameAssets.Biomes) { GameAssets.Biome })
             {
                 biome.animalSpecies = new List<AnimalDefinition>(wildlife.wildlifeSCManager.animalDefinitions);
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Example;
@@ -19,12 +20,17 @@ public class WildlifeEventStartTests : StartTest
     public void ConsoleFishEntersWandersAndLeavesAndAnUnknownOneIsRefused()
     {
         WildlifeManager wildlife = SceneReferenceController.SR.wildlifeManager;
+        // The colony's biome fills with its own fish up to the manager's number; only the console
+        // spawns past it.
+        Assert.True(host.RunUntil(() => wildlife.allAnimals.Count == wildlife.maxNumberOfAnimals, 300), "the biome's fish came");
         Lines("key BackQuote");
         Lines("spawnspecificfish nemo");
-        Assert.Empty(wildlife.allAnimals);
+        Assert.True(wildlife.allAnimals.Count <= wildlife.maxNumberOfAnimals);
+        List<AnimalInstance> present = new List<AnimalInstance>(wildlife.allAnimals);
         Lines("spawnspecificfish anglerfish");
         Lines("key BackQuote");
-        AnimalInstance fish = Assert.Single(wildlife.allAnimals);
+        // The console's fish is the first spawned after the command.
+        AnimalInstance fish = wildlife.allAnimals.Except(present).OrderBy(a => a.animalInstanceID).First();
         Assert.Equal("Anglerfish", fish.animalDefinition.name);
 
         string states = string.Empty;
@@ -39,7 +45,7 @@ public class WildlifeEventStartTests : StartTest
         }, 9000);
         Assert.Equal("Enter Wander0 Wander3 Wander2 Wander1 Wander0 Leave Pooled ", states);
         // The pooled animal is dropped on the manager's next tick.
-        Assert.True(host.RunUntil(() => wildlife.allAnimals.Count == 0, 60));
+        Assert.True(host.RunUntil(() => !wildlife.allAnimals.Contains(fish), 60));
     }
 
     [Fact]
