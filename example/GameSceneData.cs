@@ -207,6 +207,7 @@ namespace Example
             ExpeditionRows();
             ExpeditionSetup();
             Genomes();
+            SelectedObjectPanelTexts();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -1332,6 +1333,14 @@ namespace Example
             GameAssets.SetField(cloning.fishInventoryBase, "pooler", null);
             // The panel the full-screen menu opens is the lab panel it closes (and lists the genomes in).
             GameAssets.SetField(cloning, "cloningPanel", cloning.cloningLabPanel);
+        }
+
+        /// <summary>The selection panel's deposit amount, a text of its own (the blank text it shared with
+        /// the other menus' texts was overwritten by them once fauna was about).</summary>
+        static void SelectedObjectPanelTexts()
+        {
+            SelectedObjectUI panel = Object.FindObjectOfType<SelectedObjectUI>();
+            panel.resourceAmount = (TMPro.TextMeshProUGUI)Wiring.Placeholder(typeof(TMPro.TextMeshProUGUI), panel.transform, "ResourceAmount");
         }
     }
 }
