@@ -20,22 +20,9 @@ public class OilStartTests : StartTest
     {
     }
 
-    BuildingModule[] Placed(BuildingTypesEnum type)
-    {
-        return sr.buildingManager.buildingModules.Where(b => b.buildingType == type).ToArray();
-    }
-
     bool Built(BuildingModule building)
     {
         return building.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete;
-    }
-
-    /// <summary>The pointer on that spot of the floor.</summary>
-    string At(Vector3 floor)
-    {
-        floor.y = sr.terrainUtilities.SampleTerrainHeight(floor);
-        Vector3 screen = sr.cameraController.GetComponent<Camera>().WorldToScreenPoint(floor);
-        return FormattableString.Invariant($"mouse {screen.x:0} {screen.y:0}");
     }
 
     static string Alerts()

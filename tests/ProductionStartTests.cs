@@ -23,11 +23,6 @@ public class ProductionStartTests : StartTest
         Lines("key 9+0");
     }
 
-    BuildingModule[] Placed(BuildingTypesEnum type)
-    {
-        return sr.buildingManager.buildingModules.Where(b => b.buildingType == type).ToArray();
-    }
-
     bool Built(BuildingModule building)
     {
         return building.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete;

@@ -48,6 +48,21 @@ public abstract class StartTest : IDisposable
         Lines("key Space");
     }
 
+    /// <summary>The pointer over that spot of the floor, where the camera shows it.</summary>
+    protected static string At(Vector3 floor)
+    {
+        SceneReferenceController sr = SceneReferenceController.SR;
+        floor.y = sr.terrainUtilities.SampleTerrainHeight(floor);
+        Vector3 screen = sr.cameraController.GetComponent<Camera>().WorldToScreenPoint(floor);
+        return FormattableString.Invariant($"mouse {screen.x:0} {screen.y:0}");
+    }
+
+    /// <summary>The buildings of that type the building manager lists.</summary>
+    protected static BuildingModule[] Placed(BuildingTypesEnum type)
+    {
+        return SceneReferenceController.SR.buildingManager.buildingModules.Where(b => b.buildingType == type).ToArray();
+    }
+
     /// <summary>Each line as the start takes it, 30 frames apart.</summary>
     protected void Lines(params string[] lines)
     {

@@ -29,14 +29,6 @@ public class WorldInputTests : StartTest
         return sr.resourceController.allResources[(int)type];
     }
 
-    /// <summary>The pointer over that spot of the floor, where the start's camera shows it.</summary>
-    string At(Vector3 floor)
-    {
-        floor.y = sr.terrainUtilities.SampleTerrainHeight(floor);
-        Vector3 screen = sr.cameraController.GetComponent<Camera>().WorldToScreenPoint(floor);
-        return FormattableString.Invariant($"mouse {screen.x:0} {screen.y:0}");
-    }
-
     BuildingModule[] Placed(BuildingTypesEnum type)
     {
         return UnityEngine.Object.FindObjectsOfType<BuildingModule>().Where(x => x.buildingType == type && x.gameObject != sr.objectPlacement.instantiatedObject).ToArray();
