@@ -196,11 +196,11 @@ namespace Example
             Tutorials();
             Threat();
             Events();
-            Issue19Data();
-            Issue18Data();
-            Issue17Data();
-            Issue20Data(scene);
-            Issue16Data();
+            TentaclesAndEventCooldowns();
+            CrewListsAndRelations();
+            ResearchStockpileAndFactoryValues();
+            SavedWorldCameraAndSpeeds(scene);
+            TunnelAndPowerLinePieces();
             ManufacturingPanel();
             ControllableUnitPrefabs();
             SonarBeaconPing();
@@ -889,10 +889,10 @@ namespace Example
             return parents;
         }
 
-        /// <summary>Issue 20: the deposits, points of interest, habitats and biome markers a game places
+        /// <summary>The deposits, points of interest, habitats and biome markers a game places
         /// are saved (their prefabs ready to save; the biome marker one prefab of the list, loaded with
         /// the resources after the terrain); the camera's orbit, pitch and zoom; the pause menu's speed buttons (pause, 1x, 2x, 3x).</summary>
-        static void Issue20Data(Transform scene)
+        static void SavedWorldCameraAndSpeeds(Transform scene)
         {
             // The habitat prefab is made when the world's data first names it.
             GameAssets.HabitatPrefab.GetComponent<SavableEntity>().isReadyToSave = true;
@@ -941,11 +941,11 @@ namespace Example
             }
         }
 
-        /// <summary>Issue 20, the save menu: the autosave every five minutes; SaveMenu also lists the saves (the save inventory, 0); the list
+        /// <summary>The save menu: the autosave every five minutes; SaveMenu also lists the saves (the save inventory, 0); the list
         /// (one content parent for the save and load inventories) of entries SavedGame (select it) and
         /// DeleteSave; NewSave, Overwrite (the selected save), LoadSave and DeleteAllSaves; the
         /// confirmation panel's buttons named Confirm and Cancel.</summary>
-        static void Issue20SaveMenu(GameObject root)
+        static void SaveMenuLists(GameObject root)
         {
             SaveGameController saves = root.GetComponentInChildren<SaveGameController>(true);
             // A game saves itself every five minutes of play.
@@ -994,10 +994,10 @@ namespace Example
             }
         }
 
-        /// <summary>Issue 20, the persistent controller: the key bindings tab's row for the pause action
+        /// <summary>The persistent controller: the key bindings tab's row for the pause action
         /// (RebindUIObject, rebound with its DoRebind, kept with the tab's confirm) and a language button
         /// for each language of the localization sheet (English), and the settings' Back button.</summary>
-        public static void Issue20Persistent(GameObject root)
+        public static void SettingsBindingsAndLanguages(GameObject root)
         {
             SettingsManager settings = root.GetComponentInChildren<SettingsManager>(true);
             RebindController rebindController = root.GetComponentInChildren<RebindController>(true);
@@ -1016,14 +1016,14 @@ namespace Example
             UnityEngine.UI.Button back = Scenes.Add<UnityEngine.UI.Button>("Back", settings.transform.parent);
             back.onClick.AddListener(() => Object.FindObjectOfType<MenuControllerGameStart>().CloseSecondaryMenus());
             Scenes.WiredButtons.Add(back.name);
-            Issue20SaveMenu(root);
+            SaveMenuLists(root);
         }
 
-        /// <summary>Issue 19: the threat's tentacles (small and large), each an Animator whose one
+        /// <summary>The threat's tentacles (small and large), each an Animator whose one
         /// clip, 3 s long, sends the hit event TentacleAnimationEventReceiver(1) at 1.5 s; the events
         /// the console's `event` command queues by name (the strand's objectives, the emergent event);
         /// the events' cooldowns. The tentacle's ThreatTentacle hands the hit on to the ThreatManager.</summary>
-        static void Issue19Data()
+        static void TentaclesAndEventCooldowns()
         {
             EventTriggerManager triggers = Object.FindObjectOfType<EventTriggerManager>();
             triggers.eventSCManager.allEvents = new List<EventBase>(triggers.narrativeObjectiveEvents);
@@ -1053,12 +1053,12 @@ namespace Example
             return tentacle;
         }
 
-        /// <summary>Crew life, relations and the crew list (issue 18): the external crew list's row, its
+        /// <summary>Crew life, relations and the crew list: the external crew list's row, its
         /// button named for the click that assigns its crew member, the building panel's slot buttons named;
         /// the emergent event's decision also
         /// costs 50 crew relations; the events the console's `event` command finds by name; the
         /// last-ditch event, its texts and one task per demand; crew relations at their base value.</summary>
-        static void Issue18Data()
+        static void CrewListsAndRelations()
         {
             InventoryItem crewRow = GameAssets.ViewPrefab<InventoryItem>("CrewListRow");
             Wiring.Sized(crewRow, "textItems", 3);
@@ -1124,11 +1124,11 @@ namespace Example
             relations.currentDisplayCrewRelationValue = relations.baseCrewRelationValue;
         }
 
-        /// <summary>Issue 17's values: the research lab's daily science (5), the stockpiles' limit
+        /// <summary>The research lab's daily science (5), the stockpiles' limit
         /// increase (50), the factory's submarines and the mining submarine's entry in its panel, the tech
         /// tree's description panel, and a tech-tree upgrade in the exploration tab that doubles the research lab's
         /// output (the lab upgrade's id, 42), costing 20 science points.</summary>
-        static void Issue17Data()
+        static void ResearchStockpileAndFactoryValues()
         {
             foreach (BuildingPrefab entry in GameAssets.Prefabs.buildings)
             {
@@ -1187,10 +1187,10 @@ namespace Example
             tier.slotPositions.Add(slot);
         }
 
-        /// <summary>Issue 16: a tunnel is drawn from a building, so its prefab snaps to buildings (the
+        /// <summary>A tunnel is drawn from a building, so its prefab snaps to buildings (the
         /// preview finds the building's connection points); a power line's piece has the two material
         /// slots the power line builder colours.</summary>
-        static void Issue16Data()
+        static void TunnelAndPowerLinePieces()
         {
             foreach (BuildingPrefab prefab in GameAssets.Prefabs.buildings)
             {

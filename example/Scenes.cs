@@ -249,7 +249,7 @@ namespace Example
             SetField(modLoader, "modListParent", topLevel.transform);
 
             Wiring.Wire(new List<GameObject> { root }, root.transform, null, Wiring.TypesNamedBy(typeof(PersistantController)), false);
-            GameSceneData.Issue20Persistent(root);
+            GameSceneData.SettingsBindingsAndLanguages(root);
             return root;
         }
 
