@@ -207,6 +207,7 @@ namespace Example
             ExpeditionRows();
             ExpeditionSetup();
             Genomes();
+            PointOfInterestEvents();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -1333,6 +1334,34 @@ namespace Example
             GameAssets.SetField(cloning.fishInventoryBase, "pooler", null);
             // The panel the full-screen menu opens is the lab panel it closes (and lists the genomes in).
             GameAssets.SetField(cloning, "cloningPanel", cloning.cloningLabPanel);
+        }
+
+        /// <summary>The points of interest's events, one per PointOfInterestTypes member in its order (the
+        /// list is indexed by the type): each with one decision that gives 10 coal; the events a save can
+        /// hold take them too.</summary>
+        static void PointOfInterestEvents()
+        {
+            EventTriggerManager triggers = Object.FindObjectOfType<EventTriggerManager>();
+            List<POIEvent> poiEvents = new List<POIEvent>();
+            foreach (PointOfInterestTypes type in Enum.GetValues(typeof(PointOfInterestTypes)))
+            {
+                POIEvent poiEvent = GameAssets.Create<POIEvent>(type + "PointOfInterestEvent");
+                poiEvent.eventID = 300 + (int)type;
+                poiEvent.eventBaseName = type + "PointOfInterestEvent";
+                poiEvent.eventActivateMessage = Message("PointOfInterestEvent");
+                poiEvent.eventActivateMessage.messageHasChoices = true;
+                poiEvent.eventActivateMessage.choiceTextList = new List<string> { "_PointOfInterestEventChoice" };
+                ResourceOutcome coal = GameAssets.Create<ResourceOutcome>(type + "PointOfInterestCoal");
+                coal.resourceType = ResourceType.Coal;
+                coal.outcomeAmount = 10;
+                coal.outcomeDescription = "_PointOfInterestEventOutcome";
+                Decision search = new Decision("_PointOfInterestEventChoice", 100, "_PointOfInterestEventSuccess", "_PointOfInterestEventFailure");
+                search.outcomes = new List<EventOutcome> { coal };
+                poiEvent.decisions = new List<Decision> { search };
+                poiEvents.Add(poiEvent);
+            }
+            GameAssets.SetField(triggers, "allPOIEvents", poiEvents);
+            triggers.eventSCManager.allEvents.AddRange(poiEvents);
         }
     }
 }
