@@ -208,6 +208,7 @@ namespace Example
             ExpeditionSetup();
             Genomes();
             PointOfInterestEvents();
+            DestroyedSubmarinePrefab();
             SavableManagers(scene);
             WorldSceneData.After(scene);
         }
@@ -1362,6 +1363,12 @@ namespace Example
             }
             GameAssets.SetField(triggers, "allPOIEvents", poiEvents);
             triggers.eventSCManager.allEvents.AddRange(poiEvents);
+        }
+
+        /// <summary>The wreck a lost submarine leaves: a DestroyedSubmarine (20 s, blank effect).</summary>
+        static void DestroyedSubmarinePrefab()
+        {
+            GameAssets.SetField(Object.FindObjectOfType<ControllableUnitManager>(), "destroyedSubPrefab", GameAssets.Prefab<DestroyedSubmarine>("DestroyedSubmarine").gameObject);
         }
     }
 }
