@@ -59,4 +59,21 @@ public class PoiExpeditionStartTests : StartTest
         Assert.True(Vector3.Distance(sr.buildingManager.centralHubModule.transform.position, sub.transform.position) < 50);
         Assert.Equal(string.Empty, exceptions);
     }
+
+    [Fact]
+    public void ASubSentShortCrewedToAFarTrenchIsLostOnTheWayAndLeavesAWreck()
+    {
+        SceneReferenceController sr = SceneReferenceController.SR;
+        ControllableUnit sub = Assert.Single(sr.explorationManager.explorationSubs);
+        // The trench asks for three crew; with one on board the sub is lost on the way.
+        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 2", "press MenuControllerExpeditionSetup.OpenPanel ExpeditionObject[pointOfInterestType=Trench]",
+            "click AddExpeditionCrew0", "click AssignExpeditionCrewRow", "click SharedButtonBehaviour[button=StartExpedition]", "press MenuControllerFullscreenMenus.CloseFullScreenPanels", "key 9+0");
+        Crew crew = sub.explorationSubmarineModule.submarineRoles[0].crewMemberInRole;
+        Assert.NotNull(crew);
+        Assert.True(host.RunUntil(() => sr.explorationManager.explorationSubs.Count == 0, 3000), "the sub was lost");
+        Assert.Single(sr.controllableUnitManager.destroyedSubs);
+        Assert.DoesNotContain(crew, sr.crewManager.allCrew);
+        Assert.Empty(sr.eventManager.currentPOIEvents);
+        Assert.Equal(string.Empty, exceptions);
+    }
 }
