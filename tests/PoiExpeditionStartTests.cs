@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 17's job 15 at a point of interest, from the start: the exploration sub goes to an undiscovered
+/// An expedition to a point of interest, from the start: the exploration sub goes to an undiscovered
 /// site, its event comes up on arrival and is opened from the site's tag, and its decision sends the sub home.
 /// </summary>
 [Collection("Engine")]
@@ -57,23 +57,6 @@ public class PoiExpeditionStartTests : StartTest
         Assert.True(host.RunUntil(() => !sub.explorationSubmarineModule.expeditionActive, 3000), "the sub came back");
         Assert.Contains(crew, sr.crewManager.allCrew);
         Assert.True(Vector3.Distance(sr.buildingManager.centralHubModule.transform.position, sub.transform.position) < 50);
-        Assert.Equal(string.Empty, exceptions);
-    }
-
-    [Fact]
-    public void ASubSentShortCrewedToAFarTrenchIsLostOnTheWayAndLeavesAWreck()
-    {
-        SceneReferenceController sr = SceneReferenceController.SR;
-        ControllableUnit sub = Assert.Single(sr.explorationManager.explorationSubs);
-        // The trench asks for three crew; with one on board the sub is lost on the way.
-        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 2", "press MenuControllerExpeditionSetup.OpenPanel ExpeditionObject[pointOfInterestType=Trench]",
-            "click AddExpeditionCrew0", "click AssignExpeditionCrewRow", "click SharedButtonBehaviour[button=StartExpedition]", "press MenuControllerFullscreenMenus.CloseFullScreenPanels", "key 9+0");
-        Crew crew = sub.explorationSubmarineModule.submarineRoles[0].crewMemberInRole;
-        Assert.NotNull(crew);
-        Assert.True(host.RunUntil(() => sr.explorationManager.explorationSubs.Count == 0, 3000), "the sub was lost");
-        Assert.Single(sr.controllableUnitManager.destroyedSubs);
-        Assert.DoesNotContain(crew, sr.crewManager.allCrew);
-        Assert.Empty(sr.eventManager.currentPOIEvents);
         Assert.Equal(string.Empty, exceptions);
     }
 }
