@@ -86,9 +86,13 @@ public class ExpeditionStartTests : StartTest
         Assert.Null(Placed(BuildingTypesEnum.SonarBeacon));
         Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_AlertInvalidPlacementLocationText"), Alerts());
 
-        // By the tower: placed and built, its pings tag the deposits in its reach; with nothing more
-        // to find it reports and goes.
-        Lines("mouse 1100 400", "key Mouse0", "key Mouse1");
+        // Halfway from the tower to the nearest fuel deposit in the tower's launch range: placed and
+        // built, its pings tag the deposits in its reach; with nothing more to find it reports and goes.
+        Resource deposit = Object.FindObjectsOfType<Resource>()
+            .Where(r => (r.resourceType == ResourceType.Coal || r.resourceType == ResourceType.Oil) && !r.IsTaggedBySonar && !r.Lit && !r.isDiscovered)
+            .OrderBy(r => Vector3.Distance(r.transform.position, tower.transform.position))
+            .First(r => Vector3.Distance(r.transform.position, tower.transform.position) < tower.sonarTowerModule.maxSonarBeaconLaunchRange);
+        Lines(At(Vector3.Lerp(tower.transform.position, deposit.transform.position, 0.5f)), "key Mouse0", "key Mouse1");
         BuildingModule beacon = Placed(BuildingTypesEnum.SonarBeacon);
         Assert.NotNull(beacon);
         Assert.True(host.RunUntil(() => beacon == null, 6000), "the beacon scanned and went");
