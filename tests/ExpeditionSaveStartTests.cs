@@ -62,15 +62,33 @@ public class ExpeditionSaveStartTests : StartTest
     [Fact]
     public void AFarDestinationsSetUpPanelOpensWithASlotForEachCrewMemberItAsksFor()
     {
-        // A far destination (difficulty 4: four crew), as its row of the expedition screen opens it once the
-        // sonar or a charted biome has tagged it.
-        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 2", "press MenuControllerExpeditionSetup.OpenPanel ExpeditionObject[ExpeditionDifficulty=4]");
+        // A far destination (difficulty 4 or 5: four or five crew), as its row of the expedition screen opens
+        // it once the sonar or a charted biome has tagged it. Few worlds hold one (the far biomes lie 500-700
+        // from the centre, 400 across), so while this world has none a new game is begun with a next seed
+        // (17's has none; of those after it, 24's is the first to hold one, a deposit 884 out).
+        int difficulty = FarthestDifficulty();
+        for (int seed = 24; difficulty < 4 && seed < 60; seed++)
+        {
+            Lines("key Escape", "click ExitToMenu");
+            Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up again");
+            UnityEngine.Random.InitState(seed);
+            NewGame();
+            difficulty = FarthestDifficulty();
+        }
+        Assert.True(difficulty >= 4, "a world holds a destination asking for more than three crew");
+        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 2", "press MenuControllerExpeditionSetup.OpenPanel ExpeditionObject[ExpeditionDifficulty=" + difficulty + "]");
         MenuControllerExpeditionSetup setup = SceneReferenceController.SR.menuController.menuControllerExploration.expeditionSetup;
         Assert.Equal(string.Empty, exceptions);
-        Assert.Equal(4, setup.selectedSubmarine.explorationSubmarineModule.submarineRoles.Count);
+        Assert.Equal(difficulty, setup.selectedSubmarine.explorationSubmarineModule.submarineRoles.Count);
 
         // Its slots take crew: the first, the crew member.
         Lines("click AddExpeditionCrew0", "click AssignExpeditionCrewRow");
         Assert.Equal(SceneReferenceController.SR.crewManager.allCrew.Single(), setup.selectedSubmarine.explorationSubmarineModule.submarineRoles[0].crewMemberInRole);
+    }
+
+    /// <summary>The highest difficulty among the world's active destinations.</summary>
+    static int FarthestDifficulty()
+    {
+        return Object.FindObjectsOfType<ExpeditionObject>().Where(e => e.gameObject.activeInHierarchy).Max(e => e.ExpeditionDifficulty);
     }
 }
