@@ -46,16 +46,17 @@ public class FaunaStartTests : StartTest
         int genomes = sr.cloningManager.capturedAnimalList.Count;
 
         // A trap on the bare floor in the hub's light is refused: it stands only on a habitat.
-        Lines("press BuildingSelectionBehaviour[buildingType=AdvancedFaunaTrap].SetSpawnBuilding", "mouse 1100 400", "key Mouse0");
+        Lines("press BuildingSelectionBehaviour[buildingType=AdvancedFaunaTrap].SetSpawnBuilding", At(hub + new Vector3(0, 0, -40)), "key Mouse0");
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<InventoryItem>(), x => x.gameObject.activeInHierarchy && x.textItemsTMP.Any(t => t != null && t.text == "Invalid placement location"));
         Lines("key Mouse1");
         Assert.Null(Placed(BuildingTypesEnum.AdvancedFaunaTrap));
 
-        // A light in the hub's light, towards the habitat, powered by a line from the hub, lights it.
-        Vector3 lightSpot = hub + (habitat.transform.position - hub) * 0.45f + new Vector3(-50, 0, 0);
+        // A light in the hub's light, towards the habitat, powered by a line from the hub, lights it;
+        // the habitat lies within the light's placeable range (120), so a trap can stand on it.
+        Vector3 lightSpot = habitat.transform.position + (hub - habitat.transform.position).normalized * 100;
         lightSpot.y = sr.terrainUtilities.SampleTerrainHeight(lightSpot);
         Lines("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", Mouse(lightSpot), "key Mouse0", "key Mouse1",
-            "key P", "mouse 1000 640", "key Mouse0", Mouse(lightSpot), "key Mouse0", "key Mouse1", "key Mouse1", "key 9+0");
+            "key P", At(hub + new Vector3(8, 0, 16)), "key Mouse0", Mouse(lightSpot), "key Mouse0", "key Mouse1", "key Mouse1", "key 9+0");
         BuildingModule light = Placed(BuildingTypesEnum.IncandescentLight);
         Assert.True(host.RunUntil(() => habitat.Lit, 6000), "the light lit the habitat");
 
@@ -75,7 +76,8 @@ public class FaunaStartTests : StartTest
         stabiliserSpot.y = sr.terrainUtilities.SampleTerrainHeight(stabiliserSpot);
         Lines("press BuildingSelectionBehaviour[buildingType=MarineStabiliser].SetSpawnBuilding", Mouse(stabiliserSpot), "key Mouse0", "key Mouse1");
         StabiliserModule stabiliser = Placed(BuildingTypesEnum.MarineStabiliser).stabiliserModule;
-        Assert.Equal(new[] { habitat }, stabiliser.aoeHabitats);
+        // Its 60-unit area takes in the habitat (and the starter biome's habitats next to it).
+        Assert.Contains(habitat, stabiliser.aoeHabitats);
         Assert.True(host.RunUntil(() => anglerfish.Population == population, 9000), "the stabiliser refilled the habitat");
         Assert.Equal(genomes + population, sr.cloningManager.capturedAnimalList.Count);
         Assert.Equal(string.Empty, exceptions);
