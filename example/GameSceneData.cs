@@ -751,16 +751,23 @@ namespace Example
             }
         }
 
-        /// <summary>The inventory lists' row prefab: an InventoryItem with the texts, images, buttons and
-        /// objects the lists fill in by index.</summary>
-        static void InventoryRows(Transform scene)
+        /// <summary>A list row prefab: an InventoryItem with the texts, images, buttons and objects the
+        /// lists fill in by index.</summary>
+        static InventoryItem InventoryRow(string name)
         {
-            InventoryItem row = GameAssets.ViewPrefab<InventoryItem>("InventoryRow");
+            InventoryItem row = GameAssets.ViewPrefab<InventoryItem>(name);
             Wiring.Sized(row, "textItemsTMP", 8);
             Wiring.Sized(row, "textItems", 5);
             Wiring.Sized(row, "imagesItems", 13);
             Wiring.Sized(row, "buttons", 2);
             Wiring.Sized(row, "gameObjects", 4);
+            return row;
+        }
+
+        /// <summary>The inventory lists' row prefab (InventoryRow), its grouped images.</summary>
+        static void InventoryRows(Transform scene)
+        {
+            InventoryItem row = InventoryRow("InventoryRow");
             GroupedImages(row, 3);
             foreach (GameObject go in Wiring.Hierarchy(new[] { scene.gameObject }))
             {
@@ -1318,12 +1325,7 @@ namespace Example
             fishes[1].genomeData.genomePotency = 100;
             fishes[1].genomeData.mutation = 25;
             fishes[2].genomeData.genomePotency = 100;
-            InventoryItem row = GameAssets.ViewPrefab<InventoryItem>("GenomeRow");
-            Wiring.Sized(row, "textItemsTMP", 8);
-            Wiring.Sized(row, "textItems", 5);
-            Wiring.Sized(row, "imagesItems", 13);
-            Wiring.Sized(row, "buttons", 2);
-            Wiring.Sized(row, "gameObjects", 4);
+            InventoryItem row = InventoryRow("GenomeRow");
             GameAssets.SetField(row.gameObject.AddComponent<GenomeHoverInfo>(), "inventoryItem", row);
             MenuControllerCloning cloning = Object.FindObjectOfType<MenuControllerCloning>();
             cloning.fishInventoryBase.specificInventoryObject = row.gameObject;

@@ -126,18 +126,4 @@ public class CrewLifeStartTests : StartTest
         Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_AlertCannotRemoveText", resident.crewFirstName, resident.crewLastName), Alerts());
         Assert.Equal(string.Empty, exceptions);
     }
-
-    /// <summary>The texts of the alerts shown.</summary>
-    static string Alerts()
-    {
-        string alerts = string.Empty;
-        foreach (NotificationUIItem alert in SceneReferenceController.SR.menuController.menuControllerAlerts.notificationContentParent.GetComponentsInChildren<NotificationUIItem>())
-        {
-            foreach (InventoryItem panel in (InventoryItem[])GameAssets.GetField(alert, "outcomePanelInventories"))
-            {
-                alerts += panel.textItemsTMP[1].text + "\n";
-            }
-        }
-        return alerts;
-    }
 }

@@ -20,20 +20,6 @@ public class EconomyStartTests : StartTest
         Assert.True(menus.gameObject.activeSelf);
     }
 
-    /// <summary>The texts of the alerts shown.</summary>
-    static string Alerts()
-    {
-        string alerts = string.Empty;
-        foreach (NotificationUIItem alert in SceneReferenceController.SR.menuController.menuControllerAlerts.notificationContentParent.GetComponentsInChildren<NotificationUIItem>())
-        {
-            foreach (InventoryItem panel in (InventoryItem[])Example.GameAssets.GetField(alert, "outcomePanelInventories"))
-            {
-                alerts += panel.textItemsTMP[1].text + "\n";
-            }
-        }
-        return alerts;
-    }
-
     static BuildingModule Placed(BuildingTypesEnum type)
     {
         return SceneReferenceController.SR.buildingManager.buildingModules.FirstOrDefault(b => b.buildingType == type);

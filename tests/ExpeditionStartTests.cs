@@ -20,20 +20,6 @@ public class ExpeditionStartTests : StartTest
         sr = SceneReferenceController.SR;
     }
 
-    /// <summary>The texts of the alerts shown.</summary>
-    static string Alerts()
-    {
-        string alerts = string.Empty;
-        foreach (NotificationUIItem alert in SceneReferenceController.SR.menuController.menuControllerAlerts.notificationContentParent.GetComponentsInChildren<NotificationUIItem>())
-        {
-            foreach (InventoryItem panel in (InventoryItem[])GameAssets.GetField(alert, "outcomePanelInventories"))
-            {
-                alerts += panel.textItemsTMP[1].text + "\n";
-            }
-        }
-        return alerts;
-    }
-
     BuildingModule Placed(BuildingTypesEnum type)
     {
         return sr.buildingManager.buildingModules.FirstOrDefault(b => b.buildingType == type);

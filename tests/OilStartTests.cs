@@ -25,19 +25,6 @@ public class OilStartTests : StartTest
         return building.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete;
     }
 
-    static string Alerts()
-    {
-        string alerts = string.Empty;
-        foreach (NotificationUIItem alert in SceneReferenceController.SR.menuController.menuControllerAlerts.notificationContentParent.GetComponentsInChildren<NotificationUIItem>())
-        {
-            foreach (InventoryItem panel in (InventoryItem[])GameAssets.GetField(alert, "outcomePanelInventories"))
-            {
-                alerts += panel.textItemsTMP[1].text + "\n";
-            }
-        }
-        return alerts;
-    }
-
     [Fact]
     public void ADrillOnTheOilFieldItsWellAndARefineryOnTheWellBringInOilARefineryOnTheDrillIsRefused()
     {

@@ -63,6 +63,20 @@ public abstract class StartTest : IDisposable
         return SceneReferenceController.SR.buildingManager.buildingModules.Where(b => b.buildingType == type).ToArray();
     }
 
+    /// <summary>The texts of the alerts shown.</summary>
+    protected static string Alerts()
+    {
+        string alerts = string.Empty;
+        foreach (NotificationUIItem alert in SceneReferenceController.SR.menuController.menuControllerAlerts.notificationContentParent.GetComponentsInChildren<NotificationUIItem>())
+        {
+            foreach (InventoryItem panel in (InventoryItem[])GameAssets.GetField(alert, "outcomePanelInventories"))
+            {
+                alerts += panel.textItemsTMP[1].text + "\n";
+            }
+        }
+        return alerts;
+    }
+
     /// <summary>Each line as the start takes it, 30 frames apart.</summary>
     protected void Lines(params string[] lines)
     {
