@@ -2420,7 +2420,10 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
 
     void MoveBuildingNewPosition(BuildingModule buildingModule)
     {
-        // A moved building re-links to nearby power lines and grids at its new position.
+        // The old cells are freed and the building takes the preview's position before it is
+        // marked; it then re-links to nearby power lines and grids at its new position.
+        terrainGridHandler.SetTerrainGridSquares(buildingModule.buildingAssets, buildingModule.buildingFootprintCollider.bounds, terrainGridHandler.validMainGridColour, SeekerTag.Default, false, 0, null, buildingModule.footprint);
+        buildingModule.transform.position = instantiatedObject.transform.position;
         BuildingPlacementOverlapBox(buildingModule);
 
         tutorialPromptEvent?.Invoke(this, buildingModule.tutorialId);

@@ -98,6 +98,12 @@ public class WorldInputTests : StartTest
         Assert.Equal(new Vector3(hub.x, hub.y, hub.z - 48), relay.transform.position);
         Assert.Equal(ObjectToPlaceState.NoPlacement, sr.objectPlacement.ObjectToPlaceState);
         Assert.Same(relay, Assert.Single(Placed(BuildingTypesEnum.MiningRelay)));
+
+        // Its new cells refuse an oxygen generator; its old ones take it.
+        Lines("press BuildingSelectionBehaviour[buildingType=OxygenGenerator].SetSpawnBuilding", "mouse 960 400", "key Mouse0");
+        Assert.Empty(Placed(BuildingTypesEnum.OxygenGenerator));
+        Lines("mouse 1100 400", "key Mouse0", "key Mouse1");
+        Assert.Equal(new Vector3(hub.x + 24, hub.y, hub.z - 48), Assert.Single(Placed(BuildingTypesEnum.OxygenGenerator)).transform.position);
     }
 
     [Fact]
