@@ -150,10 +150,8 @@ public class GlobalConfirmationPanel : MonoBehaviour
                 mainText.text = LocalizationManager.Localize("_SLConfirmOverrideSaveFileText", fileInfo.Name);
 
                 primaryInputField.gameObject.SetActive(true);
-                // Sets the displayed text component and placeholder rather than the field's own
-                // text, so primaryInputField.text still holds the value ResetButtons gave it
-                // unless the player types.
-                primaryInputField.textComponent.text = fileInfo.Name;
+                // The field holds the save's own name, so Overwrite without typing keeps it.
+                primaryInputField.text = fileInfo.Name;
                 primaryInputField.placeholder.GetComponent<Text>().text = fileInfo.Name;
 
                 primaryConfirmationButton.gameObject.SetActive(true);

@@ -141,13 +141,13 @@ public class FlowTests
         }
         Assert.Equal(new[] { "Colony", "Second" }, Array.ConvertAll(Directory.GetFiles(folder), Path.GetFileName).OrderBy(name => name));
 
-        // The newest save is the list's first: overwritten under its own name it stays, then it is deleted.
-        foreach (string line in new[] { "click SavedGame", "click Overwrite", "set SaveName Second", "click Confirm" })
+        // The newest save is the list's first: overwritten without typing, it keeps its name, then it is deleted.
+        foreach (string line in new[] { "click SavedGame", "click Overwrite", "click Confirm" })
         {
             host.Handle(line);
             host.RunUntil(() => !host.Busy, 60);
         }
-        Assert.True(File.Exists(folder + "/Second"), "the overwritten save is still there");
+        Assert.Equal(new[] { "Colony", "Second" }, Array.ConvertAll(Directory.GetFiles(folder), Path.GetFileName).OrderBy(name => name));
         foreach (string line in new[] { "click SavedGame", "click DeleteSave", "click Confirm" })
         {
             host.Handle(line);
