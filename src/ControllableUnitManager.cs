@@ -576,14 +576,18 @@ public class ControllableUnitManager : MonoBehaviour, ISaveable, IInitialise
 
     /// <summary>
     /// Prefers the nearest fully functional dock that has a free docking point. If none has one, it
-    /// falls back to the nearest functional dock overall. At least one fully functional dock must
-    /// exist, or indexing docks[0] throws.
+    /// falls back to the nearest functional dock overall. With no fully functional dock, the unit
+    /// keeps the home it has.
     /// </summary>
     private void RecalculateHomeBuilding(ControllableUnit controllableUnit)
     {
         List<BuildingModule> docks = SceneReferenceController.SR.buildingManager.buildingModules.Where(x => x.dockModule &&
                 x.FullyFunctional
         ).ToList();
+        if (docks.Count == 0)
+        {
+            return;
+        }
 
         // After this sort docks[0] is already the nearest dock, and the loop's nearest check only
         // confirms it.

@@ -112,10 +112,21 @@ public class EconomyStartTests : StartTest
     {
         NewGame();
         BuildingModule hub = SceneReferenceController.SR.buildingManager.centralHubModule;
+        // A light for the drone to build, at the developer speed.
+        Lines("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "key 9+0");
+        string errors = string.Empty;
+        Application.LogCallback onError = (message, stack, type) => errors += type == LogType.Error ? message : string.Empty;
+        Application.logMessageReceived += onError;
         Lines("mouse 1000 640", "key Mouse0", "press MenuControllerClickableObject.OnClickPowerToggle false");
         Assert.Same(hub, SceneReferenceController.SR.menuController.menuControllerClickableObject.currentBuildingModule);
         Assert.True(hub.buildingManuallyPoweredDown);
         Assert.False(hub.FullyFunctional);
+
+        // With the only dock off, the drone builds the light and docks at the hub it has, with no error.
+        ControllableUnit drone = SceneReferenceController.SR.controllableUnitManager.controllableUnits.First(u => u.submarineType == SubmarineType.ConstructionDrone);
+        Assert.True(host.RunUntil(() => Placed(BuildingTypesEnum.IncandescentLight).BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete && drone.isDocked, 3000), "the light is built and the drone docked");
+        Application.logMessageReceived -= onError;
+        Assert.Equal(string.Empty, errors);
 
         Lines("press MenuControllerClickableObject.OnClickPowerToggle true");
         Assert.False(hub.buildingManuallyPoweredDown);
