@@ -305,7 +305,7 @@ public class BuildingManager : MonoBehaviour, IInitialise
 
         if (SceneReferenceController.SR.threatManager.buildingsToReceiveDOT.Contains(buildingToDestroy))
         {
-            SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_CannotDestroyBuildingBeingAttacked", OutcomePanels.Invalid);
+            SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(Assets.SimpleLocalization.LocalizationManager.Localize("_CannotDestroyBuildingBeingAttacked"), OutcomePanels.Invalid);
             return false;
         }
 

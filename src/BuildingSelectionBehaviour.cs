@@ -69,7 +69,7 @@ public class BuildingSelectionBehaviour : MonoBehaviour, IPointerEnterHandler, I
             }
             else
             {
-                SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_LockedItemText", OutcomePanels.Invalid);
+                SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(LocalizationManager.Localize("_LockedItemText"), OutcomePanels.Invalid);
             }
         }
         else
@@ -97,7 +97,7 @@ public class BuildingSelectionBehaviour : MonoBehaviour, IPointerEnterHandler, I
             }
             else
             {
-                SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_LockedItemText", OutcomePanels.Invalid);
+                SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(LocalizationManager.Localize("_LockedItemText"), OutcomePanels.Invalid);
             }
         }
     }

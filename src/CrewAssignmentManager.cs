@@ -404,7 +404,7 @@ public class CrewAssignmentManager : MonoBehaviour
         if (manualAssignment)
         {
             Debug.LogError($"CrewAssignmentManager.AssignCrewToBuilding: Crew can't be assigned to building");
-            SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_AlertCrewRequiresConnectionTunnelText", OutcomePanels.Negative);
+            SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(Assets.SimpleLocalization.LocalizationManager.Localize("_AlertCrewRequiresConnectionTunnelText"), OutcomePanels.Negative);
 
             SceneReferenceController.SR.menuController.menuControllerClickableObject.ToggleCrewHoverPanel(false);
 
@@ -720,7 +720,7 @@ public class CrewAssignmentManager : MonoBehaviour
     {
         if (currentCrew.IsCrewMemberIncapacitated)
         {
-            SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_CannotAssignInjuredCrew", OutcomePanels.Negative); ;
+            SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(Assets.SimpleLocalization.LocalizationManager.Localize("_CannotAssignInjuredCrew"), OutcomePanels.Negative); ;
         }
     }
 }

@@ -214,7 +214,7 @@ public class ExplorationManager : MonoBehaviour, ISaveable, IInitialise
     //Triggered when sub returns home
     public void SubReturnedToBase(ControllableUnit submarine)
     {
-        SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_ExplorationSubmarineReturnedText", OutcomePanels.Positive);
+        SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(Assets.SimpleLocalization.LocalizationManager.Localize("_ExplorationSubmarineReturnedText"), OutcomePanels.Positive);
 
         //unsuspend crew
         for (int i = 0;i < submarine.explorationSubmarineModule.submarineRoles.Count; i++)

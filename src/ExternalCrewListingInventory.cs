@@ -86,7 +86,7 @@ public class ExternalCrewListingInventory : MonoBehaviour, IInventorySharedFunct
             inventoryItem.buttons[0].onClick.AddListener(delegate { SceneReferenceController.SR.crewManager.crewAssignmentManager.CannotAssignInjuredCrew(currentCrew); });
             inventoryItem.textItems[1].text = Assets.SimpleLocalization.LocalizationManager.Localize("_InjuredCrew");
         } else if (currentCrew.crewSubmarineRole != null) {
-            inventoryItem.buttons[0].onClick.AddListener(delegate { SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_CantAssignSubCrew", OutcomePanels.Negative); });
+            inventoryItem.buttons[0].onClick.AddListener(delegate { SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(Assets.SimpleLocalization.LocalizationManager.Localize("_CantAssignSubCrew"), OutcomePanels.Negative); });
             inventoryItem.textItems[1].text = Assets.SimpleLocalization.LocalizationManager.Localize("_ExplorationSubmarines");
             inventoryItem.imagesItems[4].sprite = UIStyle.Instance.GetSprite(UISprites.SubPropeller);
             inventoryItem.imagesItems[4].color = UIStyle.Instance.GetColour(UIColours.Black);

@@ -2006,7 +2006,7 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
             }
             else
             {
-                menuController.menuControllerAlerts.AlertPanel("_NoAvailableCrew", OutcomePanels.Invalid);
+                menuController.menuControllerAlerts.AlertPanel(LocalizationManager.Localize("_NoAvailableCrew"),OutcomePanels.Invalid);
             }
         }
         else
@@ -2213,7 +2213,7 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
         }
         else
         {
-            menuController.menuControllerAlerts.AlertPanel("_CannotManuallyAssignCrewToLivingQuarters", OutcomePanels.Invalid);
+            menuController.menuControllerAlerts.AlertPanel(LocalizationManager.Localize("_CannotManuallyAssignCrewToLivingQuarters"), OutcomePanels.Invalid);
         }
     }
     
@@ -2541,7 +2541,7 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
         }
         else
         {
-            SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_AlertBuildingDamagedText", OutcomePanels.Invalid);
+            SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(LocalizationManager.Localize("_AlertBuildingDamagedText"),OutcomePanels.Invalid);
         }
     }
 

@@ -331,7 +331,7 @@ using TMPro;
                 // panel state stays in step with the refusal.
                 if (cloningManager.selectedAnimalList.Count >= cloningManager.CurrentUnlockedSlots)
                 {
-                    SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_GenomesExceedLimit", OutcomePanels.Invalid);
+                    SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(LocalizationManager.Localize("_GenomesExceedLimit"), OutcomePanels.Invalid);
                     EvaluateCloningPanelState();
                     return;
                 }

@@ -413,7 +413,7 @@ public class OxygenManager : MonoBehaviour, IInitialise
 
     IEnumerator OxygenCheck(int t) 
     {
-        SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_LowOxygenMessageHeaderText", OutcomePanels.Negative);
+        SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(Assets.SimpleLocalization.LocalizationManager.Localize("_LowOxygenMessageHeaderText"), OutcomePanels.Negative);
         oxygenAlertTriggered = true;
         // Scaled-time wait of t seconds; with 1000 the warning cannot repeat for about 1000 game
         // seconds.

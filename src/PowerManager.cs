@@ -477,7 +477,7 @@ public class PowerManager : MonoBehaviour
     private IEnumerator PowerCheck(int t)
     {
         // The alert is shown at once, and then the flag holds further alerts back for t seconds.
-        SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_LowPowerMessageHeaderText", OutcomePanels.Negative);
+        SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(Assets.SimpleLocalization.LocalizationManager.Localize("_LowPowerMessageHeaderText"), OutcomePanels.Negative);
         powerAlertTriggered = true;
         // WaitForSeconds follows scaled time, so pausing the game stretches this cooldown.
         yield return new WaitForSeconds(t);

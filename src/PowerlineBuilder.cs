@@ -88,14 +88,14 @@ public class PowerlineBuilder : MonoBehaviour, IPathBuilder
 
         if (!pathController.objectPlacement.IsPlaceableObjectInRangeOfOthers(NodePositions.Last(), darknessBuildRange, lightPositions, lightRanges))
         {
-            SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_PowerLineTooFarFromLight", OutcomePanels.Invalid);
+            SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(LocalizationManager.Localize("_PowerLineTooFarFromLight"), OutcomePanels.Invalid);
             return;
         }
         // Passing true deducts the steel, so this call both checks and charges; everything after
         // it assumes the cost has been paid.
         if(!pathController.objectPlacement.DeductPlayerResourcesForBuilding((int)BuildingTypesEnum.PowerLine, true, Mathf.Max(1, (NodePositions.Length + 2) / divideNodeLengthForResourceCost)))
         {
-            SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_NotEnoughSteelForPowerLineAlert", OutcomePanels.Negative);
+            SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(LocalizationManager.Localize("_NotEnoughSteelForPowerLineAlert"), OutcomePanels.Negative);
             return;
         }
 
@@ -481,7 +481,7 @@ public class PowerlineBuilder : MonoBehaviour, IPathBuilder
             }
             else
             {
-                SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(error, OutcomePanels.Invalid);
+                SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(LocalizationManager.Localize(error), OutcomePanels.Invalid);
             }
         }
 

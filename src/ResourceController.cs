@@ -522,7 +522,7 @@ public class ResourceController : MonoBehaviour, IInitialise, ISaveable
 
     IEnumerator CoalCheck(int t)
     {
-        SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_CoalReservesEmptyText", OutcomePanels.Negative);
+        SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(Assets.SimpleLocalization.LocalizationManager.Localize("_CoalReservesEmptyText"), OutcomePanels.Negative);
         coalAlertTriggered = true;
         yield return new WaitForSeconds(t);
         coalAlertTriggered = false;

@@ -684,7 +684,7 @@ public class TechTreeController : MonoBehaviour, ISaveable, IInitialise
         {
             if (DeveloperMode.DM.godMode == false)
             {
-                SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel("_NotEnoughSciencePointsText", OutcomePanels.Negative);
+                SceneReferenceController.SR.menuController.menuControllerAlerts.AlertPanel(Assets.SimpleLocalization.LocalizationManager.Localize("_NotEnoughSciencePointsText"), OutcomePanels.Negative);
                 return;
             }
         }

@@ -41,7 +41,7 @@ public class VehicleSelectionBehaviour : MonoBehaviour
         else
         {
             SceneReferenceController.SR.menuController.menuControllerAlerts.
-                AlertPanel("_LockedItemText", OutcomePanels.Invalid);
+                AlertPanel(Assets.SimpleLocalization.LocalizationManager.Localize("_LockedItemText"), OutcomePanels.Invalid);
         }
     }
 
