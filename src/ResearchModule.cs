@@ -12,23 +12,9 @@ public class ResearchModule : MonoBehaviour, ISaveable, IBuildingFunctions
 
     /// <summary>
     /// Recomputed from the multipliers on every output read, so a loaded value holds only until the
-    /// next calculation. An upgrade multiplies it (UpgradeController, ObjectPlacement); the setter
-    /// keeps that factor in upgradeMultiplier, so the recalculation holds the upgrade.
+    /// next calculation.
     /// </summary>
-    public float maxSciencePerDay
-    {
-        get => maxScience;
-        set
-        {
-            if (maxScience > 0)
-            {
-                upgradeMultiplier *= value / maxScience;
-            }
-            maxScience = value;
-        }
-    }
-    [HideInInspector] [SerializeField] private float maxScience = 1;
-    [HideInInspector] [SerializeField] private float upgradeMultiplier = 1;
+    [HideInInspector] public float maxSciencePerDay = 1;
     [Header("Basic Variables")]
     [SerializeField] private float baseSciencePerDay;
     /// <summary>
@@ -99,9 +85,8 @@ public class ResearchModule : MonoBehaviour, ISaveable, IBuildingFunctions
         CalculateMaxSciencePerDay();
 
         // Rounds to the nearest whole unit, e.g. 7.5 max at the 0.6 band gives 4.5, which
-        // Mathf.Round takes to 4 (banker's rounding). A building that is not fully functional
-        // produces nothing; its maximum stays, so an upgrade researched meanwhile multiplies it.
-        float maxScience = buildingModule.FullyFunctional ? Mathf.Round(this.maxSciencePerDay * BuildingScoreMultiplier()) : 0;
+        // Mathf.Round takes to 4 (banker's rounding).
+        float maxScience = Mathf.Round(this.maxSciencePerDay * BuildingScoreMultiplier());
 
         CurrentScienceOutput = (int)maxScience;
     }
@@ -145,6 +130,14 @@ public class ResearchModule : MonoBehaviour, ISaveable, IBuildingFunctions
     /// </summary>
     public void CalculateMaxSciencePerDay()
     {
+        // A building that is not fully functional produces nothing, and the flat rate is dropped
+        // too.
+        if (buildingModule.FullyFunctional == false)
+        {
+            maxSciencePerDay = 0;
+            return;
+        }
+
         //Applies the Module Multiplier, if it is at least 1
 
         float modMultiplier1 = 1;
@@ -170,7 +163,8 @@ public class ResearchModule : MonoBehaviour, ISaveable, IBuildingFunctions
         }
 
         //Calculates Final Output Equation 
-        maxScience = (baseSciencePerDay * totalMultiplier + attachmentFlatRate) * upgradeMultiplier;
+        maxSciencePerDay = baseSciencePerDay * totalMultiplier + attachmentFlatRate;
+        maxSciencePerDay = SceneReferenceController.SR.upgradeController.CheckUpgradeUnlockedAndApply(maxSciencePerDay, 042);
     }
 
     #endregion
@@ -346,7 +340,7 @@ public class ResearchModule : MonoBehaviour, ISaveable, IBuildingFunctions
     {
         SavableEntityData data = (SavableEntityData)loadData;
 
-        maxScience = data.maxScienceProductionPerDay;
+        maxSciencePerDay = data.maxScienceProductionPerDay;
 
         //Add To Tech Tree Manager
         SceneReferenceController.SR.techTreeController.allResearchAndDevelopmentBuildingModules.Add(buildingModule);

@@ -537,8 +537,16 @@ public class EconomyTests
         Assert.Equal(0, research.CurrentScienceOutput);
 
         // The lab upgrade researched (building effectiveness, x2) multiplies every placed lab; each
-        // read of the output recalculates it from the base rate.
-        sr.upgradeController.SetAllCurrentPlacedBuildingUpgrades(BuildingTypesEnum.BasicResearchLab, 2, 42);
+        // read of the output recalculates it from the base rate, the upgrade applied.
+        TechTreeUpgradeItem upgrade = ScriptableObject.CreateInstance<TechTreeUpgradeItem>();
+        upgrade.itemID = 42;
+        upgrade.techTreeItemType = TechTreeItemType.Upgrade;
+        upgrade.techTreeUpgradeType = TechTreeUpgradeType.BuildingEffectivness;
+        upgrade.techTreeUpgradeCategory = TechTreeUpgradeCategory.Percentage;
+        upgrade.buildingToUpgrade = BuildingTypesEnum.BasicResearchLab;
+        upgrade.upgradeMultiplier = 2;
+        sr.techTreeController.allTechTreeItems.Add(upgrade);
+        sr.techTreeController.TechnologyUnlockedEffect(upgrade);
         lab.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
         lab.CalculateBuildingSkillScore();
 
