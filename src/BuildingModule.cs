@@ -1015,10 +1015,7 @@ public class BuildingModule : NonLivingObject, ISaveable, IModdable, IBuildingFu
         constructionUnits.Clear();
         SceneReferenceController.SR.menuController.menuControllerClickableObject.UpdateBuildingMenuAfterConstruction(this);
 
-        if (stockpileModule != null)
-        {
-            SceneReferenceController.SR.resourceController.AddResourceTypeMaxStorage(stockpileModule.stockpileType, stockpileModule.storageIncrease);
-        }
+        // Nothing else completes an attachment; the oil refinery joins its well in OnAttachmentComplete.
         if (snapToBuilding && attachmentModuleBuilding != null)
         {
             attachmentModuleBuilding.OnAttachmentComplete();

@@ -11,4 +11,14 @@ public class StockpileModule : MonoBehaviour
     /// How much the limit of each resource of the type rises once the stockpile is built.
     /// </summary>
     public int storageIncrease;
+
+    private void Awake()
+    {
+        GetComponent<BuildingModule>().OnBuildingComplete += OnBuildingComplete;
+    }
+
+    private void OnBuildingComplete(object sender, bool complete)
+    {
+        SceneReferenceController.SR.resourceController.AddResourceTypeMaxStorage(stockpileType, storageIncrease);
+    }
 }
