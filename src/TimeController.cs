@@ -40,7 +40,6 @@ public class TimeController : MonoBehaviour
         // The play time the save list shows.
         if (Game.current != null)
         {
-            Game.current.scaledPlayTime += Time.deltaTime;
             Game.current.unscaledPlayTime += Time.unscaledDeltaTime;
         }
 
