@@ -285,11 +285,6 @@ public class TunnelBuilder : MonoBehaviour, IPathBuilder
     #endregion
 
     #region Completion
-    public int GetTunnelCost()
-    {
-        return SceneReferenceController.SR.buildingManager.GetBuildingCostList(BuildingTypesEnum.ConnectingTunnel)[0].amount * tunnelConnectionPrefabs.Count;
-    }
-
     public bool Validate(bool displayErrorMessage, bool currentPathValid, BuildingModule connectionOriginBuilding)
     {
         string error = "";

@@ -378,7 +378,6 @@ public class WorldPlacementTests
 
         Assert.True(builder.pathbuilder.pathValid);
         Assert.Equal(2, builder.tunnelConnectionPrefabs.Count);
-        Assert.Equal(2, builder.GetTunnelCost());
         builder.CompletePath(null);
 
         Assert.Contains(tunnelModule, sr.buildingManager.tunnels);
