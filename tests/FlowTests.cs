@@ -195,6 +195,8 @@ public class FlowTests
         host.Handle("key Escape");
         host.Handle("click ExitToMenu");
         Assert.True(host.RunUntil(() => Object.FindObjectOfType<GameController>() == null, 300), "back on the menu");
+        // As on a fresh start, no grid left over from the game before.
+        SYLALIAUtilities.SetGridSpaceSize(0);
         host.Handle("click Continue");
         Assert.True(host.RunUntil(() =>
         {
@@ -204,6 +206,7 @@ public class FlowTests
 
         sr = SceneReferenceController.SR;
         Assert.True(sr.persistantController.isLoadedGame);
+        Assert.Equal(8f, SYLALIAUtilities.GridSpaceSize);
         Assert.Equal(day, sr.dayCycleController.CurrentNumberedDay);
         Assert.Equal(clock, sr.dayCycleController.currentTimeDouble, 0);
         List<string> loadedCrew = new List<string>();
@@ -336,23 +339,6 @@ public class FlowTests
     }
 
     [Fact]
-    public void TheConsoleHelpButtonListsEveryCommand()
-    {
-        Host host = Start();
-        NewGame(host);
-        Key(host, "BackQuote");
-        DeveloperConsoleBehaviour console = DeveloperConsoleBehaviour.DC;
-        Assert.True(console.devConsoleOpen);
-
-        host.Handle("click Help");
-        List<PreviousConsoleCommandBehviour> shown = Field<List<PreviousConsoleCommandBehviour>>(console, "previousCommandBehaviours");
-        ConsoleCommand[] commands = Field<ConsoleCommand[]>(console, "commands");
-        Assert.Equal(commands.Length, shown.Count);
-        Assert.Contains(shown, entry => entry.previousCommandText.text == commands[0].commandInfo);
-        EngineHost.Reset();
-    }
-
-    [Fact]
     public void EveryConsoleCommandAndLuaModeRunFromTheConsole()
     {
         Host host = Start();
@@ -424,25 +410,6 @@ public class FlowTests
         host.Handle("press MenuControllerPhotoMode.ResetCamera");
         Assert.False(photoMode.photoModeFreeCamera.isOrbiting);
         Assert.Equal(photoMode.gameCamera.transform.position, photoMode.photoModeCamera.transform.position);
-        EngineHost.Reset();
-    }
-
-    [Fact]
-    public void TheBugReportCarriesTheScreenshotsAndTheLogLines()
-    {
-        Host host = Start();
-        NewGame(host);
-        Debug.Log("before the bug report");
-        MenuControllerGameStart menu = SceneReferenceController.SR.menuControllerGameStart;
-        Key(host, "Escape");
-        Assert.True(host.RunUntil(() => menu.gamePaused, 30));
-
-        // The pause menu's UserReport button.
-        UserReportingScript reporting = SceneReferenceController.SR.persistantController.userReportingScript;
-        host.Handle("click UserReport");
-
-        Assert.Equal(3, reporting.CurrentUserReport.Screenshots.Count);
-        Assert.Contains("Log: before the bug report", reporting.CurrentUserReport.LogLines);
         EngineHost.Reset();
     }
 

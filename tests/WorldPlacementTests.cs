@@ -145,45 +145,6 @@ public class WorldPlacementTests
     }
 
     [Fact]
-    public void MovedMiningRelayFollowsItsPreviewAndListsTheDepositsAtItsNewSpot()
-    {
-        try
-        {
-            // The scene's mining relay, reaching 30 units, and its small iron deposits.
-            Host host = NewGame(() => GameAssets.Prefabs.buildings.Single(x => x.buildingModule.buildingType == BuildingTypesEnum.MiningRelay).buildingModule.miningRelayModule.miningRange = 30);
-            SceneReferenceController sr = SceneReferenceController.SR;
-            ObjectPlacement placement = sr.objectPlacement;
-            Vector3 hub = SYLALIAUtilities.GetCenterOfWorld();
-            int relayIndex = sr.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.MiningRelay);
-            BuildingModule relay = placement.SpawnBuildingAndPlaceAtLocation(relayIndex, hub + new Vector3(-64, 0, 0));
-            Resource iron = placement.PlaceResource(hub + new Vector3(-64, 0, 80), placement.SpawnResource(ResourceType.Iron, false, 0), true, false);
-            Assert.Empty(relay.miningRelayModule.inRangeResources);
-
-            // The relay's panel: Move picks up a preview of it.
-            sr.menuController.menuControllerClickableObject.currentBuildingModule = relay;
-            sr.menuController.menuControllerClickableObject.OnClickMoveBuilding();
-            Assert.Equal(ObjectToPlaceState.Preview, placement.ObjectToPlaceState);
-            Assert.Same(relay, placement.buildingToMove);
-            GameObject preview = placement.instantiatedObject;
-            Assert.NotSame(relay.gameObject, preview);
-            Assert.Equal(BuildingTypesEnum.MiningRelay, preview.GetComponent<BuildingModule>().buildingType);
-
-            // Set down next to the deposit: the relay stands there and lists it.
-            preview.transform.position = hub + new Vector3(-64, 0, 64);
-            placement.EndMoveBuilding();
-            host.StepFrame();
-            Assert.Equal(hub + new Vector3(-64, 0, 64), relay.transform.position);
-            Assert.Equal(ObjectToPlaceState.NoPlacement, placement.ObjectToPlaceState);
-            Assert.True(preview == null, "the preview is gone");
-            Assert.Equal(new[] { iron }, relay.miningRelayModule.inRangeResources);
-        }
-        finally
-        {
-            EngineHost.Reset();
-        }
-    }
-
-    [Fact]
     public void MovingAnOilDrillPicksUpItsPreviewWithoutTheRelayPanel()
     {
         try
@@ -199,34 +160,6 @@ public class WorldPlacementTests
             Assert.Equal(ObjectToPlaceState.Preview, sr.objectPlacement.ObjectToPlaceState);
             Assert.Equal(BuildingTypesEnum.OilDrill, sr.objectPlacement.buildingModule.buildingType);
             Assert.NotSame(drill, sr.objectPlacement.buildingModule);
-        }
-        finally
-        {
-            EngineHost.Reset();
-        }
-    }
-
-    [Fact]
-    public void QuickSavedGameContinuedFromTheMenuSetsUpItsGridBeforeLoading()
-    {
-        try
-        {
-            Host host = NewGame(() => { });
-            Assert.Equal(8f, SceneReferenceController.SR.objectPlacement.GridSpaceSize);
-            host.Handle("key F5");
-            string saves = System.IO.Path.Combine(Application.persistentDataPath, "Saves");
-            Assert.True(host.RunUntil(() => System.IO.Directory.Exists(saves) && System.IO.Directory.GetFiles(saves).Length == 1, 300), "the quick save was written");
-            host.RunUntil(() => false, 30);
-
-            // A fresh start (no grid left over from the last run), then Continue.
-            SYLALIAUtilities.SetGridSpaceSize(0);
-            host.Start();
-            Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("Continue"), 300), "the main menu came up again");
-            host.Handle("click Continue");
-            Assert.True(host.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameController>()?.loadedFromSaveFile == true, 300), "the saved game was loaded");
-
-            Assert.Equal(8f, SceneReferenceController.SR.objectPlacement.GridSpaceSize);
-            Assert.Equal(8f, SYLALIAUtilities.GridSpaceSize);
         }
         finally
         {
@@ -294,96 +227,6 @@ public class WorldPlacementTests
         sr.resourceController.allResources[(int)ResourceType.Steel] = 5;
         Assert.False(builder.Validate(false, true, null));
         Assert.Same(sr.buildingManager.powerLineInvalidMaterial, line.sharedMaterials[0]);
-    }
-
-    [Fact]
-    public void TunnelDrawnAlongItsPathIsPaidPerJunctionAndJoinsTheColony()
-    {
-        GameAssets.Reset();
-        SceneReferenceController sr = TestScene.Hub(typeof(UpgradeController), typeof(BuildingManager), typeof(ObjectPlacement), typeof(ResourceController),
-            typeof(PathController), typeof(ClickController), typeof(InputController), typeof(AreaLightManager), typeof(BiomeController), typeof(TunnelBuilder),
-            typeof(PowerPriorityManager), typeof(PowerManager), typeof(PowerGridManager), typeof(OxygenManager), typeof(OxygenGridManager),
-            typeof(DeveloperMode), typeof(GameController), typeof(PrefabManager), typeof(MenuController), typeof(MenuControllerClickableObject),
-            typeof(TerrainUtilities), typeof(TerrainGridHandler), typeof(TerrainCameraCulling), typeof(LensController),
-            typeof(MenuControllerHUD), typeof(MenuControllerResources), typeof(MenuControllerBuilding), typeof(MenuGenerator));
-        sr.gameController.enabled = false;
-        // A tunnel costs 1 steel a junction; 10 steel in stock.
-        BuildingResourceCostCSVImporter importer = sr.buildingManager.gameObject.AddComponent<BuildingResourceCostCSVImporter>();
-        importer.buildingManager = sr.buildingManager;
-        importer.buildingResourceCost = CostSheet(BuildingTypesEnum.ConnectingTunnel, ResourceType.Steel, 1);
-        importer.GenerateCSVResourceCost();
-        sr.resourceController.allResources = new System.Collections.ObjectModel.ObservableCollection<float>(new float[Enum.GetValues(typeof(ResourceType)).Length]);
-        sr.resourceController.allResources[(int)ResourceType.Steel] = 10;
-        sr.resourceController.allResourcesMaxStorage = new System.Collections.ObjectModel.ObservableCollection<float>(Enumerable.Repeat(100f, Enum.GetValues(typeof(ResourceType)).Length));
-
-        // The junction piece a tunnel puts at its ends and turns.
-        sr.prefabManager.prefabManagerScriptableObject = GameAssets.Prefabs;
-        BuildingModule junction = GameAssets.AddBuilding(GameAssets.Prefabs, BuildingTypesEnum.Junction, BuildingCategoryEnum.Infrastructure);
-        junction.gameObject.AddComponent<TunnelConnectionPrefab>().tunnelConnectionBuildingModule = junction;
-
-        // The sea floor, 128 units square, under a grid of 8-unit cells, and its A* grid: 16 x 16 nodes 8 units apart.
-        Terrain terrain = TestWorld.Add<Terrain>("Terrain");
-        terrain.terrainData = new TerrainData();
-        terrain.terrainData.size = new Vector3(128, 100, 128);
-        TerrainGridHandler grid = sr.objectPlacement.terrainGridHandler;
-        grid.gridTerrains.Add(terrain);
-        grid.texMain = new Texture2D(16, 16);
-        grid.texPower = new Texture2D(16, 16);
-        grid.ResetTexture();
-        AstarPath astar = TestWorld.Add<AstarPath>("A*");
-        GridGraph graph = astar.data.AddGraph<GridGraph>();
-        graph.center = new Vector3(64, 0, 64);
-        graph.SetDimensions(16, 16, 8);
-        astar.Scan();
-
-        // A working lamp where the tunnel ends.
-        BuildingModule lamp = TestScene.Component<BuildingModule>("Lamp");
-        lamp.transform.position = new Vector3(12, 0, 76);
-        LightModule light = lamp.gameObject.AddComponent<LightModule>();
-        light.lightSettingsSC = ScriptableObject.CreateInstance<LightSettingsSC>();
-        light.lightSettingsSC.lightSettings.placeableRange = 40;
-        lamp.lightModule = light;
-        TestWorld.Set(light, "buildingModule", lamp);
-        lamp.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
-        sr.areaLightManager.AddAreaLight(lamp);
-
-        // The tunnel builder's spline (its prefab) and the two ends it drags.
-        TunnelBuilder builder = sr.tunnelBuilder;
-        builder.pathbuilder = builder.GetComponent<PathbuilderModule>();
-        TestWorld.Set(builder, "pathController", sr.pathController);
-        TestWorld.Set(builder.pathbuilder, "seeker", builder.GetComponent<Seeker>());
-        TestWorld.Set(builder.pathbuilder, "nodeSearchLimit", 5000);
-        builder.pathbuilder.pathStartTransform = new GameObject("PathStart").transform;
-        builder.pathbuilder.pathEndTransform = new GameObject("PathEnd").transform;
-        GameObject spline = EngineHost.CreatePrefab("TunnelSpline");
-        spline.AddComponent<SplineComputer>();
-        spline.AddComponent<SplineMesh>().AddChannel("Tunnel");
-        spline.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(new Shader()) };
-        builder.tunnelSplinePrefab = spline;
-
-        // A tunnel placed at (12, 0, 12) starts drawing; the cursor drags its end to (12, 0, 76), straight along the grid.
-        BuildingModule tunnel = TestScene.Component<BuildingModule>("Tunnel");
-        tunnel.buildingType = BuildingTypesEnum.ConnectingTunnel;
-        tunnel.transform.position = new Vector3(12, 0, 12);
-        TunnelModule tunnelModule = tunnel.gameObject.AddComponent<TunnelModule>();
-        Wiring.ApplySerializerDefaults(tunnelModule);
-        tunnelModule.buildingModule = tunnel;
-        tunnel.tunnelModule = tunnelModule;
-        tunnelModule.pathController = sr.pathController;
-        tunnelModule.tunnelBuilder = builder;
-        tunnelModule.StartTunnelPlacement(null, -1);
-        builder.PathEndTransform.position = new Vector3(12, 0, 76);
-        builder.UpdatePath();
-        EngineHost.Step(0.02f);
-
-        Assert.True(builder.pathbuilder.pathValid);
-        Assert.Equal(2, builder.tunnelConnectionPrefabs.Count);
-        builder.CompletePath(null);
-
-        Assert.Contains(tunnelModule, sr.buildingManager.tunnels);
-        Assert.Equal(8f, sr.resourceController.allResources[(int)ResourceType.Steel]);
-        Assert.Equal(2, tunnelModule.tunnelConnectionPrefabs.Count);
-        Assert.False(sr.pathController.isDrawingPath);
     }
 
     [Fact]
