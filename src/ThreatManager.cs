@@ -583,7 +583,7 @@ public class ThreatManager : MonoBehaviour, ISaveable, IInitialise
     }
 
     /// <summary>
-    /// Once the wave cap is reached, the previous target stays valid and keeps being attacked.
+    /// Once the wave cap is reached, no building is targeted until the next wave.
     /// </summary>
     bool GetTargetedBuilding()
     {
@@ -593,9 +593,6 @@ public class ThreatManager : MonoBehaviour, ISaveable, IInitialise
             if (targetedBuildingModule != null)
                 return true;
         }
-
-        if (targetedBuildingModule != null)
-                return true;
 
         return false;
     }

@@ -24,6 +24,8 @@ public class ThreatEventStartTests : StartTest
         Assert.Equal("100%", integrity.text);
         Assert.True(host.RunUntil(() => integrity.text == "90%", 1800), "the tentacle's hit lowers the hub's integrity");
         Assert.True(host.RunUntil(() => sr.threatManager.buildingsToReceiveDOT.Count == 0, 3000), "the wave ends");
+        // The wave's two attacks (its most), each a tentacle rising from the building it attacks.
+        Assert.Equal(2, Object.FindObjectsOfType<Animator>().Count(a => a.gameObject.name.StartsWith("TentacleAttack")));
 
         // The panel's repair button: a construction drone repairs the hub.
         Lines("press MenuControllerClickableObject.OnClickRepairBuilding");
