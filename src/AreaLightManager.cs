@@ -598,8 +598,6 @@ public class AreaLightManager : MonoBehaviour, IInitialise
 
     public void SetUVMode(bool isOn, System.Action callback = null)
     {
-        // Only this path changes SFX volume. A step of -0.2 or +0.2 is applied on every frame of
-        // the fade, not once.
         StartCoroutine(UVModeTransition(isOn, 1, true, callback));
     }
 
@@ -624,11 +622,6 @@ public class AreaLightManager : MonoBehaviour, IInitialise
         {
             currentTime += Time.deltaTime;
             transitionLevel = Mathf.MoveTowards(transitionLevel, (isOn) ? 1 : 0, (Time.deltaTime / duration));
-
-            if (affectAmbientVolume)
-            {
-                SceneReferenceController.SR.persistantController.settingsManager.SetSFXVolume((isOn) ? -0.2f : 0.2f);
-            }
 
             for (int i = 0; i < areaLightBuildingModules.Count; i++)
             {

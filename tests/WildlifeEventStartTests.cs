@@ -54,8 +54,13 @@ public class WildlifeEventStartTests : StartTest
         SceneReferenceController sr = SceneReferenceController.SR;
         BuildingModule hub = sr.buildingManager.centralHubModule;
         BuildingModule stockpile = sr.buildingManager.buildingModules.First(b => b.buildingType == BuildingTypesEnum.BuildingMaterialStockpile);
+        UnityEngine.Audio.AudioMixer mixer = sr.persistantController.settingsManager.audioMixerGroup.audioMixer;
+        mixer.GetFloat("SFXVolume", out float sfx);
         Lines("press MenuControllerThreat.SetUVMode");
         Assert.True(sr.threatManager.UVMode);
+        // The player's sound-effects volume stays as it was.
+        mixer.GetFloat("SFXVolume", out float sfxInUV);
+        Assert.Equal(sfx, sfxInUV);
         Lines("key BackQuote");
         Lines("threatattack");
         Lines("key BackQuote");
