@@ -887,9 +887,7 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
             awaitingConstructionPanel.SetActive(true);
             underConstructionPanel.SetActive(false);
             waitingConstructionInventory.inventoryBase.ClearInventory();
-            //GenerateCostList
             awaitingConstructionText.text = LocalizationManager.Localize("_AwaitingConstructionText");
-            waitingConstructionInventory.CreateInventory<ResourceCapacity>(costList);
             // If every resource is already in stock, the full cost list is shown in orange.
             // Otherwise only the shortfall is listed, in red.
             if (SceneReferenceController.SR.controllableUnitManager.resourceController.HasRequiredResources(costList))

@@ -121,4 +121,27 @@ public class EconomyStartTests : StartTest
         Assert.False(hub.buildingManuallyPoweredDown);
         Assert.True(hub.FullyFunctional);
     }
+
+    [Fact]
+    public void ALightWaitingForItsGlassListsOnlyTheGlassItLacks()
+    {
+        NewGame();
+        SceneReferenceController sr = SceneReferenceController.SR;
+        Vector3 hub = sr.buildingManager.centralHubModule.transform.position;
+        // Two cloning labs and two hospitals take all 40 quartz glass and 70 of the 80 steel; the light
+        // placed after them waits for its 5 glass, its 5 steel in stock.
+        Lines("key 9+0");
+        foreach ((BuildingTypesEnum type, float x, float z) in new[] { (BuildingTypesEnum.CloningLab, -60f, -40f), (BuildingTypesEnum.CloningLab, 60f, -40f),
+            (BuildingTypesEnum.Hospital, -60f, 40f), (BuildingTypesEnum.Hospital, 60f, 40f), (BuildingTypesEnum.IncandescentLight, 0f, -70f) })
+        {
+            Lines("press BuildingSelectionBehaviour[buildingType=" + type + "].SetSpawnBuilding", At(hub + new Vector3(x, 0, z)), "key Mouse0", "key Mouse1");
+        }
+        BuildingModule light = Placed(BuildingTypesEnum.IncandescentLight);
+        Assert.True(host.RunUntil(() => sr.buildingManager.buildingModules.All(b => b == light || b.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete), 20000), "the labs and hospitals are built");
+
+        // Selected, its panel's red list holds the glass alone.
+        Lines(At(light.transform.position + new Vector3(0, 0, 5)), "key Mouse0");
+        InventoryItem[] rows = sr.menuController.menuControllerClickableObject.waitingConstructionInventory.inventoryBase.queuedSlots.Where(r => r.gameObject.activeSelf).ToArray();
+        Assert.Equal(new[] { "QuartzGlass 5" }, rows.Select(r => r.textItemsTMP[0].text + " " + r.textItemsTMP[1].text));
+    }
 }
