@@ -51,9 +51,13 @@ public class WorldJobStartTests : StartTest
         Assert.Empty(Placed(BuildingTypesEnum.OxygenGenerator));
         Assert.True(Alerted("You cannot build in the darkness"));
 
+        // A light beyond the hub's reach (80 + 120) is refused, the alert saying why.
+        Lines("key Mouse1", "press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", At(hub + way * 260), "key Mouse0");
+        Assert.True(Alerted("Out of tower range"));
+
         // The light out there, a power line from the hub's side to it, the developer speed: the
         // drone builds both, the hub's grid powers the light and it lights the deposit.
-        Lines("key Mouse1", "press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", At(spot), "key Mouse0", "key Mouse1");
+        Lines(At(spot), "key Mouse0", "key Mouse1");
         BuildingModule light = Assert.Single(Placed(BuildingTypesEnum.IncandescentLight));
         Assert.False(light.Lit);
         Lines("key P", At(hub + way * 14), "key Mouse0", At(light.transform.position - way * 2), "key Mouse0", "key Mouse1", "key Mouse1", "key 9+0");
