@@ -2545,7 +2545,11 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
         instantiatedObjectT.transform.SetParent(buildingSceneParentTransform);
         BuildingModule buildingModuleT = instantiatedObjectT.GetComponent<BuildingModule>();
 
+        // PlaceBuilding branches on currentBuildingType: the flare's own, the player's preview kept.
+        BuildingTypesEnum previewBuildingType = currentBuildingType;
+        currentBuildingType = buildingModuleT.buildingType;
         PlaceBuilding(false, buildingModuleT, instantiatedObjectT);
+        currentBuildingType = previewBuildingType;
     }
 
     public GameObject SpawnResource(ResourceType resourceType, bool isLargeDeposit, float rotation)

@@ -28,6 +28,8 @@ public class ExpeditionStartTests : StartTest
     [Fact]
     public void AnExpeditionPickedOnTheScreenIsRefusedWithoutCrewThenGoesExploresTheBiomeAndComesBack()
     {
+        // A vehicle factory placed first: the flare the sub drops is still placed as a flare.
+        Lines("press BuildingSelectionBehaviour[buildingType=VehicleManufacturing].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
         ControllableUnit sub = Assert.Single(sr.explorationManager.explorationSubs);
         MenuControllerExpeditionSetup setup = sr.menuController.menuControllerExploration.expeditionSetup;
         Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 2", "click InventoryItem[expeditionObjectReferance=BiomeExpeditionDestination(Clone)]");
@@ -57,6 +59,7 @@ public class ExpeditionStartTests : StartTest
         Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_ExplorationSubmarineReturnedText"), Alerts());
         Assert.Contains(crew, sr.crewManager.allCrew);
         Assert.True(Vector3.Distance(sr.buildingManager.centralHubModule.transform.position, sub.transform.position) < 50);
+        Assert.Equal(string.Empty, exceptions);
     }
 
     [Fact]
