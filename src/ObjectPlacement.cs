@@ -1015,12 +1015,12 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
                         }
                         else if (!isBuildingPlacementValid)
                         {
-                            sceneReferenceController.menuController.menuControllerAlerts.AlertPanel("_AlertInvalidPlacementLocationText", OutcomePanels.Invalid);
+                            sceneReferenceController.menuController.menuControllerAlerts.AlertPanel(buildingPlacementInvalidMessage, OutcomePanels.Invalid);
                         }
                     }
                     else if (!isBuildingPlacementValid)
                     {
-                        sceneReferenceController.menuController.menuControllerAlerts.AlertPanel("_AlertInvalidPlacementLocationText", OutcomePanels.Invalid);
+                        sceneReferenceController.menuController.menuControllerAlerts.AlertPanel(buildingPlacementInvalidMessage, OutcomePanels.Invalid);
                     }
                 }
             }
@@ -1418,7 +1418,7 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
                         else
                         {
                             isBuildingPlacementValid = false;
-                            buildingPlacementInvalidMessage = LocalizationManager.Localize("_PowerLineMustBeConnectedToGridOrLineText");
+                            buildingPlacementInvalidMessage = LocalizationManager.Localize("_AlertInvalidPlacementLocationText");
                             buildingPlacementValidCheckMaterial.color = builidngPlacementAreaInvalidColor;
                         }
                     }
@@ -2548,7 +2548,11 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
         instantiatedObjectT.transform.SetParent(buildingSceneParentTransform);
         BuildingModule buildingModuleT = instantiatedObjectT.GetComponent<BuildingModule>();
 
+        // PlaceBuilding branches on currentBuildingType: the flare's own, the player's preview kept.
+        BuildingTypesEnum previewBuildingType = currentBuildingType;
+        currentBuildingType = buildingModuleT.buildingType;
         PlaceBuilding(false, buildingModuleT, instantiatedObjectT);
+        currentBuildingType = previewBuildingType;
     }
 
     public GameObject SpawnResource(ResourceType resourceType, bool isLargeDeposit, float rotation)
