@@ -46,6 +46,8 @@ public class ModJobTests : StartTest
         Do("click ModEditor", "set buildingTypeDropdown 4", "set Value#6 7", "set modNameInputField DeepMod", "click SaveMod", "click BackToMenu");
         Assert.True(File.Exists(Application.persistentDataPath + "/mods/DeepMod/BuildingData.json"));
         Assert.Equal(7f, PlaceLightAndReadItsPower());
+        // Its area of effect stays twice its 120 reach (the mod keeps the light's multiplier).
+        Assert.Equal(240f, SceneReferenceController.SR.buildingManager.buildingModules.Last(b => b.buildingType == BuildingTypesEnum.IncandescentLight).objectAreaOfEffect.transform.localScale.x);
         Assert.Equal("DeepMod hook", LuaController.lua.GetLastLogEntry());
 
         Do("key Escape", "click ExitToMenu", "set DeepMod false");
