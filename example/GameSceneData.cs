@@ -984,7 +984,10 @@ namespace Example
             newSave.saveGameController = saves;
             newSave.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(newSave.SaveGame);
             Scenes.Add<UnityEngine.UI.Button>("Overwrite", savePanel.transform).onClick.AddListener(saves.OnClickSaveGame);
-            Scenes.Add<UnityEngine.UI.Button>("LoadSave", savePanel.transform).onClick.AddListener(saves.OnClickLoadGame);
+            // LoadSave closes the secondary menus first, as Continue does.
+            UnityEngine.UI.Button loadSave = Scenes.Add<UnityEngine.UI.Button>("LoadSave", savePanel.transform);
+            loadSave.onClick.AddListener(menu.CloseSecondaryMenus);
+            loadSave.onClick.AddListener(saves.OnClickLoadGame);
             Scenes.Add<UnityEngine.UI.Button>("DeleteAllSaves", savePanel.transform).onClick.AddListener(saves.DeleteAllSavesConfirmation);
             GlobalConfirmationPanel confirmation = root.GetComponentInChildren<GlobalConfirmationPanel>(true);
             // Off until a dialog opens it.

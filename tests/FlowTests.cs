@@ -155,6 +155,23 @@ public class FlowTests
         }
         Assert.Equal(new[] { "Colony" }, Array.ConvertAll(Directory.GetFiles(folder), Path.GetFileName));
 
+        // Loaded from the menu, the save closes it: Escape then shows the pause buttons, not the save menu.
+        GameController before = Object.FindObjectOfType<GameController>();
+        foreach (string line in new[] { "click Back", "click SaveMenu", "click SavedGame", "click LoadSave" })
+        {
+            host.Handle(line);
+            host.RunUntil(() => !host.Busy, 60);
+            host.StepFrame();
+        }
+        Assert.True(host.RunUntil(() =>
+        {
+            GameController game = Object.FindObjectOfType<GameController>();
+            return game != null && game != before && game.isGameLoopReady;
+        }, 600), "the save loads");
+        Key(host, "Escape");
+        Assert.Contains("ReturnToGame", Host.ButtonNames());
+        host.Handle("click SaveMenu");
+        host.RunUntil(() => !host.Busy, 60);
         foreach (string line in new[] { "click DeleteAllSaves", "click Confirm" })
         {
             host.Handle(line);
