@@ -1021,13 +1021,32 @@ namespace Example
 
             // The buttons call the live objects (a closure over the prefab's would not follow
             // Instantiate): SetLocalization (the texts, and the game's menus refreshed); Back closes
-            // the settings and shows the menu's buttons again.
+            // the settings (asking first to keep unconfirmed changes) and shows the menu's buttons again.
             UnityEngine.UI.Button english = Scenes.Add<UnityEngine.UI.Button>("English", settings.transform);
             english.onClick.AddListener(() => Object.FindObjectOfType<Assets.SimpleLocalization.SetLocalizationLanguage>().SetLocalization("English"));
             Scenes.WiredButtons.Add(english.name);
             UnityEngine.UI.Button back = Scenes.Add<UnityEngine.UI.Button>("Back", settings.transform.parent);
-            back.onClick.AddListener(() => Object.FindObjectOfType<MenuControllerGameStart>().CloseSecondaryMenus());
+            back.onClick.AddListener(() => Object.FindObjectOfType<PersistantController>().settingsManager.OnClickCloseSettingsWindow());
             Scenes.WiredButtons.Add(back.name);
+            // Each settings control's change marks the settings modified (persistent calls: Awake drops
+            // the controls' runtime listeners).
+            UnityEngine.Events.UnityAction modified = () => Object.FindObjectOfType<PersistantController>().settingsManager.SetSettingsModfied(true);
+            foreach (System.Reflection.FieldInfo field in typeof(SettingsManager).GetFields())
+            {
+                object control = field.GetValue(settings);
+                if (control is UnityEngine.UI.Slider slider)
+                {
+                    UnityEditor.Events.UnityEventTools.AddPersistentListener(slider.onValueChanged, value => modified());
+                }
+                else if (control is UnityEngine.UI.Toggle toggle)
+                {
+                    UnityEditor.Events.UnityEventTools.AddPersistentListener(toggle.onValueChanged, value => modified());
+                }
+                else if (control is UnityEngine.UI.Dropdown dropdown)
+                {
+                    UnityEditor.Events.UnityEventTools.AddPersistentListener(dropdown.onValueChanged, value => modified());
+                }
+            }
             SaveMenuLists(root);
         }
 

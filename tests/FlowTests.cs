@@ -271,7 +271,8 @@ public class FlowTests
     public void ChangedSettingsAreReadBackOnTheNextStart()
     {
         Host host = Start();
-        foreach (string line in new[] { "click Settings", "set musicVolumeSlider 0.25", "press SettingsManager.OnClickConfirmSettingsChanged", "click Back" })
+        // The change, not confirmed, is asked about on Back, and confirmed there.
+        foreach (string line in new[] { "click Settings", "set musicVolumeSlider 0.25", "click Back", "click Confirm" })
         {
             host.Handle(line);
         }
