@@ -1067,6 +1067,8 @@ namespace Example
             ThreatManager threat = Object.FindObjectOfType<ThreatManager>();
             threat.tentacleAttackSmallPrefab = Tentacle("TentacleAttackSmall");
             threat.tentacleAttackLargePrefab = Tentacle("TentacleAttackLarge");
+            // UV mode makes the generators on a lit grid burn twice their fuel.
+            Object.FindObjectOfType<PowerGridManager>().uvModeFuelConsumptionMultiplier = 2;
         }
 
         static GameObject Tentacle(string name)

@@ -107,6 +107,20 @@ public class ProductionStartTests : StartTest
     }
 
     [Fact]
+    public void UVModeMakesACoalGeneratorOnTheHubsLitGridBurnTwiceItsCoal()
+    {
+        // The power line puts the generator on the hub's grid, which the hub's light lights.
+        BuildingModule generator = PlaceJoined(BuildingTypesEnum.FuelBurningGenerator, true);
+        Assert.Same(sr.buildingManager.centralHubModule.powerGridRef, generator.powerGridRef);
+        Func<float> coal = () => sr.resourceController.allResources[(int)ResourceType.Coal];
+        Lines("press MenuControllerThreat.SetUVMode");
+        float before = coal();
+        Assert.True(host.RunUntil(() => coal() != before, 1200), "the generator burnt coal");
+        Assert.Equal(before - 2, coal());
+        Assert.Equal(string.Empty, exceptions);
+    }
+
+    [Fact]
     public void TheCircuitMakersPanelStopsAndStartsItsProductionAndTheHudCountsTheCopper()
     {
         BuildingModule maker = PlaceJoined(BuildingTypesEnum.CircuitMaker, true);
