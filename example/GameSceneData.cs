@@ -1422,6 +1422,15 @@ namespace Example
             // panel's construction progress, which a building under construction writes into).
             SelectedObjectUI selected = Object.FindObjectOfType<SelectedObjectUI>();
             selected.resourceAmount = (TMPro.TextMeshProUGUI)Wiring.Placeholder(typeof(TMPro.TextMeshProUGUI), selected.transform, "ResourceAmount");
+            // So have the message log's texts and the cinematic's discovery text (filled by type, they
+            // were one text that other menus write into).
+            MenuControllerMessagingSystem messages = Object.FindObjectOfType<MenuControllerMessagingSystem>();
+            foreach (string field in new[] { "objectiveStrandNameTMP", "objectiveNameTMP", "objectiveStrandDescriptionTMP", "objectTaskCountTMP", "nextObjectiveTMP" })
+            {
+                GameAssets.SetField(messages, field, Wiring.Placeholder(typeof(TMPro.TextMeshProUGUI), messages.transform, field));
+            }
+            MenuControllerPhotoMode photoMode = Object.FindObjectOfType<MenuControllerPhotoMode>();
+            photoMode.cinematicDiscoveryText = (TMPro.TextMeshProUGUI)Wiring.Placeholder(typeof(TMPro.TextMeshProUGUI), photoMode.transform, "CinematicDiscoveryText");
         }
 
         /// <summary>The building's attachment: its own building, joined to another only when it is placed.</summary>

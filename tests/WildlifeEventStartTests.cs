@@ -98,6 +98,12 @@ public class WildlifeEventStartTests : StartTest
         Assert.Contains(first, events.currentPinnedUIEvents);
         // Its message prompt, which holds the game, is closed.
         Lines("press MenuControllerCrewRelations.DeactivatePromptTextCanvas");
+        // The message log shows its strand's description and the next objective, each in its own text.
+        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 3");
+        MenuControllerMessagingSystem log = sr.menuController.menuControllerMessagingSystem;
+        Assert.Equal(Assets.SimpleLocalization.LocalizationManager.Localize(first.parentObjectiveEventStrand.eventStrandDescriptionKey), log.objectiveStrandDescriptionTMP.text);
+        Assert.Equal(Assets.SimpleLocalization.LocalizationManager.Localize(first.parentObjectiveEventStrand.objectiveEvents[1].eventActivateMessage.messageHeaderTextKey), log.nextObjectiveTMP.text);
+        Lines("press MenuControllerFullscreenMenus.CloseFullScreenPanels");
 
         // Its 30 s timer completes it; the second is tagged, opened and completed in turn.
         Assert.True(host.RunUntil(() => events.completedEvents.Count == 1 && events.eventObjectTags.Count > 0, 2400), "the second objective follows");
