@@ -984,7 +984,10 @@ namespace Example
             newSave.saveGameController = saves;
             newSave.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(newSave.SaveGame);
             Scenes.Add<UnityEngine.UI.Button>("Overwrite", savePanel.transform).onClick.AddListener(saves.OnClickSaveGame);
-            Scenes.Add<UnityEngine.UI.Button>("LoadSave", savePanel.transform).onClick.AddListener(saves.OnClickLoadGame);
+            // LoadSave closes the secondary menus first, as Continue does.
+            UnityEngine.UI.Button loadSave = Scenes.Add<UnityEngine.UI.Button>("LoadSave", savePanel.transform);
+            loadSave.onClick.AddListener(menu.CloseSecondaryMenus);
+            loadSave.onClick.AddListener(saves.OnClickLoadGame);
             Scenes.Add<UnityEngine.UI.Button>("DeleteAllSaves", savePanel.transform).onClick.AddListener(saves.DeleteAllSavesConfirmation);
             GlobalConfirmationPanel confirmation = root.GetComponentInChildren<GlobalConfirmationPanel>(true);
             // Off until a dialog opens it.
@@ -1018,13 +1021,32 @@ namespace Example
 
             // The buttons call the live objects (a closure over the prefab's would not follow
             // Instantiate): SetLocalization (the texts, and the game's menus refreshed); Back closes
-            // the settings and shows the menu's buttons again.
+            // the settings (asking first to keep unconfirmed changes) and shows the menu's buttons again.
             UnityEngine.UI.Button english = Scenes.Add<UnityEngine.UI.Button>("English", settings.transform);
             english.onClick.AddListener(() => Object.FindObjectOfType<Assets.SimpleLocalization.SetLocalizationLanguage>().SetLocalization("English"));
             Scenes.WiredButtons.Add(english.name);
             UnityEngine.UI.Button back = Scenes.Add<UnityEngine.UI.Button>("Back", settings.transform.parent);
-            back.onClick.AddListener(() => Object.FindObjectOfType<MenuControllerGameStart>().CloseSecondaryMenus());
+            back.onClick.AddListener(() => Object.FindObjectOfType<PersistantController>().settingsManager.OnClickCloseSettingsWindow());
             Scenes.WiredButtons.Add(back.name);
+            // Each settings control's change marks the settings modified (persistent calls: Awake drops
+            // the controls' runtime listeners).
+            UnityEngine.Events.UnityAction modified = () => Object.FindObjectOfType<PersistantController>().settingsManager.SetSettingsModfied(true);
+            foreach (System.Reflection.FieldInfo field in typeof(SettingsManager).GetFields())
+            {
+                object control = field.GetValue(settings);
+                if (control is UnityEngine.UI.Slider slider)
+                {
+                    UnityEditor.Events.UnityEventTools.AddPersistentListener(slider.onValueChanged, value => modified());
+                }
+                else if (control is UnityEngine.UI.Toggle toggle)
+                {
+                    UnityEditor.Events.UnityEventTools.AddPersistentListener(toggle.onValueChanged, value => modified());
+                }
+                else if (control is UnityEngine.UI.Dropdown dropdown)
+                {
+                    UnityEditor.Events.UnityEventTools.AddPersistentListener(dropdown.onValueChanged, value => modified());
+                }
+            }
             SaveMenuLists(root);
         }
 
@@ -1045,6 +1067,8 @@ namespace Example
             ThreatManager threat = Object.FindObjectOfType<ThreatManager>();
             threat.tentacleAttackSmallPrefab = Tentacle("TentacleAttackSmall");
             threat.tentacleAttackLargePrefab = Tentacle("TentacleAttackLarge");
+            // UV mode makes the generators on a lit grid burn twice their fuel.
+            Object.FindObjectOfType<PowerGridManager>().uvModeFuelConsumptionMultiplier = 2;
         }
 
         static GameObject Tentacle(string name)
@@ -1398,6 +1422,15 @@ namespace Example
             // panel's construction progress, which a building under construction writes into).
             SelectedObjectUI selected = Object.FindObjectOfType<SelectedObjectUI>();
             selected.resourceAmount = (TMPro.TextMeshProUGUI)Wiring.Placeholder(typeof(TMPro.TextMeshProUGUI), selected.transform, "ResourceAmount");
+            // So have the message log's texts and the cinematic's discovery text (filled by type, they
+            // were one text that other menus write into).
+            MenuControllerMessagingSystem messages = Object.FindObjectOfType<MenuControllerMessagingSystem>();
+            foreach (string field in new[] { "objectiveStrandNameTMP", "objectiveNameTMP", "objectiveStrandDescriptionTMP", "objectTaskCountTMP", "nextObjectiveTMP" })
+            {
+                GameAssets.SetField(messages, field, Wiring.Placeholder(typeof(TMPro.TextMeshProUGUI), messages.transform, field));
+            }
+            MenuControllerPhotoMode photoMode = Object.FindObjectOfType<MenuControllerPhotoMode>();
+            photoMode.cinematicDiscoveryText = (TMPro.TextMeshProUGUI)Wiring.Placeholder(typeof(TMPro.TextMeshProUGUI), photoMode.transform, "CinematicDiscoveryText");
         }
 
         /// <summary>The building's attachment: its own building, joined to another only when it is placed.</summary>
