@@ -154,10 +154,11 @@ namespace Example
                 Wiring.ApplySerializerDefaults(entry);
             }
 
-            // One tech-tree tier, free to unlock.
+            // Two tech-tree tiers: the first free and open at start, the second for 20 research data.
             MenuControllerTechTree techTreeMenu = Object.FindObjectOfType<MenuControllerTechTree>();
-            techTreeMenu.tierGroupInfos = Scenes.Views<TierGroupInfo>(1, "Tier", techTreeMenu.transform);
-            Object.FindObjectOfType<TechTreeController>().tierCosts = new[] { 0 };
+            techTreeMenu.tierGroupInfos = Scenes.Views<TierGroupInfo>(2, "Tier", techTreeMenu.transform);
+            techTreeMenu.tierGroupInfos[1].tierNumber = 1;
+            Object.FindObjectOfType<TechTreeController>().tierCosts = new[] { 0, 20 };
 
             // The UI pools and the prefabs they copy.
             SimpleObjectPooler pooler = Object.FindObjectOfType<SimpleObjectPooler>();
@@ -378,21 +379,24 @@ namespace Example
             Object.FindObjectOfType<PathController>().powerlinesParent = new GameObject("Powerlines").transform;
         }
 
-        /// <summary>The tech tree: two items in tier 1 of the life-support category (the second needs
-        /// the first), their slots in the one tier and the item prefab they are shown with.</summary>
+        /// <summary>The tech tree: two items of the life-support category, in tiers 1 and 2 (the second
+        /// needs the first, so it starts unavailable), their slots in their tiers and the item prefab
+        /// they are shown with.</summary>
         static void TechTree()
         {
             TechTreeController techTree = Object.FindObjectOfType<TechTreeController>();
             TechTreeItem first = TechTreeItem(0, "_TechTreeFirstItemName", 1, 10);
             TechTreeItem second = TechTreeItem(1, "_TechTreeSecondItemName", 2, 50);
             second.prerequisiteTechTreeItems.Add(first);
+            second.itemState = ItemState.Unavailable;
+            second.techTreeTierNum = 2;
             techTree.techTreeSCManager = GameAssets.Create<TechTreeSCManager>("TechTree");
             techTree.techTreeSCManager.techTreeItems = new List<TechTreeItem> { first, second };
 
             MenuControllerTechTree techTreeMenu = Object.FindObjectOfType<MenuControllerTechTree>();
-            TierGroupInfo tier = techTreeMenu.tierGroupInfos[0];
             foreach (TechTreeItem item in techTree.techTreeSCManager.techTreeItems)
             {
+                TierGroupInfo tier = techTreeMenu.tierGroupInfos[item.techTreeTierNum - 1];
                 TechTreeSlot slot = Scenes.Views<TechTreeSlot>(1, "Slot" + item.itemID, tier.transform)[0];
                 slot.tierNumber = item.techTreeTierNum;
                 slot.rowNumber = item.techTreeRowNumber;

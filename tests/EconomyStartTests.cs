@@ -51,6 +51,20 @@ public class EconomyStartTests : StartTest
     }
 
     [Fact]
+    public void TheSecondTierIsBoughtForItsCostAndItsItemWaitsForItsPrerequisite()
+    {
+        NewGame();
+        TechTreeController techTree = SceneReferenceController.SR.techTreeController;
+        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 1", "press MenuControllerTechTree.OnClickCategoryTab 2",
+            "press TechTreeUIObject[ItemNameString=_TechTreeSecondItemName].ActivateSelected true", "press TechTreeController.UnlockTechTreeTier 1");
+
+        Assert.Equal(ItemState.Unavailable, techTree.allTechTreeItems.First(i => i.itemID == 1).itemState);
+        Assert.True(SceneReferenceController.SR.menuController.menuControllerTechTree.tierGroupInfos[1].TierUnlocked);
+        Assert.Equal(10f, techTree.TotalResearchData);
+        Assert.Equal(string.Empty, exceptions);
+    }
+
+    [Fact]
     public void AFuelStockpileBuiltFromTheBuildMenuIsPaidForAndRaisesTheFuelLimits()
     {
         NewGame();
