@@ -171,7 +171,18 @@ namespace Example
             // The status tag prefabs.
             MenuControllerStatusTags statusTags = Object.FindObjectOfType<MenuControllerStatusTags>();
             GameAssets.SetField(statusTags, "objectTagPrefab", GameAssets.ViewPrefab<ObjectTag>("ObjectTag").gameObject);
-            GameAssets.SetField(statusTags, "resourceTagPrefab", GameAssets.ViewPrefab<ResourceTag>("ResourceTag").gameObject);
+            // The resource tag's EventTrigger: a click opens its expedition, the pointer resting on it opens the tag.
+            ResourceTag resourceTag = GameAssets.ViewPrefab<ResourceTag>("ResourceTag");
+            UnityEngine.EventSystems.EventTrigger tagTrigger = resourceTag.gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+            foreach (UnityEngine.EventSystems.EventTriggerType id in new[] { UnityEngine.EventSystems.EventTriggerType.PointerClick,
+                UnityEngine.EventSystems.EventTriggerType.PointerEnter, UnityEngine.EventSystems.EventTriggerType.PointerExit })
+            {
+                tagTrigger.triggers.Add(new UnityEngine.EventSystems.EventTrigger.Entry { eventID = id });
+            }
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(tagTrigger.triggers[0].callback, resourceTag.OnClick);
+            UnityEditor.Events.UnityEventTools.AddBoolPersistentListener(tagTrigger.triggers[1].callback, resourceTag.IsHovered, true);
+            UnityEditor.Events.UnityEventTools.AddBoolPersistentListener(tagTrigger.triggers[2].callback, resourceTag.IsHovered, false);
+            GameAssets.SetField(statusTags, "resourceTagPrefab", resourceTag.gameObject);
             GameAssets.SetField(statusTags, "buildingStatusTagPrefab", GameAssets.ViewPrefab<BuildingStatusTag>("BuildingStatusTag").gameObject);
             // Their icons: a blank sprite per SubTagTypes member, per resource category.
             statusTags.objectStatusTagSprites = GameAssets.Sprites(Math.Max(Enum.GetValues(typeof(SubTagTypes)).Length, 23));

@@ -84,5 +84,12 @@ public class ExpeditionStartTests : StartTest
         Assert.True(host.RunUntil(() => beacon == null, 6000), "the beacon scanned and went");
         Assert.NotEmpty(sr.sonarTowerManager.scannedResources);
         Assert.All(sr.sonarTowerManager.scannedResources, r => Assert.True(r.IsTaggedBySonar));
+
+        // A deposit's tag: the pointer resting on it opens it, a click opens the deposit's expedition set-up.
+        Lines("hover ResourceTag[tagType=Resource]");
+        ResourceTag tag = (ResourceTag)Host.Target("ResourceTag[tagType=Resource]");
+        Assert.True(tag.isHovered);
+        Lines("click ResourceTag[tagType=Resource]");
+        Assert.Contains(sr.menuController.menuControllerExploration.expeditionSetup.selectedExpeditionObject.destinationResource, sr.sonarTowerManager.scannedResources);
     }
 }

@@ -15,6 +15,9 @@ namespace UnityEngine.Events
         private List<Delegate> runtimeListeners;
         // The listeners set in the inspector (Unity's persistent calls), added by UnityEventTools.
         private List<Delegate> persistentListeners;
+        // Those set there with a bool argument of their own (Unity's static parameter), and those bools.
+        private List<UnityAction<bool>> persistentBoolListeners;
+        private List<bool> persistentBoolArguments;
 
         private List<Delegate> Listeners
         {
@@ -44,9 +47,24 @@ namespace UnityEngine.Events
             (persistentListeners ?? (persistentListeners = new List<Delegate>())).Add(call);
         }
 
+        internal void AddPersistentBoolDelegate(UnityAction<bool> call, bool argument)
+        {
+            (persistentBoolListeners ?? (persistentBoolListeners = new List<UnityAction<bool>>())).Add(call);
+            (persistentBoolArguments ?? (persistentBoolArguments = new List<bool>())).Add(argument);
+        }
+
         public int GetPersistentEventCount()
         {
-            return persistentListeners == null ? 0 : persistentListeners.Count;
+            return (persistentListeners == null ? 0 : persistentListeners.Count) + (persistentBoolListeners == null ? 0 : persistentBoolListeners.Count);
+        }
+
+        /// <summary>Calls the inspector listeners that take their own bool argument.</summary>
+        protected void InvokePersistentBoolCalls()
+        {
+            for (int i = 0; persistentBoolListeners != null && i < persistentBoolListeners.Count; i++)
+            {
+                persistentBoolListeners[i](persistentBoolArguments[i]);
+            }
         }
 
         public void RemoveAllListeners()
@@ -78,6 +96,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistentBoolCalls();
             foreach (Delegate d in GetCalls())
             {
                 ((UnityAction)d)();
@@ -93,6 +112,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistentBoolCalls();
             foreach (Delegate d in GetCalls())
             {
                 ((UnityAction<T0>)d)(arg0);

@@ -9,5 +9,10 @@ namespace UnityEditor.Events
         {
             unityEvent.AddPersistentDelegate(call);
         }
+
+        public static void AddBoolPersistentListener(UnityEventBase unityEvent, UnityAction<bool> call, bool argument)
+        {
+            unityEvent.AddPersistentBoolDelegate(call, argument);
+        }
     }
 }
