@@ -561,6 +561,17 @@ namespace Example
             photoMode.photoModeCamera.SetActive(false);
             // Its free camera orbits at 30 degrees a second.
             photoMode.photoModeFreeCamera.orbitSpeed = 30;
+            // It sits on the photo-mode camera (off outside photo mode) and moves that camera's parent,
+            // the rig's; the orbit keys turn it 90 degrees a second, the wheel moves it 10 units a notch.
+            photoMode.photoModeCamera.transform.SetParent(photoMode.photomodeCameraParent.transform, false);
+            photoMode.photoModeFreeCamera.transform.SetParent(photoMode.photoModeCamera.transform, false);
+            photoMode.photoModeFreeCamera.cameraParent = photoMode.photomodeCameraParent.transform;
+            photoMode.photoModeFreeCamera.inputOrbitSpeed = 90;
+            photoMode.photoModeFreeCamera.zoomSpeed = 10;
+            // Photo mode's menu and the cinematic canvas are off until photo mode or a cutscene.
+            MenuControllerPhotoMode photoModeMenu = Object.FindObjectOfType<MenuControllerPhotoMode>();
+            photoModeMenu.photoModeMenu.SetActive(false);
+            photoModeMenu.CinematicCanvas.SetActive(false);
         }
 
         /// <summary>A crew relations affector: its id, name (a localization key), type and amount; the
@@ -827,6 +838,12 @@ namespace Example
             UnityEngine.UI.Button gridButton = GameAssets.ViewPrefab<UnityEngine.UI.Button>("PowerGridButton");
             Wiring.Placeholder(typeof(UnityEngine.UI.Text), gridButton.transform, "Text");
             lenses.powerGridButtonPrefab = gridButton.gameObject;
+            // Every lens panel and button highlight is off until its lens is on.
+            foreach (GameObject lensUI in new[] { lenses.o2LensPanel, lenses.o2LensButtonHighlight, lenses.powerLensPanel, lenses.powerLensButtonHighlight,
+                lenses.resourceLensPanel, lenses.resourceLensButtonHighlight, lenses.crewLensPanel, lenses.crewLensButtonHighlight, lenses.recreationLensPanel, lenses.habitatLensPanel })
+            {
+                lensUI.SetActive(false);
+            }
 
             GameObject marker = EngineHost.CreatePrefab("TCMarker");
             new GameObject("Marker").AddComponent<MeshRenderer>().transform.SetParent(marker.transform, false);

@@ -415,8 +415,20 @@ public class FlowTests
         Assert.NotEqual(target, camera.cameraOrbitTarget.transform.position);
 
         PhotoModeController photoMode = SceneReferenceController.SR.photoModeController;
+        MenuControllerPhotoMode photoMenu = SceneReferenceController.SR.menuController.menuControllerPhotoMode;
+        Assert.False(photoMenu.photoModeMenu.activeSelf || photoMenu.CinematicCanvas.activeSelf, "photo mode's menu and the cinematic canvas start off");
         Key(host, "F10");
         Assert.True(photoMode.photoModeCamera.activeSelf, "photo mode");
+        // W moves the photo camera, E orbits it, the wheel zooms it along its view.
+        Vector3 shot = photoMode.photoModeCamera.transform.position;
+        Key(host, "W");
+        Assert.NotEqual(shot, photoMode.photoModeCamera.transform.position);
+        Key(host, "E");
+        Assert.NotEqual(0f, photoMode.photoModeFreeCamera.vc1OrbitalTransposer.m_XAxis.Value);
+        shot = photoMode.photoModeCamera.transform.position;
+        host.Handle("scroll 5");
+        host.StepFrame();
+        Assert.NotEqual(shot, photoMode.photoModeCamera.transform.position);
         host.Handle("press MenuControllerPhotoMode.ToggleMusic");
         Assert.True(SceneReferenceController.SR.gameAudioController.musicAudio.mute);
         host.Handle("press MenuControllerPhotoMode.set_OrbitSpeed 30");

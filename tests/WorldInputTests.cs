@@ -116,6 +116,8 @@ public class WorldInputTests : StartTest
         // The oxygen lens's button colours the hub (which needs air) by its air; off again, the hub
         // has its own materials back. The power, resource and crew lens buttons turn theirs on.
         Renderer hubMesh = sr.buildingManager.centralHubModule.childBuildingPrefab.exteriorMeshes[0];
+        MenuControllerLenses lenses = sr.menuController.menuControllerLenses;
+        Assert.False(lenses.o2LensPanel.activeSelf || lenses.powerLensButtonHighlight.activeSelf || lenses.habitatLensPanel.activeSelf, "no lens panel before a lens");
         Lines("press MenuControllerLenses.ToggleO2Lens true");
         Assert.True(sr.lensController.o2LensActive);
         Assert.Contains(hubMesh.sharedMaterial, new[] { sr.lensController.o2GeneratorMaterial, sr.lensController.o2WarningMaterial });
