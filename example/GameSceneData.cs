@@ -228,7 +228,7 @@ namespace Example
 
         /// <summary>The events: one objective strand of two objectives, each a 30 s timer task (the
         /// main objectives, for the tutorial and the normal game alike); one emergent event with one
-        /// decision that gives 10 coal; the last-ditch objective.</summary>
+        /// decision that gives 10 coal.</summary>
         static void Events()
         {
             ObjectiveEventBase first = Objective(100, "FirstObjective");
@@ -245,7 +245,6 @@ namespace Example
             triggers.eventStrandsSCManager = GameAssets.Create<EventStrandsSCManager>("EventStrands");
             triggers.eventStrandsSCManager.allEventStrands = new List<ObjectiveEventStrand> { strand };
             triggers.narrativeObjectiveEvents = new List<EventBase> { first, second };
-            GameAssets.SetField(triggers, "lastDitchEvent", Objective(102, "LastDitchObjective"));
 
             EmergentEvent emergent = GameAssets.Create<EmergentEvent>("SupplyCrateEvent");
             emergent.eventID = 200;
@@ -365,15 +364,9 @@ namespace Example
             upgrades.cloningPotencyUpgrades = new float[specialists];
             upgrades.cloningMutationUpgrades = new float[specialists];
 
-            // By AnimalRarity: the fauna rarity icons; a habitat's mesh by its rarity less one.
+            // By AnimalRarity: the fauna rarity icons.
             int rarities = Enum.GetValues(typeof(AnimalRarity)).Length;
             Object.FindObjectOfType<MenuControllerClickableObject>().FaunaRaritySprites = GameAssets.Sprites(rarities);
-            List<Mesh> meshes = new List<Mesh>();
-            for (int i = 1; i < rarities; i++)
-            {
-                meshes.Add(new Mesh());
-            }
-            Object.FindObjectOfType<TerrainGenerator3>().habitatRarityMeshes = meshes;
         }
 
         /// <summary>The scene's own parents of what the game places (buildings, resources, crew, vehicles,
@@ -440,9 +433,10 @@ namespace Example
             wildlife.wildlifeSCManager = GameAssets.Create<WildlifeSCManager>("Wildlife");
             wildlife.wildlifeSCManager.animalDefinitions = new List<AnimalDefinition>
             {
-                Fish(0, "Anglerfish", AnimalRarity.Abundant, CrewSpecialistType.Generalist),
-                Fish(1, "AtlanticTorpedoRay", AnimalRarity.Common, CrewSpecialistType.Scientist),
-                Fish(2, "JohnDory", AnimalRarity.Uncommon, CrewSpecialistType.Engineer),
+                // The scientist's and engineer's genomes are potent; the scientist's is mutated by 25.
+                Fish(0, "Anglerfish", AnimalRarity.Abundant, CrewSpecialistType.Generalist, 1, 0),
+                Fish(1, "AtlanticTorpedoRay", AnimalRarity.Common, CrewSpecialistType.Scientist, 100, 25),
+                Fish(2, "JohnDory", AnimalRarity.Uncommon, CrewSpecialistType.Engineer, 100, 0),
             };
             wildlife.animalRarityLocalisationKeys = Object.FindObjectOfType<MenuControllerClickableObject>().FaunaRarityStrings.ToArray();
             wildlife.maxNumberOfAnimals = 2;
@@ -465,7 +459,7 @@ namespace Example
             spawnFish.animalDefinitions = wildlife.wildlifeSCManager.animalDefinitions;
         }
 
-        static AnimalDefinition Fish(int id, string name, AnimalRarity rarity, CrewSpecialistType specialist)
+        static AnimalDefinition Fish(int id, string name, AnimalRarity rarity, CrewSpecialistType specialist, float potency, int mutation)
         {
             AnimalDefinition fish = GameAssets.Create<AnimalDefinition>(name);
             fish.animalID = id;
@@ -474,7 +468,8 @@ namespace Example
             fish.animalDescriptionLocalisationKey = "_" + name + "Description";
             fish.animalRarity = rarity;
             fish.genomeData.genomeSpecialistType = specialist;
-            fish.genomeData.genomePotency = 1;
+            fish.genomeData.genomePotency = potency;
+            fish.genomeData.mutation = mutation;
             fish.genomeData.numberOfuses = 1;
             fish.populationMin = 2;
             fish.populationMax = 4;
@@ -1061,14 +1056,10 @@ namespace Example
         }
 
         /// <summary>The threat's tentacles (small and large), each an Animator whose one
-        /// clip, 3 s long, sends the hit event TentacleAnimationEventReceiver(1) at 1.5 s; the events
-        /// the console's `event` command queues by name (the strand's objectives, the emergent event);
-        /// the events' cooldowns. The tentacle's ThreatTentacle hands the hit on to the ThreatManager.</summary>
+        /// clip, 3 s long, sends the hit event TentacleAnimationEventReceiver(1) at 1.5 s; the events'
+        /// cooldowns. The tentacle's ThreatTentacle hands the hit on to the ThreatManager.</summary>
         static void TentaclesAndEventCooldowns()
         {
-            EventTriggerManager triggers = Object.FindObjectOfType<EventTriggerManager>();
-            triggers.eventSCManager.allEvents = new List<EventBase>(triggers.narrativeObjectiveEvents);
-            triggers.eventSCManager.allEvents.AddRange(triggers.allEmergentEvents);
             // A strand's next objective comes 10 s after the last; an emergent event every 60 s.
             EventManager events = Object.FindObjectOfType<EventManager>();
             events.objectiveEventCoolDownTimeThreshold = 10;
@@ -1352,11 +1343,6 @@ namespace Example
         static void Genomes()
         {
             GameAssets.SetField(Object.FindObjectOfType<CloningManager>(), "debugNumberOfEachSpecialistOnStart", 1);
-            // The scientist's and engineer's genomes are potent; the scientist's is mutated by 25.
-            List<AnimalDefinition> fishes = Object.FindObjectOfType<WildlifeManager>().wildlifeSCManager.animalDefinitions;
-            fishes[1].genomeData.genomePotency = 100;
-            fishes[1].genomeData.mutation = 25;
-            fishes[2].genomeData.genomePotency = 100;
             InventoryItem row = InventoryRow("GenomeRow");
             GameAssets.SetField(row.gameObject.AddComponent<GenomeHoverInfo>(), "inventoryItem", row);
             MenuControllerCloning cloning = Object.FindObjectOfType<MenuControllerCloning>();
