@@ -154,10 +154,11 @@ namespace Example
                 Wiring.ApplySerializerDefaults(entry);
             }
 
-            // One tech-tree tier, free to unlock.
+            // Two tech-tree tiers: the first free and open at start, the second for 20 research data.
             MenuControllerTechTree techTreeMenu = Object.FindObjectOfType<MenuControllerTechTree>();
-            techTreeMenu.tierGroupInfos = Scenes.Views<TierGroupInfo>(1, "Tier", techTreeMenu.transform);
-            Object.FindObjectOfType<TechTreeController>().tierCosts = new[] { 0 };
+            techTreeMenu.tierGroupInfos = Scenes.Views<TierGroupInfo>(2, "Tier", techTreeMenu.transform);
+            techTreeMenu.tierGroupInfos[1].tierNumber = 1;
+            Object.FindObjectOfType<TechTreeController>().tierCosts = new[] { 0, 20 };
 
             // The UI pools and the prefabs they copy.
             SimpleObjectPooler pooler = Object.FindObjectOfType<SimpleObjectPooler>();
@@ -170,7 +171,18 @@ namespace Example
             // The status tag prefabs.
             MenuControllerStatusTags statusTags = Object.FindObjectOfType<MenuControllerStatusTags>();
             GameAssets.SetField(statusTags, "objectTagPrefab", GameAssets.ViewPrefab<ObjectTag>("ObjectTag").gameObject);
-            GameAssets.SetField(statusTags, "resourceTagPrefab", GameAssets.ViewPrefab<ResourceTag>("ResourceTag").gameObject);
+            // The resource tag's EventTrigger: a click opens its expedition, the pointer resting on it opens the tag.
+            ResourceTag resourceTag = GameAssets.ViewPrefab<ResourceTag>("ResourceTag");
+            UnityEngine.EventSystems.EventTrigger tagTrigger = resourceTag.gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+            foreach (UnityEngine.EventSystems.EventTriggerType id in new[] { UnityEngine.EventSystems.EventTriggerType.PointerClick,
+                UnityEngine.EventSystems.EventTriggerType.PointerEnter, UnityEngine.EventSystems.EventTriggerType.PointerExit })
+            {
+                tagTrigger.triggers.Add(new UnityEngine.EventSystems.EventTrigger.Entry { eventID = id });
+            }
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(tagTrigger.triggers[0].callback, resourceTag.OnClick);
+            UnityEditor.Events.UnityEventTools.AddBoolPersistentListener(tagTrigger.triggers[1].callback, resourceTag.IsHovered, true);
+            UnityEditor.Events.UnityEventTools.AddBoolPersistentListener(tagTrigger.triggers[2].callback, resourceTag.IsHovered, false);
+            GameAssets.SetField(statusTags, "resourceTagPrefab", resourceTag.gameObject);
             GameAssets.SetField(statusTags, "buildingStatusTagPrefab", GameAssets.ViewPrefab<BuildingStatusTag>("BuildingStatusTag").gameObject);
             // Their icons: a blank sprite per SubTagTypes member, per resource category.
             statusTags.objectStatusTagSprites = GameAssets.Sprites(Math.Max(Enum.GetValues(typeof(SubTagTypes)).Length, 23));
@@ -216,7 +228,7 @@ namespace Example
 
         /// <summary>The events: one objective strand of two objectives, each a 30 s timer task (the
         /// main objectives, for the tutorial and the normal game alike); one emergent event with one
-        /// decision that gives 10 coal; the last-ditch objective.</summary>
+        /// decision that gives 10 coal.</summary>
         static void Events()
         {
             ObjectiveEventBase first = Objective(100, "FirstObjective");
@@ -233,7 +245,6 @@ namespace Example
             triggers.eventStrandsSCManager = GameAssets.Create<EventStrandsSCManager>("EventStrands");
             triggers.eventStrandsSCManager.allEventStrands = new List<ObjectiveEventStrand> { strand };
             triggers.narrativeObjectiveEvents = new List<EventBase> { first, second };
-            GameAssets.SetField(triggers, "lastDitchEvent", Objective(102, "LastDitchObjective"));
 
             EmergentEvent emergent = GameAssets.Create<EmergentEvent>("SupplyCrateEvent");
             emergent.eventID = 200;
@@ -353,15 +364,9 @@ namespace Example
             upgrades.cloningPotencyUpgrades = new float[specialists];
             upgrades.cloningMutationUpgrades = new float[specialists];
 
-            // By AnimalRarity: the fauna rarity icons; a habitat's mesh by its rarity less one.
+            // By AnimalRarity: the fauna rarity icons.
             int rarities = Enum.GetValues(typeof(AnimalRarity)).Length;
             Object.FindObjectOfType<MenuControllerClickableObject>().FaunaRaritySprites = GameAssets.Sprites(rarities);
-            List<Mesh> meshes = new List<Mesh>();
-            for (int i = 1; i < rarities; i++)
-            {
-                meshes.Add(new Mesh());
-            }
-            Object.FindObjectOfType<TerrainGenerator3>().habitatRarityMeshes = meshes;
         }
 
         /// <summary>The scene's own parents of what the game places (buildings, resources, crew, vehicles,
@@ -378,21 +383,24 @@ namespace Example
             Object.FindObjectOfType<PathController>().powerlinesParent = new GameObject("Powerlines").transform;
         }
 
-        /// <summary>The tech tree: two items in tier 1 of the life-support category (the second needs
-        /// the first), their slots in the one tier and the item prefab they are shown with.</summary>
+        /// <summary>The tech tree: two items of the life-support category, in tiers 1 and 2 (the second
+        /// needs the first, so it starts unavailable), their slots in their tiers and the item prefab
+        /// they are shown with.</summary>
         static void TechTree()
         {
             TechTreeController techTree = Object.FindObjectOfType<TechTreeController>();
             TechTreeItem first = TechTreeItem(0, "_TechTreeFirstItemName", 1, 10);
             TechTreeItem second = TechTreeItem(1, "_TechTreeSecondItemName", 2, 50);
             second.prerequisiteTechTreeItems.Add(first);
+            second.itemState = ItemState.Unavailable;
+            second.techTreeTierNum = 2;
             techTree.techTreeSCManager = GameAssets.Create<TechTreeSCManager>("TechTree");
             techTree.techTreeSCManager.techTreeItems = new List<TechTreeItem> { first, second };
 
             MenuControllerTechTree techTreeMenu = Object.FindObjectOfType<MenuControllerTechTree>();
-            TierGroupInfo tier = techTreeMenu.tierGroupInfos[0];
             foreach (TechTreeItem item in techTree.techTreeSCManager.techTreeItems)
             {
+                TierGroupInfo tier = techTreeMenu.tierGroupInfos[item.techTreeTierNum - 1];
                 TechTreeSlot slot = Scenes.Views<TechTreeSlot>(1, "Slot" + item.itemID, tier.transform)[0];
                 slot.tierNumber = item.techTreeTierNum;
                 slot.rowNumber = item.techTreeRowNumber;
@@ -425,9 +433,10 @@ namespace Example
             wildlife.wildlifeSCManager = GameAssets.Create<WildlifeSCManager>("Wildlife");
             wildlife.wildlifeSCManager.animalDefinitions = new List<AnimalDefinition>
             {
-                Fish(0, "Anglerfish", AnimalRarity.Abundant, CrewSpecialistType.Generalist),
-                Fish(1, "AtlanticTorpedoRay", AnimalRarity.Common, CrewSpecialistType.Scientist),
-                Fish(2, "JohnDory", AnimalRarity.Uncommon, CrewSpecialistType.Engineer),
+                // The scientist's and engineer's genomes are potent; the scientist's is mutated by 25.
+                Fish(0, "Anglerfish", AnimalRarity.Abundant, CrewSpecialistType.Generalist, 1, 0),
+                Fish(1, "AtlanticTorpedoRay", AnimalRarity.Common, CrewSpecialistType.Scientist, 100, 25),
+                Fish(2, "JohnDory", AnimalRarity.Uncommon, CrewSpecialistType.Engineer, 100, 0),
             };
             wildlife.animalRarityLocalisationKeys = Object.FindObjectOfType<MenuControllerClickableObject>().FaunaRarityStrings.ToArray();
             wildlife.maxNumberOfAnimals = 2;
@@ -450,7 +459,7 @@ namespace Example
             spawnFish.animalDefinitions = wildlife.wildlifeSCManager.animalDefinitions;
         }
 
-        static AnimalDefinition Fish(int id, string name, AnimalRarity rarity, CrewSpecialistType specialist)
+        static AnimalDefinition Fish(int id, string name, AnimalRarity rarity, CrewSpecialistType specialist, float potency, int mutation)
         {
             AnimalDefinition fish = GameAssets.Create<AnimalDefinition>(name);
             fish.animalID = id;
@@ -459,7 +468,8 @@ namespace Example
             fish.animalDescriptionLocalisationKey = "_" + name + "Description";
             fish.animalRarity = rarity;
             fish.genomeData.genomeSpecialistType = specialist;
-            fish.genomeData.genomePotency = 1;
+            fish.genomeData.genomePotency = potency;
+            fish.genomeData.mutation = mutation;
             fish.genomeData.numberOfuses = 1;
             fish.populationMin = 2;
             fish.populationMax = 4;
@@ -546,6 +556,17 @@ namespace Example
             photoMode.photoModeCamera.SetActive(false);
             // Its free camera orbits at 30 degrees a second.
             photoMode.photoModeFreeCamera.orbitSpeed = 30;
+            // It sits on the photo-mode camera (off outside photo mode) and moves that camera's parent,
+            // the rig's; the orbit keys turn it 90 degrees a second, the wheel moves it 10 units a notch.
+            photoMode.photoModeCamera.transform.SetParent(photoMode.photomodeCameraParent.transform, false);
+            photoMode.photoModeFreeCamera.transform.SetParent(photoMode.photoModeCamera.transform, false);
+            photoMode.photoModeFreeCamera.cameraParent = photoMode.photomodeCameraParent.transform;
+            photoMode.photoModeFreeCamera.inputOrbitSpeed = 90;
+            photoMode.photoModeFreeCamera.zoomSpeed = 10;
+            // Photo mode's menu and the cinematic canvas are off until photo mode or a cutscene.
+            MenuControllerPhotoMode photoModeMenu = Object.FindObjectOfType<MenuControllerPhotoMode>();
+            photoModeMenu.photoModeMenu.SetActive(false);
+            photoModeMenu.CinematicCanvas.SetActive(false);
         }
 
         /// <summary>A crew relations affector: its id, name (a localization key), type and amount; the
@@ -812,6 +833,12 @@ namespace Example
             UnityEngine.UI.Button gridButton = GameAssets.ViewPrefab<UnityEngine.UI.Button>("PowerGridButton");
             Wiring.Placeholder(typeof(UnityEngine.UI.Text), gridButton.transform, "Text");
             lenses.powerGridButtonPrefab = gridButton.gameObject;
+            // Every lens panel and button highlight is off until its lens is on.
+            foreach (GameObject lensUI in new[] { lenses.o2LensPanel, lenses.o2LensButtonHighlight, lenses.powerLensPanel, lenses.powerLensButtonHighlight,
+                lenses.resourceLensPanel, lenses.resourceLensButtonHighlight, lenses.crewLensPanel, lenses.crewLensButtonHighlight, lenses.recreationLensPanel, lenses.habitatLensPanel })
+            {
+                lensUI.SetActive(false);
+            }
 
             GameObject marker = EngineHost.CreatePrefab("TCMarker");
             new GameObject("Marker").AddComponent<MeshRenderer>().transform.SetParent(marker.transform, false);
@@ -1051,14 +1078,10 @@ namespace Example
         }
 
         /// <summary>The threat's tentacles (small and large), each an Animator whose one
-        /// clip, 3 s long, sends the hit event TentacleAnimationEventReceiver(1) at 1.5 s; the events
-        /// the console's `event` command queues by name (the strand's objectives, the emergent event);
-        /// the events' cooldowns. The tentacle's ThreatTentacle hands the hit on to the ThreatManager.</summary>
+        /// clip, 3 s long, sends the hit event TentacleAnimationEventReceiver(1) at 1.5 s; the events'
+        /// cooldowns. The tentacle's ThreatTentacle hands the hit on to the ThreatManager.</summary>
         static void TentaclesAndEventCooldowns()
         {
-            EventTriggerManager triggers = Object.FindObjectOfType<EventTriggerManager>();
-            triggers.eventSCManager.allEvents = new List<EventBase>(triggers.narrativeObjectiveEvents);
-            triggers.eventSCManager.allEvents.AddRange(triggers.allEmergentEvents);
             // A strand's next objective comes 10 s after the last; an emergent event every 60 s.
             EventManager events = Object.FindObjectOfType<EventManager>();
             events.objectiveEventCoolDownTimeThreshold = 10;
@@ -1344,11 +1367,6 @@ namespace Example
         static void Genomes()
         {
             GameAssets.SetField(Object.FindObjectOfType<CloningManager>(), "debugNumberOfEachSpecialistOnStart", 1);
-            // The scientist's and engineer's genomes are potent; the scientist's is mutated by 25.
-            List<AnimalDefinition> fishes = Object.FindObjectOfType<WildlifeManager>().wildlifeSCManager.animalDefinitions;
-            fishes[1].genomeData.genomePotency = 100;
-            fishes[1].genomeData.mutation = 25;
-            fishes[2].genomeData.genomePotency = 100;
             InventoryItem row = InventoryRow("GenomeRow");
             GameAssets.SetField(row.gameObject.AddComponent<GenomeHoverInfo>(), "inventoryItem", row);
             MenuControllerCloning cloning = Object.FindObjectOfType<MenuControllerCloning>();
