@@ -400,8 +400,7 @@ public class TechTreeController : MonoBehaviour, ISaveable, IInitialise
         {
             if (allTechTreeItems[i].itemState == ItemState.Unavailable)
             {
-                // ItemIsAvailable ignores the index and the item's tier. Once tier 0 is unlocked,
-                // any item whose prerequisites are all unlocked becomes Available.
+                // An item becomes Available once its tier is unlocked and its prerequisites are.
                 if (ItemIsAvailable(i) && ItemPreRequisitesComplete(allTechTreeItems[i]))
                 {
                     allTechTreeItems[i].itemState = ItemState.Available;
@@ -486,7 +485,7 @@ public class TechTreeController : MonoBehaviour, ISaveable, IInitialise
 
     private bool ItemIsAvailable(int index)
     {
-        if (SceneReferenceController.SR.menuController.menuControllerTechTree.tierGroupInfos[0].TierUnlocked)
+        if (SceneReferenceController.SR.menuController.menuControllerTechTree.tierGroupInfos[allTechTreeItems[index].techTreeTierNum - 1].TierUnlocked)
         {
             return true;
         }
@@ -691,6 +690,7 @@ public class TechTreeController : MonoBehaviour, ISaveable, IInitialise
 
         // Item becomes Available
         information[index].TierUnlocked = true;
+        UpdateTechTree();
 
 
         // As long as Dev Mode isnt on remove the points for Unlocking that Tier

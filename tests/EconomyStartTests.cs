@@ -26,22 +26,19 @@ public class EconomyStartTests : StartTest
     }
 
     [Fact]
-    public void TheTechTreeFromTheHudResearchesTheLabUpgradeRefusesWhatItCannotPayAndALabPlacedAfterHoldsTheUpgrade()
+    public void TheTechTreeFromTheHudResearchesTheLabUpgradeAndALabPlacedAfterHoldsTheUpgrade()
     {
         NewGame();
         TechTreeController techTree = SceneReferenceController.SR.techTreeController;
         Assert.Equal(30f, techTree.TotalResearchData);
         Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 1", "press MenuControllerTechTree.OnClickCategoryTab 4",
             "press TechTreeUIObject[ItemNameString=_TechTreeLabUpgradeName].ActivateSelected true", "press MenuControllerTechTree.OnClickCategoryTab 2",
-            "press TechTreeUIObject[ItemNameString=_TechTreeFirstItemName].ActivateSelected true", "press TechTreeUIObject[ItemNameString=_TechTreeSecondItemName].ActivateSelected true");
+            "press TechTreeUIObject[ItemNameString=_TechTreeFirstItemName].ActivateSelected true");
 
         Assert.True(SceneReferenceController.SR.menuController.menuControllerTechTree.techTreeCanvas.activeSelf);
         Assert.True(techTree.isUpgradeUnlocked(42));
         Assert.Equal(ItemState.Unlocked, techTree.allTechTreeItems.First(i => i.itemID == 0).itemState);
         Assert.Equal(0f, techTree.TotalResearchData);
-        // The second item (50 points) is refused with the alert.
-        Assert.Equal(ItemState.Available, techTree.allTechTreeItems.First(i => i.itemID == 1).itemState);
-        Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_NotEnoughSciencePointsText"), Alerts());
 
         Lines("press MenuControllerFullscreenMenus.CloseFullScreenPanels", "press BuildingSelectionBehaviour[buildingType=BasicResearchLab].SetSpawnBuilding",
             "mouse 960 400", "key Mouse0", "key Mouse1");
@@ -51,16 +48,22 @@ public class EconomyStartTests : StartTest
     }
 
     [Fact]
-    public void TheSecondTierIsBoughtForItsCostAndItsItemWaitsForItsPrerequisite()
+    public void ASecondTierItemWaitsForItsPrerequisiteAndItsTierThenIsRefusedWhatItCannotPay()
     {
         NewGame();
         TechTreeController techTree = SceneReferenceController.SR.techTreeController;
         Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 1", "press MenuControllerTechTree.OnClickCategoryTab 2",
-            "press TechTreeUIObject[ItemNameString=_TechTreeSecondItemName].ActivateSelected true", "press TechTreeController.UnlockTechTreeTier 1");
-
+            "press TechTreeUIObject[ItemNameString=_TechTreeSecondItemName].ActivateSelected true", "press TechTreeUIObject[ItemNameString=_TechTreeFirstItemName].ActivateSelected true");
+        // Its prerequisite researched, the second item still waits for its locked tier.
         Assert.Equal(ItemState.Unavailable, techTree.allTechTreeItems.First(i => i.itemID == 1).itemState);
+        Assert.Equal(20f, techTree.TotalResearchData);
+
+        Lines("press TechTreeController.UnlockTechTreeTier 1", "press TechTreeUIObject[ItemNameString=_TechTreeSecondItemName].ActivateSelected true");
         Assert.True(SceneReferenceController.SR.menuController.menuControllerTechTree.tierGroupInfos[1].TierUnlocked);
-        Assert.Equal(10f, techTree.TotalResearchData);
+        Assert.Equal(0f, techTree.TotalResearchData);
+        // Now available, the second item (50 points) is refused with the alert.
+        Assert.Equal(ItemState.Available, techTree.allTechTreeItems.First(i => i.itemID == 1).itemState);
+        Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_NotEnoughSciencePointsText"), Alerts());
         Assert.Equal(string.Empty, exceptions);
     }
 
