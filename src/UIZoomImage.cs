@@ -202,7 +202,7 @@ public class UIZoomImage : MonoBehaviour, IScrollHandler
         targetRectTransform.localScale = new Vector3(scale, scale, scale);
         SetChildScale();
 
-        zoomText.text = $"{((int)scale * 10).ToString()}%";
+        zoomText.text = $"{((int)(scale * 10)).ToString()}%";
     }
 
     void SetPivot(RectTransform rectTransform, Vector2 localPoint)

@@ -47,6 +47,9 @@ public class ExpeditionStartTests : StartTest
         Assert.Same(crew, sub.explorationSubmarineModule.submarineRoles[0].crewMemberInRole);
         Assert.True(sub.explorationSubmarineModule.expeditionActive);
         Assert.Equal(food - 5, sr.resourceController.allResources[(int)ResourceType.LowQualityFood]);
+        // The map's zoom slider at 2.5 reads 25 %.
+        Lines("set zoomSlider 2.5");
+        Assert.Equal("25%", ((UnityEngine.UI.Text)GameAssets.GetField(sr.menuController.menuControllerExploration.uIZoomImage, "zoomText")).text);
 
         // Screen closed, the developer speed: the sub gets there, drops its flare, charts the biome
         // once more and comes home with its crew.
