@@ -129,8 +129,7 @@ public class ExpeditionObject : MonoBehaviour, ISaveable
 
             //Get the required total crew amount
             int totalCrewAmount = specialistRequired ? requiredCrewTotalAmmount + 1 : requiredCrewTotalAmmount;
-            // A crew member in a specialist role whose type matches the required one counts twice,
-            // so the result can go above 100.
+            // A crew member in a specialist role whose type matches the required one counts twice.
             int totalCrewAmountAssigned = 0;
 
             //Get the total crew assigned.
@@ -140,7 +139,7 @@ public class ExpeditionObject : MonoBehaviour, ISaveable
                 {
                     totalCrewAmountAssigned++;
 
-                    if (controllableUnit.explorationSubmarineModule.submarineRoles[i].specialistTypeRequired != CrewSpecialistType.None)
+                    if (controllableUnit.explorationSubmarineModule.submarineRoles[i].specialistTypeRequired != CrewSpecialistType.Generalist)
                     {
                         if (controllableUnit.explorationSubmarineModule.submarineRoles[i].crewMemberInRole.crewSpecialistType == requiredCrewSpecialistType)
                         {

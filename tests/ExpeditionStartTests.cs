@@ -47,7 +47,9 @@ public class ExpeditionStartTests : StartTest
         Assert.Same(crew, sub.explorationSubmarineModule.submarineRoles[0].crewMemberInRole);
         Assert.True(sub.explorationSubmarineModule.expeditionActive);
         Assert.Equal(food - 5, sr.resourceController.allResources[(int)ResourceType.LowQualityFood]);
-        // The map's zoom slider at 2.5 reads 25 %.
+        // The generalist fills one of the sub's places and counts once in the chance of success;
+        // the map's zoom slider at 2.5 reads 25 %.
+        Assert.Equal(Mathf.RoundToInt(100f / sub.explorationSubmarineModule.submarineRoles.Count) + "%", ((UnityEngine.UI.Text)GameAssets.GetField(setup, "chanceOfSuccessText")).text);
         Lines("set zoomSlider 2.5");
         Assert.Equal("25%", ((UnityEngine.UI.Text)GameAssets.GetField(sr.menuController.menuControllerExploration.uIZoomImage, "zoomText")).text);
 
