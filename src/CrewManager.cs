@@ -788,6 +788,7 @@ public class CrewManager : MonoBehaviour, ISaveable, IInitialise
             {
                 //reduce food required by the amount of high quality food left
                 int foodAmountRequiredReduced = foodAmountRequired - (int)SceneReferenceController.SR.resourceController.allResources[(int)ResourcesID.HighQualityFood];
+                currentCrewHunger.currentValue += foodEatenHungerBaseAmount * (foodAmountRequired - foodAmountRequiredReduced);
 
                 SceneReferenceController.SR.resourceController.allResources[(int)ResourcesID.HighQualityFood] -= SceneReferenceController.SR.resourceController.allResources[(int)ResourcesID.HighQualityFood];
                 crew.LowQualityFoodHealthAffector -= lowQualityFoodHealthIncrease;

@@ -72,7 +72,9 @@ public class CrewStartTests : StartTest
     [Fact]
     public void CrewGetHungryEatAndStarveWhenTheFoodRunsOutAndTheGameIsLost()
     {
-        // A scenario of four crew eats the starting food four times as fast.
+        // A scenario of four crew eats the starting food four times as fast; the engine's seed, as a
+        // player's new game would draw it, decides their hunger, so how the high-quality food runs out.
+        UnityEngine.Random.InitState(17);
         Lines("press PersistantController.OnClickOpenCustomiseScenarioPanel", "press ScenarioManager.IncrementStartingCrew -8");
         host.Handle("press PersistantController.OnClickSaveScenarioSettingsAndStartNewGame");
         Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
@@ -81,6 +83,20 @@ public class CrewStartTests : StartTest
         Assert.Equal(4, sr.crewManager.allCrew.Count);
         Crew member = sr.crewManager.allCrew[0];
         float food = sr.resourceController.TotalFood;
+
+        // Each meal fills the eater to within half a unit of his full hunger, the one that takes the
+        // last high-quality food and the rest in low-quality food too.
+        float[] hunger = sr.crewManager.allCrew.Select(c => c.vitalValues[CrewManager.HUNGER].currentValue).ToArray();
+        Assert.True(host.RunUntil(() =>
+        {
+            for (int i = 0; i < hunger.Length; i++)
+            {
+                VitalInstance vital = sr.crewManager.allCrew[i].vitalValues[CrewManager.HUNGER];
+                Assert.True(vital.currentValue <= hunger[i] || vital.currentValue >= vital.maxValue - 5, "a meal filled crew member " + i);
+                hunger[i] = vital.currentValue;
+            }
+            return sr.resourceController.allResources[(int)ResourceType.HighQualityFood] == 0;
+        }, 3000), "the high-quality food was eaten");
 
         Assert.True(host.RunUntil(() => sr.crewManager.CalculateAverageCrewHunger() > 0 && sr.crewManager.CalculateAverageCrewHunger() < sr.crewManager.hungryThreshold, 3000), "hunger fell");
         Assert.StartsWith("hunger ", LuaController.lua.GetLastLogEntry());
