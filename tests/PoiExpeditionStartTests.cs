@@ -10,7 +10,7 @@ using Xunit;
 public class PoiExpeditionStartTests : StartTest
 {
     // The engine's seed, as a player's new game would draw it: the world's sites and the sub's luck.
-    public PoiExpeditionStartTests() : base(dataPath => UnityEngine.Random.InitState(17))
+    public PoiExpeditionStartTests() : base(dataPath => UnityEngine.Random.InitState(18))
     {
         NewGame();
     }
