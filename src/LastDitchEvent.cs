@@ -189,9 +189,8 @@ public class LastDitchEvent : ObjectiveEventBase
         if (SceneReferenceController.SR.criticalCrewController.NumberOfHomelessCrew > 0)
         {
             var totalCrew = SceneReferenceController.SR.crewManager.allCrew.Count;
-            // Integer division, so fewer than 4 crew gives a housing goal of 0, and the multiplier
-            // keeps it at 0.
-            var numberOfHousingNeeded = totalCrew / 4;
+            // One home per 4 crew, and at least one however few the crew.
+            var numberOfHousingNeeded = Mathf.Max(1, totalCrew / 4);
             numberOfHousingNeeded = (int) (numberOfHousingNeeded * livingQuartersGoalMultiplier);
             
             var aLivingQuartersTask =

@@ -25,7 +25,11 @@ public class CrewStartTests : StartTest
     [Fact]
     public void ADecisionCostingRelationsQueuesTheLastDitchEventWithItsDemands()
     {
-        NewGame();
+        // A scenario of three crew, none housed.
+        Lines("press PersistantController.OnClickOpenCustomiseScenarioPanel", "press ScenarioManager.IncrementStartingCrew -9");
+        host.Handle("press PersistantController.OnClickSaveScenarioSettingsAndStartNewGame");
+        Assert.True(host.RunUntil(() => SceneReferenceController.SR != null && SceneReferenceController.SR.gameController.isGameLoopReady, 300));
+        Lines("key Space");
         SceneReferenceController sr = SceneReferenceController.SR;
         float before = sr.crewRelationsManager.CurrentCrewRelationValue;
         Assert.True(before > sr.crewRelationsManager.lowThresold);
@@ -46,6 +50,7 @@ public class CrewStartTests : StartTest
         // minutes (the developer speed) the game is lost.
         Lines("press ObjectTag.OnClickCrewTag");
         Assert.StartsWith("The crew will not go on like this. They demand:", sr.menuController.menuControllerCrewRelations.promptDescriptionTMP.text);
+        Assert.Contains("Build 1 living quarters", sr.menuController.menuControllerCrewRelations.promptDescriptionTMP.text);
         Lines("press MenuControllerCrewRelations.OnClickDecision 0", "key 9+0");
         Assert.Equal(0f, sr.crewRelationsManager.CurrentCrewRelationValue);
         Assert.False(sr.objectiveController.isFailedObjctive);
