@@ -298,13 +298,13 @@ public class EventManager : MonoBehaviour, ISaveable
             }
 
             currentEmergentEvents.Add(emergentEvent);
-            // A building tag is added only the first time an emergent eventID occurs. Emergent ids
-            // are recorded here rather than in AddEventToQueue, which skips them.
+            // Every emergent event gets its building tag. Emergent ids are recorded here, once
+            // each, rather than in AddEventToQueue, which skips them.
+            emergentEvent.associatedBuilding.AddStatusTag(TagType.ObjectTag, currentEvent.uniqueID, 99, SubTagTypes.Crew,
+            emergentEvent.associatedBuilding.gameObject, emergentEvent.associatedBuilding.transform.position,
+            (int)emergentEvent.eventActivateMessage.messagetype, emergentEvent.uniqueID);
             if (!ocurredEventIds.Contains(emergentEvent.eventID))
             {
-                emergentEvent.associatedBuilding.AddStatusTag(TagType.ObjectTag, currentEvent.uniqueID, 99, SubTagTypes.Crew,
-                emergentEvent.associatedBuilding.gameObject, emergentEvent.associatedBuilding.transform.position,
-                (int)emergentEvent.eventActivateMessage.messagetype, emergentEvent.uniqueID);
                 ocurredEventIds.Add(emergentEvent.eventID);
             }
             SceneReferenceController.SR.gameAudioController.emergentEventAudio.Play();

@@ -137,6 +137,18 @@ public class WildlifeEventStartTests : StartTest
         Assert.Same(supplies, Assert.Single(events.completedEvents));
         Assert.DoesNotContain(events.eventObjectTags, t => t.associatedEventUID.Contains(supplies.uniqueID));
 
+        // A second one is tagged too (on the hub's tag, with the last-ditch event the first's cost
+        // brought) and opens from it in turn.
+        Lines("key BackQuote", "event supplycrateevent", "key BackQuote");
+        EventBase again = events.currentQueuedEvents.Single(e => e.eventID == 200);
+        Assert.Contains(events.eventObjectTags, t => t.associatedEventUID.Contains(again.uniqueID));
+        Lines("click ObjectTag");
+        for (int i = 0; i < 2 && !events.currentActiveEvents.Contains(again); i++)
+        {
+            Lines("press MenuControllerCrewRelations.DeactivatePromptTextCanvas", "click ObjectTag");
+        }
+        Assert.Contains(again, events.currentActiveEvents);
+
         // The message log opens.
         Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 3");
         Assert.True(sr.menuController.menuControllerMessagingSystem.messagingSystemCanvasGameObject.activeSelf);
