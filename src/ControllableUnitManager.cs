@@ -690,8 +690,8 @@ public class ControllableUnitManager : MonoBehaviour, ISaveable, IInitialise
     }
 
     /// <summary>
-    /// On a completed expedition the unit moves back to its stored destination and goes idle on
-    /// arrival. If no expedition is active it keeps re-travelling to the stored destination and
+    /// On a completed expedition the unit moves back to its stored destination, its docking point,
+    /// and docks on arrival. If no expedition is active it keeps re-travelling to the stored destination and
     /// waits there.
     /// </summary>
     public IControllable OnUpdateExplorationWaitAtPositionState(ControllableUnit controllableUnit)
@@ -701,7 +701,7 @@ public class ControllableUnitManager : MonoBehaviour, ISaveable, IInitialise
             if (controllableUnit.explorationSubmarineModule.expeditionCompleted)
             {
                 SetDestination(controllableUnit, controllableUnit.destinationPosition);
-                SetReachedDestinationState(controllableUnit, controllableUnitIdleState);
+                SetReachedDestinationState(controllableUnit, controllableUnitDockingState);
                 return controllableUnitMovingToDestinationState;
             }
             return controllableUnitWaitAtPositionState;

@@ -42,6 +42,8 @@ public class ExplorationManager : MonoBehaviour, ISaveable, IInitialise
     public void SendSubOnExpedition(ControllableUnit submarine, ExpeditionObject expeditionObject)
     {
         submarine.destinationPosition = expeditionObject.transform.position;
+        // Not bound home, so the sub leaves its docking point.
+        submarine.targetBuildingModule = null;
         submarine.explorationSubmarineModule.expeditionObjectReferance = expeditionObject;
         submarine.explorationSubmarineModule.expeditionActive = true;
         StartCoroutine(ChanceToDestroyExplorationSubmarine(submarine, expeditionObject));
@@ -187,6 +189,8 @@ public class ExplorationManager : MonoBehaviour, ISaveable, IInitialise
     {
         //Send sub back to Submarine Command
         submarine.explorationSubmarineModule.expeditionCompleted = true;
+        // Bound home, so the docking point reserved below is kept for it.
+        submarine.targetBuildingModule = submarine.homeBuildingModule;
 
         //first, try and find the first functional buildingModule using the dock component on the central hub modules
         List<BuildingModule> dockableBuildingModules = buildingManager.buildingModules.Where(x => x.dockModule != null).ToList();

@@ -57,6 +57,17 @@ public class ExpeditionStartTests : StartTest
         Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_ExplorationSubmarineReturnedText"), Alerts());
         Assert.Contains(crew, sr.crewManager.allCrew);
         Assert.True(Vector3.Distance(sr.buildingManager.centralHubModule.transform.position, sub.transform.position) < 50);
+
+        // Docked, it is crewed and launched again, and docks again on its return.
+        Assert.True(sub.isDocked, "the sub docks");
+        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 2", "click InventoryItem[expeditionObjectReferance=BiomeExpeditionDestination(Clone)]");
+        Lines("click AddExpeditionCrew0", "click AssignExpeditionCrewRow", "click SharedButtonBehaviour[button=StartExpedition]");
+        Assert.Same(crew, sub.explorationSubmarineModule.submarineRoles[0].crewMemberInRole);
+        Assert.True(sub.explorationSubmarineModule.expeditionActive);
+        Lines("press MenuControllerFullscreenMenus.CloseFullScreenPanels");
+        Assert.True(host.RunUntil(() => !sub.explorationSubmarineModule.expeditionActive, 3000), "the sub came back again");
+        Assert.Equal(explored + 2, biome.biomeUnlockAmount);
+        Assert.True(sub.isDocked, "the sub docks again");
     }
 
     [Fact]
