@@ -119,14 +119,21 @@ public class WorldInputTests : StartTest
         // The HUD's steel reads the stock.
         Assert.Equal(((int)Stock(ResourceType.Steel)).ToString(), sr.menuController.menuControllerHUD.steelStatUIItem.statText.text);
 
-        // The oxygen lens's button colours the hub (which needs air) by its air; off again, the hub
-        // has its own materials back. The power, resource and crew lens buttons turn theirs on.
+        // Living quarters set flush against the hub's side join it face to face, with no octagon piece
+        // between them.
+        Lines("press BuildingSelectionBehaviour[buildingType=LivingQuarters].SetSpawnBuilding", At(hub + new Vector3(24, 0, 0)), "key Mouse0", "key Mouse1");
+        Assert.Contains(sr.buildingManager.centralHubModule, Assert.Single(Placed(BuildingTypesEnum.LivingQuarters)).connectedAdjacentBuildings);
+
+        // The oxygen lens's button colours the hub (which needs air) by its air, and the quarters
+        // without an exception; off again, the hub has its own materials back. The power, resource
+        // and crew lens buttons turn theirs on.
         Renderer hubMesh = sr.buildingManager.centralHubModule.childBuildingPrefab.exteriorMeshes[0];
         MenuControllerLenses lenses = sr.menuController.menuControllerLenses;
         Assert.False(lenses.o2LensPanel.activeSelf || lenses.powerLensButtonHighlight.activeSelf || lenses.habitatLensPanel.activeSelf, "no lens panel before a lens");
         Lines("press MenuControllerLenses.ToggleO2Lens true");
         Assert.True(sr.lensController.o2LensActive);
         Assert.Contains(hubMesh.sharedMaterial, new[] { sr.lensController.o2GeneratorMaterial, sr.lensController.o2WarningMaterial });
+        Assert.Equal(string.Empty, exceptions);
         Lines("press MenuControllerLenses.ToggleO2Lens false");
         Assert.Same(sr.buildingManager.centralHubModule.childBuildingPrefab.buildingOriginalMaterials[0], hubMesh.sharedMaterial);
         Lines("press MenuControllerLenses.TogglePowerLens true", "press MenuControllerLenses.ToggleResourceLens true", "press MenuControllerLenses.ToggleCrewLens true");
