@@ -30,12 +30,11 @@ namespace Example
             PrefabManager prefabManager = Scenes.Add<PrefabManager>("PrefabManager", scene);
             prefabManager.prefabManagerScriptableObject = GameAssets.Prefabs;
 
-            // The sea floor: one terrain tile, 1024 units square, heightmap samples 2 units apart, the
-            // twelve texture layers the generator weights; it raises it, the grid and the culling use it.
+            // The sea floor's first tile (WorldSceneData sizes it and adds the others): 513 heightmap
+            // samples a side, the twelve texture layers the generator weights; it raises it, the grid
+            // and the culling use it.
             TerrainData terrainData = new TerrainData();
-            terrainData.name = "TerrainData";
             terrainData.heightmapResolution = 513;
-            terrainData.size = new Vector3(1024, 600, 1024);
             terrainData.alphamapResolution = 512;
             TerrainLayer[] layers = new TerrainLayer[12];
             for (int i = 0; i < layers.Length; i++)
@@ -47,17 +46,12 @@ namespace Example
             terrain.terrainData = terrainData;
             TerrainUtilities terrainUtilities = Scenes.Add<TerrainUtilities>("TerrainUtilities", scene);
             terrainUtilities.terrainList = new List<Terrain> { terrain };
-            terrainUtilities.terrainDataList = new List<TerrainData> { terrainData };
             TerrainGridHandler grid = Scenes.Add<TerrainGridHandler>("TerrainGridHandler", scene);
-            grid.gridTerrains = new List<Terrain> { terrain };
             // The grid shader's spacing sets the placement cell size (0.04: 8-unit cells).
             Material gridMaterial = new Material(new Shader());
             gridMaterial.name = "TerrainGrid";
             gridMaterial.SetFloat("_GridSpacing", 0.04f);
             GameAssets.SetField(grid, "gridMaterial", gridMaterial);
-            // The grid textures: one pixel per 8-unit cell of the 1024-unit world.
-            grid.texMain = new Texture2D(128, 128);
-            grid.texPower = new Texture2D(128, 128);
 
             // One biome: the starter biome every new game is centred on.
             BiomeController biomes = Scenes.Add<BiomeController>("BiomeController", scene);
