@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Scripts.Developer.DeveloperConsole;
 using UnityEngine;
 using UnityEngine.Rendering;
@@ -77,16 +76,6 @@ namespace Example
             return views;
         }
 
-        static void SetField(object target, string field, object value)
-        {
-            FieldInfo f = null;
-            for (Type t = target.GetType(); t != null && f == null; t = t.BaseType)
-            {
-                f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            }
-            f.SetValue(target, value);
-        }
-
         /// <summary>The scene's camera (tagged MainCamera) and its global post-processing volume.</summary>
         static List<GameObject> CameraAndVolume()
         {
@@ -146,16 +135,16 @@ namespace Example
             root.AddComponent<SettingsSaveController>().settingsManager = settingsManager;
             pc.settingsManager = settingsManager;
             // The option buttons of the settings panel, as many as the code highlights by index.
-            SetField(settingsManager, "fullScreenModeButtons", Views<SharedButtonBehaviour>(2, "FullScreenMode", settingsManager.transform));
-            SetField(settingsManager, "textureQualityButtons", Views<SharedButtonBehaviour>(4, "TextureQuality", settingsManager.transform));
-            SetField(settingsManager, "volumetricFogQualityButtons", Views<SharedButtonBehaviour>(3, "FogQuality", settingsManager.transform));
-            SetField(settingsManager, "framesPerSecondButtons", Views<SharedButtonBehaviour>(5, "FramesPerSecond", settingsManager.transform));
-            SetField(settingsManager, "depthOfFieldQualityButtons", Views<SharedButtonBehaviour>(4, "DepthOfFieldQuality", settingsManager.transform));
-            SetField(settingsManager, "bloomQualityButtons", Views<SharedButtonBehaviour>(4, "BloomQuality", settingsManager.transform));
-            SetField(settingsManager, "vSyncSettingButtons", Views<SharedButtonBehaviour>(3, "VSync", settingsManager.transform));
-            SetField(settingsManager, "shadowLevelButtons", Views<SharedButtonBehaviour>(4, "ShadowLevel", settingsManager.transform));
-            SetField(settingsManager, "ambientOcclusionQualityButtons", Views<SharedButtonBehaviour>(4, "AmbientOcclusionQuality", settingsManager.transform));
-            SetField(settingsManager, "qualityLevelButtons", Views<SharedButtonBehaviour>(4, "QualityLevel", settingsManager.transform));
+            GameAssets.SetField(settingsManager, "fullScreenModeButtons", Views<SharedButtonBehaviour>(2, "FullScreenMode", settingsManager.transform));
+            GameAssets.SetField(settingsManager, "textureQualityButtons", Views<SharedButtonBehaviour>(4, "TextureQuality", settingsManager.transform));
+            GameAssets.SetField(settingsManager, "volumetricFogQualityButtons", Views<SharedButtonBehaviour>(3, "FogQuality", settingsManager.transform));
+            GameAssets.SetField(settingsManager, "framesPerSecondButtons", Views<SharedButtonBehaviour>(5, "FramesPerSecond", settingsManager.transform));
+            GameAssets.SetField(settingsManager, "depthOfFieldQualityButtons", Views<SharedButtonBehaviour>(4, "DepthOfFieldQuality", settingsManager.transform));
+            GameAssets.SetField(settingsManager, "bloomQualityButtons", Views<SharedButtonBehaviour>(4, "BloomQuality", settingsManager.transform));
+            GameAssets.SetField(settingsManager, "vSyncSettingButtons", Views<SharedButtonBehaviour>(3, "VSync", settingsManager.transform));
+            GameAssets.SetField(settingsManager, "shadowLevelButtons", Views<SharedButtonBehaviour>(4, "ShadowLevel", settingsManager.transform));
+            GameAssets.SetField(settingsManager, "ambientOcclusionQualityButtons", Views<SharedButtonBehaviour>(4, "AmbientOcclusionQuality", settingsManager.transform));
+            GameAssets.SetField(settingsManager, "qualityLevelButtons", Views<SharedButtonBehaviour>(4, "QualityLevel", settingsManager.transform));
             // Its tabs (0 video, 1 audio, 2 key bindings) and their buttons.
             settingsManager.fullscreenSettingsMenus = new GameObject[3];
             for (int i = 0; i < 3; i++)
@@ -178,7 +167,7 @@ namespace Example
             menu.sharedMenu = sharedMenu;
             GameObject topLevel = new GameObject("TopLevelMenu");
             topLevel.transform.SetParent(sharedMenu.transform, false);
-            SetField(menu, "topLevelMenuObject", topLevel);
+            GameAssets.SetField(menu, "topLevelMenuObject", topLevel);
             GameObject secondLevel = new GameObject("SecondLevelMenu");
             secondLevel.transform.SetParent(sharedMenu.transform, false);
             secondLevel.SetActive(false);
@@ -227,15 +216,15 @@ namespace Example
             DeveloperConsoleBehaviour console = Add<DeveloperConsoleBehaviour>("DeveloperConsole", root.transform);
             pc.developerConsoleBehaviour = console;
             console.mainController = pc;
-            SetField(console, "commands", GameAssets.ConsoleCommands());
+            GameAssets.SetField(console, "commands", GameAssets.ConsoleCommands());
             PreviousConsoleCommandBehviour entry = GameAssets.ViewPrefab<PreviousConsoleCommandBehviour>("PreviousCommand");
-            SetField(console, "previousCommandPrefab", entry.gameObject);
-            SetField(console, "previousCommandBehaviours", new List<PreviousConsoleCommandBehviour>());
+            GameAssets.SetField(console, "previousCommandPrefab", entry.gameObject);
+            GameAssets.SetField(console, "previousCommandBehaviours", new List<PreviousConsoleCommandBehviour>());
             GameObject canvas = new GameObject("DeveloperConsoleCanvas");
             canvas.transform.SetParent(console.transform, false);
-            SetField(console, "developerConsoleCanvas", canvas);
+            GameAssets.SetField(console, "developerConsoleCanvas", canvas);
             InputField field = (InputField)Wiring.Placeholder(typeof(InputField), canvas.transform, "InputField");
-            SetField(console, "inputField", field);
+            GameAssets.SetField(console, "inputField", field);
             // The console's Help button lists every command.
             WiredButton("Help", canvas.transform, console.OutputHelp);
             canvas.SetActive(false);
@@ -245,8 +234,8 @@ namespace Example
             pc.modLoader = modLoader;
             ModToggle modToggle = GameAssets.ViewPrefab<ModToggle>("ModToggle");
             modToggle.toggle = modToggle.gameObject.AddComponent<Toggle>();
-            SetField(modLoader, "modTogglePrefab", modToggle);
-            SetField(modLoader, "modListParent", topLevel.transform);
+            GameAssets.SetField(modLoader, "modTogglePrefab", modToggle);
+            GameAssets.SetField(modLoader, "modListParent", topLevel.transform);
 
             Wiring.Wire(new List<GameObject> { root }, root.transform, null, Wiring.TypesNamedBy(typeof(PersistantController)), false);
             GameSceneData.SettingsBindingsAndLanguages(root);
@@ -341,12 +330,12 @@ namespace Example
             foreach (string field in new[] { "buildingNameInputField", "modNameInputField", "maxPopulationInputField", "powerUsageInputField",
                 "footprintScaleXInputField", "footprintScaleZInputField", "xScaleInputField", "yScaleInputField", "zScaleInputField" })
             {
-                SetField(editor, field, Add<InputField>(field, managers.transform));
+                GameAssets.SetField(editor, field, Add<InputField>(field, managers.transform));
             }
-            SetField(editor, "buildingCategoryDropdown", Add<Dropdown>("buildingCategoryDropdown", managers.transform));
+            GameAssets.SetField(editor, "buildingCategoryDropdown", Add<Dropdown>("buildingCategoryDropdown", managers.transform));
             Dropdown buildingList = Add<Dropdown>("buildingTypeDropdown", managers.transform);
             buildingList.onValueChanged.AddListener(editor.DropdownValueChanged);
-            SetField(editor, "buildingTypeDropdown", buildingList);
+            GameAssets.SetField(editor, "buildingTypeDropdown", buildingList);
             WiredButton("SaveMod", managers.transform, editor.SaveAsset);
             WiredButton("BackToMenu", managers.transform, Object.FindObjectOfType<PersistantController>().ReturnToMainMenu);
             // The property list: a row is the property's name and an input field for its value.
