@@ -1116,22 +1116,7 @@ namespace Example
         /// last-ditch event, its texts and one task per demand; crew relations at their base value.</summary>
         static void CrewListsAndRelations()
         {
-            InventoryItem crewRow = GameAssets.ViewPrefab<InventoryItem>("CrewListRow");
-            Wiring.Sized(crewRow, "textItems", 3);
-            Wiring.Sized(crewRow, "imagesItems", 8);
-            Wiring.Sized(crewRow, "textItemsTMP", 1);
-            Wiring.Sized(crewRow, "buttons", 1);
-            crewRow.buttons[0].gameObject.name = "AssignCrewRow";
-            ExternalCrewListingInventory crewList = (ExternalCrewListingInventory)GameAssets.GetField(Object.FindObjectOfType<MenuControllerClickableObject>(), "externalCrewListingInventory");
-            crewList.inventoryBase.specificInventoryObject = crewRow.gameObject;
-            // The building panel's crew slots: their add and remove buttons named by slot.
-            int slot = 0;
-            foreach (InternalCrewAssignment crewSlot in (System.Collections.IEnumerable)GameAssets.GetField(Object.FindObjectOfType<MenuControllerClickableObject>(), "internalCrewSlots"))
-            {
-                crewSlot.buttons[0].gameObject.name = "AddCrew" + slot;
-                crewSlot.buttons[1].gameObject.name = "RemoveCrew" + slot;
-                slot++;
-            }
+            CrewList(Object.FindObjectOfType<MenuControllerClickableObject>(), "Crew", "CrewListRow");
 
             EventTriggerManager triggers = Object.FindObjectOfType<EventTriggerManager>();
             CrewRelationsOutcome relationsCost = GameAssets.Create<CrewRelationsOutcome>("SupplyCrateRelations");
@@ -1326,6 +1311,28 @@ namespace Example
             exploration.expeditionsMapIconInventory.inventoryBase.specificInventoryObject = root;
         }
 
+        /// <summary>A panel's crew slots, their add and remove buttons named by slot ("Add" + kind + slot), and the
+        /// row prefab of the crew list its add button opens, the row's button named "Assign" + kind + "Row".</summary>
+        static ExternalCrewListingInventory CrewList(Component panel, string kind, string rowName)
+        {
+            int slot = 0;
+            foreach (InternalCrewAssignment crewSlot in (System.Collections.IEnumerable)GameAssets.GetField(panel, "internalCrewSlots"))
+            {
+                crewSlot.buttons[0].gameObject.name = "Add" + kind + slot;
+                crewSlot.buttons[1].gameObject.name = "Remove" + kind + slot;
+                slot++;
+            }
+            InventoryItem crewRow = GameAssets.ViewPrefab<InventoryItem>(rowName);
+            Wiring.Sized(crewRow, "textItems", 3);
+            Wiring.Sized(crewRow, "imagesItems", 8);
+            Wiring.Sized(crewRow, "textItemsTMP", 1);
+            Wiring.Sized(crewRow, "buttons", 1);
+            crewRow.buttons[0].gameObject.name = "Assign" + kind + "Row";
+            ExternalCrewListingInventory crewList = (ExternalCrewListingInventory)GameAssets.GetField(panel, "externalCrewListingInventory");
+            crewList.inventoryBase.specificInventoryObject = crewRow.gameObject;
+            return crewList;
+        }
+
         /// <summary>The expedition set-up panel: one crew slot per crew member a destination can ask for (five:
         /// ExpeditionObject's difficulty, up to 5; with fewer, a far destination's panel throws on opening),
         /// its add and remove buttons named by slot, the crew list its add button opens (rows that assign
@@ -1335,24 +1342,12 @@ namespace Example
         {
             MenuControllerExpeditionSetup setup = Object.FindObjectOfType<MenuControllerExpeditionSetup>();
             CrewSlots(setup, "internalCrewSlots", 5);
-            int slot = 0;
             foreach (InternalCrewAssignment crewSlot in (System.Collections.IEnumerable)GameAssets.GetField(setup, "internalCrewSlots"))
             {
                 GameAssets.SetField(crewSlot, "menuControllerClickableObject", null);
                 GameAssets.SetField(crewSlot, "menuControllerExpeditionSetup", setup);
-                crewSlot.buttons[0].gameObject.name = "AddExpeditionCrew" + slot;
-                crewSlot.buttons[1].gameObject.name = "RemoveExpeditionCrew" + slot;
-                slot++;
             }
-            InventoryItem crewRow = GameAssets.ViewPrefab<InventoryItem>("ExpeditionCrewRow");
-            Wiring.Sized(crewRow, "textItems", 3);
-            Wiring.Sized(crewRow, "imagesItems", 8);
-            Wiring.Sized(crewRow, "textItemsTMP", 1);
-            Wiring.Sized(crewRow, "buttons", 1);
-            crewRow.buttons[0].gameObject.name = "AssignExpeditionCrewRow";
-            ExternalCrewListingInventory crewList = (ExternalCrewListingInventory)GameAssets.GetField(setup, "externalCrewListingInventory");
-            crewList.inventoryBase.specificInventoryObject = crewRow.gameObject;
-            GameAssets.SetField(crewList, "submarineAssignment", true);
+            GameAssets.SetField(CrewList(setup, "ExpeditionCrew", "ExpeditionCrewRow"), "submarineAssignment", true);
             UnityEngine.UI.Button start = Scenes.Add<UnityEngine.UI.Button>("StartExpedition", setup.transform);
             SharedButtonBehaviour startBehaviour = start.gameObject.AddComponent<SharedButtonBehaviour>();
             Wiring.ApplySerializerDefaults(startBehaviour);
