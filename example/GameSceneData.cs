@@ -1097,16 +1097,24 @@ namespace Example
         static GameObject Tentacle(string name)
         {
             GameObject tentacle = EngineHost.CreatePrefab(name);
-            AnimationClip attack = new AnimationClip();
-            attack.name = "Attack";
-            attack.length = 3;
-            attack.events = new[] { new AnimationEvent { functionName = "TentacleAnimationEventReceiver", time = 1.5f, intParameter = 1 } };
-            RuntimeAnimatorController controller = new RuntimeAnimatorController();
-            controller.name = name + "Controller";
-            controller.animationClips = new[] { attack };
-            tentacle.AddComponent<Animator>().runtimeAnimatorController = controller;
+            OneClipAnimator(tentacle, name + "Controller", "Attack", 3, false, new AnimationEvent { functionName = "TentacleAnimationEventReceiver", time = 1.5f, intParameter = 1 });
             tentacle.AddComponent<ThreatTentacle>();
             return tentacle;
+        }
+
+        /// <summary>An Animator on target whose controller has one clip (its name, length and looping)
+        /// carrying one event.</summary>
+        static void OneClipAnimator(GameObject target, string controllerName, string clipName, float length, bool looping, AnimationEvent clipEvent)
+        {
+            AnimationClip clip = new AnimationClip();
+            clip.name = clipName;
+            clip.length = length;
+            clip.isLooping = looping;
+            clip.events = new[] { clipEvent };
+            RuntimeAnimatorController controller = new RuntimeAnimatorController();
+            controller.name = controllerName;
+            controller.animationClips = new[] { clip };
+            target.AddComponent<Animator>().runtimeAnimatorController = controller;
         }
 
         /// <summary>Crew life, relations and the crew list: the external crew list's row, its
@@ -1276,15 +1284,7 @@ namespace Example
             {
                 if (prefab.buildingModule.buildingType == BuildingTypesEnum.SonarBeacon)
                 {
-                    AnimationClip ping = new AnimationClip();
-                    ping.name = "Ping";
-                    ping.length = 5;
-                    ping.isLooping = true;
-                    ping.events = new[] { new AnimationEvent { functionName = "InitiateSonarScan", time = 0 } };
-                    RuntimeAnimatorController controller = new RuntimeAnimatorController();
-                    controller.name = "SonarBeaconController";
-                    controller.animationClips = new[] { ping };
-                    prefab.gameObject.AddComponent<Animator>().runtimeAnimatorController = controller;
+                    OneClipAnimator(prefab.gameObject, "SonarBeaconController", "Ping", 5, true, new AnimationEvent { functionName = "InitiateSonarScan", time = 0 });
                 }
             }
         }
