@@ -249,16 +249,7 @@ namespace Example
             EmergentEvent emergent = GameAssets.Create<EmergentEvent>("SupplyCrateEvent");
             emergent.eventID = 200;
             emergent.eventBaseName = "SupplyCrateEvent";
-            emergent.eventActivateMessage = Message("SupplyCrateEvent");
-            emergent.eventActivateMessage.messageHasChoices = true;
-            emergent.eventActivateMessage.choiceTextList = new List<string> { "_SupplyCrateEventChoice" };
-            ResourceOutcome coal = GameAssets.Create<ResourceOutcome>("SupplyCrateCoal");
-            coal.resourceType = ResourceType.Coal;
-            coal.outcomeAmount = 10;
-            coal.outcomeDescription = "_SupplyCrateEventOutcome";
-            Decision take = new Decision("_SupplyCrateEventChoice", 100, "_SupplyCrateEventSuccess", "_SupplyCrateEventFailure");
-            take.outcomes = new List<EventOutcome> { coal };
-            emergent.decisions = new List<Decision> { take };
+            CoalChoice(emergent, "SupplyCrateEvent", "SupplyCrateCoal");
             triggers.allEmergentEvents = new List<EmergentEvent> { emergent };
 
             // The event prompt's choice buttons.
@@ -307,6 +298,22 @@ namespace Example
             message.messageHeaderTextKey = "_" + name + "Header";
             message.messageBodyTextKey = "_" + name + "Body";
             return message;
+        }
+
+        /// <summary>An event's message (name: its keys') offering one choice, whose decision, sure to succeed,
+        /// gives 10 coal (the outcome asset coalName).</summary>
+        static void CoalChoice(EventBase chosen, string name, string coalName)
+        {
+            chosen.eventActivateMessage = Message(name);
+            chosen.eventActivateMessage.messageHasChoices = true;
+            chosen.eventActivateMessage.choiceTextList = new List<string> { "_" + name + "Choice" };
+            ResourceOutcome coal = GameAssets.Create<ResourceOutcome>(coalName);
+            coal.resourceType = ResourceType.Coal;
+            coal.outcomeAmount = 10;
+            coal.outcomeDescription = "_" + name + "Outcome";
+            Decision take = new Decision("_" + name + "Choice", 100, "_" + name + "Success", "_" + name + "Failure");
+            take.outcomes = new List<EventOutcome> { coal };
+            chosen.decisions = new List<Decision> { take };
         }
 
         /// <summary>The tutorials: two, each one step without media (ids 0 and 1, by list order), their
@@ -1484,16 +1491,7 @@ namespace Example
                 POIEvent poiEvent = GameAssets.Create<POIEvent>(type + "PointOfInterestEvent");
                 poiEvent.eventID = 300 + (int)type;
                 poiEvent.eventBaseName = type + "PointOfInterestEvent";
-                poiEvent.eventActivateMessage = Message("PointOfInterestEvent");
-                poiEvent.eventActivateMessage.messageHasChoices = true;
-                poiEvent.eventActivateMessage.choiceTextList = new List<string> { "_PointOfInterestEventChoice" };
-                ResourceOutcome coal = GameAssets.Create<ResourceOutcome>(type + "PointOfInterestCoal");
-                coal.resourceType = ResourceType.Coal;
-                coal.outcomeAmount = 10;
-                coal.outcomeDescription = "_PointOfInterestEventOutcome";
-                Decision search = new Decision("_PointOfInterestEventChoice", 100, "_PointOfInterestEventSuccess", "_PointOfInterestEventFailure");
-                search.outcomes = new List<EventOutcome> { coal };
-                poiEvent.decisions = new List<Decision> { search };
+                CoalChoice(poiEvent, "PointOfInterestEvent", type + "PointOfInterestCoal");
                 poiEvents.Add(poiEvent);
             }
             GameAssets.SetField(triggers, "allPOIEvents", poiEvents);
