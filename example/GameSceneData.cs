@@ -396,8 +396,8 @@ namespace Example
         static void TechTree()
         {
             TechTreeController techTree = Object.FindObjectOfType<TechTreeController>();
-            TechTreeItem first = TechTreeItem(0, "_TechTreeFirstItemName", 1, 10);
-            TechTreeItem second = TechTreeItem(1, "_TechTreeSecondItemName", 2, 50);
+            TechTreeItem first = TechTreeItem<TechTreeItem>(0, "_TechTreeFirstItemName", 1, 10);
+            TechTreeItem second = TechTreeItem<TechTreeItem>(1, "_TechTreeSecondItemName", 2, 50);
             second.prerequisiteTechTreeItems.Add(first);
             second.itemState = ItemState.Unavailable;
             second.techTreeTierNum = 2;
@@ -417,9 +417,9 @@ namespace Example
             techTreeMenu.techTreeUIObjectPrefab = GameAssets.ViewPrefab<TechTreeUIObject>("TechTreeItem").gameObject;
         }
 
-        static TechTreeItem TechTreeItem(int id, string name, int column, float cost)
+        static T TechTreeItem<T>(int id, string name, int column, float cost) where T : TechTreeItem
         {
-            TechTreeItem item = GameAssets.Create<TechTreeItem>(name);
+            T item = GameAssets.Create<T>(name);
             item.itemID = id;
             item.itemName = name;
             item.techTreeItemType = TechTreeItemType.Default;
@@ -1213,15 +1213,10 @@ namespace Example
             miningSub.vehicleID = (int)SubmarineType.MiningDrone;
             miningSub.vehicleSelectionName = "_MiningDroneNameText";
 
-            TechTreeUpgradeItem upgrade = GameAssets.Create<TechTreeUpgradeItem>("_TechTreeLabUpgradeName");
-            upgrade.itemID = 42;
-            upgrade.itemName = "_TechTreeLabUpgradeName";
+            TechTreeUpgradeItem upgrade = TechTreeItem<TechTreeUpgradeItem>(42, "_TechTreeLabUpgradeName", 1, 20);
             upgrade.techTreeItemType = TechTreeItemType.Upgrade;
             upgrade.techTreeCategory = TechTreeCategory.Exploration;
-            upgrade.techTreeTierNum = 1;
             upgrade.techTreeRowNumber = 2;
-            upgrade.techTreeColumnNumber = 1;
-            upgrade.sciencePointCostToUnlock = 20;
             upgrade.techTreeUpgradeType = TechTreeUpgradeType.BuildingEffectivness;
             upgrade.techTreeUpgradeCategory = TechTreeUpgradeCategory.Percentage;
             upgrade.buildingToUpgrade = BuildingTypesEnum.BasicResearchLab;
