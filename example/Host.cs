@@ -62,12 +62,6 @@ namespace Example
             get { return options; }
         }
 
-        /// <summary>Frames run so far.</summary>
-        public int Frame
-        {
-            get { return frame; }
-        }
-
         /// <summary>Wipes the engine, registers scenes 0, 2 and 4 and loads scene 0 (the first frame builds it).</summary>
         public void Start()
         {
