@@ -1109,8 +1109,7 @@ namespace Example
             return tentacle;
         }
 
-        /// <summary>An Animator on target whose controller has one clip (its name, length and looping)
-        /// carrying one event.</summary>
+        /// <summary>An Animator on target whose controller has one clip, carrying one event.</summary>
         static void OneClipAnimator(GameObject target, string controllerName, string clipName, float length, bool looping, AnimationEvent clipEvent)
         {
             AnimationClip clip = new AnimationClip();
