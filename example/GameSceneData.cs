@@ -243,16 +243,7 @@ namespace Example
             EmergentEvent emergent = GameAssets.Create<EmergentEvent>("SupplyCrateEvent");
             emergent.eventID = 200;
             emergent.eventBaseName = "SupplyCrateEvent";
-            emergent.eventActivateMessage = Message("SupplyCrateEvent");
-            emergent.eventActivateMessage.messageHasChoices = true;
-            emergent.eventActivateMessage.choiceTextList = new List<string> { "_SupplyCrateEventChoice" };
-            ResourceOutcome coal = GameAssets.Create<ResourceOutcome>("SupplyCrateCoal");
-            coal.resourceType = ResourceType.Coal;
-            coal.outcomeAmount = 10;
-            coal.outcomeDescription = "_SupplyCrateEventOutcome";
-            Decision take = new Decision("_SupplyCrateEventChoice", 100, "_SupplyCrateEventSuccess", "_SupplyCrateEventFailure");
-            take.outcomes = new List<EventOutcome> { coal };
-            emergent.decisions = new List<Decision> { take };
+            CoalChoice(emergent, "SupplyCrateEvent", "SupplyCrateCoal");
             triggers.allEmergentEvents = new List<EmergentEvent> { emergent };
 
             // The event prompt's choice buttons.
@@ -301,6 +292,22 @@ namespace Example
             message.messageHeaderTextKey = "_" + name + "Header";
             message.messageBodyTextKey = "_" + name + "Body";
             return message;
+        }
+
+        /// <summary>An event's message (name: its keys') offering one choice, whose decision, sure to succeed,
+        /// gives 10 coal (the outcome asset coalName).</summary>
+        static void CoalChoice(EventBase chosen, string name, string coalName)
+        {
+            chosen.eventActivateMessage = Message(name);
+            chosen.eventActivateMessage.messageHasChoices = true;
+            chosen.eventActivateMessage.choiceTextList = new List<string> { "_" + name + "Choice" };
+            ResourceOutcome coal = GameAssets.Create<ResourceOutcome>(coalName);
+            coal.resourceType = ResourceType.Coal;
+            coal.outcomeAmount = 10;
+            coal.outcomeDescription = "_" + name + "Outcome";
+            Decision take = new Decision("_" + name + "Choice", 100, "_" + name + "Success", "_" + name + "Failure");
+            take.outcomes = new List<EventOutcome> { coal };
+            chosen.decisions = new List<Decision> { take };
         }
 
         /// <summary>The tutorials: two, each one step without media (ids 0 and 1, by list order), their
@@ -383,8 +390,8 @@ namespace Example
         static void TechTree()
         {
             TechTreeController techTree = Object.FindObjectOfType<TechTreeController>();
-            TechTreeItem first = TechTreeItem(0, "_TechTreeFirstItemName", 1, 10);
-            TechTreeItem second = TechTreeItem(1, "_TechTreeSecondItemName", 2, 50);
+            TechTreeItem first = TechTreeItem<TechTreeItem>(0, "_TechTreeFirstItemName", 1, 10);
+            TechTreeItem second = TechTreeItem<TechTreeItem>(1, "_TechTreeSecondItemName", 2, 50);
             second.prerequisiteTechTreeItems.Add(first);
             second.itemState = ItemState.Unavailable;
             second.techTreeTierNum = 2;
@@ -404,9 +411,9 @@ namespace Example
             techTreeMenu.techTreeUIObjectPrefab = GameAssets.ViewPrefab<TechTreeUIObject>("TechTreeItem").gameObject;
         }
 
-        static TechTreeItem TechTreeItem(int id, string name, int column, float cost)
+        static T TechTreeItem<T>(int id, string name, int column, float cost) where T : TechTreeItem
         {
-            TechTreeItem item = GameAssets.Create<TechTreeItem>(name);
+            T item = GameAssets.Create<T>(name);
             item.itemID = id;
             item.itemName = name;
             item.techTreeItemType = TechTreeItemType.Default;
@@ -1091,16 +1098,23 @@ namespace Example
         static GameObject Tentacle(string name)
         {
             GameObject tentacle = EngineHost.CreatePrefab(name);
-            AnimationClip attack = new AnimationClip();
-            attack.name = "Attack";
-            attack.length = 3;
-            attack.events = new[] { new AnimationEvent { functionName = "TentacleAnimationEventReceiver", time = 1.5f, intParameter = 1 } };
-            RuntimeAnimatorController controller = new RuntimeAnimatorController();
-            controller.name = name + "Controller";
-            controller.animationClips = new[] { attack };
-            tentacle.AddComponent<Animator>().runtimeAnimatorController = controller;
+            OneClipAnimator(tentacle, name + "Controller", "Attack", 3, false, new AnimationEvent { functionName = "TentacleAnimationEventReceiver", time = 1.5f, intParameter = 1 });
             tentacle.AddComponent<ThreatTentacle>();
             return tentacle;
+        }
+
+        /// <summary>An Animator on target whose controller has one clip, carrying one event.</summary>
+        static void OneClipAnimator(GameObject target, string controllerName, string clipName, float length, bool looping, AnimationEvent clipEvent)
+        {
+            AnimationClip clip = new AnimationClip();
+            clip.name = clipName;
+            clip.length = length;
+            clip.isLooping = looping;
+            clip.events = new[] { clipEvent };
+            RuntimeAnimatorController controller = new RuntimeAnimatorController();
+            controller.name = controllerName;
+            controller.animationClips = new[] { clip };
+            target.AddComponent<Animator>().runtimeAnimatorController = controller;
         }
 
         /// <summary>Crew life, relations and the crew list: the external crew list's row, its
@@ -1110,22 +1124,7 @@ namespace Example
         /// last-ditch event, its texts and one task per demand; crew relations at their base value.</summary>
         static void CrewListsAndRelations()
         {
-            InventoryItem crewRow = GameAssets.ViewPrefab<InventoryItem>("CrewListRow");
-            Wiring.Sized(crewRow, "textItems", 3);
-            Wiring.Sized(crewRow, "imagesItems", 8);
-            Wiring.Sized(crewRow, "textItemsTMP", 1);
-            Wiring.Sized(crewRow, "buttons", 1);
-            crewRow.buttons[0].gameObject.name = "AssignCrewRow";
-            ExternalCrewListingInventory crewList = (ExternalCrewListingInventory)GameAssets.GetField(Object.FindObjectOfType<MenuControllerClickableObject>(), "externalCrewListingInventory");
-            crewList.inventoryBase.specificInventoryObject = crewRow.gameObject;
-            // The building panel's crew slots: their add and remove buttons named by slot.
-            int slot = 0;
-            foreach (InternalCrewAssignment crewSlot in (System.Collections.IEnumerable)GameAssets.GetField(Object.FindObjectOfType<MenuControllerClickableObject>(), "internalCrewSlots"))
-            {
-                crewSlot.buttons[0].gameObject.name = "AddCrew" + slot;
-                crewSlot.buttons[1].gameObject.name = "RemoveCrew" + slot;
-                slot++;
-            }
+            CrewList(Object.FindObjectOfType<MenuControllerClickableObject>(), "Crew", "CrewListRow");
 
             EventTriggerManager triggers = Object.FindObjectOfType<EventTriggerManager>();
             CrewRelationsOutcome relationsCost = GameAssets.Create<CrewRelationsOutcome>("SupplyCrateRelations");
@@ -1207,15 +1206,10 @@ namespace Example
             miningSub.vehicleID = (int)SubmarineType.MiningDrone;
             miningSub.vehicleSelectionName = "_MiningDroneNameText";
 
-            TechTreeUpgradeItem upgrade = GameAssets.Create<TechTreeUpgradeItem>("_TechTreeLabUpgradeName");
-            upgrade.itemID = 42;
-            upgrade.itemName = "_TechTreeLabUpgradeName";
+            TechTreeUpgradeItem upgrade = TechTreeItem<TechTreeUpgradeItem>(42, "_TechTreeLabUpgradeName", 1, 20);
             upgrade.techTreeItemType = TechTreeItemType.Upgrade;
             upgrade.techTreeCategory = TechTreeCategory.Exploration;
-            upgrade.techTreeTierNum = 1;
             upgrade.techTreeRowNumber = 2;
-            upgrade.techTreeColumnNumber = 1;
-            upgrade.sciencePointCostToUnlock = 20;
             upgrade.techTreeUpgradeType = TechTreeUpgradeType.BuildingEffectivness;
             upgrade.techTreeUpgradeCategory = TechTreeUpgradeCategory.Percentage;
             upgrade.buildingToUpgrade = BuildingTypesEnum.BasicResearchLab;
@@ -1285,15 +1279,7 @@ namespace Example
             {
                 if (prefab.buildingModule.buildingType == BuildingTypesEnum.SonarBeacon)
                 {
-                    AnimationClip ping = new AnimationClip();
-                    ping.name = "Ping";
-                    ping.length = 5;
-                    ping.isLooping = true;
-                    ping.events = new[] { new AnimationEvent { functionName = "InitiateSonarScan", time = 0 } };
-                    RuntimeAnimatorController controller = new RuntimeAnimatorController();
-                    controller.name = "SonarBeaconController";
-                    controller.animationClips = new[] { ping };
-                    prefab.gameObject.AddComponent<Animator>().runtimeAnimatorController = controller;
+                    OneClipAnimator(prefab.gameObject, "SonarBeaconController", "Ping", 5, true, new AnimationEvent { functionName = "InitiateSonarScan", time = 0 });
                 }
             }
         }
@@ -1320,6 +1306,28 @@ namespace Example
             exploration.expeditionsMapIconInventory.inventoryBase.specificInventoryObject = root;
         }
 
+        /// <summary>A panel's crew slots, their add and remove buttons named by slot ("Add" + kind + slot), and the
+        /// row prefab of the crew list its add button opens, the row's button named "Assign" + kind + "Row".</summary>
+        static ExternalCrewListingInventory CrewList(Component panel, string kind, string rowName)
+        {
+            int slot = 0;
+            foreach (InternalCrewAssignment crewSlot in (System.Collections.IEnumerable)GameAssets.GetField(panel, "internalCrewSlots"))
+            {
+                crewSlot.buttons[0].gameObject.name = "Add" + kind + slot;
+                crewSlot.buttons[1].gameObject.name = "Remove" + kind + slot;
+                slot++;
+            }
+            InventoryItem crewRow = GameAssets.ViewPrefab<InventoryItem>(rowName);
+            Wiring.Sized(crewRow, "textItems", 3);
+            Wiring.Sized(crewRow, "imagesItems", 8);
+            Wiring.Sized(crewRow, "textItemsTMP", 1);
+            Wiring.Sized(crewRow, "buttons", 1);
+            crewRow.buttons[0].gameObject.name = "Assign" + kind + "Row";
+            ExternalCrewListingInventory crewList = (ExternalCrewListingInventory)GameAssets.GetField(panel, "externalCrewListingInventory");
+            crewList.inventoryBase.specificInventoryObject = crewRow.gameObject;
+            return crewList;
+        }
+
         /// <summary>The expedition set-up panel: one crew slot per crew member a destination can ask for (five:
         /// ExpeditionObject's difficulty, up to 5; with fewer, a far destination's panel throws on opening),
         /// its add and remove buttons named by slot, the crew list its add button opens (rows that assign
@@ -1329,24 +1337,12 @@ namespace Example
         {
             MenuControllerExpeditionSetup setup = Object.FindObjectOfType<MenuControllerExpeditionSetup>();
             CrewSlots(setup, "internalCrewSlots", 5);
-            int slot = 0;
             foreach (InternalCrewAssignment crewSlot in (System.Collections.IEnumerable)GameAssets.GetField(setup, "internalCrewSlots"))
             {
                 GameAssets.SetField(crewSlot, "menuControllerClickableObject", null);
                 GameAssets.SetField(crewSlot, "menuControllerExpeditionSetup", setup);
-                crewSlot.buttons[0].gameObject.name = "AddExpeditionCrew" + slot;
-                crewSlot.buttons[1].gameObject.name = "RemoveExpeditionCrew" + slot;
-                slot++;
             }
-            InventoryItem crewRow = GameAssets.ViewPrefab<InventoryItem>("ExpeditionCrewRow");
-            Wiring.Sized(crewRow, "textItems", 3);
-            Wiring.Sized(crewRow, "imagesItems", 8);
-            Wiring.Sized(crewRow, "textItemsTMP", 1);
-            Wiring.Sized(crewRow, "buttons", 1);
-            crewRow.buttons[0].gameObject.name = "AssignExpeditionCrewRow";
-            ExternalCrewListingInventory crewList = (ExternalCrewListingInventory)GameAssets.GetField(setup, "externalCrewListingInventory");
-            crewList.inventoryBase.specificInventoryObject = crewRow.gameObject;
-            GameAssets.SetField(crewList, "submarineAssignment", true);
+            GameAssets.SetField(CrewList(setup, "ExpeditionCrew", "ExpeditionCrewRow"), "submarineAssignment", true);
             UnityEngine.UI.Button start = Scenes.Add<UnityEngine.UI.Button>("StartExpedition", setup.transform);
             SharedButtonBehaviour startBehaviour = start.gameObject.AddComponent<SharedButtonBehaviour>();
             Wiring.ApplySerializerDefaults(startBehaviour);
@@ -1483,16 +1479,7 @@ namespace Example
                 POIEvent poiEvent = GameAssets.Create<POIEvent>(type + "PointOfInterestEvent");
                 poiEvent.eventID = 300 + (int)type;
                 poiEvent.eventBaseName = type + "PointOfInterestEvent";
-                poiEvent.eventActivateMessage = Message("PointOfInterestEvent");
-                poiEvent.eventActivateMessage.messageHasChoices = true;
-                poiEvent.eventActivateMessage.choiceTextList = new List<string> { "_PointOfInterestEventChoice" };
-                ResourceOutcome coal = GameAssets.Create<ResourceOutcome>(type + "PointOfInterestCoal");
-                coal.resourceType = ResourceType.Coal;
-                coal.outcomeAmount = 10;
-                coal.outcomeDescription = "_PointOfInterestEventOutcome";
-                Decision search = new Decision("_PointOfInterestEventChoice", 100, "_PointOfInterestEventSuccess", "_PointOfInterestEventFailure");
-                search.outcomes = new List<EventOutcome> { coal };
-                poiEvent.decisions = new List<Decision> { search };
+                CoalChoice(poiEvent, "PointOfInterestEvent", type + "PointOfInterestCoal");
                 poiEvents.Add(poiEvent);
             }
             GameAssets.SetField(triggers, "allPOIEvents", poiEvents);
