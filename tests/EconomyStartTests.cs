@@ -69,8 +69,10 @@ public class EconomyStartTests : StartTest
     }
 
     [Fact]
-    public void ASubmarineAskedOfTheFactoryIsRefusedAtTheCapAndPaidForOnceTheDocksRaiseIt()
+    public void ASubmarineAskedOfTheFactoryIsRefusedAtTheCapThenPaidForBuiltAndSentFromARelayToMineADepositDry()
     {
+        // The engine's seed, as a player's new game would draw it: it fixes where the deposits lie.
+        UnityEngine.Random.InitState(16);
         NewGame();
         ControllableUnitManager units = SceneReferenceController.SR.controllableUnitManager;
         Lines("press BuildingSelectionBehaviour[buildingType=VehicleManufacturing].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1",
@@ -80,9 +82,9 @@ public class EconomyStartTests : StartTest
         Assert.Equal((3, 3), (units.controllableUnits.Count, units.CurrentMaxSubmarineAmount));
         Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_SubCapacityMetAlertText"), Alerts());
 
-        Lines("press BuildingSelectionBehaviour[buildingType=Docks].SetSpawnBuilding", "mouse 1100 450", "key Mouse0", "key Mouse1");
+        Lines("press BuildingSelectionBehaviour[buildingType=Docks].SetSpawnBuilding", "mouse 1100 450", "key Mouse0", "key Mouse1", "key 9+0");
         BuildingModule docks = Placed(BuildingTypesEnum.Docks);
-        Assert.True(host.RunUntil(() => docks.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 9000), "the docks are built");
+        Assert.True(host.RunUntil(() => docks.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 3000), "the docks are built");
         Assert.Equal(5, units.CurrentMaxSubmarineAmount);
         ResourceController stock = SceneReferenceController.SR.resourceController;
         float[] before = stock.allResources.ToArray();
@@ -92,6 +94,43 @@ public class EconomyStartTests : StartTest
         // starts it (it builds while the factory works: powered and crewed).
         Assert.Equal((before[(int)ResourceType.Copper] - 5, before[(int)ResourceType.Steel] - 20), (stock.allResources[(int)ResourceType.Copper], stock.allResources[(int)ResourceType.Steel]));
         Assert.True(Placed(BuildingTypesEnum.VehicleManufacturing).vehicleManufacturingModule.isProducing);
+
+        // A tunnel and a power line from the hub: the crew member goes to work there and the factory
+        // builds the submarine.
+        Lines("key T", "mouse 1000 640", "key Mouse0", "mouse 960 420", "key Mouse0", "key Mouse1", "key Mouse1",
+            "key P", "mouse 1000 600", "key Mouse0", "mouse 960 420", "key Mouse0", "key Mouse1", "key Mouse1");
+        Assert.True(host.RunUntil(() => units.controllableUnits.Count == 4, 3000), "the factory built the submarine");
+        ControllableUnit[] miners = units.controllableUnits.Where(u => u.submarineType == SubmarineType.MiningDrone).ToArray();
+        Assert.Equal(2, miners.Length);
+
+        // A mining relay 16 units short of the deposit nearest the hub, zoomed out, and selected (the
+        // pointer on its side); its panel sends both mining submarines to the deposit, which they
+        // mine dry, each bringing its hold (10) to the stockpile.
+        Vector3 hub = SceneReferenceController.SR.buildingManager.centralHubModule.transform.position;
+        Resource deposit = Object.FindObjectsOfType<Resource>().Where(r => !r.isLargeResourceDeposit).OrderBy(r => Vector3.Distance(r.transform.position, hub)).First();
+        Vector3 spot = deposit.transform.position - (deposit.transform.position - hub).normalized * 16;
+        Lines("scroll -19");
+        Lines("press BuildingSelectionBehaviour[buildingType=MiningRelay].SetSpawnBuilding", At(spot), "key Mouse0", "key Mouse1");
+        BuildingModule relay = Placed(BuildingTypesEnum.MiningRelay);
+        Vector3 side = SceneReferenceController.SR.cameraController.GetComponent<Camera>().WorldToScreenPoint(relay.transform.position + Vector3.up * 6);
+        Lines("mouse " + (int)side.x + " " + (int)side.y, "key Mouse0");
+        Assert.Equal(deposit, relay.miningRelayModule.miningRelayListings[0].resource);
+        int amount = deposit.ResourceAmount;
+        int type = (int)deposit.resourceType;
+        float ore = stock.allResources[type];
+        Lines("press MenuControllerClickableObject.AssignAllAvailableSubsToResource 0");
+        bool[] full = new bool[2];
+        Assert.True(host.RunUntil(() =>
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                full[i] |= miners[i].allHoldingResources.Sum(r => r.amount) == 10;
+            }
+            return deposit == null && miners.All(m => m.allHoldingResources.Count == 0);
+        }, 3000), "the deposit was mined dry");
+        Assert.Equal(new[] { true, true }, full);
+        Assert.DoesNotContain(deposit, SceneReferenceController.SR.resourceManager.resourceList);
+        Assert.Equal(ore + amount, stock.allResources[type]);
     }
 
     [Fact]

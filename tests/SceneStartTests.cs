@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>The scene's content from the start through the Host: the hub's air, the guaranteed
-/// coal, a save loaded back, and the console's spawned buildings, with nothing logged as an error.</summary>
+/// <summary>The scene's content from the start through the Host: the world from its seed, the hub's air,
+/// the guaranteed coal, a save loaded back, and the console's spawned buildings, with nothing logged as an error.</summary>
 [Collection("Engine")]
 public class SceneStartTests : StartTest
 {
@@ -20,9 +20,17 @@ public class SceneStartTests : StartTest
         }
     }
 
+    /// <summary>The sea floor's height at 64 spots across the world's 4096-unit square.</summary>
+    static float[] Floor()
+    {
+        return Enumerable.Range(0, 64).Select(i => SceneReferenceController.SR.terrainUtilities.SampleTerrainHeight(new Vector3(32 + (i % 8) * 512, 0, 32 + (i / 8) * 512))).ToArray();
+    }
+
     [Fact]
     public void ANewGameKeepsTheCrewBreathingForADayAndItsSaveLoadsBack()
     {
+        // The engine's seed, as --seed gives it.
+        UnityEngine.Random.InitState(16);
         NewGame();
         SceneReferenceController sr = SceneReferenceController.SR;
 
@@ -33,6 +41,24 @@ public class SceneStartTests : StartTest
         float[] coal = Object.FindObjectsOfType<Resource>().Where(r => r.resourceType == ResourceType.Coal && r.isLargeResourceDeposit)
             .Select(r => Vector3.Distance(new Vector3(r.transform.position.x, centre.y, r.transform.position.z), centre)).ToArray();
         Assert.True(coal.Any(d => d >= 190 && d < 80 + 120 + 120), "large coal at " + string.Join(", ", coal));
+
+        // The world: the starter biome, a copy of the scene's, at the centre, and three around it,
+        // each with its deposits, points of interest and habitats; the sea floor has relief.
+        Biome[] biomes = sr.biomeController.generatedBiomes.ToArray();
+        Assert.Equal(4, biomes.Length);
+        Assert.NotSame(sr.biomeController.defaultBiome, biomes[0]);
+        Assert.Equal(sr.biomeController.defaultBiome.biomeType, biomes[0].biomeType);
+        Assert.Equal(new Vector2(centre.x, centre.z), new Vector2(biomes[0].Position.x, biomes[0].Position.z));
+        PointOfInterest[] sites = Object.FindObjectsOfType<PointOfInterest>();
+        foreach (Biome biome in biomes.Skip(1))
+        {
+            Assert.NotEmpty(biome.resourcesInBiome);
+            Assert.Contains(sites, p => Mathf.Abs(p.transform.position.x - biome.Position.x) < biome.bounds.extents.x && Mathf.Abs(p.transform.position.z - biome.Position.z) < biome.bounds.extents.z);
+            Assert.NotEmpty(sr.wildlifeAcquisitionManager.GetAllHabitatsInBiome(biome));
+        }
+        Vector3[] places = biomes.Select(b => b.Position).ToArray();
+        float[] floor = Floor();
+        Assert.True(floor.Max() > floor.Min(), "the sea floor has relief");
 
         // A day at the developer speed: the hub's air keeps the crew breathing.
         Lines("key 9+0");
@@ -51,6 +77,14 @@ public class SceneStartTests : StartTest
         Assert.Equal(expeditionObjects, sr.explorationManager.expeditionObjects.Count);
         Assert.DoesNotContain(null, sr.explorationManager.expeditionObjects);
         Assert.Equal(drones, Object.FindObjectsOfType<ControllableUnit>().Length);
+
+        // Back to the menu, a new game from another seed: another world.
+        Lines("key Escape", "click ExitToMenu");
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300), "the main menu came up again");
+        UnityEngine.Random.InitState(17);
+        NewGame();
+        Assert.NotEqual(floor, Floor());
+        Assert.NotEqual(places, SceneReferenceController.SR.biomeController.generatedBiomes.Select(b => b.Position));
         Assert.Empty(errors);
     }
 
