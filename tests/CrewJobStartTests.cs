@@ -22,7 +22,7 @@ public class CrewJobStartTests : StartTest
     }
 
     [Fact]
-    public void CrewAreAssignedToABuiltHospitalByHandWalkThereAndAPatientIsAdmitted()
+    public void CrewAreAssignedToABuiltHospitalByHandAndWalkThere()
     {
         // Three crew; a hospital in the hub's light, a tunnel from the hub's side to it, the
         // developer speed; once it is built, a power line from the hub to it.
@@ -52,16 +52,6 @@ public class CrewJobStartTests : StartTest
         Assert.NotNull(job.crewMemberInRole);
         Assert.Same(hospital, job.crewMemberInRole.workplaceBuildingModule);
         Assert.True(host.RunUntil(arrived, 3000), "the new worker arrived");
-
-        // Once the starting food is eaten, hunger wears health down; under the threshold a crew
-        // member is incapacitated and given a bed (the hub's clean air leaves no other damage that
-        // deep, and with no food left a patient cannot be healed).
-        Assert.True(host.RunUntil(() => sr.crewManager.allCrew.Any(c => c.isPatient), 6000), "a crew member became a patient");
-        Crew patient = sr.crewManager.allCrew.First(c => c.isPatient);
-        Assert.True(patient.IsCrewMemberIncapacitated);
-        Assert.Contains(hospital.secondaryBuildingRoles, r => r.crewMemberInRole == patient);
-        Assert.Contains(patient, hospital.medicalBayModule.patientsInHospital);
-        Assert.Equal(3, sr.crewManager.allCrew.Count);
         Assert.Equal(string.Empty, exceptions);
     }
 

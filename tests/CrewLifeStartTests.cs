@@ -64,6 +64,7 @@ public class CrewLifeStartTests : StartTest
         Assert.True(host.RunUntil(() => sr.crewManager.allCrew.Any(c => c.isPatient), 9000), "a crew member became a patient");
         Crew patient = sr.crewManager.allCrew.First(c => c.isPatient);
         Assert.True(patient.IsCrewMemberIncapacitated);
+        Assert.Contains(hospital.secondaryBuildingRoles, r => r.crewMemberInRole == patient);
         Assert.Contains(patient, hospital.medicalBayModule.patientsInHospital);
 
         // Its food started again at once: fed, the patient is treated back to full health and

@@ -98,10 +98,10 @@ public class CrewStartTests : StartTest
     {
         NewGame();
         SceneReferenceController sr = SceneReferenceController.SR;
-        Lines("press BuildingSelectionBehaviour[buildingType=FuelBurningGenerator].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
+        Lines("press BuildingSelectionBehaviour[buildingType=FuelBurningGenerator].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "key 9+0");
         BuildingModule generator = sr.buildingManager.buildingModules.Last();
         Assert.Equal(BuildingTypesEnum.FuelBurningGenerator, generator.buildingType);
-        Assert.True(host.RunUntil(() => generator.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 6000));
+        Assert.True(host.RunUntil(() => generator.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 2000));
 
         // The generator's panel: its empty slot's add button opens the crew list; the crew member
         // picked from it has no way there (no tunnel to the hub), so stays in the hub.

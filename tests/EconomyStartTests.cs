@@ -60,8 +60,9 @@ public class EconomyStartTests : StartTest
         Assert.Equal((300f, 300f, 350f), (stock.allResourcesMaxStorage[(int)ResourceType.Coal], stock.allResourcesMaxStorage[(int)ResourceType.Oil],
             stock.allResourcesMaxStorage[(int)ResourceType.Iron]));
 
-        // The construction drone builds it.
-        Assert.True(host.RunUntil(() => stockpile.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 6000), "the stockpile is built");
+        // The construction drone builds it, at the developer speed.
+        Lines("key 9+0");
+        Assert.True(host.RunUntil(() => stockpile.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 2000), "the stockpile is built");
 
         Assert.Equal((90f, 75f), (stock.allResources[(int)ResourceType.Concrete], stock.allResources[(int)ResourceType.Steel]));
         Assert.Equal((350f, 350f, 350f), (stock.allResourcesMaxStorage[(int)ResourceType.Coal], stock.allResourcesMaxStorage[(int)ResourceType.Oil],

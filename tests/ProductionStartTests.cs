@@ -118,7 +118,7 @@ public class ProductionStartTests : StartTest
         // Selected; its panel's stop: paused, no more copper.
         Lines("mouse 980 460", "key Mouse0", "press MenuControllerManufacturing.OnClickStopProduction");
         float stopped = copper();
-        host.RunUntil(() => false, 900);
+        host.RunUntil(() => false, 90);
         Assert.Equal((ProductionModuleState.Paused, stopped), (production.currentState, copper()));
 
         // Start: copper again, two a cycle, and the HUD shows it.

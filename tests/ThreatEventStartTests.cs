@@ -22,13 +22,14 @@ public class ThreatEventStartTests : StartTest
         // the tentacle's hit, 10 a time, shows in it.
         Lines("press MenuControllerThreat.SetUVMode", "mouse 1000 640", "key Mouse0", "key BackQuote", "threatattack", "key BackQuote");
         Assert.Equal("100%", integrity.text);
-        Assert.True(host.RunUntil(() => integrity.text == "90%", 1800), "the tentacle's hit lowers the hub's integrity");
-        Assert.True(host.RunUntil(() => sr.threatManager.buildingsToReceiveDOT.Count == 0, 3000), "the wave ends");
+        Lines("key 9+0");
+        Assert.True(host.RunUntil(() => integrity.text == "90%", 180), "the tentacle's hit lowers the hub's integrity");
+        Assert.True(host.RunUntil(() => sr.threatManager.buildingsToReceiveDOT.Count == 0, 300), "the wave ends");
 
         // The panel's repair button: a construction drone repairs the hub.
-        Lines("press MenuControllerClickableObject.OnClickRepairBuilding");
+        host.Handle("press MenuControllerClickableObject.OnClickRepairBuilding");
         Assert.Equal(BuildingModule.BuildingIntegrityState.MarkedForRepair, hub.currentBuildingIntegrityState);
-        Assert.True(host.RunUntil(() => integrity.text == "100%", 3000), "the repair restores the hub");
+        Assert.True(host.RunUntil(() => integrity.text == "100%", 600), "the repair restores the hub");
         Assert.Equal(BuildingModule.BuildingIntegrityState.Normal, hub.currentBuildingIntegrityState);
         Assert.Equal(string.Empty, exceptions);
     }
@@ -45,14 +46,14 @@ public class ThreatEventStartTests : StartTest
         EventManager events = sr.eventManager;
         Assert.Equal(12, sr.crewManager.allCrew.Count);
 
-        // A mistyped command does nothing. Stopped, none comes in twice the 60 s cooldown; resumed,
-        // one does.
-        Lines("key BackQuote", "toggleemergentevent", "toggleemergentevents", "key BackQuote");
+        // A mistyped command does nothing. Stopped, none comes in twice the 60 s cooldown (at the
+        // developer speed); resumed, one does.
+        Lines("key BackQuote", "toggleemergentevent", "toggleemergentevents", "key BackQuote", "key 9+0");
         Assert.False(events.emergentEventsActive);
-        host.RunUntil(() => false, 3600);
+        host.RunUntil(() => false, 360);
         Assert.Empty(events.currentEmergentEvents);
         Lines("key BackQuote", "toggleemergentevents", "key BackQuote");
-        Assert.True(host.RunUntil(() => events.currentEmergentEvents.Count > 0, 1900), "the event comes after its cooldown");
+        Assert.True(host.RunUntil(() => events.currentEmergentEvents.Count > 0, 400), "the event comes after its cooldown");
         EmergentEvent supplies = Assert.Single(events.currentEmergentEvents);
         Assert.Equal(200, supplies.eventID);
         Assert.Contains(events.eventObjectTags, t => t.associatedEventUID.Contains(supplies.uniqueID));

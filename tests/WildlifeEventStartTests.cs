@@ -90,8 +90,10 @@ public class WildlifeEventStartTests : StartTest
         Lines("press MenuControllerTutorialPrompt.CloseTutorialLogScreen");
         Assert.False(prompt.tutorialPromptCanvas.gameObject.activeSelf);
 
-        // The strand's first objective comes with its tag; opened from it, it is pinned.
-        Assert.True(host.RunUntil(() => events.eventObjectTags.Count > 0, 900), "the first objective is tagged");
+        // At the developer speed, the strand's first objective comes with its tag; opened from it, it
+        // is pinned.
+        Lines("key 9+0");
+        Assert.True(host.RunUntil(() => events.eventObjectTags.Count > 0, 300), "the first objective is tagged");
         Lines("click ObjectTag");
         EventBase first = Assert.Single(events.currentActiveEvents);
         Assert.Equal(100, first.eventID);
@@ -100,12 +102,12 @@ public class WildlifeEventStartTests : StartTest
         Lines("press MenuControllerCrewRelations.DeactivatePromptTextCanvas");
 
         // Its 30 s timer completes it; the second is tagged, opened and completed in turn.
-        Assert.True(host.RunUntil(() => events.completedEvents.Count == 1 && events.eventObjectTags.Count > 0, 2400), "the second objective follows");
+        Assert.True(host.RunUntil(() => events.completedEvents.Count == 1 && events.eventObjectTags.Count > 0, 600), "the second objective follows");
         Assert.Equal(100, events.completedEvents[0].eventID);
         Lines("click ObjectTag");
         Assert.Equal(101, Assert.Single(events.currentActiveEvents).eventID);
         Lines("press MenuControllerCrewRelations.DeactivatePromptTextCanvas");
-        Assert.True(host.RunUntil(() => events.completedEvents.Count == 2, 1200), "the second objective completes");
+        Assert.True(host.RunUntil(() => events.completedEvents.Count == 2, 600), "the second objective completes");
         Assert.Equal(101, events.completedEvents[1].eventID);
         Assert.Equal(string.Empty, exceptions);
     }

@@ -100,10 +100,10 @@ public class WorldJobStartTests : StartTest
         Assert.True(steel.gameObject.activeSelf);
         Assert.Equal(new[] { "80", "40" }, new[] { steel.numberText.text, glass.numberText.text });
 
-        // A light placed: when the drone takes its 5 steel and 5 quartz glass from the stock, each
-        // floats as -5 by its HUD counter.
-        Lines("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
-        Assert.True(host.RunUntil(() => steel.numberText.text == "-5" && glass.numberText.text == "-5", 1800), "the drone's fetch floated on the HUD");
+        // A light placed, the developer speed: when the drone takes its 5 steel and 5 quartz glass from
+        // the stock, each floats as -5 by its HUD counter.
+        Lines("press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1", "key 9+0");
+        Assert.True(host.RunUntil(() => steel.numberText.text == "-5" && glass.numberText.text == "-5", 600), "the drone's fetch floated on the HUD");
         // The counter itself follows within its two-second refresh.
         Assert.True(host.RunUntil(() => hud.steelStatUIItem.statText.text == "75", 90), "the HUD's steel reads 75");
     }
