@@ -167,6 +167,10 @@ public class WorldInputTests : StartTest
         Assert.Equal(steel - 5, Stock(ResourceType.Steel));
         Assert.Equal(concrete - 10, Stock(ResourceType.Concrete));
 
+        // T again, the pointer over the built tunnel: nothing throws; the right button ends placing.
+        Lines("key T", "mouse 1040 600", "key Mouse1");
+        Assert.Equal(string.Empty, exceptions);
+
         // P: the power line starts on the floor by the hub and ends on the stockpile, paid at the
         // sheet's 1 steel and 1 copper per four nodes.
         Lines("key P", "mouse 1000 600", "key Mouse0", "mouse 1300 600", "key Mouse0");
