@@ -203,7 +203,8 @@ namespace Example
                     && button.IsActive() && button.IsInteractable())
                 {
                     Console.WriteLine("[host] click " + button.gameObject.name);
-                    Safely(button.onClick.Invoke);
+                    // As a pointer does: down (a press away from the selection clears it), up, click.
+                    Safely(() => EventSystem.current.HostClick(button.gameObject));
                     return true;
                 }
             }

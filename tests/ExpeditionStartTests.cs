@@ -65,9 +65,10 @@ public class ExpeditionStartTests : StartTest
         Assert.Contains(crew, sr.crewManager.allCrew);
         Assert.True(Vector3.Distance(sr.buildingManager.centralHubModule.transform.position, sub.transform.position) < 50);
 
-        // Docked, it is crewed and launched again, and docks again on its return.
+        // Docked, it is crewed and launched again (the start button, still selected, is pressed anew),
+        // and docks again on its return.
         Assert.True(sub.isDocked, "the sub docks");
-        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 2", "click InventoryItem[expeditionObjectReferance=BiomeExpeditionDestination(Clone)]");
+        Lines("press MenuControllerFullscreenMenus.OpenFullScreenPanels 2", "press MenuControllerExpeditionSetup.OpenPanel ExpeditionObject[destinationBiomeScriptableObject=" + biome.name + "]");
         Lines("click AddExpeditionCrew0", "click AssignExpeditionCrewRow", "click SharedButtonBehaviour[button=StartExpedition]");
         Assert.Same(crew, sub.explorationSubmarineModule.submarineRoles[0].crewMemberInRole);
         Assert.True(sub.explorationSubmarineModule.expeditionActive);
