@@ -1022,8 +1022,7 @@ namespace Example
             confirmation.gameObject.SetActive(false);
             confirmation.primaryConfirmationButton.gameObject.name = "Confirm";
             confirmation.secondaryConfirmationButton.gameObject.name = "Cancel";
-            // Its own save-name field (the wiring's by-type step gave it the console's).
-            confirmation.primaryInputField = (UnityEngine.UI.InputField)Wiring.Placeholder(typeof(UnityEngine.UI.InputField), confirmation.transform, "SaveName");
+            confirmation.primaryInputField.gameObject.name = "SaveName";
             if (confirmation.primaryInputField.placeholder == null)
             {
                 confirmation.primaryInputField.placeholder = Scenes.Add<UnityEngine.UI.Text>("Placeholder", confirmation.primaryInputField.transform);
@@ -1425,20 +1424,6 @@ namespace Example
             sink.flatRate = 2;
             Snapped(sinkBuilding, false, 0, 0);
             Object.FindObjectOfType<ObjectPlacement>().researchModuleTypes = new List<BuildingTypesEnum> { BuildingTypesEnum.CoalResearchModule };
-
-            // The selected deposit's amount has a text of its own (filled by type, it was the building
-            // panel's construction progress, which a building under construction writes into).
-            SelectedObjectUI selected = Object.FindObjectOfType<SelectedObjectUI>();
-            selected.resourceAmount = (TMPro.TextMeshProUGUI)Wiring.Placeholder(typeof(TMPro.TextMeshProUGUI), selected.transform, "ResourceAmount");
-            // So have the message log's texts and the cinematic's discovery text (filled by type, they
-            // were one text that other menus write into).
-            MenuControllerMessagingSystem messages = Object.FindObjectOfType<MenuControllerMessagingSystem>();
-            foreach (string field in new[] { "objectiveStrandNameTMP", "objectiveNameTMP", "objectiveStrandDescriptionTMP", "objectTaskCountTMP", "nextObjectiveTMP" })
-            {
-                GameAssets.SetField(messages, field, Wiring.Placeholder(typeof(TMPro.TextMeshProUGUI), messages.transform, field));
-            }
-            MenuControllerPhotoMode photoMode = Object.FindObjectOfType<MenuControllerPhotoMode>();
-            photoMode.cinematicDiscoveryText = (TMPro.TextMeshProUGUI)Wiring.Placeholder(typeof(TMPro.TextMeshProUGUI), photoMode.transform, "CinematicDiscoveryText");
         }
 
         /// <summary>The building's attachment: its own building, joined to another only when it is placed.</summary>

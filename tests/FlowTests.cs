@@ -293,11 +293,15 @@ public class FlowTests
     [Fact]
     public void AReboundKeyStillWorksAfterARestart()
     {
+        // Rebound in a game after a tunnel is drawn (its drag switches the building panel's texts off,
+        // not the binding row's).
         Host host = Start();
-        foreach (string line in new[] { "click Settings", "press SettingsManager.OnClickKeyBindingsTab 2", "press RebindUIObject[actionName=Pause].DoRebind", "key F1" })
+        NewGame(host);
+        foreach (string line in new[] { "key T", "mouse 1000 640", "key Mouse0", "mouse 1300 640", "key Mouse0", "key Mouse1", "key Mouse1",
+            "key Escape", "click Settings", "press SettingsManager.OnClickKeyBindingsTab 2", "press RebindUIObject[actionName=Pause].DoRebind", "key F1" })
         {
             host.Handle(line);
-            host.StepFrame();
+            host.RunUntil(() => false, 30);
         }
         host.Handle("press SettingsManager.OnClickConfirmRebindingsChanged");
 

@@ -53,6 +53,8 @@ namespace UnityEngine.InputSystem
                 s_Controls[key] = value;
             }
 
+            // An action that a rebinding re-enables on this press does not see the press (it was disabled).
+            InputAction[] enabledActions = s_EnabledActions.ToArray();
             if (!wasActuated && InputValues.Magnitude(value) >= InputValues.DefaultPressPoint)
             {
                 foreach (InputActionRebindingExtensions.RebindingOperation rebind in s_Rebinds.ToArray())
@@ -61,7 +63,7 @@ namespace UnityEngine.InputSystem
                 }
             }
 
-            foreach (InputAction action in s_EnabledActions.ToArray())
+            foreach (InputAction action in enabledActions)
             {
                 if (action.enabled && BindsTo(action, key))
                 {
