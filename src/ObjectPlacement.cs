@@ -1015,12 +1015,12 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
                         }
                         else if (!isBuildingPlacementValid)
                         {
-                            sceneReferenceController.menuController.menuControllerAlerts.AlertPanel(buildingPlacementInvalidMessage, OutcomePanels.Invalid);
+                            sceneReferenceController.menuController.menuControllerAlerts.AlertPanel("_AlertInvalidPlacementLocationText", OutcomePanels.Invalid);
                         }
                     }
                     else if (!isBuildingPlacementValid)
                     {
-                        sceneReferenceController.menuController.menuControllerAlerts.AlertPanel(buildingPlacementInvalidMessage, OutcomePanels.Invalid);
+                        sceneReferenceController.menuController.menuControllerAlerts.AlertPanel("_AlertInvalidPlacementLocationText", OutcomePanels.Invalid);
                     }
                 }
             }
@@ -1418,7 +1418,7 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
                         else
                         {
                             isBuildingPlacementValid = false;
-                            buildingPlacementInvalidMessage = LocalizationManager.Localize("_AlertInvalidPlacementLocationText");
+                            buildingPlacementInvalidMessage = LocalizationManager.Localize("_PowerLineMustBeConnectedToGridOrLineText");
                             buildingPlacementValidCheckMaterial.color = builidngPlacementAreaInvalidColor;
                         }
                     }

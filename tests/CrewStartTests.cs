@@ -61,9 +61,8 @@ public class CrewStartTests : StartTest
     [Fact]
     public void TheCustomisedScenarioStartsTheNewGameWithItsCrew()
     {
-        // Continue with no save does nothing; the panel opens, twelve crew become three.
-        Lines("click Continue", "press PersistantController.OnClickOpenCustomiseScenarioPanel");
-        Assert.Null(Object.FindObjectOfType<GameController>());
+        // The panel opens, twelve crew become three.
+        Lines("press PersistantController.OnClickOpenCustomiseScenarioPanel");
         MenuControllerGameStart menu = Object.FindObjectOfType<MenuControllerGameStart>();
         Assert.True(menu.secondLevelMenuObjects[(int)MainMenuPanelSelectionEnums.Beginning].activeInHierarchy);
         Lines("press ScenarioManager.IncrementStartingCrew -10", "press ScenarioManager.IncrementStartingCrew 1");

@@ -7,19 +7,6 @@ using Xunit;
 [Collection("Engine")]
 public class EconomyStartTests : StartTest
 {
-    [Fact]
-    public void ClosingAFullScreenPanelLeavesTheFullScreenMenusOn()
-    {
-        NewGame();
-        MenuControllerFullscreenMenus menus = SceneReferenceController.SR.menuController.menuControllerFullscreenMenus;
-        // The full-screen panel's close button.
-        menus.CloseFullScreenPanels();
-        host.RunUntil(() => false, 40);
-
-        Assert.False(menus.fullScreenPanelOpen);
-        Assert.True(menus.gameObject.activeSelf);
-    }
-
     static BuildingModule Placed(BuildingTypesEnum type)
     {
         return SceneReferenceController.SR.buildingManager.buildingModules.FirstOrDefault(b => b.buildingType == type);
@@ -123,7 +110,7 @@ public class EconomyStartTests : StartTest
 
         // A mining relay 16 units short of the deposit nearest the hub, zoomed out, and selected (the
         // pointer on its side); its panel sends both mining submarines to the deposit, which they
-        // mine dry, each bringing its hold (10) to the stockpile.
+        // mine dry, each bringing its hold (10; the deposit's 97 leave one a part load) to the stockpile.
         Vector3 hub = SceneReferenceController.SR.buildingManager.centralHubModule.transform.position;
         Resource deposit = Object.FindObjectsOfType<Resource>().Where(r => !r.isLargeResourceDeposit).OrderBy(r => Vector3.Distance(r.transform.position, hub)).First();
         Vector3 spot = deposit.transform.position - (deposit.transform.position - hub).normalized * 16;

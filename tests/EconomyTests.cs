@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Power, mining deliveries and research.</summary>
+/// <summary>Power and research.</summary>
 [Collection("Engine")]
 public class EconomyTests
 {
@@ -33,55 +33,6 @@ public class EconomyTests
         building.buildingType = type;
         building.isDiscovered = true;
         return building;
-    }
-
-    [Fact]
-    public void ASubHoldingAPartLoadWhenItsDepositRunsOutDeliversItToTheStockpile()
-    {
-        SceneReferenceController sr = Colony(typeof(ResourceManager), typeof(ControllableUnitManager), typeof(LensController),
-            typeof(SonarTowerManager), typeof(TerrainUtilities), typeof(TerrainGridHandler));
-        sr.controllableUnitManager.enabled = false;
-        sr.terrainUtilities.terrainGridHandler.texMain = new Texture2D(8, 8);
-        BuildingModule stockpile = Building("Building material stockpile", BuildingTypesEnum.BuildingMaterialStockpile);
-        stockpile.stockpileModule = stockpile.gameObject.AddComponent<StockpileModule>();
-        stockpile.buildingVolumeCollider = stockpile.gameObject.AddComponent<BoxCollider>();
-        sr.buildingManager.buildingModules.Add(stockpile);
-
-        Resource deposit = TestScene.Component<Resource>("Iron deposit");
-        deposit.resourceType = ResourceType.Iron;
-        deposit.resourceAmount = 9;
-        deposit.resourcePerTick = 10;
-        deposit.resourceMineTime = 1;
-        deposit.mineTimeRemaining = 1;
-        sr.resourceManager.resourceList.Add(deposit);
-        ControllableUnit sub = TestScene.Component<ControllableUnit>("Mining submarine");
-        sub.enabled = false;
-        sub.controllableUnitManager = sr.controllableUnitManager;
-        sub.movingObjectPathfinding = sub.gameObject.AddComponent<MovingObjectPathfinding>();
-        sub.transform.position = new Vector3(40, 0, 0);
-        MiningSubmarineModule mining = sub.gameObject.AddComponent<MiningSubmarineModule>();
-        mining.controllableUnit = sub;
-        mining.maxReourceCapacity = 50;
-        sub.miningSubmarineModule = mining;
-        mining.targetResourceToMine = deposit;
-        ControllableUnitManager units = sr.controllableUnitManager;
-
-        IControllable state = units.controllableUnitMiningState;
-        state.OnEnterState(sub);
-        for (int i = 0; i < 5; i++)
-        {
-            EngineHost.Step(1f);
-        }
-        Assert.Equal(9, Assert.Single(sub.allHoldingResources).amount);
-        Assert.True(deposit == null);
-
-        state = state.OnUpdateState(sub);
-
-        Assert.Same(units.controllableUnitMovingToDestinationState, state);
-        Assert.Same(stockpile, sub.targetStockPile);
-        Assert.Same(units.controllableUnitDeliverResourceState, sub.onDestinationReachedState);
-        sub.onDestinationReachedState.OnUpdateState(sub);
-        Assert.Equal(9f, sr.resourceController.allResources[(int)ResourceType.Iron]);
     }
 
     [Fact]

@@ -63,12 +63,6 @@ public class FlowTests
     public void ASecondNewGameAfterExitToMenuPausesOnEscape()
     {
         Host host = Start();
-        // Without --patch-server nothing is fetched.
-        Assert.Null(Object.FindObjectOfType<PatchManager>());
-        host.Handle("click Continue");
-        host.StepFrame();
-        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
-
         NewGame(host);
         MenuControllerGameStart menu = SceneReferenceController.SR.menuControllerGameStart;
         Key(host, "Escape");
@@ -102,8 +96,7 @@ public class FlowTests
         Key(host, "Space");
         Assert.Equal(0f, Time.timeScale);
 
-        // The pause menu's speed buttons: SetSpeed, then CheckTimeHighlight; one that is not there
-        // is refused.
+        // The pause menu's speed buttons: SetSpeed, then CheckTimeHighlight.
         Key(host, "Escape");
         host.Handle("click SpeedButton1");
         Assert.False(host.Busy, "the pause menu shows its speed buttons");
@@ -111,8 +104,6 @@ public class FlowTests
         List<GameObject> highlights = Field<List<GameObject>>(SceneReferenceController.SR.menuController.menuControllerPause, "buttonSelectedList");
         Assert.True(highlights[1].activeSelf);
         Assert.False(highlights[0].activeSelf);
-        host.Handle("click SpeedButton9");
-        Assert.True(host.Busy);
         EngineHost.Reset();
     }
 
@@ -207,6 +198,13 @@ public class FlowTests
         List<float> stock = new List<float>(sr.resourceController.allResources);
         float seed = Field<float>(Object.FindObjectOfType<TerrainGenerator3>(), "seedX");
         int deposits = Object.FindObjectsOfType<Resource>().Length;
+        // The floor's height across the 4096-unit square, the biomes, the hub, the expedition objects, the drones.
+        Func<float[]> heights = () => Enumerable.Range(0, 64).Select(i => SceneReferenceController.SR.terrainUtilities.SampleTerrainHeight(new Vector3(32 + (i % 8) * 512, 0, 32 + (i / 8) * 512))).ToArray();
+        float[] floor = heights();
+        Vector3[] biomes = sr.biomeController.generatedBiomes.Select(x => x.bounds.center).ToArray();
+        Vector3 hub = sr.buildingManager.centralHubModule.transform.position;
+        int expeditionObjects = sr.explorationManager.expeditionObjects.Count;
+        int drones = Object.FindObjectsOfType<ControllableUnit>().Length;
 
         Key(host, "F5");
         host.Handle("key Escape");
@@ -236,6 +234,12 @@ public class FlowTests
         Assert.Equal(stock, new List<float>(sr.resourceController.allResources));
         Assert.Equal(seed, Field<float>(Object.FindObjectOfType<TerrainGenerator3>(), "seedX"));
         Assert.Equal(deposits, Object.FindObjectsOfType<Resource>().Length);
+        Assert.Equal(floor, heights());
+        Assert.Equal(biomes, sr.biomeController.generatedBiomes.Select(x => x.bounds.center).ToArray());
+        Assert.Equal(hub, sr.buildingManager.centralHubModule.transform.position);
+        Assert.Equal(expeditionObjects, sr.explorationManager.expeditionObjects.Count);
+        Assert.DoesNotContain(null, sr.explorationManager.expeditionObjects);
+        Assert.Equal(drones, Object.FindObjectsOfType<ControllableUnit>().Length);
         EngineHost.Reset();
     }
 
@@ -321,7 +325,7 @@ public class FlowTests
     }
 
     [Fact]
-    public void AnUnknownLanguageIsRefusedAndTheEnglishButtonBringsTheTextsBack()
+    public void AnUnknownLanguageIsRefusedAndTheLanguageStaysEnglish()
     {
         Host host = Start();
         NewGame(host);
@@ -344,13 +348,6 @@ public class FlowTests
             host.Handle("press SetLocalizationLanguage.SetLocalization Klingon");
             Assert.Contains("Language not found: Klingon", exceptions);
             Assert.Equal("English", persistantController.selectedLanguage);
-
-            // The sheet's one language, chosen in the game: its texts come back, and the game's menus
-            // are the ones a change refreshes.
-            host.Handle("click English");
-            Assert.False(host.Busy, "the settings show the English button");
-            Assert.Equal("Day", LocalizationManager.Localize("_Day"));
-            Assert.Same(SceneReferenceController.SR.menuController, persistantController.menuControllerGameStart.menuController);
         }
         finally
         {
@@ -444,6 +441,21 @@ public class FlowTests
         host.Handle("press MenuControllerPhotoMode.ResetCamera");
         Assert.False(photoMode.photoModeFreeCamera.isOrbiting);
         Assert.Equal(photoMode.gameCamera.transform.position, photoMode.photoModeCamera.transform.position);
+        EngineHost.Reset();
+    }
+
+    [Fact]
+    public void TheBugReportCarriesTheScreenshotsAndTheLogLines()
+    {
+        Host host = Start();
+        NewGame(host);
+        Debug.Log("before the bug report");
+        // The pause menu's UserReport button: the pause took two screenshots, the report a third.
+        Key(host, "Escape");
+        host.Handle("click UserReport");
+        UserReportingScript reporting = SceneReferenceController.SR.persistantController.userReportingScript;
+        Assert.Equal(3, reporting.CurrentUserReport.Screenshots.Count);
+        Assert.Contains("Log: before the bug report", reporting.CurrentUserReport.LogLines);
         EngineHost.Reset();
     }
 

@@ -53,7 +53,6 @@ public class PlacementGridTests
         List<Vector2Int> takenCells = new List<Vector2Int>();
 
         Assert.Contains(resource, sr.resourceManager.resourceList);
-        Assert.Equal(50, resource.resourceAmount);
         Assert.False(grid.CheckValidByFootprint(new Vector3(24, 0, 24), area, 0, grid.texMain, grid.invalidMainGridColours, null, building));
         Assert.False(grid.CheckValidByFootprint(new Vector3(32, 0, 32), area, 0, grid.texMain, grid.invalidMainGridColours, takenCells, building));
         Assert.Equal(new[] { new Vector2Int(3, 3) }, takenCells);

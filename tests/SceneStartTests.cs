@@ -27,7 +27,7 @@ public class SceneStartTests : StartTest
     }
 
     [Fact]
-    public void ANewGameKeepsTheCrewBreathingForADayAndItsSaveLoadsBack()
+    public void ANewGameKeepsTheCrewBreathingForADayAndAnotherSeedMakesAnotherWorld()
     {
         // The engine's seed, as --seed gives it.
         UnityEngine.Random.InitState(16);
@@ -66,17 +66,6 @@ public class SceneStartTests : StartTest
         Assert.True(host.RunUntil(() => sr.dayCycleController.CurrentNumberedDay > day + 1, 600), "a day passed");
         Crew member = Assert.Single(sr.crewManager.allCrew);
         Assert.Equal(100f, sr.crewManager.CalculateAverageCrewOxygen());
-
-        // Saved, and continued from the menu: the deposits, points of interest and drones are back.
-        int expeditionObjects = sr.explorationManager.expeditionObjects.Count;
-        int drones = Object.FindObjectsOfType<ControllableUnit>().Length;
-        Lines("key F5", "key Escape", "click ExitToMenu");
-        host.Handle("click Continue");
-        Assert.True(host.RunUntil(() => Object.FindObjectOfType<GameController>() is GameController game && game.isGameLoopReady && game != sr.gameController, 300), "the save loads");
-        sr = SceneReferenceController.SR;
-        Assert.Equal(expeditionObjects, sr.explorationManager.expeditionObjects.Count);
-        Assert.DoesNotContain(null, sr.explorationManager.expeditionObjects);
-        Assert.Equal(drones, Object.FindObjectsOfType<ControllableUnit>().Length);
 
         // Back to the menu, a new game from another seed: another world.
         Lines("key Escape", "click ExitToMenu");

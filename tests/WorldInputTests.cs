@@ -71,12 +71,16 @@ public class WorldInputTests : StartTest
         Assert.Equal(BuildingModule.BuildingConstructionPrioirty.High, light.constructionPrioirty);
         Assert.True(host.RunUntil(() => light.BuildingStage == BuildingModule.BuildingConstructionStage.ConstructionComplete, 3000), "the drone built the light");
 
-        // Worn to half (the panel shows Repair only below 100): repair fetches a quarter of the
-        // sheet's cost and restores the hull.
+        // Worn to half (the panel shows Repair only below 100), repaired with no steel in stock: the
+        // shortfall is alerted and the light waits; with the steel back, repair fetches a quarter of
+        // the sheet's cost and restores the hull.
         light.BuildingIntegrity = 50;
         float steel = Stock(ResourceType.Steel);
+        sr.resourceController.allResources[(int)ResourceType.Steel] = 0;
         Lines("press MenuControllerClickableObject.OnClickRepairBuilding");
-        Assert.NotEqual(BuildingModule.BuildingIntegrityState.Normal, light.currentBuildingIntegrityState);
+        Assert.Contains(Assets.SimpleLocalization.LocalizationManager.Localize("_InsufficientRepairResources"), Alerts());
+        Assert.Equal(BuildingModule.BuildingIntegrityState.MarkedForRepair, light.currentBuildingIntegrityState);
+        sr.resourceController.allResources[(int)ResourceType.Steel] = steel;
         Assert.True(host.RunUntil(() => light.BuildingIntegrity == 100, 3000), "the light was repaired");
         Assert.Equal(steel - 1, Stock(ResourceType.Steel));
 
@@ -178,25 +182,7 @@ public class WorldInputTests : StartTest
         Assert.Equal(steel - 5 - 2, Stock(ResourceType.Steel));
         Assert.Equal(copper - 2, Stock(ResourceType.Copper));
     }
-    [Fact]
-    public void AQuickSavedWorldContinuedFromTheMenuHasTheSameTerrainBiomesAndHub()
-    {
-        // The new world: its biomes, the hub, the floor's height across the 4096-unit square.
-        Func<float[]> heights = () => Enumerable.Range(0, 64).Select(i => SceneReferenceController.SR.terrainUtilities.SampleTerrainHeight(new Vector3(32 + (i % 8) * 512, 0, 32 + (i / 8) * 512))).ToArray();
-        float[] floor = heights();
-        Vector3[] biomes = sr.biomeController.generatedBiomes.Select(x => x.bounds.center).ToArray();
-        Assert.Equal(4, biomes.Length);
 
-        // F5, then the pause menu's Exit to Menu and the main menu's Continue.
-        Lines("key F5", "key Escape", "click ExitToMenu");
-        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("Continue"), 300), "the main menu came up again");
-        host.Handle("click Continue");
-        Assert.True(host.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameController>()?.loadedFromSaveFile == true && SceneReferenceController.SR.gameController.isGameLoopReady, 300), "the saved game was loaded");
-
-        Assert.Equal(floor, heights());
-        Assert.Equal(biomes, SceneReferenceController.SR.biomeController.generatedBiomes.Select(x => x.bounds.center).ToArray());
-        Assert.Equal(hub, SceneReferenceController.SR.buildingManager.centralHubModule.transform.position);
-    }
     [Fact]
     public void AClickSelectsTheDroneAndALitDepositAndFillsTheirPanelAClickOnTheFloorDeselects()
     {

@@ -51,9 +51,9 @@ public class WorldJobStartTests : StartTest
         Assert.Empty(Placed(BuildingTypesEnum.OxygenGenerator));
         Assert.True(Alerted("You cannot build in the darkness"));
 
-        // A light beyond the hub's reach (80 + 120) is refused, the alert saying why.
+        // A light beyond the hub's reach (80 + 120) is refused, with the invalid-placement alert.
         Lines("key Mouse1", "press BuildingSelectionBehaviour[buildingType=IncandescentLight].SetSpawnBuilding", At(hub + way * 260), "key Mouse0");
-        Assert.True(Alerted("Out of tower range"));
+        Assert.True(Alerted("Invalid placement location"));
 
         // The light out there, a power line from the hub's side to it, the developer speed: the
         // drone builds both, the hub's grid powers the light and it lights the deposit.

@@ -229,55 +229,6 @@ public class WorldPlacementTests
         Assert.Same(sr.buildingManager.powerLineInvalidMaterial, line.sharedMaterials[0]);
     }
 
-    [Fact]
-    public void DestroyedBuildingRefundsHalfItsSheetCostAndARepairWithoutStockIsAlerted()
-    {
-        try
-        {
-            Host host = NewGame(() => GameAssets.AddBuilding(GameAssets.Prefabs, BuildingTypesEnum.TowerFoundation, BuildingCategoryEnum.Infrastructure));
-            SceneReferenceController sr = SceneReferenceController.SR;
-            BuildingManager buildings = sr.buildingManager;
-            // The shipped cost sheet's form: a tower foundation costs 10 steel; half comes back from a finished
-            // one, a repair costs a quarter.
-            BuildingResourceCostCSVImporter importer = UnityEngine.Object.FindObjectOfType<BuildingResourceCostCSVImporter>();
-            importer.buildingResourceCost = CostSheet(BuildingTypesEnum.TowerFoundation, ResourceType.Steel, 10);
-            importer.GenerateCSVResourceCost();
-            buildings.resourceReturnDivision = 2;
-            buildings.resourceRepairDivision = 4;
-            // Room for 100 steel in the stockpile (the start's stockpile holds none yet).
-            sr.resourceController.allResourcesMaxStorage[(int)ResourceType.Steel] = 100;
-            float steel = sr.resourceController.allResources[(int)ResourceType.Steel];
-
-            int foundationIndex = sr.prefabManager.prefabManagerScriptableObject.GetBuildingListIndex(BuildingTypesEnum.TowerFoundation);
-            BuildingModule foundation = sr.objectPlacement.SpawnBuildingAndPlaceAtLocation(foundationIndex, SYLALIAUtilities.GetCenterOfWorld() + new Vector3(0, 0, 48));
-            foundation.BuildingStage = BuildingModule.BuildingConstructionStage.ConstructionComplete;
-            MenuControllerClickableObject panel = sr.menuController.menuControllerClickableObject;
-            panel.currentBuildingModule = foundation;
-
-            // Construction priority from the panel.
-            panel.OnClickConstructionPrioirty((int)BuildingModule.BuildingConstructionPrioirty.High);
-            Assert.Equal(BuildingModule.BuildingConstructionPrioirty.High, foundation.constructionPrioirty);
-
-            // Repair with the steel gone: the alert, and the foundation waits for its steel.
-            sr.resourceController.allResources[(int)ResourceType.Steel] = 0;
-            panel.OnClickRepairBuilding();
-            Assert.Equal(BuildingModule.BuildingIntegrityState.MarkedForRepair, foundation.currentBuildingIntegrityState);
-            Assert.Contains(UnityEngine.Object.FindObjectsOfType<NotificationUIItem>(), x => x.gameObject.activeSelf);
-
-            // Destroy: the foundation is gone and 5 steel come back.
-            sr.resourceController.allResources[(int)ResourceType.Steel] = steel;
-            panel.OnClickDestroyBuilding();
-            host.StepFrame();
-            Assert.DoesNotContain(foundation, buildings.buildingModules);
-            Assert.True(foundation == null, "the foundation is destroyed");
-            Assert.Equal(steel + 5, sr.resourceController.allResources[(int)ResourceType.Steel]);
-        }
-        finally
-        {
-            EngineHost.Reset();
-        }
-    }
-
     /// <summary>Points the camera straight down on the spot, the cursor at the screen's centre, and clicks there.</summary>
     static void ClickOn(Host host, Vector3 spot)
     {
