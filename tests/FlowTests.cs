@@ -11,7 +11,6 @@ using Example;
 using Scripts.Developer.DeveloperConsole;
 using UnityEngine;
 using UnityEngine.InputSystem;
-using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -199,8 +198,7 @@ public class FlowTests
         float seed = Field<float>(Object.FindObjectOfType<TerrainGenerator3>(), "seedX");
         int deposits = Object.FindObjectsOfType<Resource>().Length;
         // The floor's height across the 4096-unit square, the biomes, the hub, the expedition objects, the drones.
-        Func<float[]> heights = () => Enumerable.Range(0, 64).Select(i => SceneReferenceController.SR.terrainUtilities.SampleTerrainHeight(new Vector3(32 + (i % 8) * 512, 0, 32 + (i / 8) * 512))).ToArray();
-        float[] floor = heights();
+        float[] floor = SceneStartTests.Floor();
         Vector3[] biomes = sr.biomeController.generatedBiomes.Select(x => x.bounds.center).ToArray();
         Vector3 hub = sr.buildingManager.centralHubModule.transform.position;
         int expeditionObjects = sr.explorationManager.expeditionObjects.Count;
@@ -234,7 +232,7 @@ public class FlowTests
         Assert.Equal(stock, new List<float>(sr.resourceController.allResources));
         Assert.Equal(seed, Field<float>(Object.FindObjectOfType<TerrainGenerator3>(), "seedX"));
         Assert.Equal(deposits, Object.FindObjectsOfType<Resource>().Length);
-        Assert.Equal(floor, heights());
+        Assert.Equal(floor, SceneStartTests.Floor());
         Assert.Equal(biomes, sr.biomeController.generatedBiomes.Select(x => x.bounds.center).ToArray());
         Assert.Equal(hub, sr.buildingManager.centralHubModule.transform.position);
         Assert.Equal(expeditionObjects, sr.explorationManager.expeditionObjects.Count);

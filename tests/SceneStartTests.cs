@@ -21,7 +21,7 @@ public class SceneStartTests : StartTest
     }
 
     /// <summary>The sea floor's height at 64 spots across the world's 4096-unit square.</summary>
-    static float[] Floor()
+    internal static float[] Floor()
     {
         return Enumerable.Range(0, 64).Select(i => SceneReferenceController.SR.terrainUtilities.SampleTerrainHeight(new Vector3(32 + (i % 8) * 512, 0, 32 + (i / 8) * 512))).ToArray();
     }
