@@ -10,13 +10,15 @@ public class ActivateUVModeTask : EventTaskBase
             SceneReferenceController.SR.threatManager.SetStateActive(10f);
         }
 
-        // If UV mode is already on, the task completes here, but the toggle handler is still added
-        // afterwards.
+        // If UV mode is already on, the task completes here and no toggle handler is added.
         if (SceneReferenceController.SR.threatManager.UVMode)
         {
             TaskComplete();
         }
-        SceneReferenceController.SR.threatManager.OnUVModeToggle += UVModeToggled;
+        else
+        {
+            SceneReferenceController.SR.threatManager.OnUVModeToggle += UVModeToggled;
+        }
         base.TaskEnter();
     }
 
