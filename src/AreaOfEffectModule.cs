@@ -256,17 +256,11 @@ public class AreaOfEffectModule : MonoBehaviour, IModdable, ISaveable
     }
 
     /// <summary>
-    /// Runs one scan right away. The first pass of the coroutine runs synchronously inside
-    /// StartCoroutine, so it scans before active is set back to false, and the loop then ends after
-    /// its wait.
+    /// Runs one scan right away, leaving any periodic scan running.
     /// </summary>
     public void FindAllRetroactively()
     {
-        active = true;
-        AOECoroutine = CoroutineTick(tickRate);
-        StartCoroutine(AOECoroutine);
-
-        active = false;
+        FindAllInRadius();
     }
     #region ModdableObject
 
