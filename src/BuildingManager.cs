@@ -222,13 +222,14 @@ public class BuildingManager : MonoBehaviour, IInitialise
                     if (buildingModules[i].RemainingTimeToRepair <= 0f)
                     {
                         buildingModules[i].BuildingRepairComplete();
+                        continue;
                     }
                     // The gap to 100 divided by the time left is cast to int before being added.
-                    // For example, a gap of 25 over 5 adds 5; a gap of 3 over 5 adds 0 after
-                    // truncation.
+                    // For example, a gap of 25 over 5 adds 5; a gap of 3 over 5 still adds the
+                    // minimum of 1.
                     float integrityRepairDif = 100f - buildingModules[i].buildingIntegrity;
                     float secondsToRepair = integrityRepairDif / buildingModules[i].RemainingTimeToRepair;
-                    buildingModules[i].BuildingIntegrity += (int)secondsToRepair;
+                    buildingModules[i].BuildingIntegrity += Mathf.Max(1, (int)secondsToRepair);
                 }
             }
         }
