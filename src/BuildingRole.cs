@@ -137,7 +137,7 @@ public class BuildingRole : ISaveable
 
                 case RoleType.Recreation:
                     // Acts only when the crew's current recreation role belongs to this building.
-                    if (crewMemberInRole.crewRecreationRole.buildingModule.Equals(buildingModule))
+                    if (crewMemberInRole.crewRecreationRole != null && crewMemberInRole.crewRecreationRole.buildingModule.Equals(buildingModule))
                     {
                         buildingModule.allRecreationCrew.Remove(crewMemberInRole);
                         
