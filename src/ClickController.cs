@@ -182,10 +182,10 @@ public class ClickController : MonoBehaviour, IInitialise
                 }
                 else if (raycastHitAll.collider.tag == "Fish")
                 {
-                    // Capture is only ordered when no fish is locked in yet and the unit's
-                    // submarine type is NULL.
-                    if (!clickedControllableUnit.huntingSubmarineModule.targetFishLockedIn &&
-                        clickedControllableUnit.submarineType == SubmarineType.NULL)
+                    // Capture is only ordered for a hunting unit (submarine type NULL) with no fish
+                    // locked in yet.
+                    if (clickedControllableUnit.submarineType == SubmarineType.NULL &&
+                        !clickedControllableUnit.huntingSubmarineModule.targetFishLockedIn)
                     {
                         clickedControllableUnit.huntingSubmarineModule.targetAnimal.animalObject =raycastHitAll.collider.gameObject.GetComponentInParent<ObjectToPool>();
                         clickedControllableUnit.huntingSubmarineModule.capturingSpecificAnimal = true;
