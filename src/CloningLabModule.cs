@@ -20,12 +20,14 @@ public class CloningLabModule : MonoBehaviour, ISaveable, IBuildingFunctions
 
     public int numOfCloningVats;
 
+    private bool loadedFromSave;
+
     void Start()
     {
-        // Runs after LoadData in the usual save-restore flow, so the bonus vats are added on top
-        // of the loaded count. Saving and reloading can therefore add the bonus again.
+        // Runs after LoadData in the usual save-restore flow; a loaded count already includes
+        // the bonus vats, so the bonus is only added for a lab that was not loaded.
         cloningManager = SceneReferenceController.SR.cloningManager;
-        if (cloningManager.additionalCloningVatsPerLab > 0)
+        if (!loadedFromSave && cloningManager.additionalCloningVatsPerLab > 0)
         {
             numOfCloningVats += cloningManager.additionalCloningVatsPerLab;
         }
@@ -51,6 +53,7 @@ public class CloningLabModule : MonoBehaviour, ISaveable, IBuildingFunctions
         SaveEntityData someData = (SaveEntityData)loadData;
 
         numOfCloningVats = someData.numOfCloningVats;
+        loadedFromSave = true;
     }
     #endregion
 
