@@ -673,7 +673,7 @@ public class ControllableUnitManager : MonoBehaviour, ISaveable, IInitialise
                 SetReachedDestinationState(controllableUnit, controllableUnitWaitAtPositionState);
                 return controllableUnitMovingToDestinationState;
             }
-            else
+            else if (i == dockingModules.Count - 1)
             {
 
                 // return to base
