@@ -894,8 +894,15 @@ public class Crew : ISaveable
         if (SaveData.crewHoldingAreaRoleID != "-1")
         {
             BuildingModule holdingAreaModule = SceneReferenceController.SR.prefabManager.GetUniqueBuildingModule(SaveData.holdingAreaModuleID);
-            crewHoldingRole = holdingAreaModule.buildingRoles.Where(x => x.uniqueID == SaveData.crewHoldingAreaRoleID).FirstOrDefault();
-            crewHoldingRole.AssignCrewToRole(this, true);
+            if (holdingAreaModule != null)
+            {
+                crewHoldingRole = holdingAreaModule.buildingRoles.Where(x => x.uniqueID == SaveData.crewHoldingAreaRoleID).FirstOrDefault();
+                crewHoldingRole.AssignCrewToRole(this, true);
+            }
+            else
+            {
+                Debug.LogError("Crew loaded in with SaveData.holdingAreaModuleID, but no matching holding area building could be found.");
+            }
         }
 
         //load destination data and assign crew onto path
