@@ -259,10 +259,9 @@ public class CrewAssignmentManager : MonoBehaviour
             if (!generalistBuildingRoles[i].autoAssignmentLocked)
             {
                 matchingCrew.Clear();
-                // Only the first match is tried. If that crew member has this building as their
-                // doNotEnterBuildingModule, the role is left empty for this frame even when other
-                // matches exist.
-                crewManager.allUnemployedCrew.Where(ref matchingCrew, crew => crew.crewSpecialistType == generalistBuildingRoles[i].specialistTypeRequired && !crew.IsCrewMemberIncapacitated && !crew.onTransportSubmarine);
+                // Crew who have this building as their doNotEnterBuildingModule are left out of
+                // the matches, so another matching crew member can take the role.
+                crewManager.allUnemployedCrew.Where(ref matchingCrew, crew => crew.crewSpecialistType == generalistBuildingRoles[i].specialistTypeRequired && !crew.IsCrewMemberIncapacitated && !crew.onTransportSubmarine && crew.doNotEnterBuildingModule != currentBuilding);
 
                 // If there are crew present to fill in the role send them there
                 if (matchingCrew.Count > 0)
@@ -283,7 +282,7 @@ public class CrewAssignmentManager : MonoBehaviour
             if (!specialistBuildingRoles[i].autoAssignmentLocked)
             {
                 matchingCrew.Clear();
-                crewManager.allUnemployedCrew.Where(ref matchingCrew, crew => crew.crewSpecialistType == specialistBuildingRoles[i].specialistTypeRequired && !crew.IsCrewMemberIncapacitated && !crew.onTransportSubmarine);
+                crewManager.allUnemployedCrew.Where(ref matchingCrew, crew => crew.crewSpecialistType == specialistBuildingRoles[i].specialistTypeRequired && !crew.IsCrewMemberIncapacitated && !crew.onTransportSubmarine && crew.doNotEnterBuildingModule != currentBuilding);
 
                 // If there are crew present to fill in the role send them there
                 if (matchingCrew.Count > 0)
@@ -325,18 +324,22 @@ public class CrewAssignmentManager : MonoBehaviour
                 return;
             }
 
-            // If the crew has no workplace then search and assign
-            if (unassignedCrew.First().crewWorkplaceRole == null)
+            // Each unhoused crew member is tried in turn until one of them takes the role.
+            for (int j = 0; j < unassignedCrew.Count && vacantRole[i].crewMemberInRole == null; j++)
             {
-                // Crew without a workplace are routed to the quarters now. Crew with a workplace
-                // only get their spot reserved and stay where they are.
-                AssignCrewToBuilding(unassignedCrew.First(), vacantRole[i], false, false);
-            }
+                // If the crew has no workplace then search and assign
+                if (unassignedCrew[j].crewWorkplaceRole == null)
+                {
+                    // Crew without a workplace are routed to the quarters now. Crew with a workplace
+                    // only get their spot reserved and stay where they are.
+                    AssignCrewToBuilding(unassignedCrew[j], vacantRole[i], false, false);
+                }
 
-            // Reserve spot for crew
-            else
-            {
-                ReserveSpotAtLivingQuarter(vacantRole[i], unassignedCrew.First());
+                // Reserve spot for crew
+                else
+                {
+                    ReserveSpotAtLivingQuarter(vacantRole[i], unassignedCrew[j]);
+                }
             }
 
             // If any unemployed crew are unhoused the living quarters is not fully functional
