@@ -1239,7 +1239,7 @@ public class CrewManager : MonoBehaviour, ISaveable, IInitialise
 
         for (int i = 0; i < allCrew.Count; i++)
         {
-            if (importantCrew.Count < amount)
+            if (importantCrew.Count < amount && !importantCrew.Contains(allCrew[i]))
             {
                 importantCrew.Add(allCrew[i]);
             }
