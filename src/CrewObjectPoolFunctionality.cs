@@ -73,6 +73,10 @@ public class CrewObjectPoolFunctionality : MonoBehaviour, IObjectPoolFunctionali
 
             currentObjectToPool.crewClickableObject.navMeshAgent.Warp(tempVector);
 
+            currentObjectToPool.crew.crewLastViewedPosition.x = tempVector.x;
+            currentObjectToPool.crew.crewLastViewedPosition.y = tempVector.y;
+            currentObjectToPool.crew.crewLastViewedPosition.z = tempVector.z;
+
             // Later activations reuse the saved last-viewed position instead of a random hub
             // point.
             currentObjectToPool.crew.hasLastViewPosition = true;
