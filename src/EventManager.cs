@@ -170,9 +170,9 @@ public class EventManager : MonoBehaviour, ISaveable
                             }
                         }
                     }
-                    else
+                    else if (currentQueuedEvents[i] is EmergentEvent)
                     {
-                        // Without auto-activate, an overdue event is resolved with its default
+                        // Without auto-activate, an overdue emergent event is resolved with its default
                         // choice instead of being shown to the player.
                         EmergentEvent currentEvent = (EmergentEvent)currentQueuedEvents[i];
                         SceneReferenceController.SR.menuController.menuControllerMessagingSystem.SelectOption(currentEvent.uniqueID, currentEvent.defaultChoiceIndex);
