@@ -160,9 +160,9 @@ public class GatherGenomesTaskBase : EventTaskBase
                 break;
         }
 
-        // A quota count could reach numToGather here, so in specific mode this can complete with
-        // only some quotas met.
-        if (count >= numToGather)
+        // Only rarity mode is measured against numToGather here; specific mode completes above
+        // once every quota is met.
+        if (GatherGenomeTaskType == GatherGenomeTaskType.Rarity && count >= numToGather)
         {
             TaskComplete();
         }
