@@ -331,11 +331,11 @@ public class GenomeHuntingModule : MonoBehaviour, ISaveable, IBuildingFunctions
     {
         if (force || targetAnimalIndex != index)
         {
-            // Uses the old index against the new trappable list when called from
-            // ChangeCurrentBait.
-            if (targetAnimalIndex >= 0 && trappableHabitants.Count > 0)
+            // The old target is read from filteredAnimals, which still holds it even when the
+            // trappable list was just rebuilt by ChangeCurrentBait.
+            if (filteredAnimals.Count > 0)
             {
-                trappableHabitants[targetAnimalIndex].AnimalDefinition.SetTargeted(trappableHabitants[targetAnimalIndex].AnimalDefinition.DatabaseEntry.noOfGenomeHunters - 1);
+                filteredAnimals[0].AnimalDefinition.SetTargeted(filteredAnimals[0].AnimalDefinition.DatabaseEntry.noOfGenomeHunters - 1);
             }
 
             targetAnimalIndex = index;
@@ -479,7 +479,7 @@ public class GenomeHuntingModule : MonoBehaviour, ISaveable, IBuildingFunctions
             filteredAnimals[indexInFilterList].Population--;
             // When there are no progress bars, a positive population falls through to the depleted
             // branch only when it is 0 or lower.
-            if (filteredAnimals[indexInFilterList].Population >= 0 && progressBars.Count > 0)
+            if (filteredAnimals[indexInFilterList].Population > 0 && progressBars.Count > 0)
             {
                 progressBars[indexInFilterList].secondaryText.text = filteredAnimals[indexInFilterList].Population.ToString();
                 isHabitatDepleted = false;
@@ -578,8 +578,8 @@ public class GenomeHuntingModule : MonoBehaviour, ISaveable, IBuildingFunctions
         if(targetHabitat != null)
         {
             targetHabitat.hasSnappedBuilding = false;
-            // Assumes a target exists. If filteredAnimals is empty, this will throw.
-            if(filteredAnimals[0].Population <= 0)
+            // With no target, the habitat is treated as not depleted.
+            if(filteredAnimals.Count > 0 && filteredAnimals[0].Population <= 0)
             {
                 this.targetHabitat.cannotProduceSamples = true;
                 SceneReferenceController.SR.buildingManager.RemoveDepletedHabitatFromStabiliser(this.targetHabitat);
@@ -682,6 +682,11 @@ public class GenomeHuntingModule : MonoBehaviour, ISaveable, IBuildingFunctions
         }
 
         ChangeCurrentBait(currentBait);
+        // The loaded hunter counts already hold this module, so the count just added goes back.
+        if (filteredAnimals.Count > 0)
+        {
+            filteredAnimals[0].AnimalDefinition.SetTargeted(filteredAnimals[0].AnimalDefinition.DatabaseEntry.noOfGenomeHunters - 1);
+        }
         
         this.counters = s.counters;
         this.cachedPopulations = s.cachedPopulations;
