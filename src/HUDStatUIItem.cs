@@ -131,18 +131,13 @@ public class HUDStatUIItem : MonoBehaviour
             }
             else if (uraniumDaysRemaining <= 2)
             {
-                // Within the low-uranium branch the warning is shown only while the text is
-                // exactly white; otherwise it is cleared and emergency mode turned off.
-                if (statText.color == Color.white)
-                {
-                    lowWarningAnimator.SetBoolParam("Warning", true);
-                }
-                else
-                {
-                    lowWarningAnimator.SetBoolParam("Warning", false);
-                    statText.color = normalColour;
-                    SceneReferenceController.SR.resourceController.IsEmergencyMode = false;
-                }
+                lowWarningAnimator.SetBoolParam("Warning", true);
+            }
+            else
+            {
+                lowWarningAnimator.SetBoolParam("Warning", false);
+                statText.color = normalColour;
+                SceneReferenceController.SR.resourceController.IsEmergencyMode = false;
             }
         }
         else
