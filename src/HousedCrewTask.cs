@@ -10,8 +10,8 @@ public class HousedCrewTask : EventTaskBase
 
     public override void TaskEnter()
     {
-        // The handler is only subscribed if someone is unhoused; with everyone housed, or no crew,
-        // the task neither subscribes nor completes here.
+        // The handler is subscribed if someone is unhoused; with everyone housed, or no crew,
+        // the task subscribes and checks the current housed count at once.
         for (int i = 0; i < SceneReferenceController.SR.crewManager.allCrew.Count; i++)
         {
             if(SceneReferenceController.SR.crewManager.allCrew[i].crewResidentialRole == null)
@@ -20,6 +20,8 @@ public class HousedCrewTask : EventTaskBase
                 return;
             }
         }
+        SceneReferenceController.SR.crewManager.HousedCrewEventHandler += EventUpdate;
+        SceneReferenceController.SR.crewManager.CheckCrewLivingQuartersIsFullyFunctional();
     }
 
     public void EventUpdate(object o, int housedCrewCount)
