@@ -125,14 +125,13 @@ public class InputController : MonoBehaviour, InputManager.IPlayerControlsAction
         if (SceneReferenceController.SR.persistantController != null)
         {
             inputManager = RebindController.inputManager;
+            playerInput.uiInputModule =
+                SceneReferenceController.SR.persistantController.persistentEventSystem.inputModule;
         }
         else
         {
             inputManager = new InputManager();            
         }
-        
-        playerInput.uiInputModule =
-            SceneReferenceController.SR.persistantController.persistentEventSystem.inputModule;
 
         SetActionMapCallBacks();
         
@@ -429,6 +428,8 @@ public class InputController : MonoBehaviour, InputManager.IPlayerControlsAction
         inputManager.Intro.SetCallbacks(this);
         inputManager.CinematicCamera.SetCallbacks(this);
         inputManager.Photomode.SetCallbacks(this);
+        inputManager.ConsoleSelectionWheelControls.SetCallbacks(this);
+        inputManager.InGameMenuControls.SetCallbacks(this);
     }
 
     public void OnDisconnectedController()

@@ -799,6 +799,7 @@ public class InputManager
 
     // ConsoleSelectionWheelControls
     private readonly InputActionMap m_ConsoleSelectionWheelControls;
+    private IConsoleSelectionWheelControlsActions m_ConsoleSelectionWheelControlsActionsCallbackInterface;
     private readonly InputAction m_ConsoleSelectionWheelControls_SelctionWheelAxis;
     private readonly InputAction m_ConsoleSelectionWheelControls_SelectSelectionWheel;
     private readonly InputAction m_ConsoleSelectionWheelControls_ToggleSelectionPanel;
@@ -814,6 +815,12 @@ public class InputManager
             m_Wrapper = wrapper;
         }
 
+        public InputAction SelctionWheelAxis => m_Wrapper.m_ConsoleSelectionWheelControls_SelctionWheelAxis;
+        public InputAction SelectSelectionWheel => m_Wrapper.m_ConsoleSelectionWheelControls_SelectSelectionWheel;
+        public InputAction ToggleSelectionPanel => m_Wrapper.m_ConsoleSelectionWheelControls_ToggleSelectionPanel;
+        public InputAction PreviousSelectionWheelCategory => m_Wrapper.m_ConsoleSelectionWheelControls_PreviousSelectionWheelCategory;
+        public InputAction NextSelectionWheelCategory => m_Wrapper.m_ConsoleSelectionWheelControls_NextSelectionWheelCategory;
+
         public InputActionMap Get()
         {
             return m_Wrapper.m_ConsoleSelectionWheelControls;
@@ -823,12 +830,59 @@ public class InputManager
         {
             return set.Get();
         }
+
+        /// <summary>
+        /// Unsubscribes the previous callback target from started, performed and canceled of every
+        /// action in the map, then subscribes the new one; null only unsubscribes.
+        /// </summary>
+        public void SetCallbacks(IConsoleSelectionWheelControlsActions instance)
+        {
+            if (m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface != null)
+            {
+                SelctionWheelAxis.started -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnSelctionWheelAxis;
+                SelctionWheelAxis.performed -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnSelctionWheelAxis;
+                SelctionWheelAxis.canceled -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnSelctionWheelAxis;
+                SelectSelectionWheel.started -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnSelectSelectionWheel;
+                SelectSelectionWheel.performed -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnSelectSelectionWheel;
+                SelectSelectionWheel.canceled -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnSelectSelectionWheel;
+                ToggleSelectionPanel.started -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnToggleSelectionPanel;
+                ToggleSelectionPanel.performed -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnToggleSelectionPanel;
+                ToggleSelectionPanel.canceled -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnToggleSelectionPanel;
+                PreviousSelectionWheelCategory.started -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnPreviousSelectionWheelCategory;
+                PreviousSelectionWheelCategory.performed -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnPreviousSelectionWheelCategory;
+                PreviousSelectionWheelCategory.canceled -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnPreviousSelectionWheelCategory;
+                NextSelectionWheelCategory.started -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnNextSelectionWheelCategory;
+                NextSelectionWheelCategory.performed -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnNextSelectionWheelCategory;
+                NextSelectionWheelCategory.canceled -= m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface.OnNextSelectionWheelCategory;
+            }
+
+            m_Wrapper.m_ConsoleSelectionWheelControlsActionsCallbackInterface = instance;
+            if (instance != null)
+            {
+                SelctionWheelAxis.started += instance.OnSelctionWheelAxis;
+                SelctionWheelAxis.performed += instance.OnSelctionWheelAxis;
+                SelctionWheelAxis.canceled += instance.OnSelctionWheelAxis;
+                SelectSelectionWheel.started += instance.OnSelectSelectionWheel;
+                SelectSelectionWheel.performed += instance.OnSelectSelectionWheel;
+                SelectSelectionWheel.canceled += instance.OnSelectSelectionWheel;
+                ToggleSelectionPanel.started += instance.OnToggleSelectionPanel;
+                ToggleSelectionPanel.performed += instance.OnToggleSelectionPanel;
+                ToggleSelectionPanel.canceled += instance.OnToggleSelectionPanel;
+                PreviousSelectionWheelCategory.started += instance.OnPreviousSelectionWheelCategory;
+                PreviousSelectionWheelCategory.performed += instance.OnPreviousSelectionWheelCategory;
+                PreviousSelectionWheelCategory.canceled += instance.OnPreviousSelectionWheelCategory;
+                NextSelectionWheelCategory.started += instance.OnNextSelectionWheelCategory;
+                NextSelectionWheelCategory.performed += instance.OnNextSelectionWheelCategory;
+                NextSelectionWheelCategory.canceled += instance.OnNextSelectionWheelCategory;
+            }
+        }
     }
 
     public ConsoleSelectionWheelControlsActions ConsoleSelectionWheelControls => new ConsoleSelectionWheelControlsActions(this);
 
     // InGameMenuControls
     private readonly InputActionMap m_InGameMenuControls;
+    private IInGameMenuControlsActions m_InGameMenuControlsActionsCallbackInterface;
     private readonly InputAction m_InGameMenuControls_Navigate;
     private readonly InputAction m_InGameMenuControls_Submit;
     private readonly InputAction m_InGameMenuControls_ResumeGame;
@@ -842,6 +896,10 @@ public class InputManager
             m_Wrapper = wrapper;
         }
 
+        public InputAction Navigate => m_Wrapper.m_InGameMenuControls_Navigate;
+        public InputAction Submit => m_Wrapper.m_InGameMenuControls_Submit;
+        public InputAction ResumeGame => m_Wrapper.m_InGameMenuControls_ResumeGame;
+
         public InputActionMap Get()
         {
             return m_Wrapper.m_InGameMenuControls;
@@ -850,6 +908,40 @@ public class InputManager
         public static implicit operator InputActionMap(InGameMenuControlsActions set)
         {
             return set.Get();
+        }
+
+        /// <summary>
+        /// Unsubscribes the previous callback target from started, performed and canceled of every
+        /// action in the map, then subscribes the new one; null only unsubscribes.
+        /// </summary>
+        public void SetCallbacks(IInGameMenuControlsActions instance)
+        {
+            if (m_Wrapper.m_InGameMenuControlsActionsCallbackInterface != null)
+            {
+                Navigate.started -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnNavigate;
+                Navigate.performed -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnNavigate;
+                Navigate.canceled -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnNavigate;
+                Submit.started -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnSubmit;
+                Submit.performed -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnSubmit;
+                Submit.canceled -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnSubmit;
+                ResumeGame.started -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnResumeGame;
+                ResumeGame.performed -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnResumeGame;
+                ResumeGame.canceled -= m_Wrapper.m_InGameMenuControlsActionsCallbackInterface.OnResumeGame;
+            }
+
+            m_Wrapper.m_InGameMenuControlsActionsCallbackInterface = instance;
+            if (instance != null)
+            {
+                Navigate.started += instance.OnNavigate;
+                Navigate.performed += instance.OnNavigate;
+                Navigate.canceled += instance.OnNavigate;
+                Submit.started += instance.OnSubmit;
+                Submit.performed += instance.OnSubmit;
+                Submit.canceled += instance.OnSubmit;
+                ResumeGame.started += instance.OnResumeGame;
+                ResumeGame.performed += instance.OnResumeGame;
+                ResumeGame.canceled += instance.OnResumeGame;
+            }
         }
     }
 
