@@ -1,4 +1,5 @@
 using Assets.SimpleLocalization;
+using System.Linq;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "Event Outcome/Event Outcome: Kill Crew in Target Building")]
@@ -18,14 +19,15 @@ public class KillCrewInTargetBuildingOutcome : EventOutcome
 
         // Clamped to the crew count, so with 5 requested and 3 present the loop runs 3 times.
         int numberOfCrewToKillSafe = (numberOfCrewToKill <= targetBuilding.allWorkplaceCrew.Count) ? numberOfCrewToKill : targetBuilding.allWorkplaceCrew.Count;
+        var crewToKill = targetBuilding.allWorkplaceCrew.ToArray();
 
         for (int i = 0; i < numberOfCrewToKillSafe; i++)
         {
-            // Only true when at least as many crew are present as requested, so a building with
-            // fewer crew loses no one.
-            if (numberOfCrewToKill <= targetBuilding.allWorkplaceCrew.Count)
+            // Works on a snapshot of the crew, so removals during the loop do not skip anyone and
+            // a building with fewer crew than requested loses all of them.
+            if (i < crewToKill.Length)
             {
-                SceneReferenceController.SR.crewManager.crewDeathManager.KillCrew(targetBuilding.allWorkplaceCrew[i], CrewDeathType.Decision, true);
+                SceneReferenceController.SR.crewManager.crewDeathManager.KillCrew(crewToKill[i], CrewDeathType.Decision, true);
             }
         }
     }
