@@ -540,10 +540,8 @@ public class LensController : MonoBehaviour {
 	}
 
 	public void SetCrewLensForBuilding(BuildingModule buildingModule) {
-		// The body runs only when the clicked building and the argument are both null or both
-		// non-null. When buildingModule is null this passes, and the next line then throws.
-		if (!(bool)SceneReferenceController.SR.clickController.clickedBuildingModule ==
-		    (bool)buildingModule) {
+		// A selected building keeps its crew shown until it is deselected.
+		if ((bool)buildingModule && (crewLensForBuildingActive || !buildingModule.lockObjectHighlight)) {
 			List<Crew> crewList;
 			// Habitats show their residents, and other buildings show their workers.
 			if (buildingModule.habitationModule != null) {
