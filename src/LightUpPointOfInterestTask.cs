@@ -15,9 +15,9 @@ public class LightUpPointOfInterestTask : EventTaskBase
         //check if assigned poi is already discovered
         poi = SceneReferenceController.SR.pointOfInterestController.pointsOfInterest.FirstOrDefault(x => x.pointOfInterestType == pointOfInterestType);
 
-        // doOnce is set true just before the test, so the already-lit branch never runs on entry.
+        // doOnce is set true just before the test, so a point already lit on entry is checked here.
         doOnce = true;
-        if (poi.Lit && !doOnce)
+        if (poi.Lit && doOnce)
         {
             if(IsLitByBuiltLight())
             {
@@ -26,8 +26,7 @@ public class LightUpPointOfInterestTask : EventTaskBase
             }
         }
 
-        // Only the lit event can complete this; a point already lit on entry waits for the next
-        // one.
+        // Otherwise the lit event completes this when the point is next lit by a built light.
         poi.onLit.AddListener(POIDiscoverCheck);
     }
 
