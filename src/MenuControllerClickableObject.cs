@@ -1275,6 +1275,7 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
                 // first display does not show output from a stale score.
                 currentBuilding.CalculateBuildingSkillScore();//immediately calculate skills when first building is selected to avoid 0% efficiency power generation output
                 UpdatePowerGeneratorPanel(this,currentBuilding);
+                currentBuilding.powerGeneratorModule.OnPowerOutputChange -= UpdatePowerGeneratorPanel;
                 currentBuilding.powerGeneratorModule.OnPowerOutputChange += UpdatePowerGeneratorPanel;
             } 
             if (buildingPanels[19].activeSelf)
@@ -1289,6 +1290,7 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
             {
                 currentBuilding.CalculateBuildingSkillScore();//immediately calculate skills when first building is selected to avoid 0% efficiency power generation output
                 UpdateOxygenGeneratorUI(this,currentBuilding);
+                currentBuilding.oxygenGeneratorModule.OnO2OutputChange -= UpdateOxygenGeneratorUI;
                 currentBuilding.oxygenGeneratorModule.OnO2OutputChange +=UpdateOxygenGeneratorUI;
                 SetOxygenGeneratorText(currentBuilding);
             }
@@ -2078,9 +2080,12 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
         // The role is locked from automatic assignment before the crew member is removed, and they
         // are barred from re-entering this building. Otherwise the freed slot could be refilled at
         // once.
-        currentBuildingModule.buildingRoles[delegateCrewIndex].autoAssignmentLocked = true;
+        var listedRoles = currentBuildingModule.buildingType == BuildingTypesEnum.CentralHub
+            ? (from x in currentBuildingModule.buildingRoles where x.crewMemberInRole != null select x).ToList()
+            : currentBuildingModule.buildingRoles;
+        listedRoles[delegateCrewIndex].autoAssignmentLocked = true;
         
-        var crewToMove = currentBuildingModule.buildingRoles[delegateCrewIndex].crewMemberInRole;
+        var crewToMove = listedRoles[delegateCrewIndex].crewMemberInRole;
         crewToMove.doNotEnterBuildingModule = currentBuildingModule;
         SceneReferenceController.SR.crewManager.crewAssignmentManager.RemoveCrewFromBuilding(crewToMove, currentBuildingModule, true, true);
         UpdateBuildingCrewInternalScrollView();
