@@ -153,7 +153,7 @@ public class MenuControllerCrewRelations : MonoBehaviour, IInitialise
 
             // This only logs. Choices beyond the number of buttons then index out of range and
             // land in the catch.
-            if (currentEvent.decisions.Count > uIPromptSelections.Count)
+            if (currentEvent != null && currentEvent.decisions.Count > uIPromptSelections.Count)
             {
                 Debug.LogError(currentEvent.eventBaseName + " has " + currentEvent.decisions.Count.ToString() + " decisions. " + uIPromptSelections.Count.ToString() + " UI buttons available.");
             }
@@ -181,7 +181,7 @@ public class MenuControllerCrewRelations : MonoBehaviour, IInitialise
                     uIPromptSelections[i].highlightSelectionText.text = Assets.SimpleLocalization.LocalizationManager.Localize(message.choiceTextList[i]);
                     eventSelectionPrompts[i].gameObject.SetActive(true);
 
-                    if (currentEvent.decisions.Any())
+                    if (currentEvent != null && currentEvent.decisions.Any())
                     {
                         for (int j = 0; j < currentEvent.decisions.Count; j++)
                         {
