@@ -358,11 +358,12 @@ public class MenuControllerExpeditionSetup : MonoBehaviour
         int fuelToTake = int.Parse(assignedFuelAmmountText.text);
 
         // The deduction falls back to a second slot when the first holds less than the amount
-        // needed. In that case the whole amount comes from the second slot and the first stays
-        // untouched.
+        // needed. In that case the first slot is emptied and the remainder comes from the second
+        // slot.
         if (SceneReferenceController.SR.resourceController.allResources[1] < foodToTake)
         {
-            SceneReferenceController.SR.resourceController.allResources[18] -= foodToTake;
+            SceneReferenceController.SR.resourceController.allResources[18] -= foodToTake - SceneReferenceController.SR.resourceController.allResources[1];
+            SceneReferenceController.SR.resourceController.allResources[1] = 0;
         }
         else
         {
