@@ -255,6 +255,7 @@ public class MenuControllerExploration : MonoBehaviour
         SceneReferenceController.SR.explorationManager.explorationSubs.CollectionChanged -= BuildSubsList;
         SceneReferenceController.SR.explorationManager.explorationSubs.CollectionChanged -= BuildExpeditionsList;
         SceneReferenceController.SR.controllableUnitManager.destroyedSubs.CollectionChanged -= BuildSubsList;
+        SceneReferenceController.SR.controllableUnitManager.controllableUnits.CollectionChanged -= BuildSubsList;
 
         SceneReferenceController.SR.sonarTowerManager.scannedPointsOfInterest.CollectionChanged -= BuildExpeditionsList;
         SceneReferenceController.SR.sonarTowerManager.scannedResources.CollectionChanged -= BuildExpeditionsList;
