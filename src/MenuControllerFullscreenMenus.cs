@@ -189,6 +189,8 @@ public class MenuControllerFullscreenMenus : MonoBehaviour
         topBarObject.SetActive(true);
         menuController.HUDCanvas.SetActive(false);
         menuController.HUDStatCanvas.SetActive(false);
+        SceneReferenceController.SR.inputController.SetCurrentActionMap(SceneReferenceController.SR.inputController.inputManager.UIEvents);
+        fullScreenPanelOpen = true;
 
     }
 
