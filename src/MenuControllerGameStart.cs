@@ -180,7 +180,10 @@ public class MenuControllerGameStart : MonoBehaviour
     {
         Volume.profile.TryGet(out Scanlines tmp);
         scanlines = tmp;
-        scanlines.intensity.value = value;
+        if (scanlines != null)
+        {
+            scanlines.intensity.value = value;
+        }
     }
     
     public void CloseSecondaryMenus()
