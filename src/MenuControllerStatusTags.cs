@@ -52,7 +52,7 @@ public class MenuControllerStatusTags : MonoBehaviour
 	//Variables
 	[Header("Cached Properties")]
 	private Vector2 localPoint;
-	private float scale;
+	private float scale = 1;
 
 	[Header("Tag Groups")]
 	public List<UITag> allTags =
@@ -211,8 +211,7 @@ public class MenuControllerStatusTags : MonoBehaviour
 				//if status tag goes out of screen area change sees so it stores onto side of screen
 				localPoint = GetPinnedTagPosition(tagPosition);
 
-				// scale is a cached field and is only ever set here, so it keeps its default of 0
-				// until a tag has been pinned.
+				// scale is a cached field and is only ever set here; it starts at 1.
 				scale = 1;
 			}
 
