@@ -40,9 +40,9 @@ public class MenuControllerTutorialPrompt : MonoBehaviour
             }
         set {
             disableTutorial = value;
-            // The setter pushes the same value to the tutorial manager's isTutorialsAllowed flag,
+            // The setter pushes the opposite value to the tutorial manager's isTutorialsAllowed flag,
             // so both stay in step.
-            SceneReferenceController.SR.tutorialManager.isTutorialsAllowed = value;
+            SceneReferenceController.SR.tutorialManager.isTutorialsAllowed = !value;
         }
     }
 
