@@ -118,7 +118,7 @@ public class MissionRewardUiItem : MonoBehaviour
         // just shown or hidden.
         RebuildUILayouts();
         // Removes the card after 8 seconds, or 6 for an ignore alert.
-        Invoker.InvokeDelayed(new Invokable(DestroyNotification), 8);
+        StartCoroutine(DestroyNotification(8f));
     }
 
     public void PopulateIgnoreAlert()
@@ -129,7 +129,7 @@ public class MissionRewardUiItem : MonoBehaviour
 
         //Fix for notifications spacing glitch
         LayoutRebuilder.ForceRebuildLayoutImmediate(SceneReferenceController.SR.menuController.menuControllerMissionRewards.notificationContentParentRect);
-        Invoker.InvokeDelayed(new Invokable(DestroyNotification), 6);
+        StartCoroutine(DestroyNotification(6f));
     }
 
     public void DeactivateOutcomes()
