@@ -78,8 +78,8 @@ public class MovingObjectPathfinding : AIPath
             {
                 // Estimates vector points per graph node; e.g. 12 vector points over 4 nodes gives
                 // 3, so segment 7 maps to node 2.
-                int currentPathVectorNodeRatio = Mathf.RoundToInt((float)path.vectorPath.Count / (float)path.path.Count);
-                // A ratio that rounds to 0 makes this divide by zero.
+                int currentPathVectorNodeRatio = Mathf.Max(1, Mathf.RoundToInt((float)path.vectorPath.Count / (float)path.path.Count));
+                // The ratio is kept at least 1 so this division stays defined.
                 int newCurrentIndex = Mathf.FloorToInt(interpolator.segmentIndex / currentPathVectorNodeRatio);
                 // The index is kept only when it falls inside the node list, otherwise the last
                 // value stays.
