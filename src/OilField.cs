@@ -165,6 +165,7 @@ public class OilField : MonoBehaviour, ISaveable
     {
         SavableEntityData data = (SavableEntityData)loadData;
         this.radius = data.radius;
+        areaOfEffectGameObject.transform.localScale = new Vector3(radius * 2, radius * 2, radius * 2);
         maxEfficiencyLocalPosition = data.maxEfficiencyLocalPosition;
         oilWellIsPlaced = data.oilWellIsPlaced;
     }

@@ -238,6 +238,10 @@ public class FlowTests
         Assert.Equal(expeditionObjects, sr.explorationManager.expeditionObjects.Count);
         Assert.DoesNotContain(null, sr.explorationManager.expeditionObjects);
         Assert.Equal(drones, Object.FindObjectsOfType<ControllableUnit>().Length);
+        // The oil fields' area shows their loaded radius.
+        OilField[] oilFields = Object.FindObjectsOfType<OilField>();
+        Assert.NotEmpty(oilFields);
+        Assert.All(oilFields, f => Assert.Equal(Vector3.one * f.radius * 2, Field<GameObject>(f, "areaOfEffectGameObject").transform.localScale));
         EngineHost.Reset();
     }
 
