@@ -46,11 +46,11 @@ public class PatchManager : MonoBehaviour
 
             // Get Assets
             var assets = DownloadHandlerAssetBundle.GetContent(request).LoadAllAssets();
-            // Each asset is cast to GameObject, and the cast throws if the bundle holds any other
-            // asset type.
+            // Each asset is taken as a GameObject; any other asset type yields null instead of
+            // throwing.
             foreach (var asset in assets)
             {
-                var gameObj = (GameObject)asset;
+                var gameObj = asset as GameObject;
             }
         }
     }
