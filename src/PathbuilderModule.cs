@@ -194,17 +194,18 @@ public class PathbuilderModule : MonoBehaviour
     /// </summary>
     public void ReleaseEditedGraphNodes()
     {
-        if (editedGraphNodes.Count > 0)
+        List<GraphNode> nodesToRelease = editedGraphNodes;
+        if (nodesToRelease.Count > 0)
         {
             AstarPath.active.AddWorkItem(new AstarWorkItem(() =>
             {
-                for (int i = 0; i < editedGraphNodes.Count; i++)
+                for (int i = 0; i < nodesToRelease.Count; i++)
                 {
-                    SYLALIAPathUtilities.SetDiagonalConnections((GridNode)editedGraphNodes[i], true);
+                    SYLALIAPathUtilities.SetDiagonalConnections((GridNode)nodesToRelease[i], true);
                 }
 
-                editedGraphNodes.Clear();
-                ListPool<GraphNode>.Release(editedGraphNodes);
+                nodesToRelease.Clear();
+                ListPool<GraphNode>.Release(nodesToRelease);
             }));
         }
         else
