@@ -193,9 +193,9 @@ public class PowerGeneratorModule : MonoBehaviour, ISaveable, IModdable, IBuildi
 
     public bool ConsumedFuel()
     {
-        // Fails only when the stockpile is empty or negative, not when it holds less than one
-        // batch. The stockpile can then go below zero.
-        if(SceneReferenceController.SR.resourceController.allResources[(int)resourceType] <= 0)
+        // Fails when the stockpile is empty or negative, or holds less than one batch.
+        if(SceneReferenceController.SR.resourceController.allResources[(int)resourceType] <= 0
+           || SceneReferenceController.SR.resourceController.allResources[(int)resourceType] < (int)(amountOfResourceToUse * fuelConsumptionMultiplier))
             return false;
         
         // The cast truncates. Example: 3 * 0.5 = 1.5 removes 1. Multipliers that make this below 1
@@ -433,9 +433,8 @@ public class PowerGeneratorModule : MonoBehaviour, ISaveable, IModdable, IBuildi
 
     public void SetModdableValuesVariable()
     {
-        // Reads MaxPowerOutput through the getter, so when the scene is present the stored base
-        // already includes the multipliers.
-        moddableValues.maxPowerOutput = MaxPowerOutput;
+        // Reads the raw field, so the stored base excludes the multipliers that the getter applies.
+        moddableValues.maxPowerOutput = maxPowerOutput;
         moddableValues.requiresFuel = requiresFuel;
         moddableValues.amountOfResourceToUse = amountOfResourceToUse;
         moddableValues.resourceType = resourceType;
