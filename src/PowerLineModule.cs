@@ -248,9 +248,14 @@ public class PowerLineModule : MonoBehaviour, ISaveable, IBuildingFunctions
 
         for (int i = 0; i < data.inRangeBuildingModulesUIDs.Count; i++)
         {
-            // There is no null check here, so a missing building adds a null entry to the range
-            // list.
-            this.inRangeBuildingModules.Add(SceneReferenceController.SR.prefabManager.GetUniqueBuildingModule(data.inRangeBuildingModulesUIDs[i]));
+            // A missing building is skipped, so no null entry is added to the range list.
+            var _inRangeBuilding = SceneReferenceController.SR.prefabManager.GetUniqueBuildingModule(data.inRangeBuildingModulesUIDs[i]);
+            if (_inRangeBuilding == null)
+            {
+                Debug.LogError("Tried to load a Null In Range Building into a Power Line");
+                continue;
+            }
+            this.inRangeBuildingModules.Add(_inRangeBuilding);
         }
 
         // The placement preview stays hidden on loaded lines.
