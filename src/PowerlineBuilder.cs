@@ -468,8 +468,10 @@ public class PowerlineBuilder : MonoBehaviour, IPathBuilder
         }
 
         //Set the material to have a preview shader
-        pathbuilder.currentSplineMeshRenderers[0].materials[0] = pathController.buildingManager.powerLinePoweredMaterial;
-        pathbuilder.currentSplineMeshRenderers[0].materials[1] = pathController.buildingManager.powerLinePoweredMaterial;
+        Material[] previewMaterials = pathbuilder.currentSplineMeshRenderers[0].sharedMaterials;
+        previewMaterials[0] = pathController.buildingManager.powerLinePoweredMaterial;
+        previewMaterials[1] = pathController.buildingManager.powerLinePoweredMaterial;
+        pathbuilder.currentSplineMeshRenderers[0].sharedMaterials = previewMaterials;
 
         // error is never filled in, so no message is shown from this block.
         if (displayErrorMessage && (valid == false) && error != "")
