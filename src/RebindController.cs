@@ -51,16 +51,16 @@ public class RebindController : MonoBehaviour
             return;
         }
 
-        // A composite is only rebound when the following binding is also marked composite.
-        // Otherwise the call does nothing.
+        // A composite is rebound part by part, from its first part, when the following binding is
+        // part of the composite. Otherwise the call does nothing.
         if (action.bindings[bindingIndex].isComposite)
         {
             int i = bindingIndex + 1;
             if(i < action.bindings.Count)
             {
-                if (action.bindings[i].isComposite)
+                if (action.bindings[i].isPartOfComposite)
                 {
-                    DoRebind(action, bindingIndex, statusText, true, excludeMouse);
+                    DoRebind(action, i, statusText, true, excludeMouse);
                 }
             }
         }
@@ -97,7 +97,7 @@ public class RebindController : MonoBehaviour
                 var nextBindingIndex = bindingIndex + 1;
                 if(nextBindingIndex < actionToRebind.bindings.Count)
                 {
-                    if (actionToRebind.bindings[nextBindingIndex].isComposite)
+                    if (actionToRebind.bindings[nextBindingIndex].isPartOfComposite)
                     {
                         DoRebind(actionToRebind, nextBindingIndex, statusText, allCompositeParts, excludeMouse);
                     }
@@ -228,10 +228,9 @@ public class RebindController : MonoBehaviour
 
         if (action.bindings[bindingIndex].isComposite)
         {
-            // Removes overrides from bindingIndex onward for as long as bindings stay marked
-            // composite.
+            // Removes overrides from the composite at bindingIndex and each of its parts.
             var i = bindingIndex;
-            while (i < action.bindings.Count && action.bindings[i].isComposite)
+            while (i < action.bindings.Count && (i == bindingIndex || action.bindings[i].isPartOfComposite))
             {
                 action.RemoveBindingOverride(i);
                 i++;
