@@ -84,6 +84,7 @@ public class RebindingController : MonoBehaviour
             .WithControlsExcluding("<Gamepad>/Start")
             .OnMatchWaitForAnother(0.2f)
             .OnComplete(operation => { RebindingCompleted(); })
+            .OnCancel(operation => { RebindingCompleted(); })
             .Start()
             ;
     }
