@@ -753,10 +753,14 @@ public class ResourceController : MonoBehaviour, IInitialise, ISaveable
         totalFood = savableEntityData.totalFood;
         emergencyModeBufferTime = savableEntityData.emergencyModeBufferTime;
         emergencyModeCoolDownTime = savableEntityData.emergencyModeCoolDownTime;
-        // Only the flag is restored. Buffer and cool-down coroutines are not restarted, so a saved
-        // cool-down stays set after loading.
+        // Only the flag is restored. Buffer coroutines are not restarted, and a saved cool-down
+        // starts again for its full length after loading.
         isEmergencyMode = savableEntityData.isEmergencyMode;
         emergencyModeOnCooldown = savableEntityData.emergencyModeOnCooldown;
+        if (emergencyModeOnCooldown)
+        {
+            StartCoroutine("EmergencyModeCoolDown");
+        }
         resourceDiscovered = savableEntityData.resourceDiscovered;
 
         // Treats the dictionary count as an enum index range, so keys must be the contiguous
