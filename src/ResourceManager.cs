@@ -97,6 +97,7 @@ public class ResourceManager : MonoBehaviour, IInitialise, ISaveable
         // unsubscribes tag functions.
         resourceToDestroy.RemoveAllStatusTags();
         SceneReferenceController.SR.resourceManager.resourceList.Remove(resourceToDestroy);
+        litResources.Remove(resourceToDestroy);
         SceneReferenceController.SR.sonarTowerManager.scannedResources.Remove(resourceToDestroy);
 
         // Without a footprint, an 8 unit cube at the resource position is used as the cleared
