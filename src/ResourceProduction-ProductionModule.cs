@@ -445,9 +445,9 @@ public class ProductionModule : MonoBehaviour, ISaveable, IModdable, IBuildingFu
     public void SetModdableValuesVariable()
     {
         moddableValues.amountProducedPerCycle = productionRate;
-        // Reads through the getter, so the value saved here includes the current upgrade
-        // multipliers, unlike the raw value SyncModdableValues writes back.
-        moddableValues.baseProductionTime = this.BaseProductionTime;
+        // Reads the raw field, so the value saved here excludes the upgrade multipliers,
+        // matching the raw value SyncModdableValues writes back.
+        moddableValues.baseProductionTime = this.baseProductionTime;
         moddableValues.resource = resource;
 
     }
