@@ -260,7 +260,7 @@ public class RecreationalModule : MonoBehaviour, IBuildingFunctions, IMoveBuildi
         // Goes backwards because each step removes the current item from the list.
         for (int i = inRangeBuildingModules.Count - 1; i >= 0; i--)
         {
-            inRangeBuildingModules[i].recreationModulesInRange.Remove(this.buildingModule);
+            inRangeBuildingModules[i].recreationModulesInRange.RemoveAll(x => x == this.buildingModule);
             if (inRangeBuildingModules[i].recreationModulesInRange.Count < 1)
             {
                 inRangeBuildingModules[i].recreationBuildingInRange = false;
@@ -294,6 +294,15 @@ public class RecreationalModule : MonoBehaviour, IBuildingFunctions, IMoveBuildi
 
     public void OnMoveBuildingComplete()
     {
+        for (int i = 0; i < inRangeBuildingModules.Count; i++)
+        {
+            inRangeBuildingModules[i].recreationModulesInRange.RemoveAll(x => x == this.buildingModule);
+            if (inRangeBuildingModules[i].recreationModulesInRange.Count < 1)
+            {
+                inRangeBuildingModules[i].recreationBuildingInRange = false;
+            }
+        }
+
         // Runs the placement setup again so the search runs from the new position.
         OnPrePlacement();
         inRangeBuildingModules.CollectionChanged -= HighlightTargetBuildingModules;
@@ -301,6 +310,12 @@ public class RecreationalModule : MonoBehaviour, IBuildingFunctions, IMoveBuildi
 
         areaOfEffectModule.FindAllInRadius();
         areaOfEffectModule.AOEBuildingEvent.SYLALIARemoveListener(checkBuildingModulesAction);
+
+        foreach (var inRangeModule in inRangeBuildingModules)
+        {
+            inRangeModule.recreationBuildingInRange = true;
+            inRangeModule.recreationModulesInRange.Add(this.buildingModule);
+        }
     }
 
     public void OnMoveBuildingCancel()
