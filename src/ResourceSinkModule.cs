@@ -22,6 +22,8 @@ public class ResourceSinkModule : ResearchAttachmentModule, ISaveable
     /// </summary>
     public int maxProgressTime;
 
+    private Coroutine processRoutine;
+
     #endregion
 
 
@@ -46,7 +48,7 @@ public class ResourceSinkModule : ResearchAttachmentModule, ISaveable
         attachmentActive = true;
 
         //Attachment Module Logic
-        StartCoroutine(ProcessResource());
+        processRoutine = StartCoroutine(ProcessResource());
     }
 
     public override void AttachmentDeactivate()
@@ -55,7 +57,11 @@ public class ResourceSinkModule : ResearchAttachmentModule, ISaveable
         {
             attachmentActive = false;
 
-            StopCoroutine(ProcessResource());
+            if (processRoutine != null)
+            {
+                StopCoroutine(processRoutine);
+                processRoutine = null;
+            }
         }
     }
 
@@ -109,7 +115,7 @@ public class ResourceSinkModule : ResearchAttachmentModule, ISaveable
         // Checked after the wait, so one tick still runs after deactivation before the loop ends.
         if (attachmentActive)
         {
-            StartCoroutine(ProcessResource());
+            processRoutine = StartCoroutine(ProcessResource());
         }
     }
 
@@ -155,7 +161,7 @@ public class ResourceSinkModule : ResearchAttachmentModule, ISaveable
 
         if (attachmentActive == true)
         {
-            StartCoroutine(ProcessResource());
+            processRoutine = StartCoroutine(ProcessResource());
         }
     }
     #endregion
