@@ -186,9 +186,9 @@ public class StabiliserModule : MonoBehaviour, ISaveable, IBuildingFunctions
     {
         SetAllHabitatsHighlightOff(aoeHabitats);
         aoeHabitats.Clear();
-        // Filters out sample-less habitats and those whose first habitant has animal ID 36; a
-        // habitat with no habitants throws here.
-        habitats = habitats.Where(x => x.cannotProduceSamples == false && x.habitants[0].AnimalDefinition.animalID != 36).ToList();
+        // Filters out sample-less and empty habitats and those whose first habitant has animal ID
+        // 36.
+        habitats = habitats.Where(x => x.cannotProduceSamples == false && x.habitants.Count > 0 && x.habitants[0].AnimalDefinition.animalID != 36).ToList();
         // Replaces the list reference, so the caller's list object is not kept.
         aoeHabitats = habitats;
         SetAllHabitatsHighlightOn(aoeHabitats);
@@ -211,8 +211,8 @@ public class StabiliserModule : MonoBehaviour, ISaveable, IBuildingFunctions
     }
 
     /// <summary>
-    /// Tick length in seconds is the inverse of efficiency as a fraction, e.g. score 50 gives 0.5
-    /// and a tick of 2 seconds; score 0 yields 0.
+    /// Tick length is efficiency as a fraction, counted down each second, e.g. score 50 gives 0.5;
+    /// score 0 yields 0.
     /// </summary>
     public float CalculateTimeBetweenTicks()
     {
@@ -222,7 +222,7 @@ public class StabiliserModule : MonoBehaviour, ISaveable, IBuildingFunctions
             return 0;
         }
         // Stores the result through the setter while returning it.
-        return TimeBetweenTicks = 1f / num;
+        return TimeBetweenTicks = num;
     }
 
     public void RemoveAOEHabitat(Habitat hab)
@@ -268,9 +268,8 @@ public class StabiliserModule : MonoBehaviour, ISaveable, IBuildingFunctions
         productionRate = data.productionRate;
         TimeBetweenTicks = data.timeBetweenTicks;
         timeRemaining = data.timeRemaining;
-        // After a load the real delay between ticks becomes the saved tick length rather than the
-        // one second set at startup.
-        speciesProductionDelay = new WaitForSeconds(TimeBetweenTicks);
+        // After a load the real delay between ticks stays the one second set at startup.
+        speciesProductionDelay = new WaitForSeconds(1);
         areaOfEffectModule.enabled = data.aoeActive;
 
         aoeHabitats.Clear();
@@ -278,7 +277,7 @@ public class StabiliserModule : MonoBehaviour, ISaveable, IBuildingFunctions
         {
             // Habitats are matched by saved unique ID, so they must already exist when this loads.
             Habitat habitat = SceneReferenceController.SR.prefabManager.GetUniqueHabitat(data.inRangeHabitatsUIDs[i]);
-            if (habitat.habitants[0].AnimalDefinition.animalID != 36)
+            if (habitat != null && habitat.habitants.Count > 0 && habitat.habitants[0].AnimalDefinition.animalID != 36)
             {
                 aoeHabitats.Add(habitat);
             }
