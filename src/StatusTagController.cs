@@ -307,7 +307,7 @@ public class StatusTagController : MonoBehaviour, IInitialise, ISaveable
         Tuple<object, TagType> key = new Tuple<object, TagType>(null, TagType.Biome);
         foreach (KeyValuePair<Tuple<object, TagType>, TagGroup> pair in tagDictionary)
         {
-            if (pair.Key.Item1 == senderTagPair)
+            if (pair.Key.Equals(senderTagPair) || pair.Key.Item1 == senderTagPair)
             {
                 if (pair.Value.statusTagList.FirstOrDefault(x => x.ID == tagID) != null)
                 {
