@@ -100,6 +100,7 @@ public class SubMapIconInventory : MonoBehaviour, IInventorySharedFunctionality
         // unknown type keeps the slot's previous visuals.
         if (controllableUnitAsControllable != null) {
             inventoryItem.controllableUnit = controllableUnitAsControllable;
+            inventoryItem.destroyedSubmarine = null;
 
             switch (inventoryItem.controllableUnit.submarineType)
             {
@@ -134,6 +135,7 @@ public class SubMapIconInventory : MonoBehaviour, IInventorySharedFunctionality
         
         if (controllableUnitAsDestroyedSub != null) {
             inventoryItem.destroyedSubmarine = controllableUnitAsDestroyedSub;
+            inventoryItem.controllableUnit = null;
 
             inventoryItem.imagesItems[0].color = destroyedSubColor;
             inventoryItem.imagesItems[1].color = destroyedSubColor;
