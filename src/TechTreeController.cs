@@ -762,11 +762,12 @@ public class TechTreeController : MonoBehaviour, ISaveable, IInitialise
 
     public void LoadData(object loadData)
     {
-        // Both lists are emptied before rebuilding, because the rebuild goes through
+        // The item, state and unlock lists are emptied before rebuilding, because the rebuild goes through
         // AddTechTreeItemToLists, which appends; without the clear, a load into a running scene
         // would double every item and state.
         allTechTreeItems.Clear();
         allTechTreeItemStates.Clear();
+        allTechTreeUnlockItems.Clear();
 
         SavableEntityData data = (SavableEntityData)loadData;
 
@@ -777,25 +778,23 @@ public class TechTreeController : MonoBehaviour, ISaveable, IInitialise
 
         for (int i = 0; i < techTreeSCManager.techTreeItems.Count; i++)
         {
-            // Template indices past the saved count are items added after the save was written;
-            // they are built fresh from the template with its default state. For example, with 40
-            // saved entries and 42 templates, indices 40 and 41 take the else branch.
-            if (i < data.allTechTreeItems.Count)
+            // Templates with no saved entry of the same ID are items added after the save was
+            // written; they are built fresh from the template with its default state.
+            if (techTreeSCManager.techTreeItems[i] == null)
             {
-                if (techTreeSCManager.techTreeItems[i] == null)
-                {
-                    Debug.LogError("Tech Tree Item is null in TechTreeSCManager, ensure no elements are null");
-                    // Skipping a null template here also skips saved entry i, so the saved data
-                    // keeps its index alignment with the templates but that saved state is
-                    // dropped.
-                    continue;
-                }
+                Debug.LogError("Tech Tree Item is null in TechTreeSCManager, ensure no elements are null");
+                // A null template builds no item; saved entries are matched by ID, not index.
+                continue;
+            }
+            int savedIndex = data.allTechTreeItems.FindIndex(x => x.itemID == techTreeSCManager.techTreeItems[i].itemID);
+            if (savedIndex >= 0)
+            {
                 if (techTreeSCManager.techTreeItems[i].techTreeItemType == TechTreeItemType.Unlock)
                 {
                     TechTreeUnlockItem copyOfItem = (TechTreeUnlockItem)SYLALIAUtilities.CreateCopyScriptableObject(techTreeSCManager.techTreeItems[i]);
 
-                    copyOfItem.itemState = data.allTechTreeItems[i].itemState;
-                    copyOfItem.itemID = data.allTechTreeItems[i].itemID;
+                    copyOfItem.itemState = data.allTechTreeItems[savedIndex].itemState;
+                    copyOfItem.itemID = data.allTechTreeItems[savedIndex].itemID;
                     // The building menu entry is resolved here because this path does not run
                     // CreateTechTree, which is where new games link these references.
                     copyOfItem.buildingSelectionUIObject = SceneReferenceController.SR.menuController.menuGenerator.generatedBuildingSelectionBehaviourList.FirstOrDefault(x => x.buildingType == copyOfItem.buildingType);
@@ -806,16 +805,16 @@ public class TechTreeController : MonoBehaviour, ISaveable, IInitialise
                 {
                     TechTreeUpgradeItem copyOfItem = (TechTreeUpgradeItem)SYLALIAUtilities.CreateCopyScriptableObject(techTreeSCManager.techTreeItems[i]);
 
-                    copyOfItem.itemState = data.allTechTreeItems[i].itemState;
-                    copyOfItem.itemID = data.allTechTreeItems[i].itemID;
+                    copyOfItem.itemState = data.allTechTreeItems[savedIndex].itemState;
+                    copyOfItem.itemID = data.allTechTreeItems[savedIndex].itemID;
                     AddTechTreeItemToLists(copyOfItem);
                 }
                 else if (techTreeSCManager.techTreeItems[i].techTreeItemType == TechTreeItemType.Default)
                 {
                     TechTreeItem copyOfItem = (TechTreeItem)SYLALIAUtilities.CreateCopyScriptableObject(techTreeSCManager.techTreeItems[i]);
 
-                    copyOfItem.itemState = data.allTechTreeItems[i].itemState;
-                    copyOfItem.itemID = data.allTechTreeItems[i].itemID;
+                    copyOfItem.itemState = data.allTechTreeItems[savedIndex].itemState;
+                    copyOfItem.itemID = data.allTechTreeItems[savedIndex].itemID;
                     AddTechTreeItemToLists(copyOfItem);
                 }
             }
