@@ -64,7 +64,9 @@ public class TerrainTester : MonoBehaviour
 
             // World units are halved to get heightmap samples, which assumes 2 units per sample; a
             // hit at x=100, z=60 reads a 25 by 25 block starting at sample (50, 30).
-            float[,] heights = largeTerrainData.GetHeights((int) point.x / 2, (int) point.z / 2, 25, 25);
+            var sampleX = Mathf.Clamp((int) point.x / 2, 0, largeTerrainData.heightmapResolution - 25);
+            var sampleZ = Mathf.Clamp((int) point.z / 2, 0, largeTerrainData.heightmapResolution - 25);
+            float[,] heights = largeTerrainData.GetHeights(sampleX, sampleZ, 25, 25);
             for (var i = 0; i < 25; i++)
             {
                 for (var j = 0; j < 25; j++)
@@ -74,7 +76,7 @@ public class TerrainTester : MonoBehaviour
                 }
             }
 
-            largeTerrainData.SetHeights((int) point.x / 2, (int) point.z / 2, heights);
+            largeTerrainData.SetHeights(sampleX, sampleZ, heights);
             // The heightmap is synced after SetHeights so that later reads and the collider see
             // the new values.
             largeTerrainData.SyncHeightmap();
@@ -100,8 +102,10 @@ public class TerrainTester : MonoBehaviour
             var z = hitPos.z - terrainList[terrainIndex].transform
                 .position.z;
 
-            float[,] heights = currentTerrainData.GetHeights((int) x / 2,
-                (int) z / 2, 25, 25);
+            var sampleX = Mathf.Clamp((int) x / 2, 0, currentTerrainData.heightmapResolution - 25);
+            var sampleZ = Mathf.Clamp((int) z / 2, 0, currentTerrainData.heightmapResolution - 25);
+            float[,] heights = currentTerrainData.GetHeights(sampleX,
+                sampleZ, 25, 25);
 
             for (var j = 0; j < 25; j++)
             {
@@ -111,7 +115,7 @@ public class TerrainTester : MonoBehaviour
                 }
             }
 
-            currentTerrainData.SetHeights((int) x / 2, (int) z / 2, heights);
+            currentTerrainData.SetHeights(sampleX, sampleZ, heights);
             currentTerrainData.SyncHeightmap();
 
             terrainList[terrainIndex].Flush();
