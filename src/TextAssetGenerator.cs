@@ -188,27 +188,27 @@ public class TextAssetGenerator : MonoBehaviour
     }
 
     /// <summary>
-    /// Copies each loaded model file into Resources under the building name; File.Copy throws if
-    /// that file already exists, so saving the same building twice stops at the first model.
+    /// Copies each loaded model file into Resources under the building name; an existing file of
+    /// that name is overwritten, so saving the same building twice replaces the earlier models.
     /// </summary>
     public void Copy()
     {
         if (assetLoaderContextExterior != null)
         {
             path = assetLoaderContextExterior.Filename;
-            File.Copy(path, base_dir + modNameInputField.text + "/Resources/" + buildingNameInputField.text + "_Exterior.fbx");
+            File.Copy(path, base_dir + modNameInputField.text + "/Resources/" + buildingNameInputField.text + "_Exterior.fbx", true);
         }
 
         if (assetLoaderContextInterior != null)
         {
             path = assetLoaderContextInterior.Filename;
-            File.Copy(path, base_dir + modNameInputField.text + "/Resources/" + buildingNameInputField.text + "_Interior.fbx");
+            File.Copy(path, base_dir + modNameInputField.text + "/Resources/" + buildingNameInputField.text + "_Interior.fbx", true);
         }
 
         if (assetLoaderContextNav != null)
         {
             path = assetLoaderContextNav.Filename;
-            File.Copy(path, base_dir + modNameInputField.text + "/Resources/" + buildingNameInputField.text + "_Nav.fbx");
+            File.Copy(path, base_dir + modNameInputField.text + "/Resources/" + buildingNameInputField.text + "_Nav.fbx", true);
         }
     }
 }
