@@ -295,6 +295,7 @@ public class ThreatManager : MonoBehaviour, ISaveable, IInitialise
                 bm = oldElements[i] as BuildingModule;
                 Debug.Log("Untracking building", bm.gameObject);
                 bm.OnLit -= HandleLightStatus;
+                validBuildingsForDarknessActions.RemoveAll(t => ReferenceEquals(t.bm, bm));
             }
         }
     }
@@ -445,6 +446,10 @@ public class ThreatManager : MonoBehaviour, ISaveable, IInitialise
                     targetForDarknessActions = null;
                     countdownToDarknessAction = timeUntilAttack;
                 }
+            }
+            else if (countdownToDarknessAction <= 0)
+            {
+                countdownToDarknessAction = timeUntilAttack;
             }
 
             yield return new WaitForSeconds(1);
