@@ -258,8 +258,8 @@ public class Tier
                 continue;
             }
 
-            // This check only runs once more than one biome has been placed.
-            if(placedBiomes.Count > 1 && CheckForContainingBounds(biome, placedBiomes, center))
+            // This check only runs once at least one biome has been placed.
+            if(placedBiomes.Count > 0 && CheckForContainingBounds(biome, placedBiomes, center))
             {
                 recursionCount++;
                 continue;
