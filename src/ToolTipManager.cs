@@ -1533,6 +1533,7 @@ public class ToolTipManager : MonoBehaviour, IInitialise
 
         toolTipPointOfInterest = new ToolTip(ToolTipID.PoI, "_PointOfInterestToolTipHeaderText",
             "_PointOfInterestToolTipDescriptionText");
+        allTooltips.Add(toolTipPointOfInterest);
 
         toolTipCrewRelations = new ToolTip(ToolTipID.CrewRelations, "_CrewRelationsAffectorsHeaderText",
             "_CrewRelationsAffectorsDescriptionText");
