@@ -39,6 +39,10 @@ public class ToolTipModule : MonoBehaviour, IPointerEnterHandler
     {
         // Get dependencies
         GetComponent<ToolTipModule>().eventTrigger = GetComponent<EventTrigger>();
+        if (eventTrigger == null)
+        {
+            eventTrigger = gameObject.AddComponent<EventTrigger>();
+        }
         // Reset runs in the editor, so this finds whichever ToolTipManager is in the open scene at
         // that moment.
         toolTipManager = FindObjectOfType<ToolTipManager>();
