@@ -177,20 +177,21 @@ public class UpgradeController : MonoBehaviour, ISaveable, IInitialise
         TechTreeUpgradeItem upgradeItem = (TechTreeUpgradeItem)techTreeController.allTechTreeItems.FirstOrDefault(x => x.techTreeItemType == TechTreeItemType.Upgrade && x.itemID == ID);
 
 
-        // Each branch runs once per lab, so the genome cost scales by the multiplier once per lab.
+        // The genome cost and the instability multiplier are global, so they are set once; the
+        // vats are added once per lab.
+        if (upgradeItem.itemID == 40)
+        {
+            cloningManager.removeGenomeCost *= multiplier;
+        }
+        else if (upgradeItem.itemID == 43 || upgradeItem.itemID == 44)
+        {
+            cloningManager.geneticInstabilityMultiplier = multiplier;
+        }
         for (int i = 0; i < filteredBuildingModules.Count; i++)
         {
             if (upgradeItem.itemID == 39)
             {
                 filteredBuildingModules[i].cloningLabModule.numOfCloningVats += (int)upgradeItem.upgradeMultiplier;
-            }
-            else if (upgradeItem.itemID == 40)
-            {
-                cloningManager.removeGenomeCost *= multiplier;
-            }
-            else if (upgradeItem.itemID == 43 || upgradeItem.itemID == 44)
-            {
-                cloningManager.geneticInstabilityMultiplier = multiplier;
             }
         }
     }
