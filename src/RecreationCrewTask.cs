@@ -14,6 +14,7 @@ public class RecreationCrewTask : EventTaskBase
         // localized string.
         shortDescriptionKey = Assets.SimpleLocalization.LocalizationManager.Localize(shortDescriptionKey, recreationForNumberOfCrew);
         SceneReferenceController.SR.crewManager.RecreationalCrewEventHandler += EventUpdate;
+        SceneReferenceController.SR.crewManager.CheckCrewRecreationBuildingIsFullyFunctional();
     }
 
     public void EventUpdate(object o, int recreationCrewCount)
