@@ -2107,7 +2107,6 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
         {
             cloningManager.listOfCloningLabs.Add(buildingModuleToPlace);
             buildingModuleToPlace.cloningLabModule.numOfCloningVats = (int)upgradeController.CheckUpgradeUnlockedAndApply(buildingModuleToPlace.cloningLabModule.numOfCloningVats, 039);
-            cloningManager.removeGenomeCost = upgradeController.CheckUpgradeUnlockedAndApply(cloningManager.removeGenomeCost, 040);
         }
         else if (buildingModuleToPlace.researchModule)
         {
