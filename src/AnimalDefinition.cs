@@ -17,18 +17,18 @@ public class AnimalDefinition : ScriptableObject
     /// <summary>
     /// Looked up once from the scene reference and cached.
     /// </summary>
-    WildlifeManager wlm;
+    WildlifeManager cachedWildlifeManager;
     WildlifeManager WildlifeManager
     {
         get
         {
-            if(wlm == null)
+            if(cachedWildlifeManager == null)
             {
-                wlm = SceneReferenceController.SR.wildlifeManager;
-                return wlm;
+                cachedWildlifeManager = SceneReferenceController.SR.wildlifeManager;
+                return cachedWildlifeManager;
             }
 
-            return wlm;
+            return cachedWildlifeManager;
         }
     }
 

@@ -50,9 +50,9 @@ public class CloningLabModule : MonoBehaviour, ISaveable, IBuildingFunctions
 
     public void LoadData(object loadData)
     {
-        SaveEntityData someData = (SaveEntityData)loadData;
+        SaveEntityData saveData = (SaveEntityData)loadData;
 
-        numOfCloningVats = someData.numOfCloningVats;
+        numOfCloningVats = saveData.numOfCloningVats;
         loadedFromSave = true;
     }
     #endregion

@@ -785,8 +785,8 @@ public class ControllableUnitManager : MonoBehaviour, ISaveable, IInitialise
     /// </summary>
     public IControllable OnUpdateHuntingSubmarineIdleState(ControllableUnit controllableUnit)
     {
-        BuildingModule hopper = buildingManager.buildingModules.FirstOrDefault(x => x.buildingType == BuildingTypesEnum.CloningLab);
-        if (hopper == null)
+        BuildingModule cloningLab = buildingManager.buildingModules.FirstOrDefault(x => x.buildingType == BuildingTypesEnum.CloningLab);
+        if (cloningLab == null)
         {
             return controllableUnitIdleState;
         }
@@ -796,7 +796,7 @@ public class ControllableUnitManager : MonoBehaviour, ISaveable, IInitialise
             return controllableUnitIdleState;
         }
 
-        controllableUnit.targetBuildingModule = hopper;
+        controllableUnit.targetBuildingModule = cloningLab;
 
         List<AnimalInstance> fishToCapture = new List<AnimalInstance>();
 

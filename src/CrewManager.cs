@@ -1052,7 +1052,7 @@ public class CrewManager : MonoBehaviour, ISaveable, IInitialise
 
     public int CalculateAverageCrewSanity()
     {
-        float savgOfStates = 0;
+        float averageSanity = 0;
 
         for (int i = 0; i < allCrew.Count; i++)
         {
@@ -1060,18 +1060,18 @@ public class CrewManager : MonoBehaviour, ISaveable, IInitialise
 
             if (crewSanity != null)
             {
-                savgOfStates += crewSanity.currentValue;
+                averageSanity += crewSanity.currentValue;
             }
         }
 
-        savgOfStates = CalculateAverage(savgOfStates);
+        averageSanity = CalculateAverage(averageSanity);
 
-        return Mathf.RoundToInt(savgOfStates);
+        return Mathf.RoundToInt(averageSanity);
     }
 
     public int CalculateAverageCrewHunger()
     {
-        float havgOfStates = 0;
+        float averageHunger = 0;
 
         for (int i = 0; i < allCrew.Count; i++)
         {
@@ -1079,18 +1079,18 @@ public class CrewManager : MonoBehaviour, ISaveable, IInitialise
 
             if (crewHunger != null)
             {
-                havgOfStates += crewHunger.currentValue;
+                averageHunger += crewHunger.currentValue;
             }
         }
 
-        havgOfStates = CalculateAverage(havgOfStates);
+        averageHunger = CalculateAverage(averageHunger);
 
-        return Mathf.RoundToInt(havgOfStates);
+        return Mathf.RoundToInt(averageHunger);
     }
 
     public int CalculateAverageCrewOxygen()
     {
-        float oavgOfStates = 0;
+        float averageOxygen = 0;
 
         for (int i = 0; i < allCrew.Count; i++)
         {
@@ -1098,13 +1098,13 @@ public class CrewManager : MonoBehaviour, ISaveable, IInitialise
 
             if (crewOxygen != null)
             {
-                oavgOfStates += crewOxygen.currentValue;
+                averageOxygen += crewOxygen.currentValue;
             }
         }
 
-        oavgOfStates = CalculateAverage(oavgOfStates);
+        averageOxygen = CalculateAverage(averageOxygen);
 
-        return Mathf.RoundToInt(oavgOfStates);
+        return Mathf.RoundToInt(averageOxygen);
     }
 
     /// <summary>

@@ -65,15 +65,15 @@ public class DockModule : MonoBehaviour, IBuildingFunctions, ISaveable
     /// </summary>
     public void Disembark(TransportationRoute transportationRoute)
     {
-        ObjectToPool TSothing = transportationRoute.crew.crewObject;
+        ObjectToPool crewObject = transportationRoute.crew.crewObject;
 
-        TSothing.crewClickableObject.skinnedMeshRenderer.enabled = true;
-        TSothing.crewClickableObject.isCrewLensLockedOff = false;
+        crewObject.crewClickableObject.skinnedMeshRenderer.enabled = true;
+        crewObject.crewClickableObject.isCrewLensLockedOff = false;
         transportationRoute.crew.onTransportSubmarine = false;
 
         if (transportationRoute.destinationDock == null)
         {
-            SceneReferenceController.SR.crewManager.crewAssignmentManager.AssignCrewToCentralHub(TSothing.crew, true);
+            SceneReferenceController.SR.crewManager.crewAssignmentManager.AssignCrewToCentralHub(crewObject.crew, true);
             return;
         }
 
@@ -81,20 +81,20 @@ public class DockModule : MonoBehaviour, IBuildingFunctions, ISaveable
         {
             // The transform and the NavMeshAgent are both moved, because the agent would otherwise
             // pull the object back to its old navmesh position.
-            TSothing.transform.position = transportationRoute.destinationDock.buildingModule.childBuildingPrefab.navMeshFilter.transform.position;
-            TSothing.crew.crewLastViewedPosition = TSothing.transform.position;
-            TSothing.crewClickableObject.navMeshAgent.Warp(transportationRoute.destinationDock.buildingModule.childBuildingPrefab.navMeshFilter.transform.position);
+            crewObject.transform.position = transportationRoute.destinationDock.buildingModule.childBuildingPrefab.navMeshFilter.transform.position;
+            crewObject.crew.crewLastViewedPosition = crewObject.transform.position;
+            crewObject.crewClickableObject.navMeshAgent.Warp(transportationRoute.destinationDock.buildingModule.childBuildingPrefab.navMeshFilter.transform.position);
 
 
-            CheckPathDetails pathDetails = SceneReferenceController.SR.crewManager.crewNavigationManager.CheckPath(TSothing.crew, transportationRoute.destinationBuildingModule, true);
+            CheckPathDetails pathDetails = SceneReferenceController.SR.crewManager.crewNavigationManager.CheckPath(crewObject.crew, transportationRoute.destinationBuildingModule, true);
 
             if (pathDetails != null)
             {
-                SceneReferenceController.SR.crewManager.crewNavigationManager.SetCrewDestination(pathDetails.destinationPosition, transportationRoute.destinationBuildingModule, TSothing);
+                SceneReferenceController.SR.crewManager.crewNavigationManager.SetCrewDestination(pathDetails.destinationPosition, transportationRoute.destinationBuildingModule, crewObject);
 
-                TSothing.crew.currentBuildingModule = transportationRoute.destinationBuildingModule;
+                crewObject.crew.currentBuildingModule = transportationRoute.destinationBuildingModule;
 
-                if (TSothing.crew.destinationBuildingModule != transportationRoute.destinationBuildingModule)
+                if (crewObject.crew.destinationBuildingModule != transportationRoute.destinationBuildingModule)
                 {
                     this.RerouteCrew(transportationRoute);
                 }
@@ -105,14 +105,14 @@ public class DockModule : MonoBehaviour, IBuildingFunctions, ISaveable
             }
             else
             {
-                if (TSothing.crew.destinationBuildingModule != transportationRoute.destinationBuildingModule)
+                if (crewObject.crew.destinationBuildingModule != transportationRoute.destinationBuildingModule)
                 {
                     this.RerouteCrew(transportationRoute);
                 }
                 else // if path was null but they are still on the same path that means the crew is close enough.
                 {
-                    TSothing.crewClickableObject.navMeshAgent.Warp(transportationRoute.destinationBuildingModule.childBuildingPrefab.navMeshFilter.transform.position);
-                    TSothing.crew.currentBuildingModule = transportationRoute.destinationBuildingModule;
+                    crewObject.crewClickableObject.navMeshAgent.Warp(transportationRoute.destinationBuildingModule.childBuildingPrefab.navMeshFilter.transform.position);
+                    crewObject.crew.currentBuildingModule = transportationRoute.destinationBuildingModule;
 
                     SceneReferenceController.SR.crewManager.crewStateManager.SetSpecificCrewState(transportationRoute.crew, SceneReferenceController.SR.crewManager.crewStateManager.crewWanderState);
                 }
@@ -120,7 +120,7 @@ public class DockModule : MonoBehaviour, IBuildingFunctions, ISaveable
         }
         else
         {
-            SceneReferenceController.SR.crewManager.crewAssignmentManager.AssignCrewToCentralHub(TSothing.crew, true);
+            SceneReferenceController.SR.crewManager.crewAssignmentManager.AssignCrewToCentralHub(crewObject.crew, true);
         }
     }
 
@@ -130,15 +130,15 @@ public class DockModule : MonoBehaviour, IBuildingFunctions, ISaveable
     /// </summary>
     private void RerouteCrew(TransportationRoute transportationRoute)
     {
-        ObjectToPool TSothing = transportationRoute.crew.crewObject;
+        ObjectToPool crewObject = transportationRoute.crew.crewObject;
 
-        if (TSothing.crew.workplaceBuildingModule != null)
+        if (crewObject.crew.workplaceBuildingModule != null)
         {
-            SceneReferenceController.SR.crewManager.crewAssignmentManager.CheckCrewPathToDestination(TSothing.crew, TSothing.crew.crewWorkplaceRole.buildingModule, true);
+            SceneReferenceController.SR.crewManager.crewAssignmentManager.CheckCrewPathToDestination(crewObject.crew, crewObject.crew.crewWorkplaceRole.buildingModule, true);
         }
         else
         {
-            SceneReferenceController.SR.crewManager.crewAssignmentManager.AssignCrewToCentralHub(TSothing.crew, true);
+            SceneReferenceController.SR.crewManager.crewAssignmentManager.AssignCrewToCentralHub(crewObject.crew, true);
         }
     }
 

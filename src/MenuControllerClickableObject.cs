@@ -3233,8 +3233,8 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
             newButtonObj.transform.localPosition = Vector3.zero;
             newButtonObj.transform.localScale = observationGroupParent.transform.localScale;
             var newButton = newButtonObj.GetComponent<Toggle>();
-            var sbb = newButtonObj.GetComponent<SharedButtonBehaviour>();
-            sbb.ToggleLockHighlight(observationModuleExplorableHabitats[i].trackedByObservationTower);//stop highlight whilst being hovered as an idea it may not be needed
+            var sharedButton = newButtonObj.GetComponent<SharedButtonBehaviour>();
+            sharedButton.ToggleLockHighlight(observationModuleExplorableHabitats[i].trackedByObservationTower);//stop highlight whilst being hovered as an idea it may not be needed
             // Pooled toggles keep their old listeners, so they are cleared before adding the new
             // one. SetIsOnWithoutNotify sets the state without calling TrackHabitat.
             newButton.onValueChanged.RemoveAllListeners();
@@ -3242,11 +3242,11 @@ public class MenuControllerClickableObject : MonoBehaviour, IInitialise
             newButton.onValueChanged.AddListener(observationModuleExplorableHabitats[i].TrackHabitat);
             if (observationModuleExplorableHabitats[i].Discovered)
             {
-                sbb.buttonText.text = LocalizationManager.Localize(observationModuleExplorableHabitats[i].habitants[0].AnimalDefinition.GetNameLocalisationKey());
+                sharedButton.buttonText.text = LocalizationManager.Localize(observationModuleExplorableHabitats[i].habitants[0].AnimalDefinition.GetNameLocalisationKey());
             }
             else
             {
-                sbb.buttonText.text = "???";
+                sharedButton.buttonText.text = "???";
             }
 
             newButtonObj.SetActive(true);

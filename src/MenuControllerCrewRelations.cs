@@ -209,11 +209,11 @@ public class MenuControllerCrewRelations : MonoBehaviour, IInitialise
         }
         catch
         {
-            EventBase evenObj = SceneReferenceController.SR.eventManager.currentActiveEvents.FirstOrDefault(x => x.uniqueID == message.eventUID);
+            EventBase eventObj = SceneReferenceController.SR.eventManager.currentActiveEvents.FirstOrDefault(x => x.uniqueID == message.eventUID);
 
-            if (evenObj != null)
+            if (eventObj != null)
             {
-                Debug.LogError("Failure activating prompt text canvas for objective: " + evenObj.eventBaseName);
+                Debug.LogError("Failure activating prompt text canvas for objective: " + eventObj.eventBaseName);
             }
             else
             {

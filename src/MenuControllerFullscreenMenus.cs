@@ -36,7 +36,7 @@ public class MenuControllerFullscreenMenus : MonoBehaviour
     
 
     ////Category 0 - Cloning Lab, Category 1 - Tech Tree, Category 2 - Exploration, Category 3 - Message Log, Category 4 - Tutorial Log, Category 5 - Crew managment, Category 6 - Objective
-    public void OpenFullScreenPanels(int count)
+    public void OpenFullScreenPanels(int category)
     {
         // The reward item is fetched again on every open so a replaced item is still the one
         // scheduled for removal.
@@ -47,13 +47,13 @@ public class MenuControllerFullscreenMenus : MonoBehaviour
         SceneReferenceController.SR.clickController.DeselectClickedObject();
 
         //Set Current category index from input
-        currentSelectedCategory = count;
+        currentSelectedCategory = category;
 
         //Check Cloning Functionality
         CheckCloningFunctionality(ref isCloningFunctional);
 
         //Disable visibility of widescreen stats when moving panels
-        bool problemChild = true;
+        bool showTopBar = true;
 
         // Every highlight is switched off first so at most one category button stays lit.
         for (int i = 0; i < fullscreenButtonHighlights.Count; i++)
@@ -62,7 +62,7 @@ public class MenuControllerFullscreenMenus : MonoBehaviour
         }
 
         //Open Cloning Lab
-        if (count == 0)
+        if (category == 0)
         {
             // When cloning cannot be used the method returns before any panel, HUD or input state
             // changes.
@@ -72,70 +72,70 @@ public class MenuControllerFullscreenMenus : MonoBehaviour
                 // speed runs before the new one sets time to zero.
                 CloseFullScreenPanels();
                 menuController.menuControllerCloning.ToggleClonePanel();
-                fullscreenButtonHighlights[count].SetActive(true);
+                fullscreenButtonHighlights[category].SetActive(true);
                 // Only the cloning header is upper-cased here; the other branches use the
                 // localized text as it is.
-                headerText.text = LocalizationManager.Localize(localisationKeys[count]).ToUpper();
+                headerText.text = LocalizationManager.Localize(localisationKeys[category]).ToUpper();
             }
             else
             {
                 return;
             }
         }
-        else if (count == 1)//Open Tech Tree
+        else if (category == 1)//Open Tech Tree
         {
            
             CloseFullScreenPanels();
             menuController.menuControllerTechTree.ToggleTechTreeCanvas();
             // Time is stopped while the tech tree is open; closing it restores previousTimeSpeed.
             SceneReferenceController.SR.timeController.SetTime(0);
-            fullscreenButtonHighlights[count].SetActive(true);
-            headerText.text = LocalizationManager.Localize(localisationKeys[count]);
+            fullscreenButtonHighlights[category].SetActive(true);
+            headerText.text = LocalizationManager.Localize(localisationKeys[category]);
         }
-        else if (count == 2)//Open Exploration Tree
+        else if (category == 2)//Open Exploration Tree
         {
           
             CloseFullScreenPanels();
            // Exploration leaves time running, unlike the other panels.
            menuController.menuControllerExploration.OpenExplorationCanvas();
-            fullscreenButtonHighlights[count].SetActive(true);
-            headerText.text = LocalizationManager.Localize(localisationKeys[count]);
+            fullscreenButtonHighlights[category].SetActive(true);
+            headerText.text = LocalizationManager.Localize(localisationKeys[category]);
         }
-        else if (count == 3) //Open Message Log
+        else if (category == 3) //Open Message Log
         {
         
             CloseFullScreenPanels();
             menuController.menuControllerMessagingSystem.ToggleMessagingCanvas();
             SceneReferenceController.SR.timeController.SetTime(0);
-            fullscreenButtonHighlights[count].SetActive(true);
-            headerText.text = LocalizationManager.Localize(localisationKeys[count]);
+            fullscreenButtonHighlights[category].SetActive(true);
+            headerText.text = LocalizationManager.Localize(localisationKeys[category]);
         }
-        else if (count == 4) //Open Tutorial Prompts
+        else if (category == 4) //Open Tutorial Prompts
         {
-            problemChild = false;
+            showTopBar = false;
             CloseFullScreenPanels();
             menuController.menuControllerTutorialPrompt.OpenTutorialLogScreen();
             SceneReferenceController.SR.timeController.SetTime(0);
 
         }
-        else if (count == 5) //Open Crew Management
+        else if (category == 5) //Open Crew Management
         {
             CloseFullScreenPanels();
             menuController.menuControllerCrewManagement.ToggleCrewManagementPanel();
             SceneReferenceController.SR.timeController.SetTime(0);
-            fullscreenButtonHighlights[count].SetActive(true);
-            headerText.text = LocalizationManager.Localize(localisationKeys[count]);
+            fullscreenButtonHighlights[category].SetActive(true);
+            headerText.text = LocalizationManager.Localize(localisationKeys[category]);
 
         }
-        else if (count == 6) //Open Objectives
+        else if (category == 6) //Open Objectives
         {
-            problemChild = false;
+            showTopBar = false;
             CloseFullScreenPanels();
             menuController.menuControllerObjective.ToggleWinLoseCanvas();
             SceneReferenceController.SR.timeController.SetTime(0);
         }
 
-        // These steps run for every category that gets this far, including counts outside 0 to 6.
+        // These steps run for every category that gets this far, including categories outside 0 to 6.
         SceneReferenceController.SR.visualEffectsController.SetHighlight(false);
         menuController.menuControllerLenses.ToggleO2Lens(false);
         menuController.menuControllerLenses.TogglePowerLens(false);
@@ -160,7 +160,7 @@ public class MenuControllerFullscreenMenus : MonoBehaviour
         menuController.HUDStatCanvas.SetActive(false);
 
 
-        if (problemChild)
+        if (showTopBar)
         {
             topBarObject.SetActive(true);
         }
@@ -177,15 +177,15 @@ public class MenuControllerFullscreenMenus : MonoBehaviour
 
 
     //Category 0 - Cloning Lab, Category 1 - Tech Tree, Category 2 - Exploration, Category 3 - Message Log, Category 4 - Tutorial Log, Category 5 - Crew managment, Category 6 - Objective
-    public void OpenMessageLogFromPinnedObjective(int count)
+    public void OpenMessageLogFromPinnedObjective(int category)
     {
         CloseFullScreenPanels();
-        currentSelectedCategory = count;
+        currentSelectedCategory = category;
         CheckCloningFunctionality(ref isCloningFunctional);
         menuController.menuControllerMessagingSystem.ToggleMessageCanvasFromPinnedObjective();
         SceneReferenceController.SR.timeController.SetTime(0);
-        fullscreenButtonHighlights[count].SetActive(true);
-        headerText.text = LocalizationManager.Localize(localisationKeys[count]);
+        fullscreenButtonHighlights[category].SetActive(true);
+        headerText.text = LocalizationManager.Localize(localisationKeys[category]);
         topBarObject.SetActive(true);
         menuController.HUDCanvas.SetActive(false);
         menuController.HUDStatCanvas.SetActive(false);

@@ -501,19 +501,19 @@ public class PowerlineBuilder : MonoBehaviour, IPathBuilder
             || !hasEnoughResources)
         {
             // Assumes the renderer has at least two material slots.
-            Material[] testingmaterials = pathbuilder.currentSplineMeshRenderers[0].sharedMaterials;
+            Material[] splineMaterials = pathbuilder.currentSplineMeshRenderers[0].sharedMaterials;
             //Set the material to have a red preview shader. sharedMaterials is the way to get the mats that are actually applied.
-            testingmaterials[0] = pathController.buildingManager.powerLineInvalidMaterial;
-            testingmaterials[1] = pathController.buildingManager.powerLineInvalidMaterial;
-            pathbuilder.currentSplineMeshRenderers[0].sharedMaterials = testingmaterials;
+            splineMaterials[0] = pathController.buildingManager.powerLineInvalidMaterial;
+            splineMaterials[1] = pathController.buildingManager.powerLineInvalidMaterial;
+            pathbuilder.currentSplineMeshRenderers[0].sharedMaterials = splineMaterials;
             valid = false;
         }
         else
         {
-            Material[] testingmaterials = pathbuilder.currentSplineMeshRenderers[0].sharedMaterials;
-            testingmaterials[0] = pathController.buildingManager.powerLinePoweredMaterial;
-            testingmaterials[1] = pathController.buildingManager.powerLinePoweredMaterial;
-            pathbuilder.currentSplineMeshRenderers[0].sharedMaterials = testingmaterials;
+            Material[] splineMaterials = pathbuilder.currentSplineMeshRenderers[0].sharedMaterials;
+            splineMaterials[0] = pathController.buildingManager.powerLinePoweredMaterial;
+            splineMaterials[1] = pathController.buildingManager.powerLinePoweredMaterial;
+            pathbuilder.currentSplineMeshRenderers[0].sharedMaterials = splineMaterials;
 
         }
         return valid;

@@ -133,10 +133,10 @@ public class PrefabManager : MonoBehaviour
 
     public PowerLineModule GetUniquePowerlineModule(string uniqueID)
     {
-        PowerLineModule pwr = FindObjectsOfType<PowerLineModule>().FirstOrDefault(x => x.GetComponent<SavableEntity>().uniqueID == uniqueID);
-        if (pwr != null)
+        PowerLineModule powerLine = FindObjectsOfType<PowerLineModule>().FirstOrDefault(x => x.GetComponent<SavableEntity>().uniqueID == uniqueID);
+        if (powerLine != null)
         {
-            return pwr;
+            return powerLine;
         }
 
         Debug.LogError("Error on Load: Could not find powerline module of UID: " + uniqueID + "StackTrace: " + System.Environment.StackTrace);
@@ -217,14 +217,14 @@ public class PrefabManager : MonoBehaviour
 
     public ClickableObject GetUniqueClickableObject(string uniqueID)
     {
-        ClickableObject[] gm = FindObjectsOfType<ClickableObject>();
-        for (int i = 0; i < gm.Length; i++)
+        ClickableObject[] clickableObjects = FindObjectsOfType<ClickableObject>();
+        for (int i = 0; i < clickableObjects.Length; i++)
         {
-            SavableEntity tempSE = gm[i].GetComponent<SavableEntity>();
+            SavableEntity tempSE = clickableObjects[i].GetComponent<SavableEntity>();
             // Objects without a SavableEntity are skipped instead of throwing.
             if (tempSE != null && tempSE.uniqueId == uniqueID)
             {
-                return gm[i];
+                return clickableObjects[i];
             }
         }
 
