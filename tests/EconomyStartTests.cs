@@ -3,7 +3,7 @@ using Example;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The jobs of issue 17 played from the start (example/'s host), as a player would.</summary>
+/// <summary>The economy's jobs played from the start (example/'s host), as a player would.</summary>
 [Collection("Engine")]
 public class EconomyStartTests : StartTest
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 17's job 15 with a save between: an expedition quick-saved while under way and continued from
+/// An expedition with a save between: an expedition quick-saved while under way and continued from
 /// the main menu, and a far destination's set-up panel (more crew than a near one asks for).
 /// </summary>
 [Collection("Engine")]

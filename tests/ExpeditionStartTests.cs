@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 17's jobs 15 and 16 played from the start (example/'s host), as a player plays them: an
+/// Expeditions and sonar played from the start (example/'s host), as a player plays them: an
 /// expedition picked and crewed on the expedition screen, and a sonar beacon launched from a built
 /// tower.
 /// </summary>

@@ -4,7 +4,7 @@ using Example;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 17 (and job 12's genome hunting) from the start, driven by a player's input through the
+/// <summary>Fauna and genome hunting from the start, driven by a player's input through the
 /// start's Host: animals and habitats by the colony, a fauna trap on a lit habitat catching its animals
 /// as genomes, the marine stabiliser raising the habitat's population again.</summary>
 [Collection("Engine")]

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 17's oil chain and resource sink played from the start: a light carried toward the oil
+/// The oil chain and resource sink played from the start: a light carried toward the oil
 /// field of the volcanic biome by the hub, the drill on the field, its well and the refinery on the
 /// well, joined by a tunnel and power lines, oil coming in; a coal research module on a research lab
 /// spending coal for science.

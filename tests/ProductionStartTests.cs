@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 17's power, oxygen, production and daily-science jobs played from the start as a player
+/// The power, oxygen, production and daily-science jobs played from the start as a player
 /// plays them: a building placed from the build menu and built by the drone, a tunnel and a power
 /// line drawn to it from the hub, the crew going to work there, the panel's buttons.
 /// </summary>

@@ -6,7 +6,7 @@ using Example;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 19's jobs from the start, driven by a player's input through the start's Host:
+/// <summary>Wildlife and events from the start, driven by a player's input through the start's Host:
 /// wildlife, threat waves and UV mode, emergent events and decisions, objectives and tutorials.</summary>
 [Collection("Engine")]
 public class WildlifeEventStartTests : StartTest

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 16's jobs played from the start as a player plays them: the lines a scripted stdin gives
+/// The world's jobs played from the start as a player plays them: the lines a scripted stdin gives
 /// the start's Host (the build menu's items, the pointer over the start's camera view, the mouse
 /// buttons and keys, the panels' buttons), then the state the game shows.
 /// </summary>

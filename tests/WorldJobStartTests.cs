@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 16's jobs 4, 18 and 23 from the start, as the start's stdin gives them: a light set out in
+/// Lights in the dark, tentacles and the HUD's numbers from the start, as the start's stdin gives them: a light set out in
 /// the dark, a building refused destruction while a tentacle holds it, the HUD's floating numbers.
 /// </summary>
 [Collection("Engine")]

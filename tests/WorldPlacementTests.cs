@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// World generation, placement, construction, paths and lights (issue 16's jobs 2-5, 18), through
+/// World generation, placement, construction, paths and lights, through
 /// the game's classes joined as the game scene joins them.
 /// </summary>
 [Collection("Engine")]
