@@ -2604,9 +2604,7 @@ public class BuildingModule : NonLivingObject, ISaveable, IModdable, IBuildingFu
     /// </summary>
     public ValidityResponse OnValidityCheck()
     {
-        ValidityResponse response = new ValidityResponse(true, "");
-
-        return response;
+        return new ValidityResponse(true, "");
     }
 
 

@@ -1303,7 +1303,7 @@ public class CrewManager : MonoBehaviour, ISaveable, IInitialise
         for (int i = 0; i < SaveData.allCrew.Count; i++)
         {
             Crew crew = new Crew();
-            crew.LoadData((Crew.SavableEntityData)SaveData.allCrew[i]);
+            crew.LoadData(SaveData.allCrew[i]);
 
             allCrew.Add(crew);
         }
@@ -1311,7 +1311,7 @@ public class CrewManager : MonoBehaviour, ISaveable, IInitialise
         for (int i = 0; i < SaveData.allDeadCrew.Count; i++)
         {
             Crew deadCrew = new Crew();
-            deadCrew.LoadDeadCrewData((Crew.SavableEntityData)SaveData.allDeadCrew[i]);
+            deadCrew.LoadDeadCrewData(SaveData.allDeadCrew[i]);
 
             allDeadCrew.Add(deadCrew);
         }

@@ -843,7 +843,7 @@ public class EventManager : MonoBehaviour, ISaveable
         EventBase.SavableEntityData currentSaveableObject = (EventBase.SavableEntityData)o;
 
         //locate matching scriptable object copy
-        EventBase baseSC = (EventBase)eventTriggerManager.eventSCManager.allEvents.FirstOrDefault(x => x.eventID == currentSaveableObject.eventID);
+        EventBase baseSC = eventTriggerManager.eventSCManager.allEvents.FirstOrDefault(x => x.eventID == currentSaveableObject.eventID);
 
         if (baseSC == null)
         {

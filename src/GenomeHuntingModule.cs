@@ -601,7 +601,7 @@ public class GenomeHuntingModule : MonoBehaviour, ISaveable, IBuildingFunctions
         List<FaunaTrapInventory.InventoryInfo> returnList = new List<FaunaTrapInventory.InventoryInfo>(GetFilteredBaitList().Count);
         List<Bait> currentBaitList = GetFilteredBaitList();
 
-        AnimalRarity tempRarity = ((AnimalRarity)targetHabitat.habitants[0].AnimalDefinition.animalRarity - 1);
+        AnimalRarity tempRarity = (targetHabitat.habitants[0].AnimalDefinition.animalRarity - 1);
         for (int i = 0; i < currentBaitList.Count; i++)
         {
             if(currentBaitList[i].rarity == tempRarity || (int)currentBaitList[i].rarity == 0)

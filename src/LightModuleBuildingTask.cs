@@ -110,7 +110,7 @@ public class LightModuleBuildingTask : ConstructionTaskBase
         // Rechecks before hooking new items, so a freshly added light counts toward the total but
         // only gets its completion handler afterwards.
         CheckBuildingModuleList();
-        var newItems = (System.Collections.IList)args.NewItems;
+        var newItems = args.NewItems;
         if (newItems != null)
         {
             for (var i = 0; i < newItems.Count; i++)

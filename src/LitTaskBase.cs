@@ -23,7 +23,7 @@ public class LitTaskBase : EventTaskBase
 
     public void LitResourceCheck(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
     {
-        var newItems = (System.Collections.IList)args.NewItems;
+        var newItems = args.NewItems;
         if (newItems != null)
         {
             for (var i = 0; i < newItems.Count; i++)

@@ -463,9 +463,7 @@ using TMPro;
             skillListInventory.CreateInventory <SpecialistEffect>(specialistEffectSelection);
 
             chanceOfSuccessText.text = cloningManager.totalChanceOfSuccess.ToString() + "%";
-            // The slider receives the chance truncated to an int, while the text above shows the
-            // full value.
-            chanceOfSuccessSlider.value = (int)cloningManager.totalChanceOfSuccess;
+            chanceOfSuccessSlider.value = cloningManager.totalChanceOfSuccess;
 
             ShowPieChart(specialistEffectSelection);
 

@@ -487,9 +487,7 @@ public class MenuControllerExploration : MonoBehaviour
 
         // Positions outside 0..4096 give values outside 0..1, which puts the icons past the edge
         // of the map rect.
-        Vector2 newObjectLocation = new Vector2(objectPosition.x / 4096, objectPosition.z / 4096);
-
-        return newObjectLocation;
+        return new Vector2(objectPosition.x / 4096, objectPosition.z / 4096);
     }
 
 

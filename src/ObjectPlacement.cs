@@ -385,7 +385,7 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
             {
                 // Rounds the remembered yaw to the nearest multiple of 90. For example, 178
                 // becomes 180.
-                previousLockedRotationY = (int)Mathf.RoundToInt(previousLockedRotationY / 90) * 90;;
+                previousLockedRotationY = Mathf.RoundToInt(previousLockedRotationY / 90) * 90;
                 Vector3 rot = new Vector3(instantiatedObject.transform.rotation.x, previousLockedRotationY, instantiatedObject.transform.rotation.z);
                 
                 // Re-applies the last locked angle, so consecutive placements of constructed
@@ -1708,7 +1708,7 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
         }
         else if (buildingModule.sonarModule != null)
         {
-            List<float> otherGameObjectAOERanges = sonarTowerManager.sonarTowers.Select(x => (float)x.sonarTowerModule.maxSonarBeaconLaunchRange).ToList();
+            List<float> otherGameObjectAOERanges = sonarTowerManager.sonarTowers.Select(x => x.sonarTowerModule.maxSonarBeaconLaunchRange).ToList();
             List<Vector3> otherGameObjectPositions = sonarTowerManager.sonarTowers.Select(x => x.transform.position).ToList();
             // A sonar beacon adds no range of its own, so only each tower's launch range counts.
             float extendedRange = 0f;
@@ -1956,9 +1956,7 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
         int zGridPos = (int)((newVect.z - (1024 * zSection)) + _gridSpaceSize + offset.y) / (int)_gridSpaceSize;
         float zPos = (1024 * zSection) + (float)((zGridPos - 1) * _gridSpaceSize);
 
-        Vector3 modifiedPos = new Vector3(xPos, newVect.y, zPos);
-
-        return modifiedPos;
+        return new Vector3(xPos, newVect.y, zPos);
     }
 
     /// <summary>

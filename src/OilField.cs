@@ -87,7 +87,7 @@ public class OilField : MonoBehaviour, ISaveable
     /// </summary>
     public GatheringRateZone GetGatheringRateZone(Vector3 positionToCheck)
     {
-        float distancePercent = (float)CheckDistanceFromMaxEfficiency(positionToCheck);
+        float distancePercent = CheckDistanceFromMaxEfficiency(positionToCheck);
 
         // Thresholds are tested from smallest to largest, so they must stay ascending for medium
         // and low to be reachable.

@@ -394,8 +394,7 @@ public class OxygenManager : MonoBehaviour, IInitialise
     {
         // Positive means surplus and negative means shortfall; the demand is truncated to an int
         // before subtracting.
-        float difference = TotalOxygenOutput - (int)totalRequiredOxygen;
-        return difference;
+        return TotalOxygenOutput - (int)totalRequiredOxygen;
 
     }
 

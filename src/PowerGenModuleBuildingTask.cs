@@ -63,7 +63,7 @@ public class PowerGenModuleBuildingTask : ConstructionTaskBase
     {
         // Rechecks first, then hooks completion of newly added generators.
         CheckBuildingModuleList();
-        var newItems = (System.Collections.IList)args.NewItems;
+        var newItems = args.NewItems;
         if (newItems != null)
         {
             for (var i = 0; i < newItems.Count; i++)

@@ -19,8 +19,8 @@ public class ResourceManager : MonoBehaviour, IInitialise, ISaveable
     /// </summary>
     private void ResourceListChanged(object sender, NotifyCollectionChangedEventArgs args)
     {
-        var newItems = (IList)args.NewItems;
-        var oldItems = (IList)args.OldItems;
+        var newItems = args.NewItems;
+        var oldItems = args.OldItems;
 
         if (newItems != null)
         {

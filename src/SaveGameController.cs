@@ -394,8 +394,7 @@ public class SaveGameController : MonoBehaviour, IInitialise
 
     public Game SaveFileDisplayInfo(string path)
     {
-        Game game = (Game)SaveLoadGame.LoadPreviousSaveFile(path);
-        return game;
+        return (Game)SaveLoadGame.LoadPreviousSaveFile(path);
     }
 
     public void ShowInExplorer()

@@ -44,7 +44,7 @@ namespace Pathfinding
         public static bool operator !=(Int3 a, Int3 b) { return !(a == b); }
 
         public long sqrMagnitudeLong { get { return (long)x * x + (long)y * y + (long)z * z; } }
-        public float magnitude { get { return (float)Math.Sqrt((double)sqrMagnitudeLong); } }
+        public float magnitude { get { return (float)Math.Sqrt(sqrMagnitudeLong); } }
         /// <summary>Magnitude rounded to an int, as used for path costs.</summary>
         public int costMagnitude { get { return (int)Math.Round(magnitude); } }
 
