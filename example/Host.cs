@@ -68,7 +68,7 @@ namespace Example
             EngineHost.Reset();
             InputSystemHost.Reset();
             Scenes.RegisterAll(options);
-            SceneManager.LoadScene(0);
+            SceneManager.LoadScene(Scenes.MainMenu);
         }
 
         /// <summary>Runs one frame; keys pressed for it are released afterwards.</summary>

@@ -342,16 +342,15 @@ public class Crew : ISaveable
         }
         // Starving is checked before Hungry so the more severe label wins. Anything below
         // threshold minus 5 is also below the threshold.
-        if (GetCrewVitalValue(2) < SceneReferenceController.SR.crewManager.hungryThreshold - 5)
+        if (GetCrewVitalValue(CrewManager.HUNGER) < SceneReferenceController.SR.crewManager.hungryThreshold - 5)
         {
             ailments.Add("Starving");
         }
-        if (GetCrewVitalValue(2) < SceneReferenceController.SR.crewManager.hungryThreshold)
+        if (GetCrewVitalValue(CrewManager.HUNGER) < SceneReferenceController.SR.crewManager.hungryThreshold)
         {
             ailments.Add("Hungry");
         }
-        // Vital 3 is the one ModifyOxygenVital adjusts.
-        if (GetCrewVitalValue(3) < 50)
+        if (GetCrewVitalValue(CrewManager.OXYGEN) < 50)
         {
             ailments.Add("Suffocating");
         }

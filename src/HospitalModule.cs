@@ -85,8 +85,8 @@ public class HospitalModule : MonoBehaviour, ISaveable, IBuildingFunctions
             return "N/A";
         }
                 
-        float value = crew.ReturnVitalInstance(1).currentValue;
-        float numberOfTreatments = Mathf.Ceil((crew.ReturnVitalInstance(1).maxValue - value) / AffectorDecrease) + 1f;
+        float value = crew.ReturnVitalInstance(CrewManager.HEALTH).currentValue;
+        float numberOfTreatments = Mathf.Ceil((crew.ReturnVitalInstance(CrewManager.HEALTH).maxValue - value) / AffectorDecrease) + 1f;
         TimeSpan t = TimeSpan.FromSeconds(numberOfTreatments / numberOfTreatmentsPerDay * 24d * 60d * 60d);
         string answer = t.ToString(@"%d");
         
@@ -118,7 +118,7 @@ public class HospitalModule : MonoBehaviour, ISaveable, IBuildingFunctions
                 patientsInHospital[i].InsomniaHealthAffector = patientsInHospital[i].InsomniaHealthAffector - AffectorDecrease;
                 // Discharge needs every affector to be exactly 0, so it depends on the affector
                 // setters clamping at 0.
-                if (patientsInHospital[i].vitalValues[1].currentValue >= 100f &&
+                if (patientsInHospital[i].vitalValues[CrewManager.HEALTH].currentValue >= 100f &&
                     patientsInHospital[i].InjuryHealthAffector == 0 &&
                     patientsInHospital[i].LowQualityAirHealthAffector == 0 &&
                     patientsInHospital[i].LowQualityFoodHealthAffector == 0 &&

@@ -39,7 +39,7 @@ public class HospitalPatientInventory : MonoBehaviour, IInventorySharedFunctiona
         Crew crew = (Crew)item;
         inventoryItem.textItems[0].text = string.Format("{0} {1}", crew.crewFirstName, crew.crewLastName);
         // Shows the second vital value as a percentage. The vital list needs at least two entries.
-        inventoryItem.textItems[1].text = string.Format("{0}%", crew.vitalValues[1].currentValue.ToString());
+        inventoryItem.textItems[1].text = string.Format("{0}%", crew.vitalValues[CrewManager.HEALTH].currentValue.ToString());
         // The index is zero-based, so the first patient is shown as 1.
         inventoryItem.textItems[2].text = (inventoryIndex + 1).ToString();
         // Needs the patient's hospital building module and its medical bay module to be set, or

@@ -65,7 +65,7 @@ public class MenuControllerObjective : MonoBehaviour
     {
 		// Both end screens open full-screen panel 6 before switching their own panels, so the win
 		// and lose layouts share that one panel.
-		SceneReferenceController.SR.menuController.menuControllerFullscreenMenus.OpenFullScreenPanels(6);
+		SceneReferenceController.SR.menuController.menuControllerFullscreenMenus.OpenFullScreenPanels((int)FullScreenMenuType.WinLose);
 		////changes the header text
 		loseScreenbackgroundPanel.SetActive(false);
         winScreenBackgroundPanel.SetActive(true);
@@ -86,7 +86,7 @@ public class MenuControllerObjective : MonoBehaviour
     }
     public void ActivateLoseScreen()
     {
-		SceneReferenceController.SR.menuController.menuControllerFullscreenMenus.OpenFullScreenPanels(6);
+		SceneReferenceController.SR.menuController.menuControllerFullscreenMenus.OpenFullScreenPanels((int)FullScreenMenuType.WinLose);
 		////changes the header text
 		winScreenBackgroundPanel.SetActive(false);
         loseScreenbackgroundPanel.SetActive(true);

@@ -306,7 +306,7 @@ public class ResourceTag : UITag
             // Tags without an expedition object only log and clear the hover state.
             if (cachedExpeditionObject != null)
             {
-                SceneReferenceController.SR.menuController.menuControllerFullscreenMenus.OpenFullScreenPanels(2);
+                SceneReferenceController.SR.menuController.menuControllerFullscreenMenus.OpenFullScreenPanels((int)FullScreenMenuType.Exploration);
                 // Zooms the exploration map to 6 on the map point matching the target's world
                 // position before opening its setup panel.
                 SceneReferenceController.SR.menuController.menuControllerExploration.uIZoomImage.FocusOnImagePosition(6f, SceneReferenceController.SR.menuController.menuControllerExploration.GetMapPositionFromWorldPosition(cachedExpeditionObject.transform.position));

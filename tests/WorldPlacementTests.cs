@@ -259,9 +259,9 @@ public class WorldPlacementTests
             // What the scene gives placing (not in the start yet): the sea floor's collider on the
             // terrain layer; the hub's light reaching 80 units.
             Terrain terrain = sr.terrainUtilities.terrainList[0];
-            terrain.gameObject.layer = 8;
+            terrain.gameObject.layer = WorldSceneData.TerrainLayer;
             terrain.gameObject.AddComponent<TerrainCollider>().terrainData = terrain.terrainData;
-            placement.terrainLayerMask = 1 << 8;
+            placement.terrainLayerMask = 1 << WorldSceneData.TerrainLayer;
             sr.buildingManager.centralHubModule.lightModule.lightSettingsSC.lightSettings.placeableRange = 80;
             Vector3 hub = SYLALIAUtilities.GetCenterOfWorld();
             Func<int> foundations = () => UnityEngine.Object.FindObjectsOfType<BuildingModule>().Count(x => x.buildingType == BuildingTypesEnum.TowerFoundation && x.gameObject != placement.instantiatedObject);
