@@ -340,8 +340,8 @@ public class BuildingModule : NonLivingObject, ISaveable, IModdable, IBuildingFu
     [SerializeField] private float requiredOxygen;
     /// <summary>
     /// The base value is scaled by the upgrade multiplier on every read. Setting 10 with a 0.5
-    /// multiplier reads back as 5, and SetModdableValuesVariable stores that scaled value, so a
-    /// later sync scales it again.
+    /// multiplier reads back as 5; SetModdableValuesVariable stores the raw base, so a later sync
+    /// does not scale it again.
     /// </summary>
     public float RequiredOxygen
     {
@@ -2482,9 +2482,9 @@ public class BuildingModule : NonLivingObject, ISaveable, IModdable, IBuildingFu
         moddableValues.buildingCategory = buildingCategory;
         moddableValues.requiresCrew = requiresCrew;
         moddableValues.requiresOxygen = requiresOxygen;
-        moddableValues.requiredOxygen = RequiredOxygen;
+        moddableValues.requiredOxygen = requiredOxygen;
         moddableValues.requiresPower = requiresPower;
-        moddableValues.requiredPower = RequiredPower;
+        moddableValues.requiredPower = requiredPower;
         moddableValues.canConnectTunnels = canConnectTunnels;
     }
     #endregion
