@@ -193,14 +193,14 @@ public class PowerGeneratorModule : MonoBehaviour, ISaveable, IModdable, IBuildi
 
     public bool ConsumedFuel()
     {
-        // Fails when the stockpile is empty or negative, or holds less than one batch.
-        if(SceneReferenceController.SR.resourceController.allResources[(int)resourceType] <= 0
-           || SceneReferenceController.SR.resourceController.allResources[(int)resourceType] < (int)(amountOfResourceToUse * fuelConsumptionMultiplier))
-            return false;
-        
         // The cast truncates. Example: 3 * 0.5 = 1.5 removes 1. Multipliers that make this below 1
         // burn no fuel at all.
         int resourceToRemove = (int)(amountOfResourceToUse * fuelConsumptionMultiplier);
+
+        // Fails when the stockpile is empty or negative, or holds less than one batch.
+        if(SceneReferenceController.SR.resourceController.allResources[(int)resourceType] <= 0
+           || SceneReferenceController.SR.resourceController.allResources[(int)resourceType] < resourceToRemove)
+            return false;
 
         // In god mode the burn time is still refilled, so the generator runs for free.
         if (!DeveloperMode.DM.godMode)

@@ -303,19 +303,10 @@ public class RecreationalModule : MonoBehaviour, IBuildingFunctions, IMoveBuildi
             }
         }
 
-        // Runs the placement setup again so the search runs from the new position.
+        // Runs the placement setup and completion again so the search runs from the new position
+        // and marks the buildings now in range.
         OnPrePlacement();
-        inRangeBuildingModules.CollectionChanged -= HighlightTargetBuildingModules;
-        DeactivateBuildingModuleHighlight();
-
-        areaOfEffectModule.FindAllInRadius();
-        areaOfEffectModule.AOEBuildingEvent.SYLALIARemoveListener(checkBuildingModulesAction);
-
-        foreach (var inRangeModule in inRangeBuildingModules)
-        {
-            inRangeModule.recreationBuildingInRange = true;
-            inRangeModule.recreationModulesInRange.Add(this.buildingModule);
-        }
+        OnPlacementComplete();
     }
 
     public void OnMoveBuildingCancel()
