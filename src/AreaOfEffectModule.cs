@@ -104,6 +104,13 @@ public class AreaOfEffectModule : MonoBehaviour, IModdable, ISaveable
         _luaHabitatCallbackFunction = values._luaHabitatCallbackFunction;
         _luaPOICallbackFunction = values._luaPOICallbackFunction;
 
+        // Each callback named in the values is looked up in the loaded scripts.
+        LuaCrewCallbackFunction = GetLuaFunction(_luaCrewCallbackFunction);
+        LuaBuildingCallbackFunction = GetLuaFunction(_luaBuildingCallbackFunction);
+        LuaResourceCallbackFunction = GetLuaFunction(_luaResourceCallbackFunction);
+        LuaHabitatCallbackFunction = GetLuaFunction(_luaHabitatCallbackFunction);
+        LuaPOICallbackFunction = GetLuaFunction(_luaPOICallbackFunction);
+
         // A tick rate of zero or below starts no periodic scan, so the module only scans when
         // called directly.
         if (tickRate > 0)
@@ -111,6 +118,11 @@ public class AreaOfEffectModule : MonoBehaviour, IModdable, ISaveable
             AOECoroutine = CoroutineTick(tickRate);
             StartCoroutine(AOECoroutine);
         }
+    }
+
+    private LuaFunction GetLuaFunction(string functionName)
+    {
+        return string.IsNullOrEmpty(functionName) ? null : LuaController.lua.state.getFunction(functionName);
     }
 
     /// <summary>

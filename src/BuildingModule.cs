@@ -622,7 +622,7 @@ public class BuildingModule : NonLivingObject, ISaveable, IModdable, IBuildingFu
                 // BuildingIntegrity setter skips when a building is already Damaged.
                 if (currentBuildingIntegrityState != BuildingIntegrityState.Repairing)
                 {
-                    if (BuildingIntegrity < 100)
+                    if (BuildingIntegrity < 100 && BuildingIntegrity > 0)
                     {
                         currentBuildingIntegrityState = BuildingIntegrityState.Damaged;
                         AddStatusTag(TagType.Building, 5.ToString(), 12, SubTagTypes.BuildingDamaged, gameObject, buildingStatusTagPosition);

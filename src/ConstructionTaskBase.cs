@@ -32,7 +32,10 @@ public class ConstructionTaskBase : EventTaskBase
         if (taskBuildingType == BuildingTypesEnum.SonarTower)//this is for spawning an extra in the extractor case
         {
             largeResource = SceneReferenceController.SR.terrainGenerator.TryToPlaceResourceInBounds(ResourceType.Iron, true, SceneReferenceController.SR.biomeController.generatedBiomes[0].bounds, null, new SYLALIAUtilities.Range(190, (int)SceneReferenceController.SR.biomeController.generatedBiomes[0].bounds.extents.x));
-            largeResource.gameObject.name = "ExtractorObjective";
+            if (largeResource != null)
+            {
+                largeResource.gameObject.name = "ExtractorObjective";
+            }
         }
         if (requiredAmountType == RequiredAmountType.AdditionalAmount)
         {

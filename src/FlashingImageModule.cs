@@ -44,7 +44,7 @@ public class FlashingImageModule : MonoBehaviour
     }
     public void StopFlashing()
     {
-        // Does not stop at once; the coroutine ends after the next fade-out that plays its sound.
+        // Does not stop at once; the coroutine ends after the next fade-out.
         active = false;
     }
     public void StopFlashingImmediate()
@@ -94,11 +94,11 @@ public class FlashingImageModule : MonoBehaviour
                     if (audioSource != null)
                     {
                         audioSource.Play();
-                        //check here to stop forever loop for sonar tower light 
-                        if (!active)
-                        {
-                            yield break;
-                        }
+                    }
+                    //check here to stop forever loop for sonar tower light 
+                    if (!active)
+                    {
+                        yield break;
                     }
                 }
 

@@ -5,12 +5,10 @@ public class HouseCrewEvent : ObjectiveEventBase
     #region Public Methods
 
     /// <summary>
-    /// The success message is always sent, even when the outcome passes false.
+    /// The success message is sent only when every task is complete.
     /// </summary>
     public override void ActivateOutcome()
     {
-        SceneReferenceController.SR.menuController.menuControllerMessagingSystem.RecieveMessage(objectiveSuccessOutcomeMessage, null);
-
         //check if the tasks are all complete then call OutCome
         for (int i = 0; i < allObjectiveTasks.Count; i++)
         {
@@ -22,6 +20,7 @@ public class HouseCrewEvent : ObjectiveEventBase
             }
         }
 
+        SceneReferenceController.SR.menuController.menuControllerMessagingSystem.RecieveMessage(objectiveSuccessOutcomeMessage, null);
         base.ActivateOutcome(true);
     }
 

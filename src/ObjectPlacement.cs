@@ -1283,7 +1283,7 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
                     // buildingVolumeRaycastHit, which GetBuildingEdgePositionFromFaceWithOffset
                     // uses for picking a connection.
                     Vector3 newDir = boxHitColliders[0].transform.position - new Vector3(currentTerrainPos.x, boxHitColliders[closestCollider].transform.position.y, currentTerrainPos.z);
-                    Physics.Raycast(new Vector3(currentTerrainPos.x - newDir.x, boxHitColliders[closestCollider].transform.position.y, currentTerrainPos.z - newDir.z), newDir * 2f, out buildingVolumeRaycastHit, (int)buildingVolumeLayerMask);
+                    Physics.Raycast(new Vector3(currentTerrainPos.x - newDir.x, boxHitColliders[closestCollider].transform.position.y, currentTerrainPos.z - newDir.z), newDir * 2f, out buildingVolumeRaycastHit, (newDir * 2f).magnitude, buildingVolumeLayerMask);
                     Debug.DrawRay(new Vector3(currentTerrainPos.x - newDir.x, boxHitColliders[closestCollider].transform.position.y, currentTerrainPos.z - newDir.z), newDir * 2f, Color.yellow, 2f);
                 }
                 else { hitCollider = buildingVolumeRaycastHit.collider; }
@@ -1801,10 +1801,10 @@ public class ObjectPlacement : MonoBehaviour, IInitialise, ISaveable
             {
                 for (int i = 0; i < buildingModule.FunctionComponents.Length; i++)
                 {
-                    // Each component overwrites the result. The reported message is from the last
-                    // component that failed.
+                    // One failing component keeps the placement invalid. The reported message is
+                    // from the last component that failed.
                     ValidityResponse response = buildingModule.FunctionComponents[i].OnValidityCheck();
-                    isBuildingPlacementValid = response.Valid;
+                    isBuildingPlacementValid = isBuildingPlacementValid && response.Valid;
                     if (response.Valid == false)
                     {
                         buildingPlacementInvalidMessage = response.Message;

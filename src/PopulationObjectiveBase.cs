@@ -70,6 +70,10 @@ public class PopulationObjectiveBase : ObjectiveEventBase
             {
                 targetBuildingModule.OnBuildingFullyFunctional += BuildingFunctional;
             }
+            else
+            {
+                ActivateOutcome();
+            }
         }
     }
 

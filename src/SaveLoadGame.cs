@@ -79,7 +79,7 @@ public static class SaveLoadGame
         {
             using (FileStream fileStream = File.OpenRead(path))
             {
-                BinaryFormatter binaryFormatter = new BinaryFormatter();
+                BinaryFormatter binaryFormatter = new BinaryFormatter { Binder = new SaveFileBinder() };
                 return binaryFormatter.Deserialize(fileStream) as Game;
             }
         }

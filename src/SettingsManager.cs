@@ -1512,8 +1512,8 @@ public partial class SettingsManager : MonoBehaviour, ISaveable
     #endregion
     /// <summary>
     /// Each setter writes into toBeSavedConfig as well as applying the value, so after this call
-    /// the pending config mirrors config. Level setters run after their toggles and switch those
-    /// features on.
+    /// the pending config mirrors config. Level setters switch their features on, so a feature
+    /// that is off is switched off again after its level.
     /// </summary>
     public void ApplySettingsConfig(SettingsConfig config)
     {
@@ -1523,32 +1523,47 @@ public partial class SettingsManager : MonoBehaviour, ISaveable
             return;
         }
 
+        // The setters write into toBeSavedConfig, which may be config itself, so the values are
+        // read from a copy.
+        config = new SettingsConfig(config);
+        // The quality level comes first, with expensive changes allowed, since it resets vsync,
+        // anti-aliasing and texture quality that the settings below then set.
+        SetQualityLevel(config.qualitySettingsLevel);
         SetFullScreen(config.isFullScreen);
         SetMasterVolume(config.masterVolumeFloat);
         SetMusicVolume(config.musicVolumeFloat);
         SetSFXVolume(config.sfxVolumeFloat);
         SetScreenResolution(config.GetSelectedResolution(), config.isFullScreen);
         SetTextureQuality(config.selectedTextureQuality);
-        SetShadowToggle(config.shadowToggle);
         SetShadowSetting(config.shadowSetting);
+        if (!config.shadowToggle)
+        {
+            SetShadowToggle(false);
+        }
         SetLODBias(config.lodBiasIndex);
         SetFogLevel(config.volumetricFogQualityIndex);
         SetVolumetricLights(config.affectsVolumetric);
-        SetAmbientOcclusionToggle(config.ambientOcclusionToggle);
         SetAmbientOcclusionLevel(config.ambientOcclusionLevel);
+        if (!config.ambientOcclusionToggle)
+        {
+            SetAmbientOcclusionToggle(false);
+        }
         SetVSyncCount(config.vSyncCount);
         SetTargetFramerate(config.targetFrameRate);
         SetMSAACount(config.multiSampleAntiAliasing);
         SetFoV(config.fieldOfView);
-        SetBloomToggle(config.isBloom);
         SetBloomQuality(config.bloomQuality);
-        SetIsDepthOfFieldToggle(config.isDepthOfField);
+        if (!config.isBloom)
+        {
+            SetBloomToggle(false);
+        }
         SetDepthOfFieldQuality(config.depthOfFieldLevel);
+        if (!config.isDepthOfField)
+        {
+            SetIsDepthOfFieldToggle(false);
+        }
         SetMotionBlurToggle(config.isMotionBlur);
         SetMotionBlurQuality(config.motionBlurQuality);
-        // The quality level is applied last, after every individual setting, with expensive
-        // changes allowed.
-        SetQualityLevel(config.qualitySettingsLevel);
     }
 
     #region Settings Managers

@@ -75,7 +75,7 @@ public class SettingsSaveController : MonoBehaviour
 
     public object GetLoadData()
     {
-        BinaryFormatter binaryFormatter = new BinaryFormatter();
+        BinaryFormatter binaryFormatter = new BinaryFormatter { Binder = new SaveFileBinder() };
         FileStream fileStream = File.Open(saveSettingsPath, FileMode.Open);
         
         try

@@ -77,14 +77,16 @@ public class SonarTowerModule : MonoBehaviour, IBuildingFunctions
     {
         currentNumberOfSonarBeacons += 1;
         CurrentBeaconCooldown = launchBeaconCooldown;
-        // Each launch starts its own countdown coroutine, so two quick launches run two chains
-        // that both decrement the same cooldown.
-        StartCoroutine(DecreaseCurrentNumberOfSonarBeacons());
+        // One countdown chain runs while any beacon is out; a later launch only resets it.
+        if (currentNumberOfSonarBeacons == 1)
+        {
+            StartCoroutine(DecreaseCurrentNumberOfSonarBeacons());
+        }
     }
 
     /// <summary>
-    /// Ticks once a second; at zero one beacon slot is freed and the cooldown is reset, but the
-    /// chain stops there and does not run again for the remaining beacons.
+    /// Ticks once a second; at zero one beacon slot is freed and the cooldown is reset, and the
+    /// chain goes on while beacons remain.
     /// </summary>
     IEnumerator DecreaseCurrentNumberOfSonarBeacons()
     {
@@ -101,13 +103,9 @@ public class SonarTowerModule : MonoBehaviour, IBuildingFunctions
             }
 
         }
-        else
+        if (currentNumberOfSonarBeacons > 0)
         {
-            if (currentNumberOfSonarBeacons > 0)
-            {
-                StartCoroutine(DecreaseCurrentNumberOfSonarBeacons());
-            }
-
+            StartCoroutine(DecreaseCurrentNumberOfSonarBeacons());
         }
     }
 

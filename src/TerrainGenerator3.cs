@@ -831,10 +831,8 @@ public class TerrainGenerator3 : MonoBehaviour, IInitialise, ISaveable
                             
                             if (actualDensityOfTrees == 1 && chosenIndex != -1)
                             {
-                                // j, the z index, is used for world X here, while the tree
-                                // position uses i for X.
-                                float xDist = j * 2 + tile.terrain.transform.position.x - centralHubStartingPosition.x;
-                                float zDist = i * 2 + tile.terrain.transform.position.z - centralHubStartingPosition.z;
+                                float xDist = i * 2 + tile.terrain.transform.position.x - centralHubStartingPosition.x;
+                                float zDist = j * 2 + tile.terrain.transform.position.z - centralHubStartingPosition.z;
                                 float d = xDist * xDist + zDist * zDist;
                                 //Keep a 70m radius around the hub clear
                                 if (d < 70 * 70)
@@ -1256,7 +1254,7 @@ public class TerrainGenerator3 : MonoBehaviour, IInitialise, ISaveable
             Debug.LogError($"Missing footprint: {resource.name}");
         }
 
-        GetPositionInBiome(boundsOfPlacement, maxAttempts, new Vector3(4, 4, 4),
+        bool positionFound = GetPositionInBiome(boundsOfPlacement, maxAttempts, new Vector3(4, 4, 4),
             (potentialPosition, distanceFromHub) =>
             {
                 if (type == ResourceType.Oil)
@@ -1287,7 +1285,12 @@ public class TerrainGenerator3 : MonoBehaviour, IInitialise, ISaveable
                 return true;
             }, out Vector3 placementPosition, exclusionBounds, footprint, radialRange: radialRange);
 
-        // placementPosition is used whether or not the search succeeded.
+        // A resource that finds no accepted position is not placed.
+        if (!positionFound)
+        {
+            Destroy(resource);
+            return null;
+        }
         return objectPlacement.PlaceResource(placementPosition, resource, true, isLargeDeposit);
     }
 

@@ -77,7 +77,7 @@ public class UIZoomImage : MonoBehaviour, IScrollHandler
             Debug.LogWarning("Scale is not uniform.");
         }
 
-        scale = 2;
+        scale = targetRectTransform.localScale.x;
         targetRectTransform.localPosition = defaultLocalPosition;
         targetRectTransform.pivot = defaultPivot;
         if (targetRectTransform.anchorMin != new Vector2(0.5f, 0.5f) || targetRectTransform.anchorMax != new Vector2(0.5f, 0.5f))
@@ -158,7 +158,7 @@ public class UIZoomImage : MonoBehaviour, IScrollHandler
 
         float newScaleValue = scale + scrollAmount;
 
-        Vector2 mousePosition = RectTransformUtility.WorldToScreenPoint(Camera.main, eventData.position);
+        Vector2 mousePosition = eventData.position;
         Vector2 viewport;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(targetRectTransform, mousePosition, Camera.main, out viewport);
         // The pivot moves under the cursor before scaling, so the zoom centres on the pointer.
