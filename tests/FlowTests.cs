@@ -11,6 +11,8 @@ using Example;
 using Scripts.Developer.DeveloperConsole;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.Rendering;
+using UnityEngine.Rendering.HighDefinition;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -281,7 +283,7 @@ public class FlowTests
     {
         Host host = Start();
         // The change, not confirmed, is asked about on Back, and confirmed there.
-        foreach (string line in new[] { "click Settings", "set musicVolumeSlider 0.25", "click Back", "click Confirm" })
+        foreach (string line in new[] { "click Settings", "set musicVolumeSlider 0.25", "set isBloomToggle false", "set ambientOcclusionToggle false", "click Back", "click Confirm" })
         {
             host.Handle(line);
         }
@@ -293,6 +295,10 @@ public class FlowTests
         host.RunUntil(() => Host.ButtonNames().Contains("NewGame"), 300);
         SettingsManager settings = Object.FindObjectOfType<PersistantController>().settingsManager;
         Assert.Equal(0.25f, settings.settingsConfig.musicVolumeFloat);
+        // Applying the read-back settings keeps the effects switched off, though their quality levels are set.
+        VolumeProfile profile = Object.FindObjectOfType<Volume>().profile;
+        Assert.True(profile.TryGet(out Bloom bloom) && !bloom.active);
+        Assert.True(profile.TryGet(out AmbientOcclusion ambientOcclusion) && !ambientOcclusion.active);
         EngineHost.Reset();
     }
 

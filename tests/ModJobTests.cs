@@ -5,7 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The mod job from the start: a mod made in the editor is listed in the main menu, applied to
-/// the building placed in a new game with its Lua hook running, and no longer once switched off.</summary>
+/// the building placed in a new game with its Lua hook running, and no longer once switched off; a
+/// Lua callback it names for an area of effect runs on the area's scans.</summary>
 [Collection("Engine")]
 public class ModJobTests : StartTest
 {
@@ -13,7 +14,8 @@ public class ModJobTests : StartTest
     public ModJobTests() : base(dataPath =>
     {
         Directory.CreateDirectory(dataPath + "/mods/DeepMod/Scripts");
-        File.WriteAllText(dataPath + "/mods/DeepMod/Scripts/hooks.lua", "function PopulationConsumeFoodStart() print('DeepMod hook') end");
+        File.WriteAllText(dataPath + "/mods/DeepMod/Scripts/hooks.lua", "function PopulationConsumeFoodStart() print('DeepMod hook') end\n"
+            + "function MessHallCrew(crew) messHallScans = (messHallScans or 0) + 1 end");
     })
     {
     }
@@ -53,5 +55,17 @@ public class ModJobTests : StartTest
         Do("key Escape", "click ExitToMenu", "set DeepMod false");
         Assert.Equal(1f, PlaceLightAndReadItsPower());
         Assert.Equal(string.Empty, LuaController.lua.GetLastLogEntry());
+    }
+
+    [Fact]
+    public void AnAreaOfEffectCallbackNamedByAModRunsOnEachScan()
+    {
+        Assert.True(host.RunUntil(() => Host.ButtonNames().Contains("ModEditor"), 300));
+        // The mess hall (prefab 9) has its area of effect report the crew in reach to the mod's MessHallCrew.
+        Do("click ModEditor", "set buildingTypeDropdown 9", "set Value#13 MessHallCrew", "set modNameInputField DeepMod", "click SaveMod", "click BackToMenu");
+        NewGame();
+        Do("press BuildingSelectionBehaviour[buildingType=MessHall].SetSpawnBuilding", "mouse 960 400", "key Mouse0", "key Mouse1");
+        host.RunUntil(() => false, 120);
+        Assert.NotNull(LuaController.lua.state.getObject("messHallScans"));
     }
 }
