@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>
 /// Expeditions and sonar played from the start (example/'s host), as a player plays them: an
-/// expedition picked and crewed on the expedition screen, and a sonar beacon launched from a built
+/// expedition picked and crewed on the expedition screen, and sonar beacons launched from a built
 /// tower.
 /// </summary>
 [Collection("Engine")]
@@ -111,5 +111,26 @@ public class ExpeditionStartTests : StartTest
         Assert.True(tag.isHovered);
         Lines("click ResourceTag[tagType=Resource]");
         Assert.Contains(sr.menuController.menuControllerExploration.expeditionSetup.selectedExpeditionObject.destinationResource, sr.sonarTowerManager.scannedResources);
+
+        // Two beacons launched one right after the other (each line a few frames after the last, at 10x):
+        // the tower gets a slot back one full cooldown after the second, not sooner.
+        SonarTowerModule sonar = tower.sonarTowerModule;
+        Assert.True(host.RunUntil(() => sonar.currentNumberOfSonarBeacons == 0, 3000), "the first beacon's slot is back");
+        Lines("press MenuControllerFullscreenMenus.CloseFullScreenPanels");
+        foreach (float along in new[] { 0.5f, 0.3f })
+        {
+            foreach (string line in new[] { At(tower.transform.position), "key Mouse0", "press MenuControllerClickableObject.OnClickLaunchSonarBeacon 1",
+                At(Vector3.Lerp(tower.transform.position, deposit.transform.position, along)), "key Mouse0", "key Mouse1" })
+            {
+                host.Handle(line);
+                host.RunUntil(() => !host.Busy, 300);
+                host.RunUntil(() => false, 5);
+            }
+        }
+        Assert.Equal(2, sonar.currentNumberOfSonarBeacons);
+        float launched = Time.time;
+        Assert.True(host.RunUntil(() => sonar.currentNumberOfSonarBeacons < 2, 3000), "a slot comes back");
+        // (The last lines take a few seconds of the cooldown; two countdowns would give it back at half.)
+        Assert.True(Time.time - launched > sonar.launchBeaconCooldown * 3 / 4, "a slot came back after " + (Time.time - launched) + " s");
     }
 }
