@@ -1604,12 +1604,11 @@ public class BuildingModule : NonLivingObject, ISaveable, IModdable, IBuildingFu
                                         hitPos - boxPos, Vector3.up);
                                     var angle2 = Vector3.SignedAngle(hitBM.tunnelConnections[j].dirVector,
                                         hitPos - boxPos, Vector3.right);
-                                    // Exact angle comparisons mean the two points must be
-                                    // perfectly aligned along the connector axis. Small float
-                                    // error rejects the pair.
-                                    if (angle1 == 0 || angle1 == 180)
+                                    if (SYLALIAUtilities.EqualsWithErrorMargin(angle1, 0, 0.1f) ||
+                                        SYLALIAUtilities.EqualsWithErrorMargin(Mathf.Abs(angle1), 180, 0.1f))
                                     {
-                                        if ((angle2 == 0 || angle2 == 180))
+                                        if (SYLALIAUtilities.EqualsWithErrorMargin(angle2, 0, 0.1f) ||
+                                            SYLALIAUtilities.EqualsWithErrorMargin(Mathf.Abs(angle2), 180f, 0.1f))
                                         {
                                             connections.Add(new AutoConnectionArgs()
                                             {
@@ -2262,10 +2261,12 @@ public class BuildingModule : NonLivingObject, ISaveable, IModdable, IBuildingFu
 
         for (int i = 0; i < saveData.resourceGatheringUnitsUIDs.Count; i++)
         {
-            // A null result from GetControllableUnit is still added here, unlike the construction
-            // and repair loops, which check for it.
-            resourceGatheringUnits.Add(
-                SceneReferenceController.SR.prefabManager.GetControllableUnit(saveData.resourceGatheringUnitsUIDs[i]));
+            var resourceGatheringUnit =
+                SceneReferenceController.SR.prefabManager.GetControllableUnit(saveData.resourceGatheringUnitsUIDs[i]);
+            if (resourceGatheringUnit)
+            {
+                resourceGatheringUnits.Add(resourceGatheringUnit);
+            }
         }
 
         for (int i = 0; i < saveData.connectedTunnelModuleUIDs.Count; i++)
@@ -2291,9 +2292,12 @@ public class BuildingModule : NonLivingObject, ISaveable, IModdable, IBuildingFu
 
         for (int i = 0; i < saveData.allPowerLinesUIDs.Count; i++)
         {
-            // GetUniqueBuildingModule is dereferenced without a check, unlike the tunnel loop
-            // above.
-            allPowerlines.Add(SceneReferenceController.SR.prefabManager.GetUniqueBuildingModule(saveData.allPowerLinesUIDs[i]).powerLineModule);
+            var powerLineBuildingModule =
+                SceneReferenceController.SR.prefabManager.GetUniqueBuildingModule(saveData.allPowerLinesUIDs[i]);
+            if (powerLineBuildingModule)
+            {
+                allPowerlines.Add(powerLineBuildingModule.powerLineModule);
+            }
         }
 
         if (buildingType != BuildingTypesEnum.ConnectingTunnel)

@@ -621,6 +621,7 @@ public class TerrainGenerator3 : MonoBehaviour, IInitialise, ISaveable
                 if (biomeToSpawn == null)
                 {
                     Debug.LogError($"No biome chosen, biomeChance = {biomeChance}");
+                    continue;
                 }
 
                 Biome newBiome = (Biome)SYLALIAUtilities.CreateCopyScriptableObject(biomeToSpawn);

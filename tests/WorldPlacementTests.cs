@@ -110,6 +110,29 @@ public class WorldPlacementTests
     }
 
     [Fact]
+    public void TierRollPastItsChancesSpawnsNoBiomeAndGenerationGoesOn()
+    {
+        // A tier of two entries of the starter biome's asset (no point of interest), each
+        // guaranteed once, then four rolls on chances of 10 each (ranges 0-10 and 10-20).
+        SceneReferenceController sr = World(typeof(ObjectPlacement), typeof(ExplorationManager), typeof(ResourceManager), typeof(PointOfInterestController));
+        Tier tier = new Tier { name = "First", tierSize = 60, relativeMapSize = 60, numberOfBiomesToSpawn = 6 };
+        for (int i = 0; i < 2; i++)
+        {
+            tier.biomeDetails.Add(new Tier.BiomeDetails
+            {
+                biome = GameAssets.Biome, minimumAmountToSpawn = 1, chanceOfSpawning = 10, lowLim = i * 10, hiLim = i * 10 + 10,
+                overrideSize = true, overrideXDiameter = 200, overrideZDiameter = 200, useFixedRadius = true, fixedRadius = 600, fixedRadiusVariation = 100
+            });
+        }
+        sr.terrainGenerator.tiers = new List<Tier> { tier };
+        UnityEngine.Random.InitState(7);
+        sr.terrainGenerator.Initialise(false);
+
+        // A roll above 20 spawns nothing; the others each add one biome beside the starter one.
+        Assert.InRange(sr.biomeController.generatedBiomes.Count, 3, 5);
+    }
+
+    [Fact]
     public void ResourcesWithAFootprintKeepTheirDistanceFromTheHub()
     {
         SceneReferenceController sr = World(typeof(ObjectPlacement), typeof(ExplorationManager), typeof(ResourceManager), typeof(PointOfInterestController));
